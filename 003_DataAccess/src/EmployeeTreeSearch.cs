@@ -1,0 +1,9 @@
+namespace DataAccess
+{
+    /// <summary>
+    /// Employee Tree Search
+    /// </summary>
+    public class EmployeeTreeSearch : BaseClass
+    {
+    }
+}
