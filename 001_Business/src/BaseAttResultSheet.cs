@@ -825,7 +825,7 @@ namespace Business
 				{
 					EmpWorkingHourData.LastAction nextAction = EmpWorkingHourData.EmployeeMonth_GetFirstReaderDirectionAfterDate(EndDate, employeeGUID);
 					TimeSpan afterSpan = nextAction.Date - inTime;
-					if (afterSpan.TotalHours <= 23.0 && (nextAction.Direction == 1 || direction == 2 || direction == 5))
+					if (afterSpan.TotalHours <= 23.0 && (nextAction.Direction == 1 || nextAction.Direction == 2 || nextAction.Direction == 5))
 					{
 						outTime = EndDate;
 						hasOut = true;
@@ -3717,13 +3717,13 @@ namespace Business
 				}
 				switch (@operator.m_op)
 				{
-				case AttendanceParamData.Operators.Add:
+				case AttendanceParamData.Operators.Plus:
 					param.Result_Value += value;
 					break;
-				case AttendanceParamData.Operators.Sub:
+				case AttendanceParamData.Operators.Minus:
 					param.Result_Value -= value;
 					break;
-				case AttendanceParamData.Operators.Mul:
+				case AttendanceParamData.Operators.Mult:
 					param.Result_Value *= value;
 					break;
 				case AttendanceParamData.Operators.Div:
@@ -3756,13 +3756,13 @@ namespace Business
 					}
 					switch (@operator.m_op)
 					{
-					case AttendanceParamData.Operators.Add:
+					case AttendanceParamData.Operators.Plus:
 						param.RowResult_Value[i] += value;
 						break;
-					case AttendanceParamData.Operators.Sub:
+					case AttendanceParamData.Operators.Minus:
 						param.RowResult_Value[i] -= value;
 						break;
-					case AttendanceParamData.Operators.Mul:
+					case AttendanceParamData.Operators.Mult:
 						param.RowResult_Value[i] *= value;
 						break;
 					case AttendanceParamData.Operators.Div:
@@ -3880,7 +3880,7 @@ namespace Business
 			{
 				Guid guidNode = operatorParam.guidNode;
 				double value = 0.0;
-				if (operatorParam.m_Type == AttendanceParamData.OperatorParamType.Function || operatorParam.m_Type == AttendanceParamData.OperatorParamType.Condition)
+				if (operatorParam.m_Type == AttendanceParamData.OperatorParamType.SupFormula || operatorParam.m_Type == AttendanceParamData.OperatorParamType.CondFormula)
 				{
 					value = CalcOp(operatorParam, attParams, param);
 				}
@@ -3888,7 +3888,7 @@ namespace Business
 				{
 					switch (operatorParam.m_Type)
 					{
-					case AttendanceParamData.OperatorParamType.ParamFromUserDefined:
+					case AttendanceParamData.OperatorParamType.ParamValue:
 						for (int i = 0; i < attParams.Params.Count; i++)
 						{
 							if (guidNode == attParams.Params[i].GUID)
@@ -3905,7 +3905,7 @@ namespace Business
 							}
 						}
 						break;
-					case AttendanceParamData.OperatorParamType.ParamFromMonthCard:
+					case AttendanceParamData.OperatorParamType.GeneralValue:
 					{
 						bool paramFromMonthCard = false;
 						value = AttendanceParamData.GetGlobalParamValueOfEmployee(operatorParam.guidNode, MonthGUID, EmpGUID, out paramFromMonthCard);
@@ -3925,22 +3925,22 @@ namespace Business
 				}
 				switch (operatorParam.m_op)
 				{
-				case AttendanceParamData.Operators.EQ:
+				case AttendanceParamData.Operators.Equal:
 					result = ((value == first) ? true : false);
 					break;
-				case AttendanceParamData.Operators.NOT_EQ:
+				case AttendanceParamData.Operators.NotEqual:
 					result = ((value != first) ? true : false);
 					break;
-				case AttendanceParamData.Operators.LT:
+				case AttendanceParamData.Operators.LessThan:
 					result = ((first < value) ? true : false);
 					break;
-				case AttendanceParamData.Operators.LT_EQ:
+				case AttendanceParamData.Operators.LessThanOrEqual:
 					result = ((first <= value) ? true : false);
 					break;
-				case AttendanceParamData.Operators.GT:
+				case AttendanceParamData.Operators.GreaterThan:
 					result = ((first > value) ? true : false);
 					break;
-				case AttendanceParamData.Operators.GT_EQ:
+				case AttendanceParamData.Operators.GreaterThanOrEqual:
 					result = ((first >= value) ? true : false);
 					break;
 				}
@@ -3956,7 +3956,7 @@ namespace Business
 			{
 				Guid guidNode = operatorParam.guidNode;
 				double value = 0.0;
-				if (operatorParam.m_Type == AttendanceParamData.OperatorParamType.Function || operatorParam.m_Type == AttendanceParamData.OperatorParamType.Condition)
+				if (operatorParam.m_Type == AttendanceParamData.OperatorParamType.SupFormula || operatorParam.m_Type == AttendanceParamData.OperatorParamType.CondFormula)
 				{
 					value = CalcOp_Daily(operatorParam, attParams, param, RowIndex);
 				}
@@ -3964,7 +3964,7 @@ namespace Business
 				{
 					switch (operatorParam.m_Type)
 					{
-					case AttendanceParamData.OperatorParamType.ParamFromUserDefined:
+					case AttendanceParamData.OperatorParamType.ParamValue:
 						for (int i = 0; i < attParams.Params.Count; i++)
 						{
 							if (guidNode == attParams.Params[i].GUID && attParams.Params[i].RowResult_Value != null)
@@ -3981,7 +3981,7 @@ namespace Business
 							}
 						}
 						break;
-					case AttendanceParamData.OperatorParamType.ParamFromMonthCard:
+					case AttendanceParamData.OperatorParamType.GeneralValue:
 					{
 						bool paramFromMonthCard = false;
 						value = AttendanceParamData.GetGlobalParamValueOfEmployee(operatorParam.guidNode, MonthGUID, EmpGUID, out paramFromMonthCard);
@@ -4001,22 +4001,22 @@ namespace Business
 				}
 				switch (operatorParam.m_op)
 				{
-				case AttendanceParamData.Operators.EQ:
+				case AttendanceParamData.Operators.Equal:
 					result = ((value == first) ? true : false);
 					break;
-				case AttendanceParamData.Operators.NOT_EQ:
+				case AttendanceParamData.Operators.NotEqual:
 					result = ((value != first) ? true : false);
 					break;
-				case AttendanceParamData.Operators.LT:
+				case AttendanceParamData.Operators.LessThan:
 					result = ((first < value) ? true : false);
 					break;
-				case AttendanceParamData.Operators.LT_EQ:
+				case AttendanceParamData.Operators.LessThanOrEqual:
 					result = ((first <= value) ? true : false);
 					break;
-				case AttendanceParamData.Operators.GT:
+				case AttendanceParamData.Operators.GreaterThan:
 					result = ((first > value) ? true : false);
 					break;
-				case AttendanceParamData.Operators.GT_EQ:
+				case AttendanceParamData.Operators.GreaterThanOrEqual:
 					result = ((first >= value) ? true : false);
 					break;
 				}
@@ -4031,10 +4031,10 @@ namespace Business
 		private double CalcOp(AttendanceParamData.OperatorParam formulaItem, AttendanceBusiness.AttendanceParams attParams, AttendanceBusiness.Param param)
 		{
 			double result = 0.0;
-			if (formulaItem.m_Type == AttendanceParamData.OperatorParamType.Function || formulaItem.m_Type == AttendanceParamData.OperatorParamType.Condition)
+			if (formulaItem.m_Type == AttendanceParamData.OperatorParamType.SupFormula || formulaItem.m_Type == AttendanceParamData.OperatorParamType.CondFormula)
 			{
 				AttendanceParamData.Formula formula = null;
-				if (formulaItem.m_Type == AttendanceParamData.OperatorParamType.Condition)
+				if (formulaItem.m_Type == AttendanceParamData.OperatorParamType.CondFormula)
 				{
 					formula = ((!CalcLogicalTest(formulaItem.m_CondFormula, attParams, param)) ? formulaItem.m_FalseFormula : formulaItem.m_TrueFormula);
 				}
@@ -4048,13 +4048,13 @@ namespace Business
 					value = CalcOp(operatorParam, attParams, param);
 					switch (operatorParam.m_op)
 					{
-					case AttendanceParamData.Operators.Add:
+					case AttendanceParamData.Operators.Plus:
 						result += value;
 						break;
-					case AttendanceParamData.Operators.Sub:
+					case AttendanceParamData.Operators.Minus:
 						result -= value;
 						break;
-					case AttendanceParamData.Operators.Mul:
+					case AttendanceParamData.Operators.Mult:
 						result *= value;
 						break;
 					case AttendanceParamData.Operators.Div:
@@ -4078,7 +4078,7 @@ namespace Business
 				{
 					switch (formulaItem.m_Type)
 					{
-					case AttendanceParamData.OperatorParamType.ParamFromUserDefined:
+					case AttendanceParamData.OperatorParamType.ParamValue:
 						for (int i = 0; i < attParams.Params.Count; i++)
 						{
 							if (guidNode == attParams.Params[i].GUID)
@@ -4095,7 +4095,7 @@ namespace Business
 							}
 						}
 						break;
-					case AttendanceParamData.OperatorParamType.ParamFromMonthCard:
+					case AttendanceParamData.OperatorParamType.GeneralValue:
 					{
 						bool paramFromMonthCard = false;
 						value = AttendanceParamData.GetGlobalParamValueOfEmployee(formulaItem.guidNode, MonthGUID, EmpGUID, out paramFromMonthCard);
@@ -4118,10 +4118,10 @@ namespace Business
 		private double CalcOp_Daily(AttendanceParamData.OperatorParam formulaItem, AttendanceBusiness.AttendanceParams attParams, AttendanceBusiness.Param param, int RowIndex)
 		{
 			double result = 0.0;
-			if (formulaItem.m_Type == AttendanceParamData.OperatorParamType.Function || formulaItem.m_Type == AttendanceParamData.OperatorParamType.Condition)
+			if (formulaItem.m_Type == AttendanceParamData.OperatorParamType.SupFormula || formulaItem.m_Type == AttendanceParamData.OperatorParamType.CondFormula)
 			{
 				AttendanceParamData.Formula formula = null;
-				if (formulaItem.m_Type == AttendanceParamData.OperatorParamType.Condition)
+				if (formulaItem.m_Type == AttendanceParamData.OperatorParamType.CondFormula)
 				{
 					formula = ((!CalcLogicalTest_Daily(formulaItem.m_CondFormula, attParams, param, RowIndex)) ? formulaItem.m_FalseFormula : formulaItem.m_TrueFormula);
 				}
@@ -4135,13 +4135,13 @@ namespace Business
 					value = CalcOp_Daily(operatorParam, attParams, param, RowIndex);
 					switch (operatorParam.m_op)
 					{
-					case AttendanceParamData.Operators.Add:
+					case AttendanceParamData.Operators.Plus:
 						result += value;
 						break;
-					case AttendanceParamData.Operators.Sub:
+					case AttendanceParamData.Operators.Minus:
 						result -= value;
 						break;
-					case AttendanceParamData.Operators.Mul:
+					case AttendanceParamData.Operators.Mult:
 						result *= value;
 						break;
 					case AttendanceParamData.Operators.Div:
@@ -4165,7 +4165,7 @@ namespace Business
 				{
 					switch (formulaItem.m_Type)
 					{
-					case AttendanceParamData.OperatorParamType.ParamFromUserDefined:
+					case AttendanceParamData.OperatorParamType.ParamValue:
 						for (int i = 0; i < attParams.Params.Count; i++)
 						{
 							if (guidNode == attParams.Params[i].GUID)
@@ -4182,7 +4182,7 @@ namespace Business
 							}
 						}
 						break;
-					case AttendanceParamData.OperatorParamType.ParamFromMonthCard:
+					case AttendanceParamData.OperatorParamType.GeneralValue:
 					{
 						bool paramFromMonthCard = false;
 						value = AttendanceParamData.GetGlobalParamValueOfEmployee(formulaItem.guidNode, MonthGUID, EmpGUID, out paramFromMonthCard);
@@ -4206,13 +4206,13 @@ namespace Business
 				value = CalcOp(operatorParam, attParams, param);
 				switch (operatorParam.m_op)
 				{
-				case AttendanceParamData.Operators.Add:
+				case AttendanceParamData.Operators.Plus:
 					param.Result_Value += value;
 					break;
-				case AttendanceParamData.Operators.Sub:
+				case AttendanceParamData.Operators.Minus:
 					param.Result_Value -= value;
 					break;
-				case AttendanceParamData.Operators.Mul:
+				case AttendanceParamData.Operators.Mult:
 					param.Result_Value *= value;
 					break;
 				case AttendanceParamData.Operators.Div:
@@ -4328,13 +4328,13 @@ namespace Business
 					value = CalcOp_Daily(operatorParam, attParams, param, i);
 					switch (operatorParam.m_op)
 					{
-					case AttendanceParamData.Operators.Add:
+					case AttendanceParamData.Operators.Plus:
 						param.RowResult_Value[i] += value;
 						break;
-					case AttendanceParamData.Operators.Sub:
+					case AttendanceParamData.Operators.Minus:
 						param.RowResult_Value[i] -= value;
 						break;
-					case AttendanceParamData.Operators.Mul:
+					case AttendanceParamData.Operators.Mult:
 						param.RowResult_Value[i] = param.RowResult_Value[i] * value;
 						break;
 					case AttendanceParamData.Operators.Div:
@@ -4435,60 +4435,60 @@ namespace Business
 			}
 		}
 		/// <summary>
-		/// Rounds to a multiple of the chosen step: Normal to the nearest, Up away from the lower
-		/// multiple, Down to it. For example, 37 with step 15: remainder 7 gives Normal 30, Up 45,
-		/// Down 30. A negative value has a negative remainder, so Normal and Up then move it toward
+		/// Rounds to a multiple of the chosen step: around to the nearest, Max away from the lower
+		/// multiple, Min to it. For example, 37 with step 15: remainder 7 gives around 30, Max 45,
+		/// Min 30. A negative value has a negative remainder, so around and Max then move it toward
 		/// zero.
 		/// </summary>
 		public double AroundedParamValue(AttendanceBusiness.Param param)
 		{
-			if (param.m_AroundType == AttendanceParamData.AroundType.None)
+			if (param.m_AroundType == AttendanceParamData.AroundType.Non)
 			{
 				return param.Result_Value;
 			}
 			double step = 0.1;
 			switch (param.m_Around)
 			{
-			case AttendanceParamData.Around.Around_10_100:
+			case AttendanceParamData.Around.Arround0_1:
 				step = 0.1;
 				break;
-			case AttendanceParamData.Around.Around_25_100:
+			case AttendanceParamData.Around.Arround0_25:
 				step = 0.25;
 				break;
-			case AttendanceParamData.Around.Around_50_100:
+			case AttendanceParamData.Around.Arround0_5:
 				step = 0.5;
 				break;
-			case AttendanceParamData.Around.Around_1:
+			case AttendanceParamData.Around.Arround1:
 				step = 1.0;
 				break;
-			case AttendanceParamData.Around.Around_5:
+			case AttendanceParamData.Around.Arround5:
 				step = 5.0;
 				break;
-			case AttendanceParamData.Around.Around_10:
+			case AttendanceParamData.Around.Arround10:
 				step = 10.0;
 				break;
-			case AttendanceParamData.Around.Around_25:
+			case AttendanceParamData.Around.Arround25:
 				step = 25.0;
 				break;
-			case AttendanceParamData.Around.Around_50:
+			case AttendanceParamData.Around.Arround50:
 				step = 50.0;
 				break;
-			case AttendanceParamData.Around.Around_100:
+			case AttendanceParamData.Around.Arround100:
 				step = 100.0;
 				break;
-			case AttendanceParamData.Around.Around_1000:
+			case AttendanceParamData.Around.Arround1000:
 				step = 1000.0;
 				break;
-			case AttendanceParamData.Around.Around_15:
+			case AttendanceParamData.Around.Arround15:
 				step = 15.0;
 				break;
-			case AttendanceParamData.Around.Around_30:
+			case AttendanceParamData.Around.Arround30:
 				step = 30.0;
 				break;
-			case AttendanceParamData.Around.Around_60:
+			case AttendanceParamData.Around.Arround60:
 				step = 60.0;
 				break;
-			case AttendanceParamData.Around.Around_500:
+			case AttendanceParamData.Around.Arround500:
 				step = 500.0;
 				break;
 			}
@@ -4502,7 +4502,7 @@ namespace Business
 			double result = param.Result_Value;
 			switch (param.m_AroundType)
 			{
-			case AttendanceParamData.AroundType.Normal:
+			case AttendanceParamData.AroundType.around:
 				if (remainder * 2.0 >= step)
 				{
 					result = param.Result_Value - remainder + step;
@@ -4512,10 +4512,10 @@ namespace Business
 					result = param.Result_Value - remainder;
 				}
 				break;
-			case AttendanceParamData.AroundType.Up:
+			case AttendanceParamData.AroundType.Max:
 				result = param.Result_Value - remainder + step;
 				break;
-			case AttendanceParamData.AroundType.Down:
+			case AttendanceParamData.AroundType.Min:
 				result = param.Result_Value - remainder;
 				break;
 			}

@@ -9,7 +9,7 @@ namespace Business
     /// Thin business-layer facade over the data-access base class; derived business classes inherit
     /// these helpers.
     /// </summary>
-    public class BaseClass
+    public class BaseClass : DataAccess.BaseClass
     {
         public BaseClass()
         {

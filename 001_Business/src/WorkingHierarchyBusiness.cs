@@ -3,7 +3,7 @@ using DataAccess;
 using System.Data;
 using System.Data.SqlClient;
 using System.Windows.Forms;
-using Shared;
+
 namespace Business
 {
 	public class WorkingHierarchyBusiness : BaseClass

@@ -8,6 +8,8 @@ using TimeState = Business.AttendanceBusiness.TimeState;
 using StandardTimeState = Business.AttendanceBusiness.StandardTimeState;
 using CellIndex = Business.AttendanceBusiness.CellIndex;
 using CellIndexCollection = Business.AttendanceBusiness.CellIndexCollection;
+using AttendanceCalendarData = Business.BaseAttCalendarData;
+using static Business.BaseAttCalendar;
 
 
 namespace ControlLibrary
@@ -1814,8 +1816,8 @@ namespace ControlLibrary
 					this.data.m_Row[i].m_Notes += (string)r["Name"];
 					if ((int)r["Type"] != 0 && (int)r["Type"] != 4)
 					{
-						string dF = BaseClass.m_RToL == true ? "ãä" : "From";
-						string dT = BaseClass.m_RToL == true ? "ÍÊì" : "To";
+						string dF = DataAccess.BaseClass.m_RToL == true ? "ãä" : "From";
+						string dT = DataAccess.BaseClass.m_RToL == true ? "ÍÊì" : "To";
 						if ((int)r["Type"] == 3)
 						{
 							if (i == inRow)
@@ -1873,7 +1875,7 @@ namespace ControlLibrary
 			DataSet ds = DbTools.GetRec("Employee", this.EmpGUID);
 			Guid calcTemplateGUID = (Guid)ds.Tables[0].Rows[0]["CalcTemplateGUID"];
 			//Second CalcTemplate for User
-			if (!BaseClass.GetCurrentUserInfo().m_Admin && !Permission.GetCurUserPermission(128) && !ds.Tables[0].Rows[0].IsNull("CalcTemplate2GUID") &&
+			if (!DataAccess.BaseClass.GetCurrentUserInfo().m_Admin && !Permission.GetCurUserPermission(128) && !ds.Tables[0].Rows[0].IsNull("CalcTemplate2GUID") &&
 				      (Guid)ds.Tables[0].Rows[0]["CalcTemplate2GUID"] != Guid.Empty)
 			{
 				calcTemplateGUID = (Guid)ds.Tables[0].Rows[0]["CalcTemplate2GUID"];
@@ -2306,7 +2308,7 @@ namespace ControlLibrary
 										Guid dependOnTimeState = param.m_DependOnTimeState;
 										if (dependOnTimeState != Guid.Empty)
 										{
-											DataRow r = DbTools.GetRec(DbConst.Tables.TimeState, dependOnTimeState).Tables[0].Rows[0];
+											DataRow r = DbTools.GetRec(DataAccess.DbConst.Tables.TimeState, dependOnTimeState).Tables[0].Rows[0];
 											if (r != null)
 											{
 												depondStateFalg = (long)r["FlagValue"];
@@ -2446,7 +2448,7 @@ namespace ControlLibrary
 										int colCount2 = 0;
 										long lateFlag = 0;
 										Guid depondStateGUID = param.m_DependOnTimeState;
-										DataSet stateDs = DbTools.GetRec(DbConst.Tables.TimeState, depondStateGUID);
+										DataSet stateDs = DbTools.GetRec(DataAccess.DbConst.Tables.TimeState, depondStateGUID);
 										if (stateDs != null)
 											if (stateDs.Tables.Count > 0)
 												if (stateDs.Tables[0].Rows.Count > 0)
@@ -2737,7 +2739,7 @@ namespace ControlLibrary
 										int colCount2 = 0;
 										long earlyFlag = 0;
 										Guid depondStateGUID = param.m_DependOnTimeState;
-										DataRow r = DbTools.GetRec(DbConst.Tables.TimeState, depondStateGUID).Tables[0].Rows[0];
+										DataRow r = DbTools.GetRec(DataAccess.DbConst.Tables.TimeState, depondStateGUID).Tables[0].Rows[0];
 										if (r != null)
 										{
 											earlyFlag = (long)r["FlagValue"];
@@ -2915,7 +2917,7 @@ namespace ControlLibrary
 										int colCount2 = 0;
 										long OTFlag = 0;
 										Guid depondStateGUID = param.m_DependOnTimeState;
-										DataRow r = DbTools.GetRec(DbConst.Tables.TimeState, depondStateGUID).Tables[0].Rows[0];
+										DataRow r = DbTools.GetRec(DataAccess.DbConst.Tables.TimeState, depondStateGUID).Tables[0].Rows[0];
 										if (r != null)
 										{
 											OTFlag = (long)r["FlagValue"];
@@ -3175,7 +3177,7 @@ namespace ControlLibrary
 
 										long OTFlag = 0;
 										Guid depondStateGUID = param.m_DependOnTimeState;
-										DataRow r = DbTools.GetRec(DbConst.Tables.TimeState, depondStateGUID).Tables[0].Rows[0];
+										DataRow r = DbTools.GetRec(DataAccess.DbConst.Tables.TimeState, depondStateGUID).Tables[0].Rows[0];
 										if (r != null)
 										{
 											OTFlag = (long)r["FlagValue"];
@@ -3447,7 +3449,7 @@ namespace ControlLibrary
 										int colCount2 = 0;
 										long lateFlag = 0;
 										Guid depondStateGUID = param.m_DependOnTimeState;
-										DataRow r = DbTools.GetRec(DbConst.Tables.TimeState, depondStateGUID).Tables[0].Rows[0];
+										DataRow r = DbTools.GetRec(DataAccess.DbConst.Tables.TimeState, depondStateGUID).Tables[0].Rows[0];
 										if (r != null)
 										{
 											lateFlag = (long)r["FlagValue"];
@@ -3724,7 +3726,7 @@ namespace ControlLibrary
 										int colCount2 = 0;
 										long earlyFlag = 0;
 										Guid depondStateGUID = param.m_DependOnTimeState;
-										DataRow r = DbTools.GetRec(DbConst.Tables.TimeState, depondStateGUID).Tables[0].Rows[0];
+										DataRow r = DbTools.GetRec(DataAccess.DbConst.Tables.TimeState, depondStateGUID).Tables[0].Rows[0];
 										if (r != null)
 										{
 											earlyFlag = (long)r["FlagValue"];
@@ -3995,7 +3997,7 @@ namespace ControlLibrary
 										int colCount2 = 0;
 										long earlyFlag = 0;
 										Guid depondStateGUID = param.m_DependOnTimeState;
-										DataRow r = DbTools.GetRec(DbConst.Tables.TimeState, depondStateGUID).Tables[0].Rows[0];
+										DataRow r = DbTools.GetRec(DataAccess.DbConst.Tables.TimeState, depondStateGUID).Tables[0].Rows[0];
 										if (r != null)
 										{
 											earlyFlag = (long)r["FlagValue"];
@@ -4344,7 +4346,7 @@ namespace ControlLibrary
 			DataSet ds = DbTools.GetRec("Employee", this.EmpGUID);
 			Guid calcTemplateGUID = (Guid)ds.Tables[0].Rows[0]["CalcTemplateGUID"];
 			//Second CalcTemplate for User
-			if (!BaseClass.GetCurrentUserInfo().m_Admin && !Permission.GetCurUserPermission(128) && !ds.Tables[0].Rows[0].IsNull("CalcTemplate2GUID") &&
+			if (!DataAccess.BaseClass.GetCurrentUserInfo().m_Admin && !Permission.GetCurUserPermission(128) && !ds.Tables[0].Rows[0].IsNull("CalcTemplate2GUID") &&
 				      (Guid)ds.Tables[0].Rows[0]["CalcTemplate2GUID"] != Guid.Empty)
 			{
 				calcTemplateGUID = (Guid)ds.Tables[0].Rows[0]["CalcTemplate2GUID"];
@@ -4510,16 +4512,16 @@ namespace ControlLibrary
 				}
 				switch (fItems.m_op)
 				{
-					case AttendanceParamData.Operators.Add:
+					case AttendanceParamData.Operators.Plus:
 						param.Result_Value += extV;
 						break;
-					case AttendanceParamData.Operators.Sutract:
+					case AttendanceParamData.Operators.Minus:
 						param.Result_Value -= extV;
 						break;
-					case AttendanceParamData.Operators.Multy:
+					case AttendanceParamData.Operators.Mult:
 						param.Result_Value = param.Result_Value * extV;
 						break;
-					case AttendanceParamData.Operators.Divide:
+					case AttendanceParamData.Operators.Div:
 						if (extV != 0)
 						{
 							param.Result_Value = param.Result_Value / extV;
@@ -4553,16 +4555,16 @@ namespace ControlLibrary
 					}
 					switch (fItems.m_op)
 					{
-						case AttendanceParamData.Operators.Add:
+						case AttendanceParamData.Operators.Plus:
 							param.RowResult_Value[i] += extV;
 							break;
-						case AttendanceParamData.Operators.Sutract:
+						case AttendanceParamData.Operators.Minus:
 							param.RowResult_Value[i] -= extV;
 							break;
-						case AttendanceParamData.Operators.Multy:
+						case AttendanceParamData.Operators.Mult:
 							param.RowResult_Value[i] = param.RowResult_Value[i] * extV;
 							break;
-						case AttendanceParamData.Operators.Divide:
+						case AttendanceParamData.Operators.Div:
 							if (extV != 0)
 							{
 								param.RowResult_Value[i] = param.RowResult_Value[i] / extV;
@@ -4674,8 +4676,8 @@ namespace ControlLibrary
 				double fVal = 0;
 
 				//Operator Param Type
-				if (fItems.m_Type == AttendanceParamData.OperatorParamType.Formula ||
-					fItems.m_Type == AttendanceParamData.OperatorParamType.Condition)
+				if (fItems.m_Type == AttendanceParamData.OperatorParamType.SupFormula ||
+					fItems.m_Type == AttendanceParamData.OperatorParamType.CondFormula)
 				{
 					fVal = CalcOp(fItems, attParams, param);
 				}
@@ -4685,7 +4687,7 @@ namespace ControlLibrary
 					{
 						switch (fItems.m_Type)
 						{
-							case AttendanceParamData.OperatorParamType.Parameter:
+							case AttendanceParamData.OperatorParamType.ParamValue:
 								//Parameters Cell
 								for (int i = 0; i < attParams.Params.Count; i++)
 								{
@@ -4704,7 +4706,7 @@ namespace ControlLibrary
 									}
 								}
 								break;
-							case AttendanceParamData.OperatorParamType.GlobalParam:
+							case AttendanceParamData.OperatorParamType.GeneralValue:
 								//global param Cell
 								bool isFind = false;
 								fVal = AttendanceParamData.GetGlobalParamValueOfEmployee(fItems.guidNode, this.MonthGUID, this.EmpGUID,
@@ -4735,16 +4737,16 @@ namespace ControlLibrary
 						case AttendanceParamData.Operators.NotEqual:
 							returnValue = (fVal == c) ? false : true;
 							break;
-						case AttendanceParamData.Operators.Less:
+						case AttendanceParamData.Operators.LessThan:
 							returnValue = (c < fVal);
 							break;
-						case AttendanceParamData.Operators.LessOrEqual:
+						case AttendanceParamData.Operators.LessThanOrEqual:
 							returnValue = (c <= fVal);
 							break;
-						case AttendanceParamData.Operators.Greater:
+						case AttendanceParamData.Operators.GreaterThan:
 							returnValue = (c > fVal);
 							break;
-						case AttendanceParamData.Operators.GreaterOrEqual:
+						case AttendanceParamData.Operators.GreaterThanOrEqual:
 							returnValue = (c >= fVal);
 							break;
 					}//swich operators					
@@ -4763,8 +4765,8 @@ namespace ControlLibrary
 				double fVal = 0;
 
 				//Operator Param Type
-				if (fItems.m_Type == AttendanceParamData.OperatorParamType.Formula ||
-					fItems.m_Type == AttendanceParamData.OperatorParamType.Condition)
+				if (fItems.m_Type == AttendanceParamData.OperatorParamType.SupFormula ||
+					fItems.m_Type == AttendanceParamData.OperatorParamType.CondFormula)
 				{
 					fVal = CalcOp_Daily(fItems, attParams, param, RowIndex);
 				}
@@ -4774,7 +4776,7 @@ namespace ControlLibrary
 					{
 						switch (fItems.m_Type)
 						{
-							case AttendanceParamData.OperatorParamType.Parameter:
+							case AttendanceParamData.OperatorParamType.ParamValue:
 								//Parameters Cell
 								for (int i = 0; i < attParams.Params.Count; i++)
 								{
@@ -4793,7 +4795,7 @@ namespace ControlLibrary
 									}
 								}
 								break;
-							case AttendanceParamData.OperatorParamType.GlobalParam:
+							case AttendanceParamData.OperatorParamType.GeneralValue:
 								//global param Cell
 								bool isFind = false;
 								fVal = AttendanceParamData.GetGlobalParamValueOfEmployee(fItems.guidNode, this.MonthGUID, this.EmpGUID,
@@ -4822,16 +4824,16 @@ namespace ControlLibrary
 						case AttendanceParamData.Operators.NotEqual:
 							returnValue = (fVal == c) ? false : true;
 							break;
-						case AttendanceParamData.Operators.Less:
+						case AttendanceParamData.Operators.LessThan:
 							returnValue = (c < fVal);
 							break;
-						case AttendanceParamData.Operators.LessOrEqual:
+						case AttendanceParamData.Operators.LessThanOrEqual:
 							returnValue = (c <= fVal);
 							break;
-						case AttendanceParamData.Operators.Greater:
+						case AttendanceParamData.Operators.GreaterThan:
 							returnValue = (c > fVal);
 							break;
-						case AttendanceParamData.Operators.GreaterOrEqual:
+						case AttendanceParamData.Operators.GreaterThanOrEqual:
 							returnValue = (c >= fVal);
 							break;
 					}//swich operators					
@@ -4842,11 +4844,11 @@ namespace ControlLibrary
 		private double CalcOp(AttendanceParamData.OperatorParam formulaItem, AttendanceBusiness.AttendanceParams attParams, AttendanceBusiness.Param param)
 		{
 			double fVal = 0;
-			if (formulaItem.m_Type == AttendanceParamData.OperatorParamType.Formula ||
-				formulaItem.m_Type == AttendanceParamData.OperatorParamType.Condition)
+			if (formulaItem.m_Type == AttendanceParamData.OperatorParamType.SupFormula ||
+				formulaItem.m_Type == AttendanceParamData.OperatorParamType.CondFormula)
 			{
 				AttendanceParamData.Formula formula = null;
-				if (formulaItem.m_Type == AttendanceParamData.OperatorParamType.Condition)
+				if (formulaItem.m_Type == AttendanceParamData.OperatorParamType.CondFormula)
 				{
 					if (CalcLogicalTest(formulaItem.m_CondFormula, attParams, param))
 					{
@@ -4869,16 +4871,16 @@ namespace ControlLibrary
 					extV = CalcOp(fItems, attParams, param);
 					switch (fItems.m_op)
 					{
-						case AttendanceParamData.Operators.Add:
+						case AttendanceParamData.Operators.Plus:
 							fVal += extV;
 							break;
-						case AttendanceParamData.Operators.Sutract:
+						case AttendanceParamData.Operators.Minus:
 							fVal -= extV;
 							break;
-						case AttendanceParamData.Operators.Multy:
+						case AttendanceParamData.Operators.Mult:
 							fVal = fVal * extV;
 							break;
-						case AttendanceParamData.Operators.Divide:
+						case AttendanceParamData.Operators.Div:
 							if (extV != 0)
 							{
 								fVal = fVal / extV;
@@ -4899,7 +4901,7 @@ namespace ControlLibrary
 				{
 					switch (formulaItem.m_Type)
 					{
-						case AttendanceParamData.OperatorParamType.Parameter:
+						case AttendanceParamData.OperatorParamType.ParamValue:
 							//Parameters Cell
 							for (int i = 0; i < attParams.Params.Count; i++)
 							{
@@ -4919,7 +4921,7 @@ namespace ControlLibrary
 								}
 							}
 							break;
-						case AttendanceParamData.OperatorParamType.GlobalParam:
+						case AttendanceParamData.OperatorParamType.GeneralValue:
 							//global param Cell
 							bool isFind = false;
 							c = AttendanceParamData.GetGlobalParamValueOfEmployee(formulaItem.guidNode, this.MonthGUID, this.EmpGUID,
@@ -4939,11 +4941,11 @@ namespace ControlLibrary
 		private double CalcOp_Daily(AttendanceParamData.OperatorParam formulaItem, AttendanceBusiness.AttendanceParams attParams, AttendanceBusiness.Param param, int RowIndex)
 		{
 			double fVal = 0;
-			if (formulaItem.m_Type == AttendanceParamData.OperatorParamType.Formula ||
-				formulaItem.m_Type == AttendanceParamData.OperatorParamType.Condition)
+			if (formulaItem.m_Type == AttendanceParamData.OperatorParamType.SupFormula ||
+				formulaItem.m_Type == AttendanceParamData.OperatorParamType.CondFormula)
 			{
 				AttendanceParamData.Formula formula = null;
-				if (formulaItem.m_Type == AttendanceParamData.OperatorParamType.Condition)
+				if (formulaItem.m_Type == AttendanceParamData.OperatorParamType.CondFormula)
 				{
 					if (CalcLogicalTest_Daily(formulaItem.m_CondFormula, attParams, param, RowIndex))
 					{
@@ -4964,16 +4966,16 @@ namespace ControlLibrary
 					extV = CalcOp_Daily(fItems, attParams, param, RowIndex);
 					switch (fItems.m_op)
 					{
-						case AttendanceParamData.Operators.Add:
+						case AttendanceParamData.Operators.Plus:
 							fVal += extV;
 							break;
-						case AttendanceParamData.Operators.Sutract:
+						case AttendanceParamData.Operators.Minus:
 							fVal -= extV;
 							break;
-						case AttendanceParamData.Operators.Multy:
+						case AttendanceParamData.Operators.Mult:
 							fVal = fVal * extV;
 							break;
-						case AttendanceParamData.Operators.Divide:
+						case AttendanceParamData.Operators.Div:
 							if (extV != 0)
 							{
 								fVal = fVal / extV;
@@ -4994,7 +4996,7 @@ namespace ControlLibrary
 				{
 					switch (formulaItem.m_Type)
 					{
-						case AttendanceParamData.OperatorParamType.Parameter:
+						case AttendanceParamData.OperatorParamType.ParamValue:
 							//Parameters Cell
 							for (int i = 0; i < attParams.Params.Count; i++)
 							{
@@ -5014,7 +5016,7 @@ namespace ControlLibrary
 								}
 							}
 							break;
-						case AttendanceParamData.OperatorParamType.GlobalParam:
+						case AttendanceParamData.OperatorParamType.GeneralValue:
 							//global param Cell
 							bool isFind = false;
 							c = AttendanceParamData.GetGlobalParamValueOfEmployee(formulaItem.guidNode, this.MonthGUID, this.EmpGUID, out isFind);
@@ -5038,16 +5040,16 @@ namespace ControlLibrary
 				c = CalcOp(fItems, attParams, param);
 				switch (fItems.m_op)
 				{
-					case AttendanceParamData.Operators.Add:
+					case AttendanceParamData.Operators.Plus:
 						param.Result_Value += c;
 						break;
-					case AttendanceParamData.Operators.Sutract:
+					case AttendanceParamData.Operators.Minus:
 						param.Result_Value -= c;
 						break;
-					case AttendanceParamData.Operators.Multy:
+					case AttendanceParamData.Operators.Mult:
 						param.Result_Value = param.Result_Value * c;
 						break;
-					case AttendanceParamData.Operators.Divide:
+					case AttendanceParamData.Operators.Div:
 						if (c != 0)
 						{
 							param.Result_Value = param.Result_Value / c;
@@ -5155,16 +5157,16 @@ namespace ControlLibrary
 					c = CalcOp_Daily(fItems, attParams, param, i);
 					switch (fItems.m_op)
 					{
-						case AttendanceParamData.Operators.Add:
+						case AttendanceParamData.Operators.Plus:
 							param.RowResult_Value[i] += c;
 							break;
-						case AttendanceParamData.Operators.Sutract:
+						case AttendanceParamData.Operators.Minus:
 							param.RowResult_Value[i] -= c;
 							break;
-						case AttendanceParamData.Operators.Multy:
+						case AttendanceParamData.Operators.Mult:
 							param.RowResult_Value[i] = param.RowResult_Value[i] * c;
 							break;
-						case AttendanceParamData.Operators.Divide:
+						case AttendanceParamData.Operators.Div:
 							if (c != 0)
 							{
 								param.RowResult_Value[i] = param.RowResult_Value[i] / c;
@@ -5262,51 +5264,51 @@ namespace ControlLibrary
 		}
 		public double AroundedParamValue(AttendanceBusiness.Param param)
 		{
-			if (param.m_AroundType == AttendanceParamData.AroundType.Leave)
+			if (param.m_AroundType == AttendanceParamData.AroundType.Non)
 				return param.Result_Value;
 			double val = .1;
 			switch (param.m_Around)
 			{
-				case AttendanceParamData.Around.Ten:
+				case AttendanceParamData.Around.Arround0_1:
 					val = .1;
 					break;
-				case AttendanceParamData.Around.TwentyFive:
+				case AttendanceParamData.Around.Arround0_25:
 					val = .25;
 					break;
-				case AttendanceParamData.Around.Fifty:
+				case AttendanceParamData.Around.Arround0_5:
 					val = .5;
 					break;
-				case AttendanceParamData.Around.One:
+				case AttendanceParamData.Around.Arround1:
 					val = 1;
 					break;
-				case AttendanceParamData.Around.Five:
+				case AttendanceParamData.Around.Arround5:
 					val = 5;
 					break;
-				case AttendanceParamData.Around.Ten2:
+				case AttendanceParamData.Around.Arround10:
 					val = 10;
 					break;
-				case AttendanceParamData.Around.TwentyFive2:
+				case AttendanceParamData.Around.Arround25:
 					val = 25;
 					break;
-				case AttendanceParamData.Around.Fifty2:
+				case AttendanceParamData.Around.Arround50:
 					val = 50;
 					break;
-				case AttendanceParamData.Around.OneHundrid:
+				case AttendanceParamData.Around.Arround100:
 					val = 100;
 					break;
-				case AttendanceParamData.Around.OneThousand:
+				case AttendanceParamData.Around.Arround1000:
 					val = 1000;
 					break;
-				case AttendanceParamData.Around.FifteenMin:
+				case AttendanceParamData.Around.Arround15:
 					val = 15;
 					break;
-				case AttendanceParamData.Around.ThirtyMin:
+				case AttendanceParamData.Around.Arround30:
 					val = 30;
 					break;
-				case AttendanceParamData.Around.SixtyMin:
+				case AttendanceParamData.Around.Arround60:
 					val = 60;
 					break;
-				case AttendanceParamData.Around.FivehMin:
+				case AttendanceParamData.Around.Arround500:
 					val = 500;
 					break;
 			}
@@ -5318,7 +5320,7 @@ namespace ControlLibrary
 			double rr = param.Result_Value;
 			switch (param.m_AroundType)
 			{
-				case AttendanceParamData.AroundType.Nearest:
+				case AttendanceParamData.AroundType.around:
 					if (diff * 2 >= val)
 					{
 						rr = param.Result_Value - diff + val;
@@ -5328,10 +5330,10 @@ namespace ControlLibrary
 						rr = param.Result_Value - diff;
 					}
 					break;
-				case AttendanceParamData.AroundType.More:
+				case AttendanceParamData.AroundType.Max:
 					rr = param.Result_Value - diff + val;
 					break;
-				case AttendanceParamData.AroundType.Less:
+				case AttendanceParamData.AroundType.Min:
 					rr = param.Result_Value - diff;
 					break;
 			}
@@ -5339,51 +5341,51 @@ namespace ControlLibrary
 		}
 		public double AroundedParamValue_Daily(AttendanceBusiness.Param param)
 		{
-			if (param.m_AroundType == AttendanceParamData.AroundType.Leave)
+			if (param.m_AroundType == AttendanceParamData.AroundType.Non)
 				return param.Result_Value;
 			double val = .1;
 			switch (param.m_Around)
 			{
-				case AttendanceParamData.Around.Ten:
+				case AttendanceParamData.Around.Arround0_1:
 					val = .1;
 					break;
-				case AttendanceParamData.Around.TwentyFive:
+				case AttendanceParamData.Around.Arround0_25:
 					val = .25;
 					break;
-				case AttendanceParamData.Around.Fifty:
+				case AttendanceParamData.Around.Arround0_5:
 					val = .5;
 					break;
-				case AttendanceParamData.Around.One:
+				case AttendanceParamData.Around.Arround1:
 					val = 1;
 					break;
-				case AttendanceParamData.Around.Five:
+				case AttendanceParamData.Around.Arround5:
 					val = 5;
 					break;
-				case AttendanceParamData.Around.Ten2:
+				case AttendanceParamData.Around.Arround10:
 					val = 10;
 					break;
-				case AttendanceParamData.Around.TwentyFive2:
+				case AttendanceParamData.Around.Arround25:
 					val = 25;
 					break;
-				case AttendanceParamData.Around.Fifty2:
+				case AttendanceParamData.Around.Arround50:
 					val = 50;
 					break;
-				case AttendanceParamData.Around.OneHundrid:
+				case AttendanceParamData.Around.Arround100:
 					val = 100;
 					break;
-				case AttendanceParamData.Around.OneThousand:
+				case AttendanceParamData.Around.Arround1000:
 					val = 1000;
 					break;
-				case AttendanceParamData.Around.FifteenMin:
+				case AttendanceParamData.Around.Arround15:
 					val = 15;
 					break;
-				case AttendanceParamData.Around.ThirtyMin:
+				case AttendanceParamData.Around.Arround30:
 					val = 30;
 					break;
-				case AttendanceParamData.Around.SixtyMin:
+				case AttendanceParamData.Around.Arround60:
 					val = 60;
 					break;
-				case AttendanceParamData.Around.FivehMin:
+				case AttendanceParamData.Around.Arround500:
 					val = 500;
 					break;
 			}
@@ -5398,7 +5400,7 @@ namespace ControlLibrary
 					double rr = param.RowResult_Value[i];
 					switch (param.m_AroundType)
 					{
-						case AttendanceParamData.AroundType.Nearest:
+						case AttendanceParamData.AroundType.around:
 							if (diff * 2 >= val)
 							{
 								rr = param.RowResult_Value[i] - diff + val;
@@ -5408,10 +5410,10 @@ namespace ControlLibrary
 								rr = param.RowResult_Value[i] - diff;
 							}
 							break;
-						case AttendanceParamData.AroundType.More:
+						case AttendanceParamData.AroundType.Max:
 							rr = param.RowResult_Value[i] - diff + val;
 							break;
-						case AttendanceParamData.AroundType.Less:
+						case AttendanceParamData.AroundType.Min:
 							rr = param.RowResult_Value[i] - diff;
 							break;
 					}
@@ -5483,7 +5485,7 @@ namespace ControlLibrary
 				r.IsDeleted = 0;
 				// The reading is stored as manual under the current user.
 				r.IsManual = 1;
-				r.UserGUID = BaseClass.GetCurrentUserInfo().m_Guid;
+				r.UserGUID = DataAccess.BaseClass.GetCurrentUserInfo().m_Guid;
 				if (r.UpdateInsert_WithRecoverIfDeleted() == Guid.Empty)
 				{
 					MessageBox.Show("Can'tInsertNewReaderRow");

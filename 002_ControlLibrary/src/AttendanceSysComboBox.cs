@@ -37,8 +37,8 @@ namespace ControlLibrary
       // The data source is set before the display and value members, which name columns of this
       // table.
       DataSource = dt;
-      DisplayMember = DbConst.Fields.FldName;
-      ValueMember = DbConst.Fields.FldGUID;
+      DisplayMember = DataAccess.DbConst.Fields.FldName;
+      ValueMember = DataAccess.DbConst.Fields.FldGUID;
     }
 
   }

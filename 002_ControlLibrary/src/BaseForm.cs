@@ -93,7 +93,7 @@ namespace ControlLibrary
                 // The text after "param=" is passed on as the parameter GUID.
                 return GetparamName(name.Substring(6));
             }
-            else if (BaseClass.m_DataType == BaseClass.DataBaseType.MSSQLSERVER)
+            else if (BaseClass.m_DataType == BaseClass.DataBaseType.SQLServer)
             {
                 SqlCommand command1 = new SqlCommand("", (SqlConnection)BaseClass.GetConnection());
                 // Right-to-left users get ArabicName only. Other users get LatinName, or

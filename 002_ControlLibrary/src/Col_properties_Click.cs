@@ -1,4 +1,5 @@
 using DataAccess;
+using static ControlLibrary.FormLayout;
 using System;
 using System.Windows.Forms;
 
@@ -15,6 +16,14 @@ namespace ControlLibrary
 		private CouponDataRow ch;
 
 		private CouponDataRow ch2;
+
+		/// <summary>
+		/// The caller's row, which button1 writes the edits back into.
+		/// </summary>
+		public CouponDataRow m_DataRow
+		{
+			get { return ch2; }
+		}
 
 		private bool changed;
 
@@ -259,6 +268,7 @@ namespace ControlLibrary
 			ch2.ValueFormat = comboBox3.Text.ToString();
 			ch2.Type = ch.Type;
 			ch2.W = Convert.ToInt32(numericUpDown1.Value);
+			DialogResult = DialogResult.OK;
 			Close();
 		}
 
@@ -367,7 +377,6 @@ namespace ControlLibrary
 
 		private void InitializeComponent()
 		{
-			System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(Col_properties_Click));
 			Font = new Button();
 			groupBox2 = new GroupBox();
 			RightLabel = new Label();
@@ -396,11 +405,11 @@ namespace ControlLibrary
 			((System.ComponentModel.ISupportInitialize)BorderWidth).BeginInit();
 			((System.ComponentModel.ISupportInitialize)numericUpDown1).BeginInit();
 			SuspendLayout();
-			resources.ApplyResources(Font, "Font");
+			Place(Font, "Font...", 96, 92, 100, 24);
 			Font.Name = "Font";
 			Font.UseVisualStyleBackColor = true;
 			Font.Click += FontB_Click;
-			resources.ApplyResources(groupBox2, "groupBox2");
+			Place(groupBox2, "Borders", 304, 4, 232, 176);
 			groupBox2.Controls.Add(RightLabel);
 			groupBox2.Controls.Add(LeftLabel);
 			groupBox2.Controls.Add(DownLable);
@@ -413,81 +422,82 @@ namespace ControlLibrary
 			groupBox2.Controls.Add(BorderRight);
 			groupBox2.Name = "groupBox2";
 			groupBox2.TabStop = false;
-			resources.ApplyResources(RightLabel, "RightLabel");
+			Place(RightLabel, null, 161, 42, 5, 73);
 			RightLabel.BorderStyle = BorderStyle.FixedSingle;
 			RightLabel.Name = "RightLabel";
-			resources.ApplyResources(LeftLabel, "LeftLabel");
+			Place(LeftLabel, null, 62, 42, 5, 73);
 			LeftLabel.BorderStyle = BorderStyle.FixedSingle;
 			LeftLabel.Name = "LeftLabel";
-			resources.ApplyResources(DownLable, "DownLable");
+			Place(DownLable, null, 62, 110, 104, 5);
 			DownLable.BorderStyle = BorderStyle.FixedSingle;
 			DownLable.Name = "DownLable";
-			resources.ApplyResources(TopLabel, "TopLabel");
+			Place(TopLabel, null, 62, 42, 104, 5);
 			TopLabel.BorderStyle = BorderStyle.FixedSingle;
 			TopLabel.Name = "TopLabel";
-			resources.ApplyResources(BorderWidth, "BorderWidth");
+			Place(BorderWidth, null, 100, 147, 60, 20);
 			BorderWidth.Name = "BorderWidth";
 			BorderWidth.Value = new decimal(new int[] { 7, 0, 0, 0 });
-			resources.ApplyResources(label4, "label4");
+			Place(label4, "Border width", 8, 150, 90, 16);
 			label4.Name = "label4";
-			resources.ApplyResources(BorderDown, "BorderDown");
+			Place(BorderDown, "Bottom", 89, 119, 50, 24);
 			BorderDown.Name = "BorderDown";
 			BorderDown.UseVisualStyleBackColor = true;
 			BorderDown.Click += Bottom_Border_Click;
-			resources.ApplyResources(BorderUp, "BorderUp");
+			Place(BorderUp, "Top", 89, 14, 50, 24);
 			BorderUp.Name = "BorderUp";
 			BorderUp.UseVisualStyleBackColor = true;
 			BorderUp.Click += Top_border_Click;
-			resources.ApplyResources(BorderLeft, "BorderLeft");
+			Place(BorderLeft, "Left", 6, 66, 50, 24);
 			BorderLeft.Name = "BorderLeft";
 			BorderLeft.UseVisualStyleBackColor = true;
 			BorderLeft.Click += Left_Border_Click;
-			resources.ApplyResources(BorderRight, "BorderRight");
+			Place(BorderRight, "Right", 172, 66, 54, 24);
 			BorderRight.Name = "BorderRight";
 			BorderRight.UseVisualStyleBackColor = true;
 			BorderRight.Click += Right_border_Click;
-			resources.ApplyResources(comboBox3, "comboBox3");
+			Place(comboBox3, null, 96, 65, 200, 21);
 			comboBox3.FormattingEnabled = true;
 			comboBox3.Items.AddRange(new object[]
 			{
-				resources.GetString("comboBox3.Items"),
-				resources.GetString("comboBox3.Items1"),
-				resources.GetString("comboBox3.Items2"),
-				resources.GetString("comboBox3.Items3"),
-				resources.GetString("comboBox3.Items4"),
-				resources.GetString("comboBox3.Items5")
+				"dd-MM-yy",
+				"MM-dd-yy",
+				"dd/MM/yyyy",
+				"MM/dd/yyyy",
+				"HH:mm",
+				"0.00"
 			});
 			comboBox3.Name = "comboBox3";
-			resources.ApplyResources(label12, "label12");
+			Place(label12, "Format", 8, 68, 84, 16);
 			label12.Name = "label12";
-			resources.ApplyResources(label3, "label3");
+			Place(label3, "Font", 8, 96, 84, 16);
 			label3.Name = "label3";
-			resources.ApplyResources(comboBox2, "comboBox2");
+			Place(comboBox2, null, 96, 37, 200, 21);
 			comboBox2.FormattingEnabled = true;
 			comboBox2.Name = "comboBox2";
-			resources.ApplyResources(label2, "label2");
+			Place(label2, "Alignment", 8, 40, 84, 16);
 			label2.Name = "label2";
-			resources.ApplyResources(comboBox1, "comboBox1");
+			Place(comboBox1, null, 96, 9, 200, 21);
 			comboBox1.FormattingEnabled = true;
 			comboBox1.Name = "comboBox1";
 			comboBox1.SelectedIndexChanged += comboBox1_SelectedIndexChanged;
-			resources.ApplyResources(label1, "label1");
+			Place(label1, "Field", 8, 12, 84, 16);
 			label1.Name = "label1";
-			resources.ApplyResources(button1, "button1");
+			Place(button1, "OK", 380, 188, 75, 25);
 			button1.Name = "button1";
 			button1.UseVisualStyleBackColor = true;
 			button1.Click += button1_Click;
-			resources.ApplyResources(button2, "button2");
+			Place(button2, "Cancel", 461, 188, 75, 25);
 			button2.Name = "button2";
 			button2.UseVisualStyleBackColor = true;
 			button2.Click += button2_Click;
-			resources.ApplyResources(label5, "label5");
+			Place(label5, "Width", 8, 126, 84, 16);
 			label5.Name = "label5";
-			resources.ApplyResources(numericUpDown1, "numericUpDown1");
+			Place(numericUpDown1, null, 96, 123, 100, 20);
 			numericUpDown1.Maximum = new decimal(new int[] { 100000000, 0, 0, 0 });
 			numericUpDown1.Name = "numericUpDown1";
 			numericUpDown1.Value = new decimal(new int[] { 50, 0, 0, 0 });
-			resources.ApplyResources(this, "$this");
+			ClientSize = new System.Drawing.Size(544, 222);
+			Text = "Column properties";
 			AccessibleRole = AccessibleRole.None;
 			AutoScaleMode = AutoScaleMode.Font;
 			Controls.Add(numericUpDown1);

@@ -3,20 +3,11 @@ using System.Drawing;
 using System.Windows.Forms;
 using DataAccess;
 using Business;
-using BarcodeLib;
 
 using System.Drawing.Printing;
 using System.Drawing.Drawing2D;
-using DevExpress.XtraReports.UI;
-using DevExpress.XtraPrinting.BarCode;
-using DevExpress.XtraPrintingLinks;
-using DevExpress.XtraPrinting;
-using DevExpress.XtraPrinting.Texts;
 using System.Windows.Forms.Design;
-using BLL;
 using System.Drawing.Imaging;
-using DevExpress.XtraEditors;
-using NordelixDataAccess;
 
 namespace ControlLibrary
 {

@@ -1,6 +1,5 @@
 using Business;
 using DataAccess;
-using NordelixDataAccess;
 using System;
 using System.Drawing;
 using System.Drawing.Design;

@@ -2,15 +2,10 @@ using System;
 using System.Drawing;
 using System.Windows.Forms;
 using Business;
-using Business.Base;
-using Business.BusinessObjects;
 using System.Drawing.Drawing2D;
 using System.Drawing.Imaging;
 using Bitmap = System.Drawing.Bitmap;
 using Image = System.Drawing.Image;
-using BarcodeLib;
-using DevExpress.XtraPrinting;
-using DevExpress.XtraReports.UI;
 
 namespace ControlLibrary
 {

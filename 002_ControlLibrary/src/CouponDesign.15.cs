@@ -1,9 +1,7 @@
 using System;
 using System.Drawing;
 using System.Windows.Forms;
-using DevExpress.XtraPrinting;
 using Business;
-using DevExpress.XtraEditors;
 
 namespace ControlLibrary
 {

@@ -5,7 +5,6 @@ using System.Drawing.Imaging;
 using System.Windows.Forms;
 using System.Security.Cryptography;
 using System.Resources;
-using Business.Data;
 using DataAccess;
 
 namespace ControlLibrary

@@ -1,14 +1,9 @@
 using System;
 using System.Collections;
 using System.Drawing;
-using BarcodeLib;
 using DataAccess;
-using DevExpress.XtraPrinting.BarCode;
-using DevExpress.XtraReports.UI;
 using System.IO;
 using System.Windows.Forms;
-using CalcEngine;
-using DevExpress.Data;
 namespace ControlLibrary
 {
     public partial class CouponDesign : BaseForm

@@ -7,7 +7,6 @@ using Business;
 using DataAccess;
 using System.Drawing.Imaging;
 using System.Resources;
-using DevExpress.XtraReports.UI;
 
 namespace ControlLibrary
 {

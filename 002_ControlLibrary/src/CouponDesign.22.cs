@@ -4,8 +4,6 @@ using System.Windows.Forms;
 using DataAccess;
 using System.Drawing.Imaging;
 using System.Drawing.Printing;
-using BarcodeLib;
-using CareControl;
 
 namespace ControlLibrary
 {
@@ -57,7 +55,7 @@ namespace ControlLibrary
 
         private void PropColButton_Click(object sender, System.EventArgs e)
         {
-            Col_properties f = new Col_properties((CouponDataRow)ColDetailListView.SelectedItems[0].Tag);
+            Col_properties_Click f = new Col_properties_Click((CouponDataRow)ColDetailListView.SelectedItems[0].Tag);
             if (f.ShowDialog() == DialogResult.OK)
             {
                 ColDetailListView.SelectedItems[0].Tag = f.m_DataRow;
@@ -81,7 +79,7 @@ namespace ControlLibrary
         {
 
             // New columns start with all four borders at 1, a border width of 1 and W of 50.
-            Col_properties f = new Col_properties(new CouponDataRow() { BorderTop = 1, BorderBottom = 1, BorderRight = 1, BorderLeft = 1 , BorderWidth = 1 , W = 50});
+            Col_properties_Click f = new Col_properties_Click(new CouponDataRow() { BorderTop = 1, BorderBottom = 1, BorderRight = 1, BorderLeft = 1 , BorderWidth = 1 , W = 50});
             if (f.ShowDialog() == DialogResult.OK)
             {
                 this.ColDetailListView.Items.Add(f.m_DataRow.StrValue).Tag = f.m_DataRow;

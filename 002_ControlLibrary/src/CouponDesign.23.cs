@@ -15,8 +15,8 @@ namespace ControlLibrary
         {
             public Guid m_ValueGUID;
             public string m_FieldName = "";
-            public CouponData.FieldType fieldType = DataAccess.CouponData.FieldType.Text;
-            public CouponData.ValueType valueType = DataAccess.CouponData.ValueType.Text;
+            public CouponData.FieldType fieldType = DataAccess.CouponData.FieldType.Caption;
+            public CouponData.ValueType valueType = DataAccess.CouponData.ValueType.String;
             public FieldItem()
             {
             }

@@ -3,9 +3,7 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.Windows.Forms;
 using DataAccess;
-using BusinessLogic;
 using System.Data.SqlClient;
-using BarcodeLib;
 
 
 namespace ControlLibrary

@@ -1,10 +1,8 @@
-using DevExpress.Printing.Core.Native;
 using System;
 using System.Data.SqlClient;
 using System.Drawing;
 using System.Windows.Forms;
 using DataAccess;
-using BarcodeLib;
 using System.Drawing.Imaging;
 
 namespace ControlLibrary

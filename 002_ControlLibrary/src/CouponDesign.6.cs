@@ -2,12 +2,7 @@ using System;
 using System.Drawing;
 using System.Windows.Forms;
 using System.Data.SqlClient;
-using BarcodeLib;
 using DataAccess;
-using DevExpress.XtraEditors.Repository;
-using CalcEngine;
-using DevExpress.XtraPrinting;
-using DevExpress.XtraReports.UI;
 
 namespace ControlLibrary
 {

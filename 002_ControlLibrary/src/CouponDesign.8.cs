@@ -3,7 +3,6 @@ using System.Drawing;
 using System.Windows.Forms;
 using DataAccess;
 using System.IO;
-using BarcodeLib;
 namespace ControlLibrary
 {
 	/// <summary>

@@ -5,7 +5,6 @@ using System.Drawing.Imaging;
 using System.Runtime.InteropServices;
 using System.Windows.Forms;
 using Business;
-using BarcodeLib;
 
 namespace ControlLibrary
 {

@@ -1,6 +1,4 @@
 using DataAccess;
-using DevExpress.XtraPrinting;
-using DevExpress.XtraReports.UI;
 using System.Data.OleDb;
 using System.Drawing;
 using System.Windows.Forms;

@@ -8,10 +8,7 @@ using System.Drawing.Imaging;
 using System.Text;
 using System.Windows.Forms;
 using Business;
-using BarcodeLib;
-using DevExpress.XtraReports.UI;
 using DataAccess;
-using DevExpress.XtraPrinting;
 
 namespace ControlLibrary
 {

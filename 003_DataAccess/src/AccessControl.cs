@@ -11,7 +11,7 @@ namespace DataAccess
 		{
 			DataSet dsPeriods;
 
-			if (m_DataType == DataTypeEnum.SQL)
+			if (m_DataType == DataBaseType.SQLServer)
 			{
 				SqlDataAdapter daPeriods = new System.Data.SqlClient.SqlDataAdapter();
 
@@ -47,7 +47,7 @@ namespace DataAccess
 		{
 			DataSet dsGroup;
 
-			if (m_DataType == DataTypeEnum.SQL)
+			if (m_DataType == DataBaseType.SQLServer)
 			{
 				SqlDataAdapter daGroup = new System.Data.SqlClient.SqlDataAdapter();
 
@@ -80,7 +80,7 @@ namespace DataAccess
 		{
 			DataSet dsUser;
 
-			if (m_DataType == DataTypeEnum.SQL)
+			if (m_DataType == DataBaseType.SQLServer)
 			{
 				SqlDataAdapter daUser = new System.Data.SqlClient.SqlDataAdapter();
 
@@ -120,7 +120,7 @@ namespace DataAccess
 		static public bool Save(DataTable Periods,DataTable Groups, DataTable Users, Guid devGUID)
 		{
 
-			if (m_DataType == DataTypeEnum.SQL)
+			if (m_DataType == DataBaseType.SQLServer)
 			{
 				SqlCommand cmdValues = new System.Data.SqlClient.SqlCommand("",(SqlConnection) GetConnection());
 				cmdValues.CommandType = CommandType.Text;
@@ -244,7 +244,7 @@ namespace DataAccess
 		{
 			DataTable dtRet = new DataTable();
 
-			if (m_DataType == DataTypeEnum.SQL)
+			if (m_DataType == DataBaseType.SQLServer)
 			{
 				SqlCommand cmdValues = new System.Data.SqlClient.SqlCommand("",(SqlConnection) GetConnection());
 				cmdValues.CommandType = CommandType.Text;
@@ -323,7 +323,7 @@ namespace DataAccess
 		static public DataTable GetHolidayList()
 		{
 
-			if (m_DataType == DataTypeEnum.SQL)
+			if (m_DataType == DataBaseType.SQLServer)
 			{
 				SqlDataAdapter daUser = new System.Data.SqlClient.SqlDataAdapter();
 
@@ -342,7 +342,7 @@ namespace DataAccess
 		static public bool SaveHoliday(DataTable Holiday)
 		{
 
-			if (m_DataType == DataTypeEnum.SQL)
+			if (m_DataType == DataBaseType.SQLServer)
 			{
 				SqlCommand cmdValues = new System.Data.SqlClient.SqlCommand("",(SqlConnection) GetConnection());
 				cmdValues.CommandType = CommandType.Text;

@@ -15,7 +15,7 @@ namespace DataAccess
             DataTable dt = new DataTable();
             // Only SQL Server is handled; for any other type the caller gets a DataTable with no
             // columns and no rows, not null.
-            if (m_DataType == DATABASE_TYPE.SQL_SERVER)
+            if (m_DataType == DataBaseType.SQLServer)
             {
                 using (SqlDataAdapter DbAdapter = new SqlDataAdapter())
                 {
@@ -25,8 +25,8 @@ namespace DataAccess
                     DbAdapter.SelectCommand.CommandType = CommandType.StoredProcedure;
                     // UserFlag and IsAdmin together limit the rows to what the current user may
                     // see; both must be sent or the procedure call fails for a missing parameter.
-                    DbAdapter.SelectCommand.Parameters.Add(DbConst.Field.UserFlag, SqlDbType.BigInt).Value = GetCurrentUserInfo().m_Flag;
-                    DbAdapter.SelectCommand.Parameters.Add(DbConst.Field.IsAdmin, SqlDbType.Bit).Value = GetCurrentUserInfo().m_AllRec;
+                    DbAdapter.SelectCommand.Parameters.Add(DbConst.Param.UserFlag, SqlDbType.BigInt).Value = GetCurrentUserInfo().m_Flag;
+                    DbAdapter.SelectCommand.Parameters.Add(DbConst.Param.IsAdmin, SqlDbType.Bit).Value = GetCurrentUserInfo().m_AllRec;
                     // Fill opens the connection if it is closed and restores its state afterwards,
                     // so no explicit Open is needed.
                     DbAdapter.Fill(dt);
@@ -41,14 +41,14 @@ namespace DataAccess
         public static DataTable DayAndNightTotalReport()
         {
             DataTable dt = new DataTable();
-            if (m_DataType == DATABASE_TYPE.SQL_SERVER)
+            if (m_DataType == DataBaseType.SQLServer)
             {
                 using (SqlDataAdapter DbAdapter = new SqlDataAdapter())
                 {
                     DbAdapter.SelectCommand = new SqlCommand(DbConst.StoredProcedure.prcRep_DayAndNightTotal, (SqlConnection)GetConnection());
                     DbAdapter.SelectCommand.CommandType = CommandType.StoredProcedure;
-                    DbAdapter.SelectCommand.Parameters.Add(DbConst.Field.UserFlag, SqlDbType.BigInt).Value = GetCurrentUserInfo().m_Flag;
-                    DbAdapter.SelectCommand.Parameters.Add(DbConst.Field.IsAdmin, SqlDbType.Bit).Value = GetCurrentUserInfo().m_AllRec;
+                    DbAdapter.SelectCommand.Parameters.Add(DbConst.Param.UserFlag, SqlDbType.BigInt).Value = GetCurrentUserInfo().m_Flag;
+                    DbAdapter.SelectCommand.Parameters.Add(DbConst.Param.IsAdmin, SqlDbType.Bit).Value = GetCurrentUserInfo().m_AllRec;
                     DbAdapter.Fill(dt);
                 }
             }
@@ -61,14 +61,14 @@ namespace DataAccess
         public static DataTable StatusTotalReport()
         {
             DataTable dt = new DataTable();
-            if (m_DataType == DATABASE_TYPE.SQL_SERVER)
+            if (m_DataType == DataBaseType.SQLServer)
             {
                 using (SqlDataAdapter DbAdapter = new SqlDataAdapter())
                 {
                     DbAdapter.SelectCommand = new SqlCommand(DbConst.StoredProcedure.prcRep_StatusTotal, (SqlConnection)GetConnection());
                     DbAdapter.SelectCommand.CommandType = CommandType.StoredProcedure;
-                    DbAdapter.SelectCommand.Parameters.Add(DbConst.Field.UserFlag, SqlDbType.BigInt).Value = GetCurrentUserInfo().m_Flag;
-                    DbAdapter.SelectCommand.Parameters.Add(DbConst.Field.IsAdmin, SqlDbType.Bit).Value = GetCurrentUserInfo().m_AllRec;
+                    DbAdapter.SelectCommand.Parameters.Add(DbConst.Param.UserFlag, SqlDbType.BigInt).Value = GetCurrentUserInfo().m_Flag;
+                    DbAdapter.SelectCommand.Parameters.Add(DbConst.Param.IsAdmin, SqlDbType.Bit).Value = GetCurrentUserInfo().m_AllRec;
                     DbAdapter.Fill(dt);
                 }
             }
@@ -81,14 +81,14 @@ namespace DataAccess
         public static DataTable StatusAndTimeIntervalTotalReport()
         {
             DataTable dt = new DataTable();
-            if (m_DataType == DATABASE_TYPE.SQL_SERVER)
+            if (m_DataType == DataBaseType.SQLServer)
             {
                 using (SqlDataAdapter DbAdapter = new SqlDataAdapter())
                 {
                     DbAdapter.SelectCommand = new SqlCommand(DbConst.StoredProcedure.prcRep_StatusAndTimeIntervalTotal, (SqlConnection)GetConnection());
                     DbAdapter.SelectCommand.CommandType = CommandType.StoredProcedure;
-                    DbAdapter.SelectCommand.Parameters.Add(DbConst.Field.UserFlag, SqlDbType.BigInt).Value = GetCurrentUserInfo().m_Flag;
-                    DbAdapter.SelectCommand.Parameters.Add(DbConst.Field.IsAdmin, SqlDbType.Bit).Value = GetCurrentUserInfo().m_AllRec;
+                    DbAdapter.SelectCommand.Parameters.Add(DbConst.Param.UserFlag, SqlDbType.BigInt).Value = GetCurrentUserInfo().m_Flag;
+                    DbAdapter.SelectCommand.Parameters.Add(DbConst.Param.IsAdmin, SqlDbType.Bit).Value = GetCurrentUserInfo().m_AllRec;
                     DbAdapter.Fill(dt);
                 }
             }
@@ -101,14 +101,14 @@ namespace DataAccess
         public static DataTable TimeIntervalTotalReport()
         {
             DataTable dt = new DataTable();
-            if (m_DataType == DATABASE_TYPE.SQL_SERVER)
+            if (m_DataType == DataBaseType.SQLServer)
             {
                 using (SqlDataAdapter DbAdapter = new SqlDataAdapter())
                 {
                     DbAdapter.SelectCommand = new SqlCommand(DbConst.StoredProcedure.prcRep_TimeIntervalTotal, (SqlConnection)GetConnection());
                     DbAdapter.SelectCommand.CommandType = CommandType.StoredProcedure;
-                    DbAdapter.SelectCommand.Parameters.Add(DbConst.Field.UserFlag, SqlDbType.BigInt).Value = GetCurrentUserInfo().m_Flag;
-                    DbAdapter.SelectCommand.Parameters.Add(DbConst.Field.IsAdmin, SqlDbType.Bit).Value = GetCurrentUserInfo().m_AllRec;
+                    DbAdapter.SelectCommand.Parameters.Add(DbConst.Param.UserFlag, SqlDbType.BigInt).Value = GetCurrentUserInfo().m_Flag;
+                    DbAdapter.SelectCommand.Parameters.Add(DbConst.Param.IsAdmin, SqlDbType.Bit).Value = GetCurrentUserInfo().m_AllRec;
                     DbAdapter.Fill(dt);
                 }
             }

@@ -165,7 +165,7 @@ namespace DataAccess
                 // Only the first row of the table is saved, and a table with no rows throws. The
                 // row GUID is returned both when a new record is inserted and when an existing one
                 // is updated.
-                if (m_DataType == DataBaseType.SqlServer)
+                if (m_DataType == DataBaseType.SQLServer)
                 {
                     DataRow r = dt.Rows[0];
                     SqlConnection Conn = (SqlConnection)GetConnection();
@@ -286,7 +286,7 @@ namespace DataAccess
         public DataTable GetList()
         {
             DataSet GetListDS = new DataSet();
-            if (m_DataType == DataBaseType.SqlServer)
+            if (m_DataType == DataBaseType.SQLServer)
             {
                 SqlDataAdapter SqlDa = new SqlDataAdapter();
                 try
@@ -313,7 +313,7 @@ namespace DataAccess
         public DataTable GetDetailList(Guid g)
             {
                 DataSet DS;
-                if (m_DataType == DataBaseType.SqlServer)
+                if (m_DataType == DataBaseType.SQLServer)
                 {
                     SqlDataAdapter SelectAdapter = new SqlDataAdapter();
                     //	Prepare a SELECT command
@@ -369,7 +369,7 @@ namespace DataAccess
             public DataTable GetSeparateList(Guid g)
             {
                 DataSet DS;
-                if (m_DataType == DataBaseType.SqlServer)
+                if (m_DataType == DataBaseType.SQLServer)
                 {
                     SqlDataAdapter SelectAdapter = new SqlDataAdapter();
                     //	Prepare a SELECT command
@@ -420,7 +420,7 @@ namespace DataAccess
             public DataTable GetClassicSys(Guid g)
             {
                 DataSet DS;
-                if (m_DataType == DataBaseType.SqlServer)
+                if (m_DataType == DataBaseType.SQLServer)
                 {
                     SqlDataAdapter SelectAdapter = new SqlDataAdapter();
                     //	Prepare a SELECT command
@@ -476,7 +476,7 @@ namespace DataAccess
             public bool DeleteDetailList(Guid g)
             {
                 bool Result;
-                if (m_DataType == DataBaseType.SqlServer)
+                if (m_DataType == DataBaseType.SQLServer)
                 {
                     SqlConnection Conn = (SqlConnection)GetConnection();
                     SqlCommand cmd = new SqlCommand(DbConst.StoredProcedure.PrcAttendanceSys_DeleteDetail, Conn);
@@ -601,7 +601,7 @@ namespace DataAccess
 
             public static bool UpdateInsertClassicSys(Guid g, DataTable classicSysTbl)
             {
-                if (m_DataType == DataBaseType.SqlServer)
+                if (m_DataType == DataBaseType.SQLServer)
                 {
                     SqlConnection Conn = (SqlConnection)GetConnection();
 
@@ -699,7 +699,7 @@ namespace DataAccess
 
             public static bool CheckForInsert(String TableName, string fieldname, string fieldtext)
             {
-                if (m_DataType == DataBaseType.SqlServer)
+                if (m_DataType == DataBaseType.SQLServer)
                 {
                     bool BoolResult = false;
 
@@ -757,7 +757,7 @@ namespace DataAccess
             }
             public static bool CheckForUpdate(String TableName, string fieldname, string fieldtext, Guid g)
             {
-                if (m_DataType == DataBaseType.SqlServer)
+                if (m_DataType == DataBaseType.SQLServer)
                 {
                     bool BoolResult = false;
 
@@ -810,7 +810,7 @@ namespace DataAccess
             }
             public static DataTable GetAttSysList()
             {
-                if (m_DataType == DataBaseType.SqlServer)
+                if (m_DataType == DataBaseType.SQLServer)
                 {
 
                     SqlDataAdapter SelectAdapter = new SqlDataAdapter();
@@ -1005,7 +1005,7 @@ namespace DataAccess
 			public Guid UpdateInsert(DataRow r)
 			{
 				Guid G;
-                if (m_DataType == DataBaseType.SqlServer)
+                if (m_DataType == DataBaseType.SQLServer)
                 {
                     //*********************************
                     SqlConnection Conn = (SqlConnection)GetConnection();
@@ -1089,7 +1089,7 @@ namespace DataAccess
             public Guid InsertSeparate(DataRow r)
             {
                 Guid G;
-                if (m_DataType == DataBaseType.SqlServer)
+                if (m_DataType == DataBaseType.SQLServer)
                 {
                     //*********************************
                     SqlConnection Conn = (SqlConnection)GetConnection();
@@ -1215,7 +1215,7 @@ namespace DataAccess
 			// get list of table rows
 			public DataTable GetList(bool WithActualWork)
 			{
-                if (m_DataType == DataBaseType.SqlServer)
+                if (m_DataType == DataBaseType.SQLServer)
                 {
                     SqlDataAdapter SqlDa = new SqlDataAdapter();
                     DataSet ds = new DataSet();
@@ -1269,7 +1269,7 @@ namespace DataAccess
             // Retrieve First Actual Work Time State (Flag)
             public long GetFirstActualWorkTimeState()
             {
-                if (m_DataType == DataBaseType.SqlServer)
+                if (m_DataType == DataBaseType.SQLServer)
                 {
                     SqlDataAdapter SqlDa = new SqlDataAdapter();
                     DataSet ds = new DataSet();
@@ -1332,7 +1332,7 @@ namespace DataAccess
             // Retrieve Params List
             public DataTable GetParamsList(Guid calcTemplateGUID)
             {
-                if (m_DataType == DataBaseType.SqlServer)
+                if (m_DataType == DataBaseType.SQLServer)
                 {
                     SqlDataAdapter SqlDa = new SqlDataAdapter();
                     DataSet ds = new DataSet();
@@ -1472,7 +1472,7 @@ namespace DataAccess
             // retreive params list
             public DataTable GetParamsList()
             {
-                if (m_DataType == DataBaseType.SqlServer)
+                if (m_DataType == DataBaseType.SQLServer)
                 {
                     SqlDataAdapter SqlDa = new SqlDataAdapter();
                     DataSet ds = new DataSet();
@@ -1506,7 +1506,7 @@ namespace DataAccess
             // Retrieve Calc Templates List
             public static CalcTemplateCollection GetCalcTemplateList()
             {
-                if (m_DataType == DataBaseType.SqlServer)
+                if (m_DataType == DataBaseType.SQLServer)
                 {
                     SqlDataAdapter SqlDa = new SqlDataAdapter();
                     DataSet ds = new DataSet();
@@ -1576,7 +1576,7 @@ namespace DataAccess
             }
             public static bool CreateFirstCalcTemplate()
             {
-                if (m_DataType == DataBaseType.SqlServer)
+                if (m_DataType == DataBaseType.SQLServer)
                 {
                     try
                     {
@@ -1621,7 +1621,7 @@ namespace DataAccess
             }
             public static bool CreateNewCalcTemplateByName(string newNam)
             {
-                if (m_DataType == DataBaseType.SqlServer)
+                if (m_DataType == DataBaseType.SQLServer)
                 {
                     try
                     {
@@ -1685,7 +1685,7 @@ SELECT
             }
             public static Guid CreateNewCalcTemplate(string Name)
             {
-                if (m_DataType == DataBaseType.SqlServer)
+                if (m_DataType == DataBaseType.SQLServer)
                 {
                     try
                     {
@@ -1711,7 +1711,7 @@ SELECT
            
             public DataTable GetStatesListOfParam(Guid g, Guid CalcTemplateGUID)
             {
-                if (m_DataType == DataBaseType.SqlServer)
+                if (m_DataType == DataBaseType.SQLServer)
                 {
                     SqlDataAdapter SqlDa = new SqlDataAdapter();
                     DataSet ds = new DataSet();

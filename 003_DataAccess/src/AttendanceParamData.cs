@@ -3,7 +3,6 @@ using System.Data;
 using System.Data.Sql;
 using System.Data.SqlClient;
 using System.Data.OracleClient;
-using dbOperationHelper;
 
 namespace DataAccess {
     /// <summary>
@@ -535,6 +534,19 @@ namespace DataAccess {
         }
 
         /// <summary>
+        /// AttParamCalcTemplate.CalcType values as the result sheet reads them: 0 sums the cells
+        /// holding every required state, 1 counts days with a matching cell, 2 counts days whose
+        /// cells all match, 4 sums lateness and 5 early leave.
+        /// </summary>
+        public static class ParamNodeCalcType {
+            public const int NoCalc = 0;
+            public const int SumDayState = 1;
+            public const int SumDayValue = 2;
+            public const int InRangeSum = 4;
+            public const int OutRangeSum = 5;
+        }
+
+        /// <summary>
         /// The underlying numbers are stored in the Around column, so new members must go at the
         /// end. Arround15 to Arround500 were placed after Arround1000 and keep numbers 10 to 13.
         /// </summary>
@@ -600,7 +612,7 @@ namespace DataAccess {
         /// when none matches or a SqlException occurs.
         /// </summary>
         public static AttendanceParamNode GetAttendanceParamsList ( Guid Guid ) {
-            if ( m_DataType == ServerType.SQLServer ) {
+            if ( m_DataType == DataBaseType.SQLServer ) {
  
                 SqlCommand cmd = new SqlCommand ( "", (SqlConnection) BaseClass.GetConnection () );
                 cmd.CommandType = CommandType.Text;
@@ -699,7 +711,7 @@ namespace DataAccess {
         //HRMS - Daily attendance
         public static AttendanceParamNode GetAttendanceParamsList(string name)
         {
-            if (m_DataType == ServerType.SQLServer)
+            if (m_DataType == DataBaseType.SQLServer)
             {
 
                 SqlCommand cmd = new SqlCommand("", (SqlConnection)BaseClass.GetConnection());
@@ -808,7 +820,7 @@ namespace DataAccess {
 		// HRMS - Daily attendance
 		public static AttendanceParamNode GetAttendanceParamsListdaily ( string name )
 		{
-            if (m_DataType == ServerType.SQLServer)
+            if (m_DataType == DataBaseType.SQLServer)
             {
 
                 SqlCommand cmd = new SqlCommand("", (SqlConnection)BaseClass.GetConnection());
@@ -921,7 +933,7 @@ namespace DataAccess {
         /// </summary>
         public static AttendanceParamNodeCollection GetAttendanceParamsListe()
         {
-            if ( m_DataType == ServerType.SQLServer ) {
+            if ( m_DataType == DataBaseType.SQLServer ) {
 	            AttendanceParamNodeCollection attNodeCol = new AttendanceParamNodeCollection();
 
                 SqlCommand cmd = new SqlCommand ( "", (SqlConnection) BaseClass.GetConnection () );
@@ -1024,7 +1036,7 @@ namespace DataAccess {
 		// HRMS - Daily attendance
         public static AttendanceParamNodeCollection GetAttendanceParamsListdaily()
         {
-            if ( m_DataType == ServerType.SQLServer ) {
+            if ( m_DataType == DataBaseType.SQLServer ) {
 
 	            AttendanceParamNodeCollection attNodeCol = new AttendanceParamNodeCollection();
 
@@ -1149,7 +1161,7 @@ namespace DataAccess {
         /// user's browse rights.
         /// </summary>
         public static AttendanceParamNodeCollection GetAttendanceParamsListEmpCard ( ) {
-            if ( m_DataType == ServerType.SQLServer ) {
+            if ( m_DataType == DataBaseType.SQLServer ) {
 	            AttendanceParamNodeCollection attNodeCol = new AttendanceParamNodeCollection();
 
                 SqlCommand cmd = new SqlCommand ( "", (SqlConnection) BaseClass.GetConnection () );
@@ -1246,7 +1258,7 @@ namespace DataAccess {
         /// </summary>
         public static AttendanceParamNodeCollection GetAttendanceParamsList()
         {
-            if ( m_DataType == ServerType.SQLServer ) {
+            if ( m_DataType == DataBaseType.SQLServer ) {
 
 	            AttendanceParamNodeCollection attNodeCol = new AttendanceParamNodeCollection();
 
@@ -1324,7 +1336,7 @@ namespace DataAccess {
         /// types appears twice.
         /// </summary>
         public static AttendanceParamNodeCollection GetAttendanceParamsListWithType() {
-            if ( m_DataType == ServerType.SQLServer ) {
+            if ( m_DataType == DataBaseType.SQLServer ) {
 	            AttendanceParamNodeCollection attNodeCol = new AttendanceParamNodeCollection();
 
                 SqlCommand cmd = new SqlCommand ( "", (SqlConnection) BaseClass.GetConnection () );
@@ -1401,7 +1413,7 @@ namespace DataAccess {
         /// the SecFunc table lets them browse.
         /// </summary>
         public static AttendanceParamNodeCollection GetCustomParamsList() {
-            if ( m_DataType == ServerType.SQLServer ) {
+            if ( m_DataType == DataBaseType.SQLServer ) {
 	            AttendanceParamNodeCollection attNodeCol = new AttendanceParamNodeCollection();
 
                 SqlCommand cmd = new SqlCommand ( "", (SqlConnection) BaseClass.GetConnection () );
@@ -1501,7 +1513,7 @@ where Options & 2 <> 0 Order by len(ap.Code)asc, ap.code asc" ;
         /// </summary>
         public static AttendanceParamNodeCollection GetLoanParamsList() {
 
-            if ( m_DataType == ServerType.SQLServer ) {
+            if ( m_DataType == DataBaseType.SQLServer ) {
 	            AttendanceParamNodeCollection attNodeCol = new AttendanceParamNodeCollection();
 
                 SqlCommand cmd = new SqlCommand ( "", (SqlConnection) BaseClass.GetConnection () );
@@ -1573,7 +1585,7 @@ where Options & 2 <> 0 Order by len(ap.Code)asc, ap.code asc" ;
         /// </summary>
         public static AttendanceParamNodeCollection GetSalaryParamsList()
         {
-            if ( m_DataType == ServerType.SQLServer ) {
+            if ( m_DataType == DataBaseType.SQLServer ) {
 	            AttendanceParamNodeCollection attNodeCol = new AttendanceParamNodeCollection();
 
                 SqlCommand cmd = new SqlCommand ( "", (SqlConnection) BaseClass.GetConnection () );
@@ -1623,7 +1635,7 @@ where Options & 2 <> 0 Order by len(ap.Code)asc, ap.code asc" ;
         /// Returns an empty node, with Guid.Empty, when the GUID is not found, never null.
         /// </summary>
         public static AttendanceParamNode GetAttendanceParamNode ( Guid g ) {
-            if ( m_DataType == ServerType.SQLServer ) {
+            if ( m_DataType == DataBaseType.SQLServer ) {
 
                 SqlCommand cmd = new SqlCommand ( "", (SqlConnection) BaseClass.GetConnection () );
                 cmd.CommandType = CommandType.Text;
@@ -1694,7 +1706,7 @@ where Options & 2 <> 0 Order by len(ap.Code)asc, ap.code asc" ;
         //internal function for coupon. geting List off coupons
         public static System.Collections.ArrayList GetCouponsList1(Guid tempguid,int type)
         {
-            if ( m_DataType == ServerType.SQLServer ) {
+            if ( m_DataType == DataBaseType.SQLServer ) {
 
                 System.Collections.ArrayList cpNodeCol = new System.Collections.ArrayList ();
 
@@ -1770,7 +1782,7 @@ where Options & 2 <> 0 Order by len(ap.Code)asc, ap.code asc" ;
         /// </summary>
         public static System.Collections.ArrayList GetCouponsList ( int Type = 0 ) {
 
-            if ( m_DataType == ServerType.SQLServer ) {
+            if ( m_DataType == DataBaseType.SQLServer ) {
 
                 System.Collections.ArrayList cpNodeCol = new System.Collections.ArrayList ();
 
@@ -1886,7 +1898,7 @@ where Options & 2 <> 0 Order by len(ap.Code)asc, ap.code asc" ;
         /// </summary>
         public static System.Collections.ArrayList GetEmpInfoDesignList()
         {
-            if ( m_DataType == ServerType.SQLServer ) {
+            if ( m_DataType == DataBaseType.SQLServer ) {
 
                 System.Collections.ArrayList cpNodeCol = new System.Collections.ArrayList ();
 
@@ -1948,7 +1960,7 @@ where Options & 2 <> 0 Order by len(ap.Code)asc, ap.code asc" ;
                 return 0;
             }
 
-            if (m_DataType == ServerType.SQLServer) {
+            if (m_DataType == DataBaseType.SQLServer) {
 
                 double value = 0;
 
@@ -2003,7 +2015,7 @@ where Options & 2 <> 0 Order by len(ap.Code)asc, ap.code asc" ;
         /// </summary>
         public static double GetLastCustomParamValueOfEmployee(Guid paramGUID, Guid EmpGUID, DateTime date ) 
         {
-            if ( m_DataType == ServerType.SQLServer ) {
+            if ( m_DataType == DataBaseType.SQLServer ) {
 
                 double value = 0;
 
@@ -2048,7 +2060,7 @@ where Options & 2 <> 0 Order by len(ap.Code)asc, ap.code asc" ;
         /// </summary>
         public static double GetParamValueOfEmployeeOfPrevMonth(Guid paramGUID, Guid MonthGUID, Guid EmpGUID, out bool isAvailable) {
 
-            if ( m_DataType == ServerType.SQLServer ) {
+            if ( m_DataType == DataBaseType.SQLServer ) {
 
                 double value = 0;
 
@@ -2091,7 +2103,7 @@ where Options & 2 <> 0 Order by len(ap.Code)asc, ap.code asc" ;
         /// </summary>
         public static double GetParamValueOfEmployeeOfPeriod(Guid paramGUID, Guid EmpGUID, DateTime FromDate, DateTime ToDate) {
 
-            if ( m_DataType == ServerType.SQLServer ) {
+            if ( m_DataType == DataBaseType.SQLServer ) {
 
                 double value = 0;
 
@@ -2137,7 +2149,7 @@ where
         /// Same contract as the monthly custom value, read from the daily procedure.
         /// </summary>
         public static double GetDailyCustomParamValueOfEmployee(Guid paramGUID, Guid MonthGUID, Guid EmpGUID, out bool isAvailable) {
-            if ( m_DataType == ServerType.SQLServer ) {
+            if ( m_DataType == DataBaseType.SQLServer ) {
 
 
                 double value = 0;
@@ -2186,7 +2198,7 @@ where
         /// Same contract, read from the global parameter procedure.
         /// </summary>
         public static double GetGlobalParamValueOfEmployee(Guid paramGUID, Guid MonthGUID, Guid EmpGUID, out bool isAvailable) {
-            if ( m_DataType == ServerType.SQLServer ) {
+            if ( m_DataType == DataBaseType.SQLServer ) {
                 double value = 0;
 
                 SqlCommand cmd = new SqlCommand ( "", (SqlConnection) BaseClass.GetConnection () );
@@ -2235,7 +2247,7 @@ where
         /// Number 2 on SQL Server and 1 on Oracle.
         /// </summary>
         private static int MaxNumber () {
-            if ( m_DataType == ServerType.SQLServer ) {
+            if ( m_DataType == DataBaseType.SQLServer ) {
                 int res = 0;
                 SqlCommand cmd = new SqlCommand("", (SqlConnection)BaseClass.GetConnection());
                 cmd.CommandType = CommandType.Text;
@@ -2435,7 +2447,7 @@ where
         /// transaction, so a failure part-way leaves the rows already written in place.
         /// </summary>
         public static void InsertAddendanceParam(AttendanceParamNode node, OperatorParamCollection ops, Guid CalcTemplate, ParamLevelNode[] PLNC, Formula formula = null ) {
-            if ( m_DataType == ServerType.SQLServer ) {
+            if ( m_DataType == DataBaseType.SQLServer ) {
                 // The new Number is one more than the current maximum, read before the insert. Two
                 // inserts at the same time can both read the same maximum.
                 int num = MaxNumber() + 1;
@@ -2589,7 +2601,7 @@ where
         // internal function for coupon.Save new designcoupon.
         public static void Insertnewdesign(CouponNode cn) {
 
-            if ( m_DataType == ServerType.SQLServer ) {
+            if ( m_DataType == DataBaseType.SQLServer ) {
                 int num = designnextnum();
 
                 SqlCommand cmd = new SqlCommand("", (SqlConnection)BaseClass.GetConnection());
@@ -2623,7 +2635,7 @@ where
         // internal function for coupon.Save new designcoupondetail.
         public static void Insertnewdesigndetail(CouponDataRow cdr) {
 
-            if ( m_DataType == ServerType.SQLServer ) {
+            if ( m_DataType == DataBaseType.SQLServer ) {
                 SqlCommand cmd = new SqlCommand("", (SqlConnection)BaseClass.GetConnection());
                 cmd.CommandType = CommandType.Text;
 
@@ -2691,7 +2703,7 @@ where
                 Deletedesigndetail ( cd.CouD );
             }
 
-            if ( m_DataType == ServerType.SQLServer ) {
+            if ( m_DataType == DataBaseType.SQLServer ) {
                 SqlCommand cmd = new SqlCommand("", (SqlConnection)BaseClass.GetConnection());
                 cmd.CommandType = CommandType.Text;
                 cmd.CommandText = "delete  from coupondesign where GUID='" + designguid.ToString() + "'";
@@ -2735,7 +2747,7 @@ where
                 DeleteEmpInfoDesignDetail ( cd );
             }
 
-            if ( m_DataType == ServerType.SQLServer ) {
+            if ( m_DataType == DataBaseType.SQLServer ) {
                 SqlCommand cmd = new SqlCommand("", (SqlConnection)BaseClass.GetConnection());
                 cmd.CommandType = CommandType.Text;
                 cmd.CommandText = "delete  from EmpInfoDesignRep where GUID='" + designguid.ToString() + "'";
@@ -2755,7 +2767,7 @@ where
         //internal function for coupon.delete coupondesigndetail
         public static void Deletedesigndetail(CouponDataRow cdr)
         {
-            if ( m_DataType == ServerType.SQLServer ) {
+            if ( m_DataType == DataBaseType.SQLServer ) {
                 SqlCommand cmd = new SqlCommand("", (SqlConnection)BaseClass.GetConnection());
                 cmd.CommandType = CommandType.Text;
 
@@ -2785,7 +2797,7 @@ where
         //internal function for coupon.delete EmpInfoDesignDetail
         public static void DeleteEmpInfoDesignDetail(CouponDataRow cdr)
         {
-            if ( m_DataType == ServerType.SQLServer ) {
+            if ( m_DataType == DataBaseType.SQLServer ) {
                 SqlCommand cmd = new SqlCommand("", (SqlConnection)BaseClass.GetConnection());
                 cmd.CommandType = CommandType.Text;
 
@@ -2811,7 +2823,7 @@ where
         //internal function for coupon.delete coupondesigncoldetail
         public static void Deletedesigncoldetail(CouponDataRow cdr)
         {
-            if ( m_DataType == ServerType.SQLServer ) {
+            if ( m_DataType == DataBaseType.SQLServer ) {
                 SqlCommand cmd = new SqlCommand("", (SqlConnection)BaseClass.GetConnection());
                 cmd.CommandType = CommandType.Text;
                 cmd.CommandText = "delete  from coupondesigncoldetail where parentGUID='" + cdr.GUID.ToString() + "'";
@@ -2830,7 +2842,7 @@ where
         
         // internal function for coupon.Save new coupondesigncoldetail.
         public static void InsertnewColDesigndetail(CouponDataRow cdr) {
-            if ( m_DataType == ServerType.SQLServer ) {
+            if ( m_DataType == DataBaseType.SQLServer ) {
                 SqlCommand cmd = new SqlCommand("", (SqlConnection)BaseClass.GetConnection());
                 cmd.CommandType = CommandType.Text;
 
@@ -2855,7 +2867,7 @@ where
         // internal function for coupon.Save new coupondesignheight and width.
         public static void updatDesigndetail(int width,int height,Guid desin)
         {
-            if ( m_DataType == ServerType.SQLServer ) {
+            if ( m_DataType == DataBaseType.SQLServer ) {
                 SqlCommand cmd = new SqlCommand("", (SqlConnection)BaseClass.GetConnection());
                 cmd.CommandType = CommandType.Text;
 
@@ -2951,7 +2963,7 @@ where
         /// internal function for coupon.getcouponDetails
         /// </summary>
         public static System.Collections.ArrayList GetEmpInfoDesignDetails ( Guid parentGuid ) {
-            if ( m_DataType == ServerType.SQLServer ) {
+            if ( m_DataType == DataBaseType.SQLServer ) {
 
                 System.Collections.ArrayList cdCol = new System.Collections.ArrayList ();
                 DataInfoDesignDataRow cd;
@@ -3075,7 +3087,7 @@ where
         /// wholesale. No transaction wraps the steps.
         /// </summary>
         public static void UpdateAddendanceParam(AttendanceParamNode node, OperatorParamCollection ops, Guid CalcTemplate, ParamLevelNode[] PLNC, Formula formula = null) {
-            if ( m_DataType == ServerType.SQLServer ) {
+            if ( m_DataType == DataBaseType.SQLServer ) {
                 SqlCommand cmd = new SqlCommand ( "", (SqlConnection) BaseClass.GetConnection () );
                 try {
                     cmd.CommandType = CommandType.Text;
@@ -3252,7 +3264,7 @@ where
         /// </summary>
         public static void Delete(string TableName,Guid g)
         {
-            if ( m_DataType == ServerType.SQLServer ) {
+            if ( m_DataType == DataBaseType.SQLServer ) {
 
                 SqlTransaction Mytrans = ((SqlConnection)BaseClass.GetConnection()).BeginTransaction();
                 string sqlqu = "DELETE " + TableName + " ";
@@ -3305,7 +3317,7 @@ where
         /// stays at its constructor defaults.
         /// </summary>
         public static AttendanceParamNode GetRec(Guid g, Guid CalcTemplateGUID) {
-            if ( m_DataType == ServerType.SQLServer ) {
+            if ( m_DataType == DataBaseType.SQLServer ) {
 
 	            AttendanceParamNode att = new AttendanceParamNode();
 
@@ -3579,7 +3591,7 @@ where
         public static OperatorParamCollection GetOperators(Guid g, Guid CalcTemplateGUID) {
             OperatorParamCollection oCol = new OperatorParamCollection();
 
-            if ( m_DataType == ServerType.SQLServer ) {
+            if ( m_DataType == DataBaseType.SQLServer ) {
                 SqlCommand cmd = new SqlCommand("", (SqlConnection)BaseClass.GetConnection());
                 cmd.CommandType = CommandType.Text;
                 cmd.CommandText = "select d.Operator, d.AttParamGUID, d.Value, a.Code, a.Name, a.LatinName ";
@@ -3657,7 +3669,7 @@ where
         /// and Oracle also gives null.
         /// </summary>
         public static DataTable GetValueLevels(Guid g,Guid CalcTemplateGUID) {
-            if ( m_DataType == ServerType.SQLServer ) {
+            if ( m_DataType == DataBaseType.SQLServer ) {
                 SqlCommand cmd = new SqlCommand("", (SqlConnection)BaseClass.GetConnection());
                 cmd.CommandType = CommandType.Text;
                 string sql = "SELECT L.*FROM paramvaluelevels AS L "+
@@ -3689,7 +3701,7 @@ where
         /// month-day-year. A missing row gives 0.
         /// </summary>
         public static double GetDayEmpAttendanceParamValue(Guid empGUID, Guid attendanceParamGUID, DateTime date) {
-            if ( m_DataType == ServerType.SQLServer ) {
+            if ( m_DataType == DataBaseType.SQLServer ) {
                 SqlCommand cmd = new SqlCommand("", (SqlConnection)BaseClass.GetConnection());
                 cmd.CommandType = CommandType.Text;
                 string sql = "SELECT Value FROM EmpCustomParamDaily where EmpGUID = '" + empGUID.ToString() + "' AND ParamGUID = '" +attendanceParamGUID.ToString()+"' AND Date = '"+date.ToString ("MM-dd-yyyy")+"' ";
@@ -3722,7 +3734,7 @@ where
         public static string GetParamName(Guid g) {
             string res = "";
 
-            if ( m_DataType == ServerType.SQLServer ) {
+            if ( m_DataType == DataBaseType.SQLServer ) {
                 SqlCommand cmd = new SqlCommand("", (SqlConnection)BaseClass.GetConnection());
                 cmd.CommandType = CommandType.Text;
 
@@ -3786,7 +3798,7 @@ where
         /// </summary>
         public static Guid InsertMonthEmpAttendanceParam (System.Data.DataRow r)
         {
-            if ( m_DataType == ServerType.SQLServer )
+            if ( m_DataType == DataBaseType.SQLServer )
             {
                 SqlConnection conn = (SqlConnection) BaseClass.GetConnection();
                 SqlCommand cmd = new SqlCommand(DbConst.StoredProcedure.PrcMonthEmpAttendanceParam_Insert, conn );
@@ -3823,7 +3835,7 @@ where
         //HRMS
         public static Guid InsertDayEmpAttendanceParam(System.Data.DataRow r)
         {
-            if (m_DataType == ServerType.SQLServer)
+            if (m_DataType == DataBaseType.SQLServer)
             {
                 SqlConnection conn = (SqlConnection)BaseClass.GetConnection();
                 SqlCommand cmd = new SqlCommand(DbConst.StoredProcedure.PrcDayEmpAttendanceParam_Insert, conn);
@@ -3862,7 +3874,7 @@ where
         //HRMS
         public static bool DeleteEmpAttendanceParam (Guid EmpGUID, Guid MonthGUID)
         {
-            if ( m_DataType == ServerType.SQLServer )
+            if ( m_DataType == DataBaseType.SQLServer )
             {
                 SqlConnection conn = (SqlConnection) BaseClass.GetConnection();
                 SqlCommand cmd = new SqlCommand(DbConst.StoredProcedure.prcMonthEmpAttendanceParam_DeleteAll, conn );
@@ -3896,7 +3908,7 @@ where
         //HRMS
         public static bool DeleteMonthAttParamResult ( Guid monthGUID )
         {
-            if ( m_DataType == ServerType.SQLServer )
+            if ( m_DataType == DataBaseType.SQLServer )
             {
                 SqlConnection conn = (SqlConnection) BaseClass.GetConnection();
                 SqlCommand cmd = new SqlCommand("DELETE MonthEmpAttendanceParam WHERE MonthGUID = '"+monthGUID.ToString() + "'", conn);
@@ -3929,7 +3941,7 @@ where
 		// HRMS
         public static bool DeleteMonthLoanInstallment(Guid monthGUID)
         {
-            if (m_DataType == ServerType.SQLServer)
+            if (m_DataType == DataBaseType.SQLServer)
             {
                 SqlConnection conn = (SqlConnection)BaseClass.GetConnection();
                 SqlCommand cmd = new SqlCommand("DELETE LoanInstallment WHERE MonthGUID = '" + monthGUID.ToString() + "'", conn);
@@ -3964,7 +3976,7 @@ where
             string start = startDate.ToString ("MM-dd-yyyy", format);
             string end = endDate.ToString("MM-dd-yyyy", format);
            
-            if (m_DataType == ServerType.SQLServer)
+            if (m_DataType == DataBaseType.SQLServer)
             {
                 SqlConnection conn = (SqlConnection)BaseClass.GetConnection();
                 SqlCommand cmd = new SqlCommand("DELETE DayEmpAttendanceParam WHERE Date Between '"+start+"' AND '"+end+"'", conn);
@@ -3991,7 +4003,7 @@ where
         //HRMS
         public static bool DeleteMonthAttParamResult(Guid monthGUID, Guid EmpGUID)
         {
-            if (m_DataType == ServerType.SQLServer)
+            if (m_DataType == DataBaseType.SQLServer)
             {
                 SqlConnection conn = (SqlConnection)BaseClass.GetConnection();
                 SqlCommand cmd = new SqlCommand("DELETE MonthEmpAttendanceParam WHERE MonthGUID = @MonthGUID and EmpGUID = @EmpGUID", conn);
@@ -4099,7 +4111,7 @@ where
         {
             DataSet ds = new DataSet();
 
-            if ( m_DataType == ServerType.SQLServer )
+            if ( m_DataType == DataBaseType.SQLServer )
             {
                 SqlConnection conn = (SqlConnection) BaseClass.GetConnection();
                 SqlCommand cmd = new SqlCommand(DbConst.StoredProcedure.prc_AttendanceParamReport, conn );

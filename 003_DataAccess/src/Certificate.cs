@@ -32,7 +32,7 @@ namespace DataAccess
 
         public static void UpdateInsertCertificate(DataRow r)
         {
-            if ((DataType)m_DataType == DataType.ServerBase)
+            if (m_DataType == DataBaseType.SQLServer)
             {
                 SqlConnection conn = (SqlConnection)GetConnection();
                 SqlCommand Cmd = new SqlCommand(DbConst.StoredProcedure.prcCertificate_UpdateInsert, conn);

@@ -101,7 +101,7 @@ namespace DataAccess
 		{
 			DataSet ds = new DataSet();
 			//Открываем соединение
-			if(m_DataType == EnumDataType.MsSql)
+			if(m_DataType == DataBaseType.SQLServer)
 			{	//MS SQL
 				SqlConnection SqlConn = (SqlConnection)GetConnection(); 
 				// SQL Server specific
@@ -157,7 +157,7 @@ namespace DataAccess
 		{
 			//Обновляем запись
 			System.Guid gResult;
-			if(m_DataType == EnumDataType.MsSql)
+			if(m_DataType == DataBaseType.SQLServer)
 			{//MS SQL
 				// Only Rows[0] is saved; ds must hold a table named DbConst.Tables.Class with at
 				// least one row, or this throws before any transaction starts.

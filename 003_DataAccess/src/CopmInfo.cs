@@ -101,7 +101,7 @@ namespace DataAccess
             {
                 DataSet ds = new DataSet("PFfv");
                 SqlCommand cmd = new
-                               SqlCommand(str1, GetConnection());
+                               SqlCommand(str1, (SqlConnection)GetConnection());
                 cmd.CommandType = CommandType.Text;
                 // Parameter order does not matter, since parameters bind by name.
                 AddCompParameters(cmd, filed, CompFields);
@@ -174,7 +174,7 @@ namespace DataAccess
             {
                 DataSet ds = new DataSet("PFfv");
                 SqlCommand cmd = new
-                               SqlCommand(str1, GetConnection());
+                               SqlCommand(str1, (SqlConnection)GetConnection());
                 cmd.CommandType = CommandType.Text;
                 // UpdateFields leaves out @Number, which this statement does not use.
                 AddCompParameters(cmd, filed, UpdateFields);
@@ -197,7 +197,7 @@ namespace DataAccess
         /// </summary>
         public static DataRow GetRec(Guid GUID)
         {
-            if (m_DataType == enmDataType.SQLServer)
+            if (m_DataType == DataBaseType.SQLServer)
             {
                 try
                 {
@@ -205,7 +205,7 @@ namespace DataAccess
                    
                     SqlCommand cmd1 = new
                      SqlCommand("SELECT * FROM CompInfo WHERE GUID = '"
-                     + GUID.ToString() + "'", GetConnection());
+                     + GUID.ToString() + "'", (SqlConnection)GetConnection());
                     cmd1.CommandType = CommandType.Text;
                     SqlDataAdapter dataAdapter1 = new SqlDataAdapter();
                     dataAdapter1.SelectCommand = cmd1;
@@ -226,14 +226,14 @@ namespace DataAccess
         /// </summary>
         public static DataTable isuniqe(string code,string name)
         {
-            if (m_DataType == enmDataType.SQLServer)
+            if (m_DataType == DataBaseType.SQLServer)
             {
                 try
                 {
                     DataSet ds = new DataSet("pf");
                    
                     SqlCommand cmd1 = new
-                     SqlCommand("SELECT * FROM CompInfo WHERE Name = @name or Code = @code", GetConnection());
+                     SqlCommand("SELECT * FROM CompInfo WHERE Name = @name or Code = @code", (SqlConnection)GetConnection());
                     cmd1.CommandType = CommandType.Text;
                     // A null argument is sent as "", so it matches rows that store an empty name
                     // or code.
@@ -264,7 +264,7 @@ namespace DataAccess
                 DataSet ds = new DataSet("delPFTf");
                 SqlCommand cmd = new
                                SqlCommand("DELETE FROM [CompInfo] WHERE GUID = '" + compguid + "'"
-                               , GetConnection());
+                               , (SqlConnection)GetConnection());
                 cmd.CommandType = CommandType.Text;
                 SqlDataAdapter da = new SqlDataAdapter();
                 da.SelectCommand = cmd;
@@ -287,7 +287,7 @@ namespace DataAccess
         /// </summary>
         public static int GetMaxNum()
         {
-            if (m_DataType == enmDataType.SQLServer)
+            if (m_DataType == DataBaseType.SQLServer)
             {
                 try
                 {
@@ -295,7 +295,7 @@ namespace DataAccess
 
                     SqlCommand cmd1 = new
                      SqlCommand("SELECT MAX(number) as number FROM CompInfo "
-                     , GetConnection());
+                     , (SqlConnection)GetConnection());
                     cmd1.CommandType = CommandType.Text;
                     SqlDataAdapter dataAdapter1 = new SqlDataAdapter();
                     dataAdapter1.SelectCommand = cmd1;
@@ -319,14 +319,14 @@ namespace DataAccess
         /// </summary>
         public static DataRow Getfield()
         {
-            if (m_DataType == enmDataType.SQLServer)
+            if (m_DataType == DataBaseType.SQLServer)
             {
                 try
                 {
                     DataSet ds = new DataSet("pf");
                    
                     SqlCommand cmd1 = new
-                     SqlCommand("SELECT * FROM CompInfo WHERE GUID = 0x00", GetConnection());
+                     SqlCommand("SELECT * FROM CompInfo WHERE GUID = 0x00", (SqlConnection)GetConnection());
                     cmd1.CommandType = CommandType.Text;
                     SqlDataAdapter dataAdapter1 = new SqlDataAdapter();
                     dataAdapter1.SelectCommand = cmd1;

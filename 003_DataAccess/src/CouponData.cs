@@ -50,7 +50,7 @@ namespace DataAccess
 		public static DataTable GetCouponDesignDetail(Guid g)
 		{
 			DataTable dataTable = new DataTable();
-			if (m_DataType == DataType.Sql)
+			if (m_DataType == DataBaseType.SQLServer)
 			{
 				SqlDataAdapter sqlDataAdapter = new SqlDataAdapter("", (SqlConnection)GetConnection());
 				sqlDataAdapter.SelectCommand.CommandText = "select * FROM CouponDesignDetail WHERE ParentGUID = '" + g.ToString() + "' ORDER BY Number";
@@ -74,7 +74,7 @@ namespace DataAccess
 		public static DataTable GetCouponDesignTableDetail(Guid tableGUID)
 		{
 			DataTable dataTable = new DataTable();
-			if (m_DataType == DataType.Sql)
+			if (m_DataType == DataBaseType.SQLServer)
 			{
 				SqlDataAdapter sqlDataAdapter = new SqlDataAdapter("", (SqlConnection)GetConnection());
 				sqlDataAdapter.SelectCommand.CommandText = "select * FROM CouponDesignColDetail WHERE ParentGUID = '" + tableGUID.ToString() + "' ORDER BY Number";
@@ -95,7 +95,7 @@ namespace DataAccess
 		public static DataTable GetCouponDesignList()
 		{
 			DataTable dataTable = new DataTable();
-			if (m_DataType == DataType.Sql)
+			if (m_DataType == DataBaseType.SQLServer)
 			{
 				SqlDataAdapter sqlDataAdapter = new SqlDataAdapter("", (SqlConnection)GetConnection());
 				sqlDataAdapter.SelectCommand.CommandText = "select * FROM CouponDesign ORDER BY Number";
@@ -119,7 +119,7 @@ namespace DataAccess
 		public static DataTable GetCouponEmpMonthInfo(Guid empGUID, Guid monthGUID)
 		{
 			DataTable dataTable = new DataTable();
-			if (m_DataType == DataType.Sql)
+			if (m_DataType == DataBaseType.SQLServer)
 			{
 				SqlDataAdapter sqlDataAdapter = new SqlDataAdapter("", (SqlConnection)GetConnection());
 				sqlDataAdapter.SelectCommand.CommandText = "select ";
@@ -172,7 +172,7 @@ namespace DataAccess
 		public static DataTable GetCouponMonthParamsValueList(Guid empGUID, Guid monthGUID)
 		{
 			DataTable dataTable = new DataTable();
-			if (m_DataType == DataType.Sql)
+			if (m_DataType == DataBaseType.SQLServer)
 			{
 				SqlDataAdapter sqlDataAdapter = new SqlDataAdapter("", (SqlConnection)GetConnection());
 				sqlDataAdapter.SelectCommand.CommandText = "select ";

@@ -336,7 +336,7 @@ namespace DataAccess
         {
             DataTable dtCurrency = new DataTable("Cur");
 
-            if (BaseClass.m_DataType == SqlDataType.SQLServer)
+            if (BaseClass.m_DataType == DataBaseType.SQLServer)
             {
                 SqlDataAdapter daCurrencies = new SqlDataAdapter();
                 SqlCommand myAccessCommand = new SqlCommand();
@@ -362,7 +362,7 @@ namespace DataAccess
         {
             DataTable dtCurrency = new DataTable("Cur");
 
-            if (BaseClass.m_DataType == SqlDataType.SQLServer)
+            if (BaseClass.m_DataType == DataBaseType.SQLServer)
             {
                 SqlDataAdapter daCurrencies = new SqlDataAdapter();
                 SqlCommand myAccessCommand = new SqlCommand();
@@ -389,7 +389,7 @@ namespace DataAccess
         {
             DataTable dtSalTran = new DataTable("CurrDet");
 
-            if (m_DataType == SqlDataType.SQLServer)
+            if (m_DataType == DataBaseType.SQLServer)
             {
                 SqlDataAdapter daContacts = new SqlDataAdapter();
                 // Qty is cast to float so the column is writable as a number in the returned table

@@ -15,14 +15,14 @@ namespace DataAccess
         public static DataTable LoadData()
         {
             DataTable dt = new DataTable();
-            if (m_DataType == DATABASE_TYPE.SQL_SERVER)
+            if (m_DataType == DataBaseType.SQLServer)
             {
                 using (SqlDataAdapter DbAdapter = new SqlDataAdapter())
                 {
                     DbAdapter.SelectCommand = new SqlCommand(DbConst.StoredProcedure.prcAttTimeDay_List, (SqlConnection)GetConnection());
                     DbAdapter.SelectCommand.CommandType = CommandType.StoredProcedure;
-                    DbAdapter.SelectCommand.Parameters.Add(DbConst.Field.UserFlag, SqlDbType.BigInt).Value = GetCurrentUserInfo().m_Flag;
-                    DbAdapter.SelectCommand.Parameters.Add(DbConst.Field.IsAdmin, SqlDbType.Bit).Value = GetCurrentUserInfo().m_AllRec;
+                    DbAdapter.SelectCommand.Parameters.Add(DbConst.Param.UserFlag, SqlDbType.BigInt).Value = GetCurrentUserInfo().m_Flag;
+                    DbAdapter.SelectCommand.Parameters.Add(DbConst.Param.IsAdmin, SqlDbType.Bit).Value = GetCurrentUserInfo().m_AllRec;
                     DbAdapter.Fill(dt);
                 }
             }
@@ -36,18 +36,18 @@ namespace DataAccess
         public static DataTable LoadData(DateTime FromDate, DateTime ToDate, PARAM[] ex_Param)
         {
             DataTable dt = new DataTable();
-            if (m_DataType == DATABASE_TYPE.SQL_SERVER)
+            if (m_DataType == DataBaseType.SQLServer)
             {
                 using (SqlDataAdapter DbAdapter = new SqlDataAdapter())
                 {
                     DbAdapter.SelectCommand = new SqlCommand(DbConst.StoredProcedure.prcAttTimeDay_ListByQuery, (SqlConnection)GetConnection());
                     DbAdapter.SelectCommand.CommandType = CommandType.StoredProcedure;
-                    DbAdapter.SelectCommand.Parameters.Add(DbConst.Field.UserFlag, SqlDbType.BigInt).Value = GetCurrentUserInfo().m_Flag;
+                    DbAdapter.SelectCommand.Parameters.Add(DbConst.Param.UserFlag, SqlDbType.BigInt).Value = GetCurrentUserInfo().m_Flag;
                     // Dates are sent as OLE Automation values typed as Money; this overload
                     // depends on the procedure comparing them in that numeric form.
-                    DbAdapter.SelectCommand.Parameters.Add(DbConst.Field.FromDate, SqlDbType.Money).Value = ToOADateString(FromDate);
-                    DbAdapter.SelectCommand.Parameters.Add(DbConst.Field.ToDate, SqlDbType.Money).Value = ToOADateString(ToDate);
-                    DbAdapter.SelectCommand.Parameters.Add(DbConst.Field.IsAdmin, SqlDbType.Bit).Value = GetCurrentUserInfo().m_AllRec;
+                    DbAdapter.SelectCommand.Parameters.Add(DbConst.Param.FromDate, SqlDbType.Money).Value = ToOADateString(FromDate);
+                    DbAdapter.SelectCommand.Parameters.Add(DbConst.Param.ToDate, SqlDbType.Money).Value = ToOADateString(ToDate);
+                    DbAdapter.SelectCommand.Parameters.Add(DbConst.Param.IsAdmin, SqlDbType.Bit).Value = GetCurrentUserInfo().m_AllRec;
                     // Extra parameters are appended in array order after the fixed four, each with
                     // its own name, type and value.
                     for (int i = 0; i < ex_Param.Length; i++)
@@ -57,5 +57,24 @@ namespace DataAccess
             }
             return dt;
         }
+
+        /// <summary>
+        /// The date as its OLE Automation number, written in the current culture so that the
+        /// Money parameter reads it back in the same form.
+        /// </summary>
+        public static string ToOADateString(DateTime date)
+        {
+            return date.ToOADate().ToString();
+        }
+    }
+
+    /// <summary>
+    /// One extra procedure parameter: its name, type and value.
+    /// </summary>
+    public class PARAM
+    {
+        public string m_Name;
+        public SqlDbType m_Type;
+        public object m_Value;
     }
 }

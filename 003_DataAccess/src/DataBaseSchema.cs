@@ -185,7 +185,7 @@ namespace DataAccess
             {
                 #region SqlServer
                 //SQlServer
-                if (m_DataType == DataBaseType.SqlServer)
+                if (m_DataType == DataBaseType.SQLServer)
                 {
                     dataFiles = appPath + @"\" + "Datascript" + @"\" + DataBaseSchema.FolderSqlSeverScript;
                 }
@@ -202,7 +202,7 @@ namespace DataAccess
             {
                 #region SqlServer
                 //SQlServer
-                if (m_DataType == DataBaseType.SqlServer)
+                if (m_DataType == DataBaseType.SQLServer)
                 {
                     dataFiles = WindowsReg.GetDataScriptPath() + @"\" + DataBaseSchema.FolderSqlSeverScript;
                 }
@@ -374,7 +374,7 @@ namespace DataAccess
             {
                 #region SqlServer
                 //SQlServer
-                if (m_DataType == DataBaseType.SqlServer)
+                if (m_DataType == DataBaseType.SQLServer)
                 {
                     dataFiles = appPath + @"\" + "Datascript" + @"\" + DataBaseSchema.FolderSqlSeverScript;
                 }
@@ -391,7 +391,7 @@ namespace DataAccess
             {
                 #region SqlServer
                 //SQlServer
-                if (m_DataType == DataBaseType.SqlServer)
+                if (m_DataType == DataBaseType.SQLServer)
                 {
                     dataFiles = WindowsReg.GetDataScriptPath() + @"\" + DataBaseSchema.FolderSqlSeverScript;
                 }

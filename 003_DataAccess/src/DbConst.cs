@@ -573,6 +573,15 @@ namespace DataAccess
             //prcTimeStateCalc
             public static string prc_TimeStateCalc = "prc_TimeStateCalc";
 
+            //Accounting / DailyTimeTable reports
+            public static string prcRep_DayTotal = "prcRep_DayTotal";
+            public static string prcRep_DayAndNightTotal = "prcRep_DayAndNightTotal";
+            public static string prcRep_StatusTotal = "prcRep_StatusTotal";
+            public static string prcRep_StatusAndTimeIntervalTotal = "prcRep_StatusAndTimeIntervalTotal";
+            public static string prcRep_TimeIntervalTotal = "prcRep_TimeIntervalTotal";
+            public static string prcAttTimeDay_List = "prcAttTimeDay_List";
+            public static string prcAttTimeDay_ListByQuery = "prcAttTimeDay_ListByQuery";
+
         }
         // Function Names
         public class Functions
@@ -745,6 +754,8 @@ namespace DataAccess
             /// Detail rows of employee time states.
             /// </summary>
             public static string EmpTimeStateDet = "EmpTimeStateDet";
+            public static string EmpInfo = "EmpInfo";
+            public static string vwAttSysAndPeriod = "vwAttSysAndPeriod";
 
         }
 
@@ -1098,6 +1109,8 @@ namespace DataAccess
             public static string Object = "@Object";
             public static string FromDate = "@FromDate";
             public static string ToDate = "@Todate";
+            public static string UserFlag = "@UserFlag";
+            public static string IsAdmin = "@IsAdmin";
             public static string FromNum = "@FromNum";
             public static string ToNum = "@ToNum";
             public static string ProcessAttendance = "@ProcessAttendance";

@@ -6,7 +6,6 @@ using System.Data.SqlClient;
 using System.Data.Common;
 
 using System.Windows.Forms;
-using DataAccess.AttendanceData;
 using System.Globalization;
 
 using System.Data.OracleClient;
@@ -85,7 +84,7 @@ namespace DataAccess
 
         public static bool DeleteRec(string TableName, Guid g)
         {
-            if (m_DataType == BaseClass.DataType.Sql)
+            if (m_DataType == BaseClass.DataBaseType.SQLServer)
             {
                 SqlTransaction tran = ((SqlConnection)GetConnection()).BeginTransaction();
                 SqlCommand cmd = new SqlCommand("DELETE "
@@ -160,7 +159,7 @@ namespace DataAccess
 
         public static bool DeleteRecs(string TableName)
         {
-            if (m_DataType == BaseClass.DataType.Sql)
+            if (m_DataType == BaseClass.DataBaseType.SQLServer)
             {
                 SqlCommand cmd = new SqlCommand("DELETE "
                     + TableName + " ", (SqlConnection)GetConnection());
@@ -197,7 +196,7 @@ namespace DataAccess
 
         public static bool DeleteEmpTable(string TableName, Guid g, DbTransaction tr)
         {
-            if (m_DataType == BaseClass.DataType.Sql)
+            if (m_DataType == BaseClass.DataBaseType.SQLServer)
             {
                 SqlCommand cmd = new SqlCommand("DELETE "
                     + TableName + " "
@@ -262,7 +261,7 @@ namespace DataAccess
 
         public static bool DeleteRecForEmployee(string TableName, Guid g)
         {
-            if (m_DataType == BaseClass.DataType.Sql)
+            if (m_DataType == BaseClass.DataBaseType.SQLServer)
             {
                 SqlTransaction tran = ((SqlConnection)GetConnection()).
                     BeginTransaction("Delete");
@@ -571,7 +570,7 @@ namespace DataAccess
         public static DataSet GetRec(string TableName, Guid g)
         {
             DataSet ds = new DataSet(TableName);
-            if (m_DataType == BaseClass.DataType.Sql)
+            if (m_DataType == BaseClass.DataBaseType.SQLServer)
             {
                 SqlCommand cmd = new SqlCommand("SELECT *" + " FROM " + TableName
                     + " WHERE GUID = '" + g.ToString() + "'",
@@ -702,7 +701,7 @@ namespace DataAccess
                 return TableSchema.m_AllTables.Tables[TableName].Copy();
 
             DataTable dt = new DataTable(TableName);
-            if (m_DataType == BaseClass.DataType.Sql)
+            if (m_DataType == BaseClass.DataBaseType.SQLServer)
             {
                 string s = "SELECT TOP 0 *" + " FROM " + TableName;
 
@@ -744,7 +743,7 @@ namespace DataAccess
         public static DataSet GetTable(string TableName, string OrderByCol = "Number")
         {
             DataSet ds = new DataSet();
-            if (m_DataType == BaseClass.DataType.Sql)
+            if (m_DataType == BaseClass.DataBaseType.SQLServer)
             {
                 string s = "SELECT *" + " FROM " + TableName;
                 if (OrderByCol != "")
@@ -965,7 +964,7 @@ namespace DataAccess
 
         public static int GetNewNum(string TableName, string where = "")
         {
-            if (m_DataType == BaseClass.DataType.Sql)
+            if (m_DataType == BaseClass.DataBaseType.SQLServer)
             {
                 string s = "SELECT ISNULL(CAST(Max(Number) AS INT), 0) + 1" + 
                     " AS NewNum FROM ";
@@ -1085,7 +1084,7 @@ namespace DataAccess
 
         public static string GetTopOfString(string TableName, string FieldName)
         {
-            if (m_DataType == BaseClass.DataType.Sql)
+            if (m_DataType == BaseClass.DataBaseType.SQLServer)
             {
                 string name = "";
                 SqlCommand Cmd = new SqlCommand("SELECT TOP 1 " + FieldName + " FROM "
@@ -1144,7 +1143,7 @@ namespace DataAccess
 
         public static string GetTopOfString(string TableName, string FieldName, UserData.UserType type)
         {
-            if (m_DataType == BaseClass.DataType.Sql)
+            if (m_DataType == BaseClass.DataBaseType.SQLServer)
             {
                 string name = "";
                 SqlCommand Cmd = new SqlCommand("SELECT TOP 1 " + FieldName + " FROM "
@@ -1244,7 +1243,7 @@ namespace DataAccess
         public static string GetNewChildCodeOfParent(string TableName, Guid parentGUID)
         {
             string Old = "";
-            if (m_DataType == BaseClass.DataType.Sql)
+            if (m_DataType == BaseClass.DataBaseType.SQLServer)
             {
                 SqlCommand Cmd = new SqlCommand("SELECT TOP 1 Code FROM "
                     + TableName + " WHERE ParentGUID = @ParentGUID" +
@@ -1280,7 +1279,7 @@ namespace DataAccess
             string ParentField)
         {
             string Old = "";
-            if (m_DataType == BaseClass.DataType.Sql)
+            if (m_DataType == BaseClass.DataBaseType.SQLServer)
             {
                 SqlCommand Cmd = new SqlCommand("SELECT TOP 1 Code FROM "
                     + TableName + " WHERE " + ParentField + " = @ParentGUID" +
@@ -1467,7 +1466,7 @@ namespace DataAccess
             string arabicName = "";
             string latinName = "";
 
-            if (m_DataType == BaseClass.DataType.Sql)
+            if (m_DataType == BaseClass.DataBaseType.SQLServer)
             {
                 SqlCommand cmd = new SqlCommand();
                 cmd.Connection = (SqlConnection)GetConnection();
@@ -1544,7 +1543,7 @@ namespace DataAccess
             string arabicName = "";
             string latinName = "";
 
-            if (m_DataType == BaseClass.DataType.Sql)
+            if (m_DataType == BaseClass.DataBaseType.SQLServer)
             {
                 SqlCommand cmd = new SqlCommand();
                 cmd.Connection = (SqlConnection)GetConnection();
@@ -1686,7 +1685,7 @@ namespace DataAccess
 
         public static bool CheckForInsert(string TableName, string FieldName, string FieldString)
         {
-            if (m_DataType == BaseClass.DataType.Sql)
+            if (m_DataType == BaseClass.DataBaseType.SQLServer)
             {
                 string s = "SELECT * FROM " + TableName + " WHERE  ";
                 s += " " + FieldName + " = '" + FieldString.Replace("'", "''") + "' ";
@@ -1753,7 +1752,7 @@ namespace DataAccess
 
         public static bool CheckForUpdate(string TableName, string FieldName, string FieldString, Guid g)
         {
-            if (m_DataType == BaseClass.DataType.Sql)
+            if (m_DataType == BaseClass.DataBaseType.SQLServer)
             {
                 string s = "SELECT * FROM " + TableName + " ";
                 s += "WHERE " + FieldName + " = '" + EscapeSql(FieldString)

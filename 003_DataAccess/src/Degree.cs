@@ -41,7 +41,7 @@ namespace DataAccess
         public static void UpdateInsertDegree(DataRow r)
         {
 
-            if (m_DataType == Data_Types.SQL)
+            if (m_DataType == DataBaseType.SQLServer)
             {
                 SqlConnection sqlConn = (SqlConnection)GetConnection();
                 SqlCommand sqlCmd = new SqlCommand(DbConst.StoredProcedure.prcDegree_UpdateInsert, sqlConn);

@@ -46,7 +46,7 @@ namespace DataAccess
         public static string GetName(string Table, string guid)
         {
             string bankname = "";
-            if (m_DataType == Data_Types.SQL)
+            if (m_DataType == DataBaseType.SQLServer)
             {
                 SqlCommand sqlCmd = new SqlCommand("", (SqlConnection)GetConnection());
                 sqlCmd.CommandType = CommandType.Text;
@@ -84,7 +84,7 @@ namespace DataAccess
 
         public static void UpdateInsertDegreeSalary(DataRow r)
         {
-            if (m_DataType == Data_Types.SQL)
+            if (m_DataType == DataBaseType.SQLServer)
             {
                 SqlConnection sqlConn = (SqlConnection)GetConnection();
                 SqlCommand sqlCmd = new SqlCommand(DbConst.StoredProcedure.prcDegreeSalary_UpdateInsert, sqlConn);

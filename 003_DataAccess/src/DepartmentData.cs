@@ -80,7 +80,7 @@ namespace DataAccess
         public DataSet GetDepartmentsList()
         {
             DataSet DS = new DataSet();
-            if (m_DataType == Data_Types.SQL)
+            if (m_DataType == DataBaseType.SQLServer)
             {
                 SqlConnection sqlConn = (SqlConnection)GetConnection();
                 SqlDataAdapter sqlDap = new SqlDataAdapter();
@@ -132,7 +132,7 @@ namespace DataAccess
         {
 
 
-            if (m_DataType == Data_Types.SQL)
+            if (m_DataType == DataBaseType.SQLServer)
             {
                 DataRow r = ds.Tables[DbConst.Tables.DepartmentHeerarchy].Rows[0];
                 SqlConnection sqlConn = (SqlConnection)GetConnection();

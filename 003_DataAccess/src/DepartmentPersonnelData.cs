@@ -19,7 +19,7 @@ namespace DataAccess
         /// </summary>
         public static void UpdateInsertDepartmentPersonnel(DataRow r)
         {
-            if (m_DataType == Data_Types.SQL)
+            if (m_DataType == DataBaseType.SQLServer)
             {
                 SqlConnection sqlConn = (SqlConnection)GetConnection();
                 SqlCommand sqlCmd = new SqlCommand(DbConst.StoredProcedure.prcDeptPersonnel_UpdateInsert, sqlConn);

@@ -55,7 +55,7 @@ namespace DataAccess
 		/// </summary>
 		public static void UpdateInsertDocType(DocTypeItem item)
 		{
-			if(m_DataType == DataType.DasSql)
+			if(m_DataType == DataBaseType.SQLServer)
 			{
 				SqlCommand cmdDel = new SqlCommand(DbConst.StoredProcedure.prcDocType_UpdateInsert, (SqlConnection)GetConnection());
 				cmdDel.CommandType = CommandType.StoredProcedure;
@@ -99,7 +99,7 @@ namespace DataAccess
 
 		public static DataTable GetDocTypeList()
 		{
-			if(m_DataType == DataType.DasSql)
+			if(m_DataType == DataBaseType.SQLServer)
 			{
 				// Ordered by Number so lists show types in their defined sequence. Returns null
 				// for any data type other than DasSql.
@@ -116,7 +116,7 @@ namespace DataAccess
 		/// </summary>
 		public static bool isDocTypeDefined()
 		{
-			if(m_DataType == DataType.DasSql)
+			if(m_DataType == DataBaseType.SQLServer)
 			{
 				SqlDataAdapter da = new SqlDataAdapter("Select count(*) From DocType", (SqlConnection)GetConnection());
 				DataTable dt = new DataTable();
@@ -134,7 +134,7 @@ namespace DataAccess
 		/// </summary>
 		public static DataTable GetDocList(Guid ObjGUID, Guid TypeGUID )
 		{
-			if(m_DataType == DataType.DasSql)
+			if(m_DataType == DataBaseType.SQLServer)
 			{
 				SqlDataAdapter da = new SqlDataAdapter("Select * From Doc WHERE ObjGUID = @ObjGUID AND TypeGUID = @TypeGUID ORDER By Number DESC", (SqlConnection)GetConnection());
 				da.SelectCommand.Parameters.Add(new SqlParameter("@ObjGUID", ObjGUID ));
@@ -151,7 +151,7 @@ namespace DataAccess
 		/// </summary>
 		public static DataTable GetUnArchivedDocList(Guid ObjGUID, Guid TypeGUID )
 		{
-			if(m_DataType == DataType.DasSql)
+			if(m_DataType == DataBaseType.SQLServer)
 			{
 				SqlDataAdapter da = new SqlDataAdapter("Select * From Doc WHERE Archived = 0 AND ObjGUID = @ObjGUID AND TypeGUID = @TypeGUID ORDER By Number DESC", (SqlConnection)GetConnection());
 				da.SelectCommand.Parameters.Add(new SqlParameter("@ObjGUID", ObjGUID ));
@@ -169,7 +169,7 @@ namespace DataAccess
 		/// </summary>
 		public static DataTable GetArchivedDocList(Guid ObjGUID, Guid TypeGUID )
 		{
-			if(m_DataType == DataType.DasSql)
+			if(m_DataType == DataBaseType.SQLServer)
 			{
 				SqlDataAdapter da = new SqlDataAdapter("Select * From Doc WHERE Archived = 1 AND ObjGUID = @ObjGUID AND TypeGUID = @TypeGUID ORDER By Number", (SqlConnection)GetConnection());
 				da.SelectCommand.Parameters.Add(new SqlParameter("@ObjGUID", ObjGUID ));
@@ -189,7 +189,7 @@ namespace DataAccess
 		/// </summary>
 		public static DataSet GetDoc(Guid docGUID)
 		{
-			if(m_DataType == DataType.DasSql)
+			if(m_DataType == DataBaseType.SQLServer)
 			{
 				DataTable dtDoc = new DataTable();
 				SqlDataAdapter daDoc = new SqlDataAdapter("Select * From Doc WHERE GUID = @docGUID", (SqlConnection)GetConnection());
@@ -212,7 +212,7 @@ namespace DataAccess
 		/// </summary>
 		public static DataSet GetUnArchivedDoc(Guid docGUID)
 		{
-			if(m_DataType == DataType.DasSql)
+			if(m_DataType == DataBaseType.SQLServer)
 			{
 				DataTable dtDoc = new DataTable();
 				SqlDataAdapter daDoc = new SqlDataAdapter("Select * From Doc WHERE Archived = 0 AND GUID = @docGUID", (SqlConnection)GetConnection());

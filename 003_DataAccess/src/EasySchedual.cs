@@ -256,7 +256,7 @@ namespace DataAccess
 				{
 					Guid ret = Guid.Empty;
 
-					if (m_DataType == enuServerType.SQLServer)
+					if (m_DataType == DataBaseType.SQLServer)
 					{
 						SqlCommand  com =		new SqlCommand(DbConst.StoredProcedure.prcEmpAttendancesys_UpdateInsert,(SqlConnection)GetConnection());
 						com.CommandType=System.Data.CommandType.StoredProcedure;

@@ -63,7 +63,7 @@ namespace DataAccess
         /// </summary>
         public static bool Insert_Empcustomparam(DataTable t, Guid MonGuid, Guid ParGuid)
         {
-            if (BaseClass.m_DataType == RunningData.Local)
+            if (BaseClass.m_DataType == DataBaseType.SQLServer)
             {
                 SqlConnection cn = (SqlConnection)BaseClass.GetConnection();
 
@@ -140,7 +140,7 @@ namespace DataAccess
         public static bool Insert_MonthEmpNotes(DataTable t, Guid MonGuid)
         {
 
-            if (BaseClass.m_DataType == RunningData.Local)
+            if (BaseClass.m_DataType == DataBaseType.SQLServer)
             {
                 SqlConnection cn = (SqlConnection)BaseClass.GetConnection();
 
@@ -359,7 +359,7 @@ WHERE
             SqlDataAdapter dAdabter;
             SqlCommand cmd;
            
-            if (BaseClass.m_DataType == RunningData.Local)
+            if (BaseClass.m_DataType == DataBaseType.SQLServer)
             {
                 dAdabter = new SqlDataAdapter();
                 cmd = new SqlCommand();
@@ -402,7 +402,7 @@ WHERE
             DataTable data = new DataTable("EmpParam");
 
 
-            if (BaseClass.m_DataType == RunningData.Local)
+            if (BaseClass.m_DataType == DataBaseType.SQLServer)
             {
                 SqlDataAdapter dAdabter = new SqlDataAdapter();
 
@@ -675,7 +675,7 @@ where
         public static bool Insert_EmpcustomparamDaliy(Guid guid, Guid empguid, Guid ParamGUID, double value , string date, string note)
         {
 
-            if (BaseClass.m_DataType == RunningData.Local)
+            if (BaseClass.m_DataType == DataBaseType.SQLServer)
             {
                 SqlConnection cn = (SqlConnection)BaseClass.GetConnection();
 

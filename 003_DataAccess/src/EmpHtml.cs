@@ -15,7 +15,7 @@ namespace DataAccess
         public static DataTable EmpAttNotExist()
         {
             DataTable dt = new DataTable();
-            if (m_DataType == DATABASE_TYPE.SQL_SERVER)
+            if (m_DataType == DataBaseType.SQLServer)
             {
                 // Unlike the accounting reports, the adapter here is not wrapped in a using block.
                 SqlDataAdapter DbAdapter = new SqlDataAdapter();
@@ -35,7 +35,7 @@ namespace DataAccess
         public static DataTable EmpInAndNotOut()
         {
             DataTable dt = new DataTable();
-            if (m_DataType == DATABASE_TYPE.SQL_SERVER)
+            if (m_DataType == DataBaseType.SQLServer)
             {
                 SqlDataAdapter DbAdapter = new SqlDataAdapter();
                 DbAdapter.SelectCommand = new SqlCommand(DbConst.StoredProcedure.prcEmp_AvailableNow, (SqlConnection)GetConnection());
@@ -49,7 +49,7 @@ namespace DataAccess
         public static DataTable GetReadersExceptions()
         {
             DataTable dt = new DataTable();
-            if (m_DataType == DATABASE_TYPE.SQL_SERVER)
+            if (m_DataType == DataBaseType.SQLServer)
             {
                 SqlDataAdapter DbAdapter = new SqlDataAdapter();
                 // This procedure name is a literal rather than a DbConst entry, so a rename in
@@ -68,7 +68,7 @@ namespace DataAccess
         public static DataTable LastAttLog()
         {
             DataTable dt = new DataTable();
-            if (m_DataType == DATABASE_TYPE.SQL_SERVER)
+            if (m_DataType == DataBaseType.SQLServer)
             {
                 SqlDataAdapter DbAdapter = new SqlDataAdapter();
                 DbAdapter.SelectCommand = new SqlCommand(DbConst.StoredProcedure.prcEmp_LastAttLog, (SqlConnection)GetConnection());

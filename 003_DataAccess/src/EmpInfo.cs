@@ -83,7 +83,7 @@ namespace DataAccess
         public static DataSet GetInfoDataSet(Guid empGUID)
         {
             DataSet ds = new DataSet();
-            if (m_DataType == DataType.MS_SQL)
+            if (m_DataType == DataBaseType.SQLServer)
             {
                 SqlConnection conn = (SqlConnection)GetConnection();
                 SqlDataAdapter da = new SqlDataAdapter(DbConst.StoredProcedure.prcEmpInfo_GetInfo, conn);
@@ -120,7 +120,7 @@ namespace DataAccess
         /// </summary>
         public static Boolean UpdateEmpInfo(DataSet infoDS, Guid empGUID)
         {
-            if (m_DataType == DataType.MS_SQL)
+            if (m_DataType == DataBaseType.SQLServer)
             {
                 SqlConnection conn = (SqlConnection)GetConnection();
                 SqlTransaction trans = conn.BeginTransaction(IsolationLevel.ReadCommitted, DbConst.Trans.UpdateInsertEmployee);
@@ -448,7 +448,7 @@ namespace DataAccess
             DataTable tbl = new DataTable("EmpInfo");
             string field = SqlName(FieldName);
             string table = SqlName(TableName);
-            if (m_DataType == DataType.MS_SQL)
+            if (m_DataType == DataBaseType.SQLServer)
             {
                 SqlCommand comm = new SqlCommand("", (SqlConnection)GetConnection());
                 comm.CommandType = CommandType.Text;
@@ -495,7 +495,7 @@ namespace DataAccess
         {
 
             DataTable tbl = new DataTable("LeaveConfig");
-            if (m_DataType == DataType.MS_SQL)
+            if (m_DataType == DataBaseType.SQLServer)
             {
                 SqlCommand comm = new SqlCommand("", (SqlConnection)GetConnection());
                 comm.CommandType = CommandType.Text;
@@ -525,7 +525,7 @@ namespace DataAccess
         public static Guid getLastEmp()
         {
             Guid guid = Guid.Empty;
-            if(m_DataType == DataType.MS_SQL)
+            if(m_DataType == DataBaseType.SQLServer)
             {
                 SqlCommand comm = new SqlCommand("", (SqlConnection)GetConnection());
                 comm.CommandType = CommandType.Text;
@@ -592,7 +592,7 @@ namespace DataAccess
         public static int getInsuranceInternalNum()
         {
             int val = 0 ;
-            if(m_DataType == DataType.MS_SQL)
+            if(m_DataType == DataBaseType.SQLServer)
             {
                 SqlCommand comm = new SqlCommand("", (SqlConnection)GetConnection());
                 comm.CommandType = CommandType.Text;
@@ -744,7 +744,7 @@ namespace DataAccess
             DataTable dataTable =new DataTable();
             
 
-            if(m_DataType == DataType.MS_SQL)
+            if(m_DataType == DataBaseType.SQLServer)
             {
                 SqlDataAdapter da = new SqlDataAdapter();
                 if(x==1)
@@ -815,7 +815,7 @@ namespace DataAccess
             DataTable dataTable =new DataTable();
             
 
-            if(m_DataType == DataType.MS_SQL)
+            if(m_DataType == DataBaseType.SQLServer)
             {
                 SqlDataAdapter da = new SqlDataAdapter();
                 if(x==1)
@@ -879,7 +879,7 @@ namespace DataAccess
         {
 
             DataTable tbl = new DataTable();
-            if (m_DataType == DataType.MS_SQL)
+            if (m_DataType == DataBaseType.SQLServer)
             {
                 SqlDataAdapter da = new SqlDataAdapter();
                 da.SelectCommand = new SqlCommand("select * FROM EmpInfoDesignRepDetail WHERE ParentGUID='"
@@ -903,7 +903,7 @@ namespace DataAccess
         {
 
             DataTable tbl = new DataTable();
-            if (m_DataType == DataType.MS_SQL)
+            if (m_DataType == DataBaseType.SQLServer)
             {
                 SqlDataAdapter da = new SqlDataAdapter();
                 da.SelectCommand = new SqlCommand("select * "
@@ -932,7 +932,7 @@ namespace DataAccess
         {
             // desTbl must hold at least one row. Only row 0 is saved.
             Guid m_desGUID = (Guid)desTbl.Rows[0]["GUID"];
-            if (m_DataType == DataType.MS_SQL)
+            if (m_DataType == DataBaseType.SQLServer)
             {
                 SqlTransaction trans = ((SqlConnection)GetConnection()).BeginTransaction(IsolationLevel.ReadCommitted, "EmpInfoDesignRep_UpdateInsert");
                 SqlCommand cmd = new SqlCommand("prc_EmpInfoDesignRep_UpdateInsert", (SqlConnection)GetConnection(), trans);

@@ -617,7 +617,7 @@ namespace DataAccess
         public DataTable EmployeeMonth_GetReadersList(Guid monthGUID, Guid empGUID, bool getDeleted)
         {
 
-            if (BaseClass.m_DataType == BaseClass.DataTypeSql)
+            if (BaseClass.m_DataType == BaseClass.DataBaseType.SQLServer)
             {
                 SqlDataAdapter dAdapter = new SqlDataAdapter();
                 DataSet dt = new DataSet();
@@ -712,7 +712,7 @@ namespace DataAccess
         /// </summary>
         public static DataTable EmployeeMonth_GetReadersList2(DateTime StartDate, DateTime EndDate, Guid empGUID, bool getDeleted)
         {
-            if (BaseClass.m_DataType == BaseClass.DataTypeSql)
+            if (BaseClass.m_DataType == BaseClass.DataBaseType.SQLServer)
             {
                 SqlDataAdapter dAdapter = new SqlDataAdapter();
                 DataSet dt = new DataSet();
@@ -841,7 +841,7 @@ namespace DataAccess
         /// </summary>
         public static DataTable EmployeeMonth_GetManualTimeStatesList(DateTime startDate,DateTime endDate, Guid empGUID)
         {
-            if ( BaseClass.m_DataType == BaseClass.DataTypeSql)
+            if ( BaseClass.m_DataType == BaseClass.DataBaseType.SQLServer)
             {
                 SqlDataAdapter dAdapter = new SqlDataAdapter();
 
@@ -1021,7 +1021,7 @@ namespace DataAccess
         public LastAction EmployeeMonth_GetLastReaderDirectionBeforDate(DateTime dt, Guid empGUID)
         {
 
-            if ( BaseClass.m_DataType == BaseClass.DataTypeSql)
+            if ( BaseClass.m_DataType == BaseClass.DataBaseType.SQLServer)
             {
                 SqlDataAdapter dAdapter = new SqlDataAdapter();
                 DataSet dt1 = new DataSet();

@@ -136,7 +136,7 @@ namespace DataAccess
         public DataTable GetEmployeesListOfDepartment(Guid g)
         {
             DataTable t = new DataTable(DbConst.Tables.Employee);
-            if (m_DataType == DataType.Sql)
+            if (m_DataType == DataBaseType.SQLServer)
             {
                 SqlDataAdapter da = new SqlDataAdapter();
                 da.SelectCommand = new SqlCommand(
@@ -181,7 +181,7 @@ namespace DataAccess
         public static DataTable GetAllEmployeesListOfDepartment(Guid g)
         {
 			DataTable t = new DataTable(DbConst.Tables.Employee);
-            if (m_DataType == DataType.Sql)
+            if (m_DataType == DataBaseType.SQLServer)
             {
                 SqlDataAdapter da = new SqlDataAdapter();
                 da.SelectCommand = new SqlCommand("prcEmployee_GetAllEmpOfDepartment", (SqlConnection)BaseClass.GetConnection());
@@ -224,7 +224,7 @@ namespace DataAccess
         {
 
             DataTable t = new DataTable(DbConst.Tables.Employee);
-            if (m_DataType == DataType.Sql)
+            if (m_DataType == DataBaseType.SQLServer)
             {
                 SqlDataAdapter adapter = new SqlDataAdapter();
                 adapter.SelectCommand = new SqlCommand("prc_GetOnEmpOfCond", (SqlConnection)BaseClass.GetConnection());
@@ -347,7 +347,7 @@ namespace DataAccess
                                                     Guid g)
         {
 
-            if (m_DataType == DataType.Sql)
+            if (m_DataType == DataBaseType.SQLServer)
             {
                 System.Data.SqlClient.SqlCommand cmd = new SqlCommand(
                     DbConst.StoredProcedure.prcEmpAttendancesys_UpdateInsert, (SqlConnection)cn, (SqlTransaction)trans);
@@ -403,7 +403,7 @@ namespace DataAccess
                                                 System.Data.Common.DbTransaction trans,
                                                 Guid g)
         {
-            if (m_DataType == DataType.Sql)
+            if (m_DataType == DataBaseType.SQLServer)
             {
 
                 System.Data.SqlClient.SqlCommand cmd = new SqlCommand
@@ -478,7 +478,7 @@ namespace DataAccess
                                                 System.Data.Common.DbTransaction trans,
                                                 Guid g)
         {
-            if (m_DataType == DataType.Sql)
+            if (m_DataType == DataBaseType.SQLServer)
             {
 
                 System.Data.SqlClient.SqlCommand cmd = new SqlCommand(
@@ -669,19 +669,19 @@ else
             }
             switch ((int)sortType)
             {
-                case (int)WorkingHierarchyData.SortType.SortByNumber:
+                case (int)WorkingHierarchyData.SortType.ByCode:
                     cmdString += @"
 ORDER BY
 	LEN(e.Code) ASC, e.Code ASC
 ";
                     break;
-                case (int)WorkingHierarchyData.SortType.SortByCard:
+                case (int)WorkingHierarchyData.SortType.ByCardNum:
                     cmdString += @"
 ORDER BY
     LEN(e.CardNum) ASC, e.CardNum ASC
 ";
                     break;
-                case (int)WorkingHierarchyData.SortType.SortByDepartment:
+                case (int)WorkingHierarchyData.SortType.ByDepartment:
                     // The department join must come before ORDER BY, so it is appended as part of
                     // this case. Employees whose DepartmentGUID has no DepartmentHierarchy row
                     // drop out of the result.
@@ -742,19 +742,19 @@ where e.DepartmentGUID = @DeptGUID
 ";
 			switch ((int)sortType)
 			{
-                case (int)WorkingHierarchyData.SortType.SortByNumber:
+                case (int)WorkingHierarchyData.SortType.ByCode:
                     cmdString += @"
 ORDER BY
 	LEN(e.Code) ASC, e.Code ASC
 ";
 					break;
-				case (int)WorkingHierarchyData.SortType.SortByCard:
+				case (int)WorkingHierarchyData.SortType.ByCardNum:
 					cmdString += @"
 ORDER BY
     LEN(e.CardNum) ASC, e.CardNum ASC
 ";
 					break;
-				case (int)WorkingHierarchyData.SortType.SortByNAme:
+				case (int)WorkingHierarchyData.SortType.ByName:
 					cmdString += @"
 ORDER BY
     e.Name
@@ -835,7 +835,7 @@ ORDER BY
                                         System.Data.Common.DbConnection cn,
                                         System.Data.Common.DbTransaction trans)
         {
-            if (m_DataType == DataType.Sql)// sql
+            if (m_DataType == DataBaseType.SQLServer)// sql
             {
                 int i = 0;
                 foreach (DataRow r in t.Rows)
@@ -869,7 +869,7 @@ ORDER BY
         /// </summary>
         public Guid UpdateInsertEmployee(DataSet ds)
         {
-            if (m_DataType == DataType.Sql)
+            if (m_DataType == DataBaseType.SQLServer)
             {
                 SqlConnection cn = GetConnection() as SqlConnection;
                 // The transaction is named so that Rollback below can refer to it by the same
@@ -1069,7 +1069,7 @@ EmpGUID = @EmpGUID
         /// </summary>
         public DataTable GetEmployeeAttSysOfMonth(Guid EmployeeGUID, Guid MonthGUID)
         {
-            if (m_DataType == DataType.Sql)
+            if (m_DataType == DataBaseType.SQLServer)
             {
                 SqlDataAdapter da = new SqlDataAdapter();
                 da.SelectCommand = new SqlCommand(DbConst.StoredProcedure.prcEmployee_GetAttSysListOfMonth, (SqlConnection)GetConnection());
@@ -1166,7 +1166,7 @@ EmpGUID = @EmpGUID
                                                                 DateTime fromDate,
                                                                 DateTime toDate)
         {
-            if (m_DataType == DataType.Sql)
+            if (m_DataType == DataBaseType.SQLServer)
             {
                 SqlDataAdapter da = new SqlDataAdapter();
                 da.SelectCommand = new SqlCommand(DbConst.StoredProcedure.prcEmployee_GetAttSysListOfMonth, (SqlConnection)GetConnection());
@@ -1228,7 +1228,7 @@ EmpGUID = @EmpGUID
                                                     System.Data.Common.DbTransaction trans)
         {
             Guid g;
-            if (m_DataType == DataType.Sql) // Sql Server
+            if (m_DataType == DataBaseType.SQLServer) // Sql Server
             {
                 System.Data.SqlClient.SqlCommand
                     cmd = new SqlCommand(DbConst.StoredProcedure.prcEmpCollection_UpdateInsert, (SqlConnection)cn, (SqlTransaction)trans);
@@ -1292,7 +1292,7 @@ EmpGUID = @EmpGUID
                                                     System.Data.Common.DbTransaction trans)
         {
             
-            if (m_DataType == DataType.Sql) // Sql Server
+            if (m_DataType == DataBaseType.SQLServer) // Sql Server
             {
                 System.Data.SqlClient.SqlCommand
                     cmd = new SqlCommand(DbConst.StoredProcedure.prcEmpCollection_DelListOfEmployee, (SqlConnection)cn, (SqlTransaction)trans);
@@ -1335,7 +1335,7 @@ EmpGUID = @EmpGUID
 
         public static DataTable GetListOfEmployee(Guid g)
         {
-            if (m_DataType == DataType.Sql)// Sql Server
+            if (m_DataType == DataBaseType.SQLServer)// Sql Server
             {
                 SqlDataAdapter da = new SqlDataAdapter();
                 da.SelectCommand = new SqlCommand(DbConst.StoredProcedure.prcEmpCollection_GetListOfEmployee,
@@ -1398,7 +1398,7 @@ EmpGUID = @EmpGUID
         public static DataTable GetEmpAttendancesys(Guid g)
         {
             DataTable t = new DataTable(DbConst.Tables.EmpAttendanceSys);
-            if (m_DataType == DataType.Sql)
+            if (m_DataType == DataBaseType.SQLServer)
             {
                 SqlDataAdapter da = new SqlDataAdapter();
                 SqlCommand cmd = new SqlCommand();
@@ -1435,7 +1435,7 @@ EmpGUID = @EmpGUID
         public static DataTable GetEmpCustomParam(Guid g)
         {
             DataTable t = new DataTable(DbConst.Tables.EmpCustomParam);
-            if (m_DataType == DataType.Sql)
+            if (m_DataType == DataBaseType.SQLServer)
             {
                 SqlDataAdapter da = new SqlDataAdapter();
                 SqlCommand cmd = new SqlCommand();
@@ -1482,7 +1482,7 @@ EmpGUID = @EmpGUID
         public static DataRow GetEmpRecOfEmpCardNum(string cardnum)
         {
             DataTable t = new DataTable(DbConst.Tables.EmpAttendanceSys);
-            if (m_DataType == DataType.Sql)
+            if (m_DataType == DataBaseType.SQLServer)
             {
                 SqlDataAdapter da = new SqlDataAdapter();
                 SqlCommand cmd = new SqlCommand();
@@ -1524,7 +1524,7 @@ EmpGUID = @EmpGUID
         public DataTable GetEmpWorkState(Guid g)
         {
             DataTable t = new DataTable(DbConst.Tables.EmpWorkState);
-            if (m_DataType == DataType.Sql)
+            if (m_DataType == DataBaseType.SQLServer)
             {
                 SqlDataAdapter da = new SqlDataAdapter();
                 SqlCommand cmd = new SqlCommand();
@@ -1569,7 +1569,7 @@ EmpGUID = @EmpGUID
         public static DataTable GetEmpRegistrations(Guid g)
         {
             DataTable table = new DataTable(DbConst.Tables.EmpRegistrations);
-            if (m_DataType == DataType.Sql)
+            if (m_DataType == DataBaseType.SQLServer)
             {
                 SqlDataAdapter da = new SqlDataAdapter();
                 SqlCommand cmd = new SqlCommand();
@@ -1718,7 +1718,7 @@ EmpGUID = @EmpGUID
             SqlCommand cmd;
             string ss;
 
-            if (m_DataType == DataType.Sql)
+            if (m_DataType == DataBaseType.SQLServer)
             {
                 cmd = new SqlCommand("", (SqlConnection)GetConnection());
                 cmd.CommandType = CommandType.Text;
@@ -1768,7 +1768,7 @@ EmpGUID = @EmpGUID
         public static DataTable GetEmployeesCardNum()
         {
             DataTable t = new DataTable("Emp");
-            if (m_DataType == DataType.Sql)
+            if (m_DataType == DataBaseType.SQLServer)
             {
                 SqlDataAdapter da = new SqlDataAdapter();
                 SqlCommand cmd = new SqlCommand();
@@ -1798,7 +1798,7 @@ EmpGUID = @EmpGUID
         public static DataRow GetEmployeeRowOfCardNum(string cardNum)
         {
             DataTable empTable = new DataTable("Emp");
-            if (m_DataType == DataType.Sql)
+            if (m_DataType == DataBaseType.SQLServer)
             {
                 SqlDataAdapter da = new SqlDataAdapter();
                 SqlCommand cmd = new SqlCommand();
@@ -1821,7 +1821,7 @@ EmpGUID = @EmpGUID
         public static DataRow GetEmployeeRowOfCode(string code)
         {
             DataTable empTable = new DataTable("Emp");
-            if (m_DataType == DataType.Sql)
+            if (m_DataType == DataBaseType.SQLServer)
             {
                 SqlDataAdapter da = new SqlDataAdapter();
                 SqlCommand cmd = new SqlCommand();

@@ -102,7 +102,7 @@ namespace DataAccess
 
 			// The Oracle branch ignores dbName and propName and always reads the Description
 			// column of ExtendedProperty.
-			if (m_DataType == DataType.SqlServer) 
+			if (m_DataType == DataBaseType.SQLServer) 
 			{
 				SqlConnection dbcn = new SqlConnection(connectionInfo.GetConnectionString());	//define a new sql connectionInfo
 				SqlCommand cmd = null;
@@ -199,7 +199,7 @@ namespace DataAccess
 		{
 			string sDesc = "";
 
-			if (m_DataType == DataType.SqlServer) 
+			if (m_DataType == DataBaseType.SQLServer) 
 			{
 				// Uses the shared connection, which is assumed open and is not closed here, unlike
 				// the overload that takes ConnectionInfo.
@@ -347,7 +347,7 @@ namespace DataAccess
 		/// </summary>
 		public static void UpdateDescription(string newname, string propName)
 		{
-			if (m_DataType == DataType.SqlServer)
+			if (m_DataType == DataBaseType.SQLServer)
 			{
 				SqlConnection cn = (SqlConnection) GetConnection();	
 				SqlCommand cm = new SqlCommand();
@@ -405,7 +405,7 @@ namespace DataAccess
 			string sDesc = "";
 
 			// On Oracle this overload does nothing and returns an empty string.
-			if (m_DataType == DataType.SqlServer) 
+			if (m_DataType == DataBaseType.SQLServer) 
 			{
 				SqlCommand cmd;
 				if (dbName == "")

@@ -296,7 +296,7 @@ namespace DataAccess
             int co = 0;
             foreach (string col in fields)
             {
-                if (BaseClass.m_DataType == BaseClass.DataType.DataType_Express)
+                if (BaseClass.m_DataType == BaseClass.DataBaseType.SQLServer)
                 {
 
                     if (lan)
@@ -329,10 +329,10 @@ namespace DataAccess
 
 
             DataSet data = new DataSet();
-            data.DataSetName = GlobalTables.WorkState;
+            data.DataSetName = DbConst.Tables.WorkState;
 
             SqlCommand myCommand = new SqlCommand("SELECT * FROM " +
-            GlobalTables.WorkState + " order by LEN(code),code  ",
+            DbConst.Tables.WorkState + " order by LEN(code),code  ",
             (SqlConnection)BaseClass.GetConnection());
 
             myCommand.CommandType = CommandType.Text;
@@ -340,7 +340,7 @@ namespace DataAccess
             DataAdapter.SelectCommand = myCommand;
 
 
-            DataAdapter.Fill(data, GlobalTables.WorkState);
+            DataAdapter.Fill(data, DbConst.Tables.WorkState);
             if (data.Tables.Count <= 0)
                 return null;
             return data.Tables[0];
@@ -351,15 +351,15 @@ namespace DataAccess
 
 
             DataSet data = new DataSet();
-            data.DataSetName = GlobalTables.DepartmentHierarchy;
-            SqlCommand myCommand = new SqlCommand("SELECT * FROM " +GlobalTables.DepartmentHierarchy + " where Name=@Name",
+            data.DataSetName = DbConst.Tables.DepartmentHeerarchy;
+            SqlCommand myCommand = new SqlCommand("SELECT * FROM " +DbConst.Tables.DepartmentHeerarchy + " where Name=@Name",
     (SqlConnection)BaseClass.GetConnection());
             myCommand.Parameters.AddWithValue("@Name", name ?? "");
 
             myCommand.CommandType = CommandType.Text;
             SqlDataAdapter DataAdapter = new SqlDataAdapter();
             DataAdapter.SelectCommand = myCommand;
-            DataAdapter.Fill(data, GlobalTables.DepartmentHierarchy);
+            DataAdapter.Fill(data, DbConst.Tables.DepartmentHeerarchy);
             if (data.Tables.Count <= 0)
                 return false;
             if (data.Tables[0].Rows.Count == 0)
@@ -370,16 +370,16 @@ namespace DataAccess
         public static bool deptcode(string code)
         {
             DataSet data = new DataSet();
-            data.DataSetName = GlobalTables.DepartmentHierarchy;
+            data.DataSetName = DbConst.Tables.DepartmentHeerarchy;
             SqlCommand myCommand = new SqlCommand("SELECT * FROM " +
-    GlobalTables.DepartmentHierarchy + " where Code=@Code",
+    DbConst.Tables.DepartmentHeerarchy + " where Code=@Code",
     (SqlConnection)BaseClass.GetConnection());
             myCommand.Parameters.AddWithValue("@Code", code ?? "");
 
             myCommand.CommandType = CommandType.Text;
             SqlDataAdapter DataAdapter = new SqlDataAdapter();
             DataAdapter.SelectCommand = myCommand;
-            DataAdapter.Fill(data, GlobalTables.DepartmentHierarchy);
+            DataAdapter.Fill(data, DbConst.Tables.DepartmentHeerarchy);
             if (data.Tables.Count <= 0)
                 return false;
             if (data.Tables[0].Rows.Count == 0)
@@ -392,16 +392,16 @@ namespace DataAccess
 
 
             DataSet data = new DataSet();
-            data.DataSetName = GlobalTables.DepartmentHierarchy;
+            data.DataSetName = DbConst.Tables.DepartmentHeerarchy;
             SqlCommand myCommand = new SqlCommand("SELECT GUID FROM " +
-GlobalTables.DepartmentHierarchy + " where Code=@Code",
+DbConst.Tables.DepartmentHeerarchy + " where Code=@Code",
 (SqlConnection)BaseClass.GetConnection());
             myCommand.Parameters.AddWithValue("@Code", code ?? "");
 
             myCommand.CommandType = CommandType.Text;
             SqlDataAdapter DataAdapter = new SqlDataAdapter();
             DataAdapter.SelectCommand = myCommand;
-            DataAdapter.Fill(data, GlobalTables.DepartmentHierarchy);
+            DataAdapter.Fill(data, DbConst.Tables.DepartmentHeerarchy);
             if (data.Tables.Count <= 0)
                 return null;
             if (data.Tables[0].Rows.Count == 0)
@@ -414,16 +414,16 @@ GlobalTables.DepartmentHierarchy + " where Code=@Code",
 
 
             DataSet data = new DataSet();
-            data.DataSetName = GlobalTables.DepartmentHierarchy;
+            data.DataSetName = DbConst.Tables.DepartmentHeerarchy;
             SqlCommand myCommand = new SqlCommand("SELECT GUID FROM " +
-            GlobalTables.DepartmentHierarchy + " where Name= @Name",
+            DbConst.Tables.DepartmentHeerarchy + " where Name= @Name",
             (SqlConnection)BaseClass.GetConnection());
             myCommand.Parameters.AddWithValue("@Name", name ?? "");
 
             myCommand.CommandType = CommandType.Text;
             SqlDataAdapter DataAdapter = new SqlDataAdapter();
             DataAdapter.SelectCommand = myCommand;
-            DataAdapter.Fill(data, GlobalTables.DepartmentHierarchy);
+            DataAdapter.Fill(data, DbConst.Tables.DepartmentHeerarchy);
             if (data.Tables.Count <= 0)
                 return null;
             if (data.Tables[0].Rows.Count == 0)
@@ -437,16 +437,16 @@ GlobalTables.DepartmentHierarchy + " where Code=@Code",
 
 
             DataSet data = new DataSet();
-            data.DataSetName = GlobalTables.CalcTemplate;
+            data.DataSetName = DbConst.Tables.CalcTemplate;
             SqlCommand myCommand = new SqlCommand("SELECT GUID FROM " +
-            GlobalTables.CalcTemplate + " where Name= @Name",
+            DbConst.Tables.CalcTemplate + " where Name= @Name",
             (SqlConnection)BaseClass.GetConnection());
             myCommand.Parameters.AddWithValue("@Name", Name ?? "");
 
             myCommand.CommandType = CommandType.Text;
             SqlDataAdapter DataAdapter = new SqlDataAdapter();
             DataAdapter.SelectCommand = myCommand;
-            DataAdapter.Fill(data, GlobalTables.CalcTemplate);
+            DataAdapter.Fill(data, DbConst.Tables.CalcTemplate);
             if (data.Tables.Count <= 0)
                 return null;
             if (data.Tables[0].Rows.Count == 0)
@@ -459,16 +459,16 @@ GlobalTables.DepartmentHierarchy + " where Code=@Code",
 
 
             DataSet data = new DataSet();
-            data.DataSetName = GlobalTables.CalcTemplate;
+            data.DataSetName = DbConst.Tables.CalcTemplate;
             SqlCommand myCommand = new SqlCommand("SELECT Name FROM " +
-            GlobalTables.CalcTemplate + " where Guid= @Guid",
+            DbConst.Tables.CalcTemplate + " where Guid= @Guid",
             (SqlConnection)BaseClass.GetConnection());
             myCommand.Parameters.AddWithValue("@Guid", giud ?? "");
 
             myCommand.CommandType = CommandType.Text;
             SqlDataAdapter DataAdapter = new SqlDataAdapter();
             DataAdapter.SelectCommand = myCommand;
-            DataAdapter.Fill(data, GlobalTables.CalcTemplate);
+            DataAdapter.Fill(data, DbConst.Tables.CalcTemplate);
             if (data.Tables.Count <= 0)
                 return null;
             if (data.Tables[0].Rows.Count == 0)
@@ -508,16 +508,16 @@ GlobalTables.DepartmentHierarchy + " where Code=@Code",
         public static string getdeptname(string code)
         {
             DataSet data = new DataSet();
-            data.DataSetName = GlobalTables.DepartmentHierarchy;
+            data.DataSetName = DbConst.Tables.DepartmentHeerarchy;
             SqlCommand myCommand = new SqlCommand("SELECT Name FROM " +
-            GlobalTables.DepartmentHierarchy + " where Code=@Code",
+            DbConst.Tables.DepartmentHeerarchy + " where Code=@Code",
             (SqlConnection)BaseClass.GetConnection());
             myCommand.Parameters.AddWithValue("@Code", code ?? "");
 
             myCommand.CommandType = CommandType.Text;
             SqlDataAdapter DataAdapter = new SqlDataAdapter();
             DataAdapter.SelectCommand = myCommand;
-            DataAdapter.Fill(data, GlobalTables.DepartmentHierarchy);
+            DataAdapter.Fill(data, DbConst.Tables.DepartmentHeerarchy);
             if (data.Tables.Count <= 0)
                 return null;
             
@@ -527,16 +527,16 @@ GlobalTables.DepartmentHierarchy + " where Code=@Code",
         public static string getattendancename(string code)
         {
             DataSet data = new DataSet();
-            data.DataSetName = GlobalTables.AttendanceSys;
+            data.DataSetName = DbConst.Tables.AttendanceSys;
             SqlCommand myCommand = new SqlCommand("SELECT Name FROM " +
-            GlobalTables.vwAttSysAndPeriod + " where Code=@Code",
+            DbConst.Tables.vwAttSysAndPeriod + " where Code=@Code",
             (SqlConnection)BaseClass.GetConnection());
             myCommand.Parameters.AddWithValue("@Code", code ?? "");
 
             myCommand.CommandType = CommandType.Text;
             SqlDataAdapter DataAdapter = new SqlDataAdapter();
             DataAdapter.SelectCommand = myCommand;
-            DataAdapter.Fill(data, GlobalTables.AttendanceSys);
+            DataAdapter.Fill(data, DbConst.Tables.AttendanceSys);
             if (data.Tables.Count <= 0)
                 return null;
 
@@ -548,16 +548,16 @@ GlobalTables.DepartmentHierarchy + " where Code=@Code",
            
 
             DataSet data = new DataSet();
-            data.DataSetName = GlobalTables.Employee;
+            data.DataSetName = DbConst.Tables.Employee;
             SqlCommand myCommand = new SqlCommand("SELECT * FROM " +
-            GlobalTables.Employee + " where Name=@Name",
+            DbConst.Tables.Employee + " where Name=@Name",
             (SqlConnection)BaseClass.GetConnection());
             myCommand.Parameters.AddWithValue("@Name", name ?? "");
 
             myCommand.CommandType = CommandType.Text;
             SqlDataAdapter DataAdapter = new SqlDataAdapter();
             DataAdapter.SelectCommand = myCommand;
-            DataAdapter.Fill(data, GlobalTables.Employee);
+            DataAdapter.Fill(data, DbConst.Tables.Employee);
             if (data.Tables.Count <= 0)
                 return false;
             if (data.Tables[0].Rows.Count == 0)
@@ -568,16 +568,16 @@ GlobalTables.DepartmentHierarchy + " where Code=@Code",
         public static string getdeptcode(string name)
         {
             DataSet data = new DataSet();
-            data.DataSetName = GlobalTables.DepartmentHierarchy;
+            data.DataSetName = DbConst.Tables.DepartmentHeerarchy;
             SqlCommand myCommand = new SqlCommand("SELECT Code FROM " +
-            GlobalTables.DepartmentHierarchy + " where Name=@Name",
+            DbConst.Tables.DepartmentHeerarchy + " where Name=@Name",
             (SqlConnection)BaseClass.GetConnection());
             myCommand.Parameters.AddWithValue("@Name", name ?? "");
 
             myCommand.CommandType = CommandType.Text;
             SqlDataAdapter DataAdapter = new SqlDataAdapter();
             DataAdapter.SelectCommand = myCommand;
-            DataAdapter.Fill(data, GlobalTables.DepartmentHierarchy);
+            DataAdapter.Fill(data, DbConst.Tables.DepartmentHeerarchy);
             if (data.Tables.Count <= 0)
                 return null;
 
@@ -587,16 +587,16 @@ GlobalTables.DepartmentHierarchy + " where Code=@Code",
         public static string getattguid(string name)
         {
             DataSet data = new DataSet();
-            data.DataSetName = GlobalTables.AttendanceSys;
+            data.DataSetName = DbConst.Tables.AttendanceSys;
             SqlCommand myCommand = new SqlCommand("SELECT GUID FROM " +
-            GlobalTables.vwAttSysAndPeriod + " where Name=@Name",
+            DbConst.Tables.vwAttSysAndPeriod + " where Name=@Name",
             (SqlConnection)BaseClass.GetConnection());
             myCommand.Parameters.AddWithValue("@Name", name ?? "");
 
             myCommand.CommandType = CommandType.Text;
             SqlDataAdapter DataAdapter = new SqlDataAdapter();
             DataAdapter.SelectCommand = myCommand;
-            DataAdapter.Fill(data, GlobalTables.AttendanceSys);
+            DataAdapter.Fill(data, DbConst.Tables.AttendanceSys);
             if (data.Tables.Count <= 0)
                 return null;
             try
@@ -611,16 +611,16 @@ GlobalTables.DepartmentHierarchy + " where Code=@Code",
         public static string getattendancecode(string name)
         {
             DataSet data = new DataSet();
-            data.DataSetName = GlobalTables.AttendanceSys;
+            data.DataSetName = DbConst.Tables.AttendanceSys;
             SqlCommand myCommand = new SqlCommand("SELECT Code FROM " +
-            GlobalTables.vwAttSysAndPeriod + " where Name=@Name",
+            DbConst.Tables.vwAttSysAndPeriod + " where Name=@Name",
             (SqlConnection)BaseClass.GetConnection());
             myCommand.Parameters.AddWithValue("@Name", name ?? "");
 
             myCommand.CommandType = CommandType.Text;
             SqlDataAdapter DataAdapter = new SqlDataAdapter();
             DataAdapter.SelectCommand = myCommand;
-            DataAdapter.Fill(data, GlobalTables.AttendanceSys);
+            DataAdapter.Fill(data, DbConst.Tables.AttendanceSys);
             if (data.Tables.Count <= 0)
                 return null;
 
@@ -632,16 +632,16 @@ GlobalTables.DepartmentHierarchy + " where Code=@Code",
 
 
             DataSet data = new DataSet();
-            data.DataSetName = GlobalTables.Employee;
+            data.DataSetName = DbConst.Tables.Employee;
             SqlCommand myCommand = new SqlCommand("SELECT * FROM " +
-            GlobalTables.Employee + " where LatinName=@LatinName",
+            DbConst.Tables.Employee + " where LatinName=@LatinName",
             (SqlConnection)BaseClass.GetConnection());
             myCommand.Parameters.AddWithValue("@LatinName", name ?? "");
 
             myCommand.CommandType = CommandType.Text;
             SqlDataAdapter DataAdapter = new SqlDataAdapter();
             DataAdapter.SelectCommand = myCommand;
-            DataAdapter.Fill(data, GlobalTables.Employee);
+            DataAdapter.Fill(data, DbConst.Tables.Employee);
             if (data.Tables.Count <= 0)
                 return false;
             if (data.Tables[0].Rows.Count == 0)
@@ -654,16 +654,16 @@ GlobalTables.DepartmentHierarchy + " where Code=@Code",
 
 
             DataSet data = new DataSet();
-            data.DataSetName = GlobalTables.Employee;
+            data.DataSetName = DbConst.Tables.Employee;
             SqlCommand myCommand = new SqlCommand("SELECT * FROM " +
-            GlobalTables.Employee + " where Code=@Code",
+            DbConst.Tables.Employee + " where Code=@Code",
             (SqlConnection)BaseClass.GetConnection());
             myCommand.Parameters.AddWithValue("@Code", code ?? "");
 
             myCommand.CommandType = CommandType.Text;
             SqlDataAdapter DataAdapter = new SqlDataAdapter();
             DataAdapter.SelectCommand = myCommand;
-            DataAdapter.Fill(data, GlobalTables.Employee);
+            DataAdapter.Fill(data, DbConst.Tables.Employee);
             if (data.Tables.Count <= 0)
                 return false;
             if (data.Tables[0].Rows.Count == 0)
@@ -676,15 +676,15 @@ GlobalTables.DepartmentHierarchy + " where Code=@Code",
 
 
             DataSet data = new DataSet();
-            data.DataSetName = GlobalTables.Employee;
-            SqlCommand myCommand = new SqlCommand("SELECT * FROM " +GlobalTables.Employee + " where CardNum =@CardNum",
+            data.DataSetName = DbConst.Tables.Employee;
+            SqlCommand myCommand = new SqlCommand("SELECT * FROM " +DbConst.Tables.Employee + " where CardNum =@CardNum",
             (SqlConnection)BaseClass.GetConnection());
             myCommand.Parameters.AddWithValue("@CardNum", code ?? "");
 
             myCommand.CommandType = CommandType.Text;
             SqlDataAdapter DataAdapter = new SqlDataAdapter();
             DataAdapter.SelectCommand = myCommand;
-            DataAdapter.Fill(data, GlobalTables.Employee);
+            DataAdapter.Fill(data, DbConst.Tables.Employee);
             if (data.Tables.Count <= 0)
                 return false;
             if (data.Tables[0].Rows.Count == 0)
@@ -695,16 +695,16 @@ GlobalTables.DepartmentHierarchy + " where Code=@Code",
         public static bool timestatename(string name)
         {
             DataSet data = new DataSet();
-            data.DataSetName = GlobalTables.AttendanceSys;
+            data.DataSetName = DbConst.Tables.AttendanceSys;
             SqlCommand myCommand = new SqlCommand("SELECT * FROM " +
-          GlobalTables.vwAttSysAndPeriod + " where Name =@Name",
+          DbConst.Tables.vwAttSysAndPeriod + " where Name =@Name",
           (SqlConnection)BaseClass.GetConnection());
             myCommand.Parameters.AddWithValue("@Name", name ?? "");
 
             myCommand.CommandType = CommandType.Text;
             SqlDataAdapter DataAdapter = new SqlDataAdapter();
             DataAdapter.SelectCommand = myCommand;
-            DataAdapter.Fill(data, GlobalTables.AttendanceSys);
+            DataAdapter.Fill(data, DbConst.Tables.AttendanceSys);
             if (data.Tables.Count <= 0)
                 return false;
             if (data.Tables[0].Rows.Count == 0)
@@ -715,9 +715,9 @@ GlobalTables.DepartmentHierarchy + " where Code=@Code",
         public static bool timestate_rlation(string name, string number)
         {
             DataSet data = new DataSet();
-            data.DataSetName = GlobalTables.AttendanceSys;
+            data.DataSetName = DbConst.Tables.AttendanceSys;
             string d = "SELECT * FROM ";
-            d += GlobalTables.vwAttSysAndPeriod;
+            d += DbConst.Tables.vwAttSysAndPeriod;
             d += " where Code= @Code and Name=@Name";
             SqlCommand myCommand = new SqlCommand(d,
             (SqlConnection)BaseClass.GetConnection());
@@ -727,7 +727,7 @@ GlobalTables.DepartmentHierarchy + " where Code=@Code",
             myCommand.CommandType = CommandType.Text;
             SqlDataAdapter DataAdapter = new SqlDataAdapter();
             DataAdapter.SelectCommand = myCommand;
-            DataAdapter.Fill(data, GlobalTables.AttendanceSys);
+            DataAdapter.Fill(data, DbConst.Tables.AttendanceSys);
             if (data.Tables.Count <= 0)
                 return false;
             if (data.Tables[0].Rows.Count == 0)
@@ -738,16 +738,16 @@ GlobalTables.DepartmentHierarchy + " where Code=@Code",
         public static bool timestatecode(string code)
         {
             DataSet data = new DataSet();
-            data.DataSetName = GlobalTables.AttendanceSys;
+            data.DataSetName = DbConst.Tables.AttendanceSys;
             SqlCommand myCommand = new SqlCommand("SELECT * FROM " +
-          GlobalTables.vwAttSysAndPeriod + " where Code =@Code",
+          DbConst.Tables.vwAttSysAndPeriod + " where Code =@Code",
           (SqlConnection)BaseClass.GetConnection());
             myCommand.Parameters.AddWithValue("@Code", code ?? "");
 
             myCommand.CommandType = CommandType.Text;
             SqlDataAdapter DataAdapter = new SqlDataAdapter();
             DataAdapter.SelectCommand = myCommand;
-            DataAdapter.Fill(data, GlobalTables.AttendanceSys);
+            DataAdapter.Fill(data, DbConst.Tables.AttendanceSys);
             if (data.Tables.Count <= 0)
                 return false;
             if (data.Tables[0].Rows.Count == 0)
@@ -759,15 +759,15 @@ GlobalTables.DepartmentHierarchy + " where Code=@Code",
         public static string getEmpCardNumberByGUID(Guid GUID)
         {
             DataSet data = new DataSet();
-            data.DataSetName = GlobalTables.Employee;
+            data.DataSetName = DbConst.Tables.Employee;
             SqlCommand myCommand = new SqlCommand("SELECT CardNum FROM " +
-            GlobalTables.Employee + " where GUID ='" + GUID + "'",
+            DbConst.Tables.Employee + " where GUID ='" + GUID + "'",
             (SqlConnection)BaseClass.GetConnection());
 
             myCommand.CommandType = CommandType.Text;
             SqlDataAdapter DataAdapter = new SqlDataAdapter();
             DataAdapter.SelectCommand = myCommand;
-            DataAdapter.Fill(data, GlobalTables.Employee);
+            DataAdapter.Fill(data, DbConst.Tables.Employee);
             if (data.Tables.Count <= 0)
                 return "-1";
             if (data.Tables[0].Rows.Count == 0)
@@ -778,16 +778,16 @@ GlobalTables.DepartmentHierarchy + " where Code=@Code",
         public static string getEmpCardNumberByCode(string code)
         {
             DataSet data = new DataSet();
-            data.DataSetName = GlobalTables.Employee;
+            data.DataSetName = DbConst.Tables.Employee;
             SqlCommand myCommand = new SqlCommand("SELECT CardNum FROM " +
-            GlobalTables.Employee + " where Code =@Code",
+            DbConst.Tables.Employee + " where Code =@Code",
             (SqlConnection)BaseClass.GetConnection());
             myCommand.Parameters.AddWithValue("@Code", code ?? "");
 
             myCommand.CommandType = CommandType.Text;
             SqlDataAdapter DataAdapter = new SqlDataAdapter();
             DataAdapter.SelectCommand = myCommand;
-            DataAdapter.Fill(data, GlobalTables.Employee);
+            DataAdapter.Fill(data, DbConst.Tables.Employee);
             if (data.Tables.Count <= 0)
                 return "-1";
             if (data.Tables[0].Rows.Count == 0)
@@ -798,9 +798,9 @@ GlobalTables.DepartmentHierarchy + " where Code=@Code",
         public static bool relation_number_name(string deptname, string number)
         {
             DataSet data = new DataSet();
-            data.DataSetName = GlobalTables.DepartmentHierarchy;
+            data.DataSetName = DbConst.Tables.DepartmentHeerarchy;
             string d = "SELECT * FROM ";
-            d += GlobalTables.DepartmentHierarchy;
+            d += DbConst.Tables.DepartmentHeerarchy;
             d += " where Code=@Code and Name=@Name";
             SqlCommand myCommand = new SqlCommand(d,
             (SqlConnection)BaseClass.GetConnection());
@@ -810,7 +810,7 @@ GlobalTables.DepartmentHierarchy + " where Code=@Code",
             myCommand.CommandType = CommandType.Text;
             SqlDataAdapter DataAdapter = new SqlDataAdapter();
             DataAdapter.SelectCommand = myCommand;
-            DataAdapter.Fill(data, GlobalTables.DepartmentHierarchy);
+            DataAdapter.Fill(data, DbConst.Tables.DepartmentHeerarchy);
             if (data.Tables.Count <= 0)
                 return false;
             if (data.Tables[0].Rows.Count == 0)
@@ -907,16 +907,16 @@ GlobalTables.DepartmentHierarchy + " where Code=@Code",
 
 
             DataSet data = new DataSet();
-            data.DataSetName = GlobalTables.CalcTemplate;
+            data.DataSetName = DbConst.Tables.CalcTemplate;
             SqlCommand myCommand = new SqlCommand("SELECT * FROM " +
-GlobalTables.CalcTemplate + " where Name=@Name",
+DbConst.Tables.CalcTemplate + " where Name=@Name",
 (SqlConnection)BaseClass.GetConnection());
             myCommand.Parameters.AddWithValue("@Name", name ?? "");
 
             myCommand.CommandType = CommandType.Text;
             SqlDataAdapter DataAdapter = new SqlDataAdapter();
             DataAdapter.SelectCommand = myCommand;
-            DataAdapter.Fill(data, GlobalTables.CalcTemplate);
+            DataAdapter.Fill(data, DbConst.Tables.CalcTemplate);
             if (data.Tables.Count <= 0)
                 return false;
             if (data.Tables[0].Rows.Count == 0)
@@ -929,16 +929,16 @@ GlobalTables.CalcTemplate + " where Name=@Name",
             
 
             DataSet data = new DataSet();
-            data.DataSetName = GlobalTables.Employee;
+            data.DataSetName = DbConst.Tables.Employee;
             SqlCommand myCommand = new SqlCommand("SELECT top 1 * FROM " +
-            GlobalTables.Employee + " order by LEN(CardNum) DESC, CardNum DESC",
+            DbConst.Tables.Employee + " order by LEN(CardNum) DESC, CardNum DESC",
             (SqlConnection)BaseClass.GetConnection());
 
             myCommand.CommandType = CommandType.Text;
             SqlDataAdapter DataAdapter = new SqlDataAdapter();
             DataAdapter.SelectCommand = myCommand;
 
-            DataAdapter.Fill(data, GlobalTables.Employee);
+            DataAdapter.Fill(data, DbConst.Tables.Employee);
             if (data.Tables.Count <= 0)
                 return null;
             return data.Tables[0];
@@ -947,16 +947,16 @@ GlobalTables.CalcTemplate + " where Name=@Name",
         public static DataTable getMaxCodeofEmployee()
         {
             DataSet data = new DataSet();
-            data.DataSetName = GlobalTables.Employee;
+            data.DataSetName = DbConst.Tables.Employee;
             SqlCommand myCommand = new SqlCommand("SELECT Top 1 * FROM " +
-            GlobalTables.Employee + " order by LEN(code) DESC ,Code DESC",
+            DbConst.Tables.Employee + " order by LEN(code) DESC ,Code DESC",
             (SqlConnection)BaseClass.GetConnection());
 
             myCommand.CommandType = CommandType.Text;
             SqlDataAdapter DataAdapter = new SqlDataAdapter();
             DataAdapter.SelectCommand = myCommand;
 
-            DataAdapter.Fill(data, GlobalTables.Employee);
+            DataAdapter.Fill(data, DbConst.Tables.Employee);
             if (data.Tables.Count <= 0)
                 return null;
             return data.Tables[0];
@@ -965,16 +965,16 @@ GlobalTables.CalcTemplate + " where Name=@Name",
         public static DataTable deptmaxcode()
         {
             DataSet data = new DataSet();
-            data.DataSetName = GlobalTables.DepartmentHierarchy;
+            data.DataSetName = DbConst.Tables.DepartmentHeerarchy;
             SqlCommand myCommand = new SqlCommand("SELECT Top 1 * FROM " +
-            GlobalTables.DepartmentHierarchy + " order by LEN(Code) DESC, Code DESC",
+            DbConst.Tables.DepartmentHeerarchy + " order by LEN(Code) DESC, Code DESC",
             (SqlConnection)BaseClass.GetConnection());
 
             myCommand.CommandType = CommandType.Text;
             SqlDataAdapter DataAdapter = new SqlDataAdapter();
             DataAdapter.SelectCommand = myCommand;
 
-            DataAdapter.Fill(data, GlobalTables.DepartmentHierarchy);
+            DataAdapter.Fill(data, DbConst.Tables.DepartmentHeerarchy);
             if (data.Tables.Count <= 0)
                 return null;
             return data.Tables[0];
@@ -983,16 +983,16 @@ GlobalTables.CalcTemplate + " where Name=@Name",
         public static DataTable attendancemaxcode()
         {
             DataSet data = new DataSet();
-            data.DataSetName = GlobalTables.AttendanceSys;
+            data.DataSetName = DbConst.Tables.AttendanceSys;
             SqlCommand myCommand = new SqlCommand("SELECT top 1 * FROM " +
-            GlobalTables.vwAttSysAndPeriod + " order by LEN(Code) DESC, Code DESC",
+            DbConst.Tables.vwAttSysAndPeriod + " order by LEN(Code) DESC, Code DESC",
             (SqlConnection)BaseClass.GetConnection());
 
             myCommand.CommandType = CommandType.Text;
             SqlDataAdapter DataAdapter = new SqlDataAdapter();
             DataAdapter.SelectCommand = myCommand;
 
-            DataAdapter.Fill(data, GlobalTables.AttendanceSys);
+            DataAdapter.Fill(data, DbConst.Tables.AttendanceSys);
             if (data.Tables.Count <= 0)
                 return null;
             return data.Tables[0];
@@ -1064,9 +1064,9 @@ GlobalTables.CalcTemplate + " where Name=@Name",
         public static DataTable empdatacode(string code)
         {
             DataSet data = new DataSet();
-            data.DataSetName = GlobalTables.Employee;
+            data.DataSetName = DbConst.Tables.Employee;
             SqlCommand myCommand = new SqlCommand("SELECT * FROM " +
-            GlobalTables.Employee + " where code=@Code",
+            DbConst.Tables.Employee + " where code=@Code",
             (SqlConnection)BaseClass.GetConnection());
             myCommand.Parameters.AddWithValue("@Code", code ?? "");
 
@@ -1074,7 +1074,7 @@ GlobalTables.CalcTemplate + " where Name=@Name",
             SqlDataAdapter DataAdapter = new SqlDataAdapter();
             DataAdapter.SelectCommand = myCommand;
 
-            DataAdapter.Fill(data, GlobalTables.Employee);
+            DataAdapter.Fill(data, DbConst.Tables.Employee);
             if (data.Tables.Count <= 0)
                 return null;
             return data.Tables[0];
@@ -1083,9 +1083,9 @@ GlobalTables.CalcTemplate + " where Name=@Name",
         public static DataTable empdataname(string name)
         {
             DataSet data = new DataSet();
-            data.DataSetName = GlobalTables.Employee;
+            data.DataSetName = DbConst.Tables.Employee;
             SqlCommand myCommand = new SqlCommand("SELECT * FROM " +
-            GlobalTables.Employee + " where Name=@Name",
+            DbConst.Tables.Employee + " where Name=@Name",
             (SqlConnection)BaseClass.GetConnection());
             myCommand.Parameters.AddWithValue("@Name", name ?? "");
 
@@ -1093,7 +1093,7 @@ GlobalTables.CalcTemplate + " where Name=@Name",
             SqlDataAdapter DataAdapter = new SqlDataAdapter();
             DataAdapter.SelectCommand = myCommand;
 
-            DataAdapter.Fill(data, GlobalTables.Employee);
+            DataAdapter.Fill(data, DbConst.Tables.Employee);
             if (data.Tables.Count <= 0)
                 return null;
             return data.Tables[0];
@@ -1102,16 +1102,16 @@ GlobalTables.CalcTemplate + " where Name=@Name",
         public static DataTable empdatanumber(int number)
         {
             DataSet data = new DataSet();
-            data.DataSetName = GlobalTables.Employee;
+            data.DataSetName = DbConst.Tables.Employee;
             SqlCommand myCommand = new SqlCommand("SELECT * FROM " +
-            GlobalTables.Employee + " where CardNum="+number,
+            DbConst.Tables.Employee + " where CardNum="+number,
             (SqlConnection)BaseClass.GetConnection());
 
             myCommand.CommandType = CommandType.Text;
             SqlDataAdapter DataAdapter = new SqlDataAdapter();
             DataAdapter.SelectCommand = myCommand;
 
-            DataAdapter.Fill(data, GlobalTables.Employee);
+            DataAdapter.Fill(data, DbConst.Tables.Employee);
             if (data.Tables.Count <= 0)
                 return null;
             return data.Tables[0];
@@ -1120,19 +1120,19 @@ GlobalTables.CalcTemplate + " where Name=@Name",
         public static DataTable empdeptname(string code)
         {
             DataSet data = new DataSet();
-            data.DataSetName = GlobalTables.Employee;
-            SqlCommand myCommand = new SqlCommand("select " + GlobalTables.DepartmentHierarchy +
+            data.DataSetName = DbConst.Tables.Employee;
+            SqlCommand myCommand = new SqlCommand("select " + DbConst.Tables.DepartmentHeerarchy +
                              ".Name as namedept," +
-                             GlobalTables.DepartmentHierarchy +
-                             ".Code as codedept from " + GlobalTables.Employee +
-                             "," + GlobalTables.DepartmentHierarchy +
+                             DbConst.Tables.DepartmentHeerarchy +
+                             ".Code as codedept from " + DbConst.Tables.Employee +
+                             "," + DbConst.Tables.DepartmentHeerarchy +
                              " where " +
-                             GlobalTables.DepartmentHierarchy +
+                             DbConst.Tables.DepartmentHeerarchy +
                              ".GUID = " +
-                             GlobalTables.Employee +
+                             DbConst.Tables.Employee +
                              ".DepartmentGUID " +
 
-                             " and " + GlobalTables.Employee +
+                             " and " + DbConst.Tables.Employee +
                                  ".Code=@Code",
             (SqlConnection)BaseClass.GetConnection());
             myCommand.Parameters.AddWithValue("@Code", code ?? "");
@@ -1141,7 +1141,7 @@ GlobalTables.CalcTemplate + " where Name=@Name",
             SqlDataAdapter DataAdapter = new SqlDataAdapter();
             DataAdapter.SelectCommand = myCommand;
 
-            DataAdapter.Fill(data, GlobalTables.Employee);
+            DataAdapter.Fill(data, DbConst.Tables.Employee);
             if (data.Tables.Count <= 0)
                 return null;
             return data.Tables[0];
@@ -1151,19 +1151,19 @@ GlobalTables.CalcTemplate + " where Name=@Name",
         public static DataTable empdeptnamen(string name)
         {
             DataSet data = new DataSet();
-            data.DataSetName = GlobalTables.Employee;
-            SqlCommand myCommand = new SqlCommand("select " + GlobalTables.DepartmentHierarchy +
+            data.DataSetName = DbConst.Tables.Employee;
+            SqlCommand myCommand = new SqlCommand("select " + DbConst.Tables.DepartmentHeerarchy +
                              ".Name as namedept," +
-                             GlobalTables.DepartmentHierarchy +
-                             ".Code as codedept from " + GlobalTables.Employee +
-                             "," + GlobalTables.DepartmentHierarchy +
+                             DbConst.Tables.DepartmentHeerarchy +
+                             ".Code as codedept from " + DbConst.Tables.Employee +
+                             "," + DbConst.Tables.DepartmentHeerarchy +
                              " where " +
-                             GlobalTables.DepartmentHierarchy +
+                             DbConst.Tables.DepartmentHeerarchy +
                              ".GUID = " +
-                             GlobalTables.Employee +
+                             DbConst.Tables.Employee +
                              ".DepartmentGUID " +
 
-                             " and " + GlobalTables.Employee +
+                             " and " + DbConst.Tables.Employee +
                                  ".Name=@Name",
             (SqlConnection)BaseClass.GetConnection());
             myCommand.Parameters.AddWithValue("@Name", name ?? "");
@@ -1172,7 +1172,7 @@ GlobalTables.CalcTemplate + " where Name=@Name",
             SqlDataAdapter DataAdapter = new SqlDataAdapter();
             DataAdapter.SelectCommand = myCommand;
 
-            DataAdapter.Fill(data, GlobalTables.Employee);
+            DataAdapter.Fill(data, DbConst.Tables.Employee);
             if (data.Tables.Count <= 0)
                 return null;
             return data.Tables[0];
@@ -1181,19 +1181,19 @@ GlobalTables.CalcTemplate + " where Name=@Name",
         public static DataTable empdeptnamem(int empcardnum)
         {
             DataSet data = new DataSet();
-            data.DataSetName = GlobalTables.Employee;
-            SqlCommand myCommand = new SqlCommand("select " + GlobalTables.DepartmentHierarchy +
+            data.DataSetName = DbConst.Tables.Employee;
+            SqlCommand myCommand = new SqlCommand("select " + DbConst.Tables.DepartmentHeerarchy +
                              ".Name as namedept," +
-                             GlobalTables.DepartmentHierarchy +
-                             ".Code as codedept from " + GlobalTables.Employee +
-                             "," + GlobalTables.DepartmentHierarchy +
+                             DbConst.Tables.DepartmentHeerarchy +
+                             ".Code as codedept from " + DbConst.Tables.Employee +
+                             "," + DbConst.Tables.DepartmentHeerarchy +
                              " where " +
-                             GlobalTables.DepartmentHierarchy +
+                             DbConst.Tables.DepartmentHeerarchy +
                              ".GUID = " +
-                             GlobalTables.Employee +
+                             DbConst.Tables.Employee +
                              ".DepartmentGUID " +
 
-                             " and " + GlobalTables.Employee +
+                             " and " + DbConst.Tables.Employee +
                                  ".CardNum='" + empcardnum.ToString() + "'",
             (SqlConnection)BaseClass.GetConnection());
 
@@ -1201,7 +1201,7 @@ GlobalTables.CalcTemplate + " where Name=@Name",
             SqlDataAdapter DataAdapter = new SqlDataAdapter();
             DataAdapter.SelectCommand = myCommand;
 
-            DataAdapter.Fill(data, GlobalTables.Employee);
+            DataAdapter.Fill(data, DbConst.Tables.Employee);
             if (data.Tables.Count <= 0)
                 return null;
             return data.Tables[0];
@@ -1210,8 +1210,8 @@ GlobalTables.CalcTemplate + " where Name=@Name",
         public static DataTable calcempname(string code)
         {
             DataSet data = new DataSet();
-            data.DataSetName = GlobalTables.Employee;
-            SqlCommand myCommand = new SqlCommand("select "+GlobalTables.CalcTemplate+ ".Name As name,"+ GlobalTables.CalcTemplate+ ".Code As code from "+GlobalTables.Employee+","+GlobalTables.CalcTemplate+" where "+GlobalTables.CalcTemplate+".GUID = " + GlobalTables.Employee + ".CalcTemplateGUID  and Employee.Code=@Code",
+            data.DataSetName = DbConst.Tables.Employee;
+            SqlCommand myCommand = new SqlCommand("select "+DbConst.Tables.CalcTemplate+ ".Name As name,"+ DbConst.Tables.CalcTemplate+ ".Code As code from "+DbConst.Tables.Employee+","+DbConst.Tables.CalcTemplate+" where "+DbConst.Tables.CalcTemplate+".GUID = " + DbConst.Tables.Employee + ".CalcTemplateGUID  and Employee.Code=@Code",
             (SqlConnection)BaseClass.GetConnection());
             myCommand.Parameters.AddWithValue("@Code", code ?? "");
 
@@ -1219,7 +1219,7 @@ GlobalTables.CalcTemplate + " where Name=@Name",
             SqlDataAdapter DataAdapter = new SqlDataAdapter();
             DataAdapter.SelectCommand = myCommand;
 
-            DataAdapter.Fill(data, GlobalTables.Employee);
+            DataAdapter.Fill(data, DbConst.Tables.Employee);
             if (data.Tables.Count <= 0)
                 return null;
             return data.Tables[0];
@@ -1228,8 +1228,8 @@ GlobalTables.CalcTemplate + " where Name=@Name",
         public static DataTable attempname(string code)
         {
             DataSet data = new DataSet();
-            data.DataSetName = GlobalTables.Employee;
-            SqlCommand myCommand = new SqlCommand("select AttendanceSys.Name as attname,AttendanceSys.Code as attcode from EmpAttendanceSys, vwAttSysAndPeriod as AttendanceSys," + GlobalTables.Employee + " where AttendanceSys.GUID = EmpAttendanceSys.AttendanceSysGUID  and " + GlobalTables.Employee + ".GUID=EmpAttendanceSys.EmpGUID and " + GlobalTables.Employee + ".Code=@Code",
+            data.DataSetName = DbConst.Tables.Employee;
+            SqlCommand myCommand = new SqlCommand("select AttendanceSys.Name as attname,AttendanceSys.Code as attcode from EmpAttendanceSys, vwAttSysAndPeriod as AttendanceSys," + DbConst.Tables.Employee + " where AttendanceSys.GUID = EmpAttendanceSys.AttendanceSysGUID  and " + DbConst.Tables.Employee + ".GUID=EmpAttendanceSys.EmpGUID and " + DbConst.Tables.Employee + ".Code=@Code",
             (SqlConnection)BaseClass.GetConnection());
             myCommand.Parameters.AddWithValue("@Code", code ?? "");
 
@@ -1237,7 +1237,7 @@ GlobalTables.CalcTemplate + " where Name=@Name",
             SqlDataAdapter DataAdapter = new SqlDataAdapter();
             DataAdapter.SelectCommand = myCommand;
 
-            DataAdapter.Fill(data, GlobalTables.Employee);
+            DataAdapter.Fill(data, DbConst.Tables.Employee);
             if (data.Tables.Count <= 0)
                 return null;
             return data.Tables[0];
@@ -1246,8 +1246,8 @@ GlobalTables.CalcTemplate + " where Name=@Name",
         public static DataTable attempnamen(string name)
         {
             DataSet data = new DataSet();
-            data.DataSetName = GlobalTables.Employee;
-            SqlCommand myCommand = new SqlCommand("select AttendanceSys.Name as attname,AttendanceSys.Code as attcode from EmpAttendanceSys, vwAttSysAndPeriod as AttendanceSys," + GlobalTables.Employee + " where AttendanceSys.GUID = EmpAttendanceSys.AttendanceSysGUID  and " + GlobalTables.Employee + ".GUID=EmpAttendanceSys.EmpGUID and " + GlobalTables.Employee + ".Name=@Name",
+            data.DataSetName = DbConst.Tables.Employee;
+            SqlCommand myCommand = new SqlCommand("select AttendanceSys.Name as attname,AttendanceSys.Code as attcode from EmpAttendanceSys, vwAttSysAndPeriod as AttendanceSys," + DbConst.Tables.Employee + " where AttendanceSys.GUID = EmpAttendanceSys.AttendanceSysGUID  and " + DbConst.Tables.Employee + ".GUID=EmpAttendanceSys.EmpGUID and " + DbConst.Tables.Employee + ".Name=@Name",
             (SqlConnection)BaseClass.GetConnection());
             myCommand.Parameters.AddWithValue("@Name", name ?? "");
 
@@ -1255,7 +1255,7 @@ GlobalTables.CalcTemplate + " where Name=@Name",
             SqlDataAdapter DataAdapter = new SqlDataAdapter();
             DataAdapter.SelectCommand = myCommand;
 
-            DataAdapter.Fill(data, GlobalTables.Employee);
+            DataAdapter.Fill(data, DbConst.Tables.Employee);
             if (data.Tables.Count <= 0)
                 return null;
             return data.Tables[0];
@@ -1264,8 +1264,8 @@ GlobalTables.CalcTemplate + " where Name=@Name",
         public static DataTable attempnamem(string cardnum)
         {
             DataSet data = new DataSet();
-            data.DataSetName = GlobalTables.Employee;
-            SqlCommand myCommand = new SqlCommand("select AttendanceSys.Name as attname,AttendanceSys.Code as attcode from EmpAttendanceSys, vwAttSysAndPeriod as AttendanceSys," + GlobalTables.Employee + " where AttendanceSys.GUID = EmpAttendanceSys.AttendanceSysGUID  and " + GlobalTables.Employee + ".GUID=EmpAttendanceSys.EmpGUID and " + GlobalTables.Employee + ".CardNum=@CardNum",
+            data.DataSetName = DbConst.Tables.Employee;
+            SqlCommand myCommand = new SqlCommand("select AttendanceSys.Name as attname,AttendanceSys.Code as attcode from EmpAttendanceSys, vwAttSysAndPeriod as AttendanceSys," + DbConst.Tables.Employee + " where AttendanceSys.GUID = EmpAttendanceSys.AttendanceSysGUID  and " + DbConst.Tables.Employee + ".GUID=EmpAttendanceSys.EmpGUID and " + DbConst.Tables.Employee + ".CardNum=@CardNum",
             (SqlConnection)BaseClass.GetConnection());
             myCommand.Parameters.AddWithValue("@CardNum", cardnum ?? "");
 
@@ -1273,7 +1273,7 @@ GlobalTables.CalcTemplate + " where Name=@Name",
             SqlDataAdapter DataAdapter = new SqlDataAdapter();
             DataAdapter.SelectCommand = myCommand;
 
-            DataAdapter.Fill(data, GlobalTables.Employee);
+            DataAdapter.Fill(data, DbConst.Tables.Employee);
             if (data.Tables.Count <= 0)
                 return null;
             return data.Tables[0];
@@ -1332,15 +1332,15 @@ GlobalTables.CalcTemplate + " where Name=@Name",
                 return;
             string quotedColumn = "[" + columnName.Replace("]", "]]") + "]";
             DataSet datas = new DataSet();
-            datas.DataSetName = GlobalTables.Employee;
+            datas.DataSetName = DbConst.Tables.Employee;
             SqlCommand myCommand = new SqlCommand("SELECT * FROM " +
-            GlobalTables.EmpInfo + " where GUID='" + empguid + "'",
+            DbConst.Tables.EmpInfo + " where GUID='" + empguid + "'",
             (SqlConnection)BaseClass.GetConnection());
 
             myCommand.CommandType = CommandType.Text;
             SqlDataAdapter DataAdapter = new SqlDataAdapter();
             DataAdapter.SelectCommand = myCommand;
-            DataAdapter.Fill(datas,GlobalTables.Employee);
+            DataAdapter.Fill(datas,DbConst.Tables.Employee);
             if (datas.Tables.Count <= 0)
                 return;
             if (datas.Tables[0].Rows.Count == 0)
@@ -1403,15 +1403,15 @@ GlobalTables.CalcTemplate + " where Name=@Name",
         public static string getdeptcode(Guid guid)
         {
             DataSet data = new DataSet();
-            data.DataSetName = GlobalTables.DepartmentHierarchy;
+            data.DataSetName = DbConst.Tables.DepartmentHeerarchy;
             SqlCommand myCommand = new SqlCommand("SELECT Code FROM " +
-            GlobalTables.DepartmentHierarchy + " where GUID ='" + guid + "'",
+            DbConst.Tables.DepartmentHeerarchy + " where GUID ='" + guid + "'",
             (SqlConnection)BaseClass.GetConnection());
 
             myCommand.CommandType = CommandType.Text;
             SqlDataAdapter DataAdapter = new SqlDataAdapter();
             DataAdapter.SelectCommand = myCommand;
-            DataAdapter.Fill(data, GlobalTables.DepartmentHierarchy);
+            DataAdapter.Fill(data, DbConst.Tables.DepartmentHeerarchy);
             if (data.Tables.Count <= 0)
                 return null;
             if (data.Tables[0].Rows.Count == 0)
@@ -1422,15 +1422,15 @@ GlobalTables.CalcTemplate + " where Name=@Name",
         public static string getdeptname(Guid guid)
         {
             DataSet data = new DataSet();
-            data.DataSetName = GlobalTables.DepartmentHierarchy;
+            data.DataSetName = DbConst.Tables.DepartmentHeerarchy;
             SqlCommand myCommand = new SqlCommand("SELECT Name FROM " +
-            GlobalTables.DepartmentHierarchy + " where GUID ='" + guid + "'",
+            DbConst.Tables.DepartmentHeerarchy + " where GUID ='" + guid + "'",
             (SqlConnection)BaseClass.GetConnection());
 
             myCommand.CommandType = CommandType.Text;
             SqlDataAdapter DataAdapter = new SqlDataAdapter();
             DataAdapter.SelectCommand = myCommand;
-            DataAdapter.Fill(data, GlobalTables.DepartmentHierarchy);
+            DataAdapter.Fill(data, DbConst.Tables.DepartmentHeerarchy);
             if (data.Tables.Count <= 0)
                 return null;
             if (data.Tables[0].Rows.Count == 0)
@@ -1441,15 +1441,15 @@ GlobalTables.CalcTemplate + " where Name=@Name",
         public static string getAttendancename(Guid guid)
         {
             DataSet data = new DataSet();
-            data.DataSetName = GlobalTables.AttendanceSys;
+            data.DataSetName = DbConst.Tables.AttendanceSys;
             SqlCommand myCommand = new SqlCommand("SELECT Name FROM " +
-            GlobalTables.vwAttSysAndPeriod + " where GUID ='" + guid + "'",
+            DbConst.Tables.vwAttSysAndPeriod + " where GUID ='" + guid + "'",
             (SqlConnection)BaseClass.GetConnection());
 
             myCommand.CommandType = CommandType.Text;
             SqlDataAdapter DataAdapter = new SqlDataAdapter();
             DataAdapter.SelectCommand = myCommand;
-            DataAdapter.Fill(data, GlobalTables.AttendanceSys);
+            DataAdapter.Fill(data, DbConst.Tables.AttendanceSys);
             if (data.Tables.Count <= 0)
                 return null;
             if (data.Tables[0].Rows.Count == 0)
@@ -1459,7 +1459,7 @@ GlobalTables.CalcTemplate + " where Name=@Name",
         public static Guid GetGuidOfCode(string Table, string code)
         {
             DataSet data = new DataSet();
-            data.DataSetName = GlobalTables.DepartmentHierarchy;
+            data.DataSetName = DbConst.Tables.DepartmentHeerarchy;
             SqlCommand myCommand = new SqlCommand("SELECT GUID FROM " + Table + " where Code=@Code",
             (SqlConnection)BaseClass.GetConnection());
             myCommand.Parameters.AddWithValue("@Code", code ?? "");
@@ -1467,7 +1467,7 @@ GlobalTables.CalcTemplate + " where Name=@Name",
             myCommand.CommandType = CommandType.Text;
             SqlDataAdapter DataAdapter = new SqlDataAdapter();
             DataAdapter.SelectCommand = myCommand;
-            DataAdapter.Fill(data, GlobalTables.DepartmentHierarchy);
+            DataAdapter.Fill(data, DbConst.Tables.DepartmentHeerarchy);
             if (data.Tables.Count <= 0)
                 return Guid.Empty;
             if (data.Tables[0].Rows.Count == 0)
@@ -1477,15 +1477,15 @@ GlobalTables.CalcTemplate + " where Name=@Name",
         public static Guid GetGuidOfCardNum(string cardNum)
         {
             DataSet data = new DataSet();
-            data.DataSetName = GlobalTables.Employee;
-            SqlCommand myCommand = new SqlCommand("SELECT GUID FROM " + GlobalTables.Employee + " where CardNum=@CardNum",
+            data.DataSetName = DbConst.Tables.Employee;
+            SqlCommand myCommand = new SqlCommand("SELECT GUID FROM " + DbConst.Tables.Employee + " where CardNum=@CardNum",
             (SqlConnection)BaseClass.GetConnection());
             myCommand.Parameters.AddWithValue("@CardNum", cardNum ?? "");
 
             myCommand.CommandType = CommandType.Text;
             SqlDataAdapter DataAdapter = new SqlDataAdapter();
             DataAdapter.SelectCommand = myCommand;
-            DataAdapter.Fill(data, GlobalTables.Employee);
+            DataAdapter.Fill(data, DbConst.Tables.Employee);
             if (data.Tables.Count <= 0)
                 return Guid.Empty;
             if (data.Tables[0].Rows.Count == 0)
@@ -1495,7 +1495,7 @@ GlobalTables.CalcTemplate + " where Name=@Name",
         public static Guid GetGuidOfName(string Table, string name)
         {
             DataSet data = new DataSet();
-            data.DataSetName = GlobalTables.DepartmentHierarchy;
+            data.DataSetName = DbConst.Tables.DepartmentHeerarchy;
             SqlCommand myCommand = new SqlCommand("SELECT GUID FROM " + Table + " where Name = @Name",
             (SqlConnection)BaseClass.GetConnection());
             myCommand.Parameters.AddWithValue("@Name", name ?? "");
@@ -1503,7 +1503,7 @@ GlobalTables.CalcTemplate + " where Name=@Name",
             myCommand.CommandType = CommandType.Text;
             SqlDataAdapter DataAdapter = new SqlDataAdapter();
             DataAdapter.SelectCommand = myCommand;
-            DataAdapter.Fill(data, GlobalTables.DepartmentHierarchy);
+            DataAdapter.Fill(data, DbConst.Tables.DepartmentHeerarchy);
             if (data.Tables.Count <= 0)
                 return Guid.Empty;
             if (data.Tables[0].Rows.Count == 0)

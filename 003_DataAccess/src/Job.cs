@@ -46,7 +46,7 @@ namespace DataAccess
 		public static void UpdateInsertJob(DataRow r)
 		{
             // On Oracle nothing is written and no error is raised.
-            if (m_DataType == DataType.SqlServer)
+            if (m_DataType == DataBaseType.SQLServer)
             {
                 SqlConnection cnn = (SqlConnection) GetConnection();
                 SqlCommand cmd = new SqlCommand(DbConst.StoredProcedure.prcJob_UpdateInsert , cnn);

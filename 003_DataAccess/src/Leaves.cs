@@ -38,7 +38,7 @@ namespace DataAccess
 		{
             System.Data.DataTable tbl = new System.Data.DataTable("Leaves");
 
-			if (m_DataType == enuServerType.SQLServer)
+			if (m_DataType == DataBaseType.SQLServer)
 			{
                 SqlDataAdapter ad = new System.Data.SqlClient.SqlDataAdapter();
 				ad.SelectCommand = new SqlCommand("prcLeave_GetBalances", (SqlConnection)GetConnection());
@@ -84,7 +84,7 @@ namespace DataAccess
 		/// </summary>
 		public static bool SaveAnnualLeavs(int Year,Guid TimeState, DataTable annualTbl)
 		{
-			if (m_DataType == enuServerType.SQLServer)
+			if (m_DataType == DataBaseType.SQLServer)
 			{
 				SqlConnection   conn = (SqlConnection)GetConnection();	
 				SqlTransaction	t = conn.BeginTransaction(System.Data.IsolationLevel.ReadCommitted, "AnnualLeaves");

@@ -12,7 +12,7 @@ namespace DataAccess
 		public static System.Data.DataTable GetLeavesConfigOfLeaveType(Guid leavesTypeGUID)
 		{
 			System.Data.DataTable table = new System.Data.DataTable("LeavesConfig");
-			if (m_DataType == enuServerType.SQLServer)
+			if (m_DataType == DataBaseType.SQLServer)
 			{
 				SqlDataAdapter ad = new System.Data.SqlClient.SqlDataAdapter();
 				ad.SelectCommand = new SqlCommand("Select * From AnnualLeavesConfig WHERE TimeStateGUID = '" + leavesTypeGUID.ToString() + "' ORDER By Number", (SqlConnection)GetConnection());
@@ -40,7 +40,7 @@ namespace DataAccess
 		public static System.Data.DataTable SaveLeavesConfigOfLeaveType(Guid leavesTypeGUID,System.Data.DataTable t)
 		{
 			System.Data.DataTable table = new System.Data.DataTable("LeavesConfig");
-			if (m_DataType == enuServerType.SQLServer)
+			if (m_DataType == DataBaseType.SQLServer)
 			{
 				SqlDataAdapter ad = new System.Data.SqlClient.SqlDataAdapter();
 				

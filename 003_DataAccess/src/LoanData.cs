@@ -49,6 +49,8 @@ namespace DataAccess
         public double LoanValue;
     }
 
+    // PaymentNode and InstallmentNode are built from their fuller copies in LoanManagement.cs.
+#if false
     public class PaymentNode
     {
         public Guid GUID;
@@ -69,6 +71,7 @@ namespace DataAccess
         public double Value;
         public string Notes;
     }
+#endif
 
     public class DelayNode
     {

@@ -20,7 +20,7 @@ namespace DataAccess
 		{
             // Only the SQL Server path is implemented, so callers must handle a null list on other
             // data types.
-            if (m_DataType == DataTypes.SqlType)
+            if (m_DataType == DataBaseType.SQLServer)
             {
                 ArrayList EmplanList = new ArrayList();
                 SqlCommand C = new SqlCommand("");
@@ -74,7 +74,7 @@ namespace DataAccess
 		/// </summary>
 		public static ArrayList GetEmpLoans(Guid EmpGuid)
 		{
-            if (m_DataType == DataTypes.SqlType)
+            if (m_DataType == DataBaseType.SQLServer)
             {
                 ArrayList EmplanList = new ArrayList();
                 SqlCommand C = new SqlCommand("");
@@ -125,7 +125,7 @@ namespace DataAccess
 		/// </summary>
 		public static LoanNode GetLoanInfo(Guid LoanGUID)
 		{
-			if(BaseClass.m_DataType==DataTypes.SqlType)
+			if(BaseClass.m_DataType==DataBaseType.SQLServer)
 			{
 				LoanNode ln=new LoanNode();
 				SqlCommand C=new SqlCommand("");
@@ -182,7 +182,7 @@ namespace DataAccess
 		public static ArrayList GetLoanPayments(Guid LoanGUID)
 		{
 			ArrayList PaymentList=new ArrayList();
-			if(BaseClass.m_DataType==DataTypes.SqlType)
+			if(BaseClass.m_DataType==DataBaseType.SQLServer)
 			{
 				SqlCommand C=new SqlCommand("");
 				C.Connection=(SqlConnection)GetConnection();
@@ -226,7 +226,7 @@ namespace DataAccess
 		public static ArrayList GetLoanExtraValues(Guid LoanGUID)
 		{
 			ArrayList PaymentList=new ArrayList();
-			if(BaseClass.m_DataType==DataTypes.SqlType)
+			if(BaseClass.m_DataType==DataBaseType.SQLServer)
 			{
 				SqlCommand C=new SqlCommand("");
 				C.Connection=(SqlConnection)GetConnection();
@@ -270,7 +270,7 @@ namespace DataAccess
 		public static ArrayList GetLoaninstallments(Guid LoanGUID)
 		{
 			ArrayList installmentList=new ArrayList();
-			if(BaseClass.m_DataType==DataTypes.SqlType)
+			if(BaseClass.m_DataType==DataBaseType.SQLServer)
 			{
 				SqlCommand C=new SqlCommand("");
 				C.Connection=(SqlConnection)GetConnection();
@@ -313,7 +313,7 @@ namespace DataAccess
 		public static void InsertnewLoan(LoanNode LoanN)
 		{
 			LoanN.Number=GetMaxNumber("Loan")+1;
-			if(BaseClass.m_DataType==DataTypes.SqlType)
+			if(BaseClass.m_DataType==DataBaseType.SQLServer)
 			{
 				SqlCommand C=new SqlCommand("");
 				C.Connection=(SqlConnection)GetConnection();
@@ -339,7 +339,7 @@ namespace DataAccess
 		}
 		public static void DeletePayment(Guid PGUID)
 		{
-			if(BaseClass.m_DataType==DataTypes.SqlType)
+			if(BaseClass.m_DataType==DataBaseType.SQLServer)
 			{
 				SqlCommand C=new SqlCommand("");
 				C.Connection=(SqlConnection)GetConnection();
@@ -383,7 +383,7 @@ namespace DataAccess
 		public static void InsertnewPayment(PaymentNode paymentN)
 		{
 			paymentN.Number=GetMaxNumber("LoanPayment")+1;
-			if(BaseClass.m_DataType==DataTypes.SqlType)
+			if(BaseClass.m_DataType==DataBaseType.SQLServer)
 			{
 				SqlCommand C=new SqlCommand("");
 				C.Connection=(SqlConnection)GetConnection();
@@ -435,7 +435,7 @@ namespace DataAccess
 		public static void InsertnewExtraVal(PaymentNode paymentN)
 		{
 			paymentN.Number=GetMaxNumber("LoanValue")+1;
-			if(BaseClass.m_DataType==DataTypes.SqlType)
+			if(BaseClass.m_DataType==DataBaseType.SQLServer)
 			{
 				SqlCommand C=new SqlCommand("");
 				C.Connection=(SqlConnection)GetConnection();
@@ -477,7 +477,7 @@ namespace DataAccess
 		public static void Insertnewinstallment(InstallmentNode installmentN)
 		{
 			installmentN.Number=GetMaxNumber("Loaninstallment")+1;
-			if(BaseClass.m_DataType==DataTypes.SqlType)
+			if(BaseClass.m_DataType==DataBaseType.SQLServer)
 			{
 				// The delete must run before the insert. Otherwise two installments for the same
 				// month would both count toward the collected total.
@@ -539,7 +539,7 @@ namespace DataAccess
 		public static int GetMaxNumber(string TableName)
 		{
 			int numb=0;
-			if(BaseClass.m_DataType==DataTypes.SqlType)
+			if(BaseClass.m_DataType==DataBaseType.SQLServer)
 			{
 				SqlCommand C=new SqlCommand("");
 				C.Connection= (SqlConnection)GetConnection();
@@ -641,7 +641,7 @@ namespace DataAccess
         public static string GetEmpName(Guid EmpGUID, bool Arabic)
 		{
             string str = "";
-			if(BaseClass.m_DataType==DataTypes.SqlType)
+			if(BaseClass.m_DataType==DataBaseType.SQLServer)
 			{
 				SqlCommand C=new SqlCommand("");
 				C.Connection=(SqlConnection)GetConnection();
@@ -714,7 +714,7 @@ namespace DataAccess
 		public static ArrayList GetMonthes()
 		{
 			ArrayList monthList=new ArrayList();
-			if(BaseClass.m_DataType==DataTypes.SqlType)
+			if(BaseClass.m_DataType==DataBaseType.SQLServer)
 			{
 				SqlCommand C=new SqlCommand("");
 				C.Connection=(SqlConnection)GetConnection();
@@ -787,7 +787,7 @@ namespace DataAccess
 		public static DataTable GetLoanDelays(LoanNode LoanN)
 		{
 			DataTable dt=new DataTable("Delays");
-			if(BaseClass.m_DataType==DataTypes.SqlType)
+			if(BaseClass.m_DataType==DataBaseType.SQLServer)
 			{
 				SqlDataAdapter sqda=new SqlDataAdapter();
 				sqda.SelectCommand=new SqlCommand(DbConst.StoredProcedure.PrcLoan_GetLoanDelay,(SqlConnection)GetConnection());
@@ -820,7 +820,7 @@ namespace DataAccess
 		{
 			int numb=0;
 			DataTable dt=new DataTable("Delays");
-			if(BaseClass.m_DataType==DataTypes.SqlType)
+			if(BaseClass.m_DataType==DataBaseType.SQLServer)
 			{
 				SqlDataAdapter sqda=new SqlDataAdapter();
 				sqda.SelectCommand=new SqlCommand(DbConst.StoredProcedure.PrcLoan_MonthDelay,(SqlConnection)GetConnection());

@@ -20,7 +20,7 @@ namespace DataAccess
         {
             Guid rslt = Guid.Empty;
 
-            if (m_DataType == BaseClass.DatabaseType.SQLServer)
+            if (m_DataType == BaseClass.DataBaseType.SQLServer)
             {
                 SqlCommand cmd = new SqlCommand(DbConst.StoredProcedure.prcManualTimeState_UpdateInsert,
                     (SqlConnection)GetConnection());
@@ -119,7 +119,7 @@ namespace DataAccess
         {
             Guid rslt = Guid.Empty;
 
-            if (m_DataType == BaseClass.DatabaseType.SQLServer)
+            if (m_DataType == BaseClass.DataBaseType.SQLServer)
             {
                 SqlCommand cmd = new SqlCommand(DbConst.StoredProcedure.prcEmpTimeState_UpdateInsert,
                     (SqlConnection)GetConnection());
@@ -240,7 +240,7 @@ namespace DataAccess
         /// </summary>
         public static bool ApproveEmpTimeState(Guid timestateGUID)
         {
-            if (m_DataType == BaseClass.DatabaseType.SQLServer)
+            if (m_DataType == BaseClass.DataBaseType.SQLServer)
             {
                 SqlCommand cmd = new SqlCommand("", (SqlConnection)GetConnection());
                 cmd.CommandType = CommandType.Text;

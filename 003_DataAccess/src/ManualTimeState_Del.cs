@@ -15,7 +15,7 @@ namespace DataAccess
             // Returns the row's GUID once the procedure succeeds. Returns Guid.Empty on a
             // SqlException, or when the data type is not SQL. Other exceptions propagate.
             Guid result = Guid.Empty;
-            if ( m_DataType == DataType.SQL)
+            if ( m_DataType == DataBaseType.SQLServer)
             {
                 SqlCommand cm = new SqlCommand(DbConst.StoredProcedure.prcEmpDelTimeState_UpdateInsert, (SqlConnection)GetConnection());
                 cm.CommandType = CommandType.StoredProcedure;
@@ -71,7 +71,7 @@ namespace DataAccess
         /// </summary>
         public static bool ApproveEmpDelTimeState(Guid timestateGUID)
         {
-            if (m_DataType == DataType.SQL)
+            if (m_DataType == DataBaseType.SQLServer)
             {
                 SqlCommand cm =new SqlCommand("",(SqlConnection)GetConnection());
                 cm.CommandType = CommandType.Text;

@@ -45,7 +45,7 @@ namespace DataAccess
         /// <param name="withoutSec">Get Next Record without Security</param>
         public string GetSQLStatementForNextRec(string DataTable, NavigatorRec currentRec, string extraCondition, bool withoutSec )
         {
-            if (m_DataType == DataType.MSaccess)
+            if (m_DataType == DataBaseType.SQLServer)
             {
                 string sql;
                 sql = "SELECT TOP 1 " + DataTable + ".GUID, cast(Number as int) as Number  FROM ";
@@ -68,7 +68,7 @@ namespace DataAccess
                 {
                     sql += " WHERE Number > ";
                     sql += currentRec.m_Number.ToString();
-                    sql += "OR (Number = " + currentRec.m_Number.ToString() + " AND " + DataTable + ".GUID > '" + currentRec.m_Guid.ToString() + "')";
+                    sql += " OR (Number = " + currentRec.m_Number.ToString() + " AND " + DataTable + ".GUID > '" + currentRec.m_Guid.ToString() + "')";
                 }
                 else
                 {
@@ -101,7 +101,7 @@ namespace DataAccess
         /// <param name="withoutSec">Get record of number without Security</param>
         public string GetSQLStatementForNum(string DataTable, long Num, string extraCondition, bool withoutSec)
         {
-            if (m_DataType == DataType.MSaccess)
+            if (m_DataType == DataBaseType.SQLServer)
             {
                 string sql;
                 sql = "SELECT TOP 1 " + DataTable + ".GUID, cast(Number as int) as Number  FROM ";
@@ -156,7 +156,7 @@ namespace DataAccess
         /// <param name="withoutSec">Get precious Record without Security</param>
         public string GetSQLStatementForPrevRec(string DataTable, NavigatorRec currentRec, string extraCondition, bool withoutSec)
         {
-            if (m_DataType == DataType.MSaccess)
+            if (m_DataType == DataBaseType.SQLServer)
             {
 
 
@@ -181,7 +181,7 @@ namespace DataAccess
                 {
                     sql += " WHERE Number < ";
                     sql += currentRec.m_Number.ToString();
-                    sql += "OR (Number = " + currentRec.m_Number.ToString() + " AND " + DataTable + ".GUID < '" + currentRec.m_Guid.ToString() + "')";
+                    sql += " OR (Number = " + currentRec.m_Number.ToString() + " AND " + DataTable + ".GUID < '" + currentRec.m_Guid.ToString() + "')";
                 }
                 else
                 {
@@ -258,7 +258,7 @@ namespace DataAccess
         /// <param name="withoutSec">Get last record without Security</param>
         public string GetSQLStatementForLastRec(string DataTable,NavigatorRec currentRec, string extraCondition, bool withoutSec)
         {
-            if (m_DataType == DataType.MSaccess)
+            if (m_DataType == DataBaseType.SQLServer)
             {
 
 
@@ -308,7 +308,7 @@ namespace DataAccess
         /// <returns>return the sql statement</returns>
         public string GetSQLStatementForGetRec(string DataTable, Guid g)
         {
-            if (m_DataType == DataType.MSaccess)
+            if (m_DataType == DataBaseType.SQLServer)
             {
 
                 return "SELECT cast(Number as int) as Number  FROM " + DataTable + " WHERE GUID = '" + g.ToString() + "'";
@@ -404,7 +404,7 @@ namespace DataAccess
         /// <param name="withoutSec">Get Next record without Security</param>
         public NavigatorRec GetNextRec(string DataTable, NavigatorRec currentRec, string extraCondition, bool withoutSec)
         {
-            if (m_DataType == DataType.MSaccess)
+            if (m_DataType == DataBaseType.SQLServer)
             {
                 NavigatorRec firstRec;
                 firstRec = new NavigatorRec();
@@ -480,7 +480,7 @@ namespace DataAccess
         /// <param name="withoutSec">Get precious Record without Security</param>
         public NavigatorRec GetPrevRec(string DataTable, NavigatorRec currentRec, string extraCondition, bool withoutSec)
         {
-            if (m_DataType == DataType.MSaccess)
+            if (m_DataType == DataBaseType.SQLServer)
             {
                 NavigatorRec firstRec;
                 firstRec = new NavigatorRec();
@@ -555,7 +555,7 @@ namespace DataAccess
         /// <param name="withoutSec">Get first record without Security</param>
         public NavigatorRec GetFirstRec(string DataTable, NavigatorRec currentRec, string extraCondition, bool withoutSec)
         {
-            if (m_DataType == DataType.MSaccess)
+            if (m_DataType == DataBaseType.SQLServer)
             {
                 NavigatorRec firstRec;
                 firstRec = new NavigatorRec();
@@ -631,7 +631,7 @@ namespace DataAccess
         /// <param name="withoutSec">Get last record without Security</param>
         public NavigatorRec GetLastRec(string DataTable, NavigatorRec currentRec, string extraCondition, bool withoutSec)
         {
-            if (m_DataType == DataType.MSaccess)
+            if (m_DataType == DataBaseType.SQLServer)
             {
                 NavigatorRec firstRec;
                 firstRec = new NavigatorRec();
@@ -707,7 +707,7 @@ namespace DataAccess
         /// <returns>return the number</returns>
         public int GetNumberOfGUID (string DataTable, Guid g)
         {
-            if (m_DataType == DataType.MSaccess)
+            if (m_DataType == DataBaseType.SQLServer)
             {
 
                 SqlCommand ada = new SqlCommand(GetSQLStatementForGetRec(DataTable, g), (SqlConnection)GetConnection());

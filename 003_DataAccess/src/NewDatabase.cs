@@ -630,7 +630,7 @@ namespace DataAccess
         /// </summary>
         public void BeginTrans()
         {
-            if (BaseClass.m_DataType == BaseClass.DataBaseType.MsSql9Plus)
+            if (BaseClass.m_DataType == BaseClass.DataBaseType.SQLServer)
                 tr = ((SqlConnection)GetConnection()).BeginTransaction();
             else
                 oratr = ((OracleConnection)GetConnection()).BeginTransaction();
@@ -638,7 +638,7 @@ namespace DataAccess
 
         public void CommitTrans()
         {
-            if (BaseClass.m_DataType == BaseClass.DataBaseType.MsSql9Plus)
+            if (BaseClass.m_DataType == BaseClass.DataBaseType.SQLServer)
                 tr.Commit();
             else
                 oratr.Commit();
@@ -654,7 +654,7 @@ namespace DataAccess
             result = CreateObjects(databaseschema.dataSchema.m_Tables);
             if (!result.result)
             {
-                if (BaseClass.m_DataType == BaseClass.DataBaseType.MsSql9Plus)
+                if (BaseClass.m_DataType == BaseClass.DataBaseType.SQLServer)
                 {
                     tr.Rollback();
                     return result;
@@ -678,7 +678,7 @@ namespace DataAccess
             result = CreateIndexes();
             if (!result.result)
             {
-                if (BaseClass.m_DataType == BaseClass.DataBaseType.MsSql9Plus)
+                if (BaseClass.m_DataType == BaseClass.DataBaseType.SQLServer)
                 {
                     tr.Rollback();
                     return result;
@@ -702,7 +702,7 @@ namespace DataAccess
             result = CreateObjects(databaseschema.dataSchema.m_Types);
             if (!result.result)
             {
-                if (BaseClass.m_DataType == BaseClass.DataBaseType.MsSql9Plus)
+                if (BaseClass.m_DataType == BaseClass.DataBaseType.SQLServer)
                 {
                     tr.Rollback();
                     return result;
@@ -717,7 +717,7 @@ namespace DataAccess
             result = CreateObjects(databaseschema.dataSchema.m_Viewes);
             if (!result.result)
             {
-                if (BaseClass.m_DataType == BaseClass.DataBaseType.MsSql9Plus)
+                if (BaseClass.m_DataType == BaseClass.DataBaseType.SQLServer)
                 {
                     tr.Rollback();
                     return result;
@@ -732,7 +732,7 @@ namespace DataAccess
             result = CreateObjects(databaseschema.dataSchema.m_StoredProc);
             if (!result.result)
             {
-                if (BaseClass.m_DataType == BaseClass.DataBaseType.MsSql9Plus)
+                if (BaseClass.m_DataType == BaseClass.DataBaseType.SQLServer)
                 {
                     tr.Rollback();
                     return result;
@@ -748,7 +748,7 @@ namespace DataAccess
             result = CreateObjects(databaseschema.dataSchema.m_Function);
             if (!result.result)
             {
-                if (BaseClass.m_DataType == BaseClass.DataBaseType.MsSql9Plus)
+                if (BaseClass.m_DataType == BaseClass.DataBaseType.SQLServer)
                 {
                     tr.Rollback();
                     return result;
@@ -764,7 +764,7 @@ namespace DataAccess
             result = CreateObjects(databaseschema.dataSchema.m_Triggers);
             if (!result.result)
             {
-                if (BaseClass.m_DataType == BaseClass.DataBaseType.MsSql9Plus)
+                if (BaseClass.m_DataType == BaseClass.DataBaseType.SQLServer)
                 {
                     tr.Rollback();
                     return result;
@@ -789,7 +789,7 @@ namespace DataAccess
         {
             ResultCreate result = new ResultCreate();
 
-            if (BaseClass.m_DataType == BaseClass.DataBaseType.MsSql9Plus)
+            if (BaseClass.m_DataType == BaseClass.DataBaseType.SQLServer)
             {
                 result = UserData.CreateSuperUser(newDatabaseInfo, tr);
                 if (!result.result)
@@ -846,7 +846,7 @@ namespace DataAccess
                 result = InitDefaultConfigration(newDatabaseInfo.defTimeStates, newDatabaseInfo.m_DefWorkState);
                 if (!result.result)
                 {
-                    if (BaseClass.m_DataType == BaseClass.DataBaseType.MsSql9Plus)
+                    if (BaseClass.m_DataType == BaseClass.DataBaseType.SQLServer)
                     {
                         tr.Rollback();
                         return result;
@@ -970,7 +970,7 @@ namespace DataAccess
         {
             ResultCreate result = new ResultCreate();
 
-            if (BaseClass.m_DataType == BaseClass.DataBaseType.MsSql9Plus)
+            if (BaseClass.m_DataType == BaseClass.DataBaseType.SQLServer)
             {
                 try
                 {
@@ -1012,7 +1012,7 @@ namespace DataAccess
         {
 
             ResultCreate result = new ResultCreate();
-            if (BaseClass.m_DataType == BaseClass.DataBaseType.MsSql9Plus)
+            if (BaseClass.m_DataType == BaseClass.DataBaseType.SQLServer)
             {
                 SqlCommand cmd = new SqlCommand();
                 cmd.Connection = (SqlConnection)GetConnection();
@@ -1069,7 +1069,7 @@ namespace DataAccess
         {
             ResultCreate result = new ResultCreate();
 
-            if (BaseClass.m_DataType == BaseClass.DataBaseType.MsSql9Plus)
+            if (BaseClass.m_DataType == BaseClass.DataBaseType.SQLServer)
             {
                 SqlCommand cmd = new SqlCommand();
                 cmd.Connection = (SqlConnection)GetConnection();
@@ -1212,7 +1212,7 @@ namespace DataAccess
         public ResultCreate CreateAttendanceState(string StateName, string StateLatinName)
         {
             ResultCreate result = new ResultCreate();
-            if (BaseClass.m_DataType == BaseClass.DataBaseType.MsSql9Plus)
+            if (BaseClass.m_DataType == BaseClass.DataBaseType.SQLServer)
             {
                 SqlCommand cmd = new SqlCommand();
                 cmd.CommandType = CommandType.Text;
@@ -1319,9 +1319,9 @@ namespace DataAccess
         /// </summary>
         public class TimeStateItems : System.Collections.CollectionBase
         {
-            new public TimeStateItems this[int index]
+            new public TimeStateItem this[int index]
             {
-                get { return List[index] as TimeStateItems; }
+                get { return List[index] as TimeStateItem; }
                 set { List[index] = value; }
             }
 
@@ -1378,7 +1378,7 @@ namespace DataAccess
         public ResultCreate InitDefaultConfigration(TimeStateItems items, DataTable WorkStateTable)
         {
             ResultCreate result = new ResultCreate();
-            if (BaseClass.m_DataType == BaseClass.DataBaseType.MsSql9Plus)
+            if (BaseClass.m_DataType == BaseClass.DataBaseType.SQLServer)
             {
                 SqlCommand cmd = new SqlCommand();
                 cmd.CommandType = CommandType.Text;
@@ -1449,7 +1449,7 @@ namespace DataAccess
         public ResultCreate InitDefaultWorkState(TimeStateItems items)
         {
             ResultCreate result = new ResultCreate();
-            if (BaseClass.m_DataType == BaseClass.DataBaseType.MsSql9Plus)
+            if (BaseClass.m_DataType == BaseClass.DataBaseType.SQLServer)
             {
                 SqlCommand cmd = new SqlCommand();
                 cmd.CommandType = CommandType.Text;

@@ -29,7 +29,7 @@ namespace DataAccess
 
         public static void InsertNote(Note note)
         {
-            if (m_DataType == enuServerType.SQLServer)
+            if (m_DataType == DataBaseType.SQLServer)
             {
                 SqlConnection conn = (SqlConnection)GetConnection();
                 SqlCommand c = null;
@@ -65,7 +65,7 @@ namespace DataAccess
         /// </summary>
         public static void InsertReplay(Guid noteGUID, Note note)
         {
-            if (m_DataType == enuServerType.SQLServer)
+            if (m_DataType == DataBaseType.SQLServer)
             {
                 SqlConnection conn = (SqlConnection)GetConnection();
                 SqlCommand c = null;
@@ -99,7 +99,7 @@ namespace DataAccess
         public static System.Data.DataTable GetNoteListOfUser(Guid userGUID)
         {
             System.Data.DataTable tbl = new System.Data.DataTable();
-            if (m_DataType == enuServerType.SQLServer)
+            if (m_DataType == DataBaseType.SQLServer)
             {
                 SqlConnection conn = (SqlConnection)GetConnection();
                 SqlDataAdapter ad = new SqlDataAdapter(DbConst.StoredProcedure.prc_GetNoteListOfUser, conn);
@@ -127,7 +127,7 @@ namespace DataAccess
         public static System.Data.DataSet GetNote(Guid noteGUID)
         {
             System.Data.DataSet ds = new System.Data.DataSet();
-            if (m_DataType == enuServerType.SQLServer)
+            if (m_DataType == DataBaseType.SQLServer)
             {
                 SqlConnection conn = (SqlConnection)GetConnection();
                 SqlDataAdapter ad = new SqlDataAdapter(DbConst.StoredProcedure.prc_GetNote, conn);

@@ -1,8 +1,7 @@
 using System;
 using System.Data;
 using System.Data.SqlClient;
-using DbConst;
-using HrmsLogicLayer;
+using static DataAccess.DbConst;
 
 namespace DataAccess
 {

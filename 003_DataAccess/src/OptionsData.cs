@@ -1,8 +1,7 @@
 using System;
 using System.Data;
 using System.Windows.Forms;
-using DbConst;
-using HrmsLogicLayer;
+using static DataAccess.DbConst;
 
 using System.Data.OracleClient;
 using System.Data.SqlClient;
@@ -806,7 +805,7 @@ namespace DataAccess
         /// </summary>
         static private bool SaveOption(string aName, string aValue)
         {
-            if (m_DataType == DataType.DT_SQL)
+            if (m_DataType == DataBaseType.SQLServer)
             {
 
                 SqlCommand comm = new SqlCommand(StoredProcedure.prcOptions_UpdateInsert, (SqlConnection)GetConnection());
@@ -895,7 +894,7 @@ namespace DataAccess
         static private string GetOption(string aName)
         {
             string val = "";
-            if (m_DataType == DataType.DT_SQL)
+            if (m_DataType == DataBaseType.SQLServer)
             {
                 SqlCommand _sqlComm = new SqlCommand("", (SqlConnection)GetConnection());
                 ConnectionState state = ((SqlConnection)GetConnection()).State;
@@ -975,7 +974,7 @@ namespace DataAccess
         static private string GetOption(string aName, string defVal)
         {
             string val = "";
-            if (m_DataType == DataType.DT_SQL)
+            if (m_DataType == DataBaseType.SQLServer)
             {
                 SqlCommand _sqlComm = new SqlCommand("", (SqlConnection)GetConnection());
                 ConnectionState state = ((SqlConnection)GetConnection()).State;

@@ -63,7 +63,7 @@ namespace DataAccess
 		{
 			Guid g=Guid.Empty;
 
-			if(m_DataType==DataTypes.SQLData)
+			if(m_DataType==DataBaseType.SQLServer)
 			{
 			SqlCommand Dcmd = new SqlCommand (DbConst.StoredProcedure.prcPeriodSys_UpdateInsert, (SqlConnection)GetConnection () ) ;			
 			Dcmd.CommandType = CommandType.StoredProcedure ;
@@ -142,7 +142,7 @@ namespace DataAccess
 
 		public static void UpdateInsertPeriodSysAttSys(DataRow r,Guid g)
 		{
-			if(m_DataType==DataTypes.SQLData)
+			if(m_DataType==DataBaseType.SQLServer)
 			{
 			 SqlCommand Dcmd = new SqlCommand (DbConst.StoredProcedure.prcPeriodSysAttendancesys_UpdateInsert, (SqlConnection)GetConnection () ) ;			
 			Dcmd.CommandType = CommandType.StoredProcedure ;
@@ -239,7 +239,7 @@ namespace DataAccess
 		public static DataSet GetPeriodAttendancesys(Guid g)
 		{
 			DataSet ds = new DataSet ("PeriodSysAttSys");
-			if(m_DataType==DataTypes.SQLData)
+			if(m_DataType==DataBaseType.SQLServer)
 			{
 			string strSQL = "Select P.*,A.Name,A.latinName from PeriodSysAttSys as P inner join Attendancesys as A on P.AttendanceSysGUID=A.GUID where PeriodSysGUID=@PeriodSysGUID ORDER BY p.Date" ;
 			SqlCommand odCmd = new SqlCommand (strSQL, (SqlConnection)GetConnection ()) ;
@@ -311,7 +311,7 @@ namespace DataAccess
 		public static Guid UpdateInsertPeriodSys ( DataSet ds)
 		{   
 			Guid g=Guid.Empty;
-			if(m_DataType==DataTypes.SQLData)
+			if(m_DataType==DataBaseType.SQLServer)
 			{
 				try
 				{
@@ -356,7 +356,7 @@ namespace DataAccess
 		{	
 			string sqlstr="DELETE "+t.TableName +" ";	
 			sqlstr=sqlstr+"WHERE  PeriodSysGUID =@PeriodSysGUID" ;
-			if(m_DataType==DataTypes.SQLData)
+			if(m_DataType==DataBaseType.SQLServer)
 			{
 			SqlCommand Dcmd = new SqlCommand (sqlstr, (SqlConnection) GetConnection () ) ;
 			Dcmd.Parameters.Add ("@PeriodSysGUID", SqlDbType.UniqueIdentifier).Value = g;
@@ -420,7 +420,7 @@ namespace DataAccess
 
 		public static bool DeletePeriodSys ( Guid g)
 		{
-			if(m_DataType==DataTypes.SQLData)
+			if(m_DataType==DataBaseType.SQLServer)
 			{
 			// Both statements run as one batch and share the single @GUID parameter.
 			SqlCommand Dcmd = new SqlCommand ( "DELETE From PeriodSys WHERE  GUID =@GUID "+ " Delete from PeriodSysAttSys where PeriodSysGUID=@GUID" , (SqlConnection) GetConnection () ) ;

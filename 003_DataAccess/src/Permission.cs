@@ -45,7 +45,7 @@ namespace DataAccess
             if (Admin)
                 return true;
 
-            if (m_DataType == DataBases.SqlServer)
+            if (m_DataType == DataBaseType.SQLServer)
             {
                 SqlCommand cmd = new SqlCommand(DbConst.StoredProcedure.prcUser_Permission, (SqlConnection)GetConnection());
                 cmd.CommandType = CommandType.StoredProcedure;
@@ -105,7 +105,7 @@ namespace DataAccess
         public static bool GetCurUserPermission(int intity)
         {
             DataTable dt = new DataTable();
-            if (m_DataType == DataBases.SqlServer)
+            if (m_DataType == DataBaseType.SQLServer)
             {
                 // SQL Server reads the table layout from the database, while Oracle uses the
                 // locally built schema; either way the row must expose UserGuid and Intity
@@ -246,7 +246,7 @@ namespace DataAccess
         /// </summary>
         public static bool GetPermissions(Guid g, int intity, string TableName)
         {
-            if (m_DataType == DataBases.SqlServer)
+            if (m_DataType == DataBaseType.SQLServer)
             {
                 SqlConnection conn = (SqlConnection)GetConnection();
                 // TableName is concatenated into the SQL text, so it must come from code
@@ -325,7 +325,7 @@ namespace DataAccess
                 return true;
             else
             {
-                if (m_DataType == DataBases.SqlServer)
+                if (m_DataType == DataBaseType.SQLServer)
                 {
                     SqlConnection conn = (SqlConnection)GetConnection();
                     // BrowseFlag must be read as a 64-bit integer for the cast to long below to
@@ -371,7 +371,7 @@ namespace DataAccess
         /// </summary>
         public static bool GetUsersGroups(Guid g, Guid itemguid, string TableName)
         {
-            if (m_DataType == DataBases.SqlServer)
+            if (m_DataType == DataBaseType.SQLServer)
             {
                 SqlConnection conn = (SqlConnection)GetConnection();
                 SqlCommand cmd = new SqlCommand("select * from " + TableName + " where UserGuid = @UserGuid  " +
@@ -441,7 +441,7 @@ namespace DataAccess
         /// </summary>
         public static void SavePermissions(Guid g, int Intity, int Security, int Type)
         {
-            if (m_DataType == DataBases.SqlServer)
+            if (m_DataType == DataBaseType.SQLServer)
             {
                 SqlConnection conn = (SqlConnection)GetConnection();
 
@@ -506,7 +506,7 @@ namespace DataAccess
         /// </summary>
         public static void SaveUserGroup(Guid userguid, Guid groupguid, bool chk)
         {
-            if (m_DataType == DataBases.SqlServer)
+            if (m_DataType == DataBaseType.SQLServer)
             {
                 SqlConnection conn = (SqlConnection)GetConnection();
 

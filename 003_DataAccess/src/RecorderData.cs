@@ -39,7 +39,7 @@ namespace DataAccess
 		public static bool UpdateReaders(string cardnum, DateTime date, DateTime thisdate)
 		{
 
-		  if (BaseClass.m_DataType == DataType.SQL)
+		  if (BaseClass.m_DataType == DataBaseType.SQLServer)
 			 
 			{
 			
@@ -76,7 +76,7 @@ namespace DataAccess
         public static bool UpdateReaders1(string cardnum, DateTime date, DateTime thisdate)
         {
 
-            if (BaseClass.m_DataType == DataType.SQL)
+            if (BaseClass.m_DataType == DataBaseType.SQLServer)
             {
                 DateTime dd = new DateTime(thisdate.Year, thisdate.Month, thisdate.Day,
                 Convert.ToDateTime(date).Hour,
@@ -102,7 +102,7 @@ namespace DataAccess
         public static bool UnDeleteReaders(string cardnum, DateTime date, SqlTransaction trans)
 		{
 
-			if (BaseClass.m_DataType == DataType.SQL)
+			if (BaseClass.m_DataType == DataBaseType.SQLServer)
 			{
 
 				DateTime dd = new DateTime(date.Year, date.Month, date.Day,
@@ -139,7 +139,7 @@ namespace DataAccess
         public static bool UnDeleteReaders1(string cardnum, DateTime date)
         {
 
-            if (BaseClass.m_DataType == DataType.SQL)
+            if (BaseClass.m_DataType == DataBaseType.SQLServer)
             {
 
                 DateTime dd = new DateTime(date.Year, date.Month, date.Day,
@@ -809,7 +809,7 @@ namespace DataAccess
 		public DataTable GetRecordersList()
 		{
 
-			if (BaseClass.m_DataType == DataType.SQL)
+			if (BaseClass.m_DataType == DataBaseType.SQLServer)
 			{
 				SqlDataAdapter da = new SqlDataAdapter();
 
@@ -854,7 +854,7 @@ namespace DataAccess
 		public DataTable GetRecordersListSupportedUserManagement()
 		{
 
-			if (BaseClass.m_DataType == DataType.SQL)
+			if (BaseClass.m_DataType == DataBaseType.SQLServer)
 			{
 				SqlDataAdapter da = new SqlDataAdapter();
 
@@ -940,7 +940,7 @@ namespace DataAccess
 
 		public static DataTable GetReaderReasonList()
 		{
-			if(BaseClass.m_DataType == DataType.SQL)
+			if(BaseClass.m_DataType == DataBaseType.SQLServer)
 			{
 				SqlDataAdapter da = new SqlDataAdapter();
 				da.SelectCommand = new SqlCommand(
@@ -959,7 +959,7 @@ namespace DataAccess
 
 		public static bool UpdateReaderReason(ReasonItem reason)
 		{
-			if(BaseClass.m_DataType == DataType.SQL)
+			if(BaseClass.m_DataType == DataBaseType.SQLServer)
 			{
 				SqlCommand cmd = new SqlCommand("UPDATE READERREASON SET ", (SqlConnection)DbTools.GetConnection());				
 				cmd.CommandType = CommandType.Text;
@@ -992,7 +992,7 @@ namespace DataAccess
 
 		public static bool InsertReaderReason(ReasonItem reason)
 		{
-			if(BaseClass.m_DataType == DataType.SQL)
+			if(BaseClass.m_DataType == DataBaseType.SQLServer)
 			{
 				SqlCommand cmd = new SqlCommand("prcReaderReason_Insert", (SqlConnection)DbTools.GetConnection());
 				cmd.CommandType = CommandType.StoredProcedure;
@@ -1021,7 +1021,7 @@ namespace DataAccess
 
 		public static DataRow GetLatestReader()
 		{
-			if(BaseClass.m_DataType == DataType.SQL)
+			if(BaseClass.m_DataType == DataBaseType.SQLServer)
 			{
 				SqlDataAdapter da = new SqlDataAdapter();
 				da.SelectCommand = new SqlCommand(
@@ -1070,7 +1070,7 @@ namespace DataAccess
 
 		public static DataRow GetLatestEmpfromReader()
 		{
-			if(BaseClass.m_DataType == DataType.SQL)
+			if(BaseClass.m_DataType == DataBaseType.SQLServer)
 			{
 				SqlDataAdapter da = new SqlDataAdapter();
 
@@ -1124,7 +1124,7 @@ namespace DataAccess
 		{
 			Guid ret;
 
-			if(BaseClass.m_DataType == DataType.SQL)
+			if(BaseClass.m_DataType == DataBaseType.SQLServer)
 			{
 				// Only the first row of the Recorder table is saved.
 				DataRow r = ds.Tables[DbConst.Tables.Recorder].Rows[0];
@@ -1309,7 +1309,7 @@ namespace DataAccess
 
 		public DataRow GetRecorderFileCard(string fileName)
 		{
-			if(BaseClass.m_DataType == DataType.SQL)
+			if(BaseClass.m_DataType == DataBaseType.SQLServer)
 			{
 				SqlConnection conn = (SqlConnection)DbTools.GetConnection();
 
@@ -1359,7 +1359,7 @@ namespace DataAccess
 		{
 			Guid ret;
 
-			if(BaseClass.m_DataType == DataType.SQL)
+			if(BaseClass.m_DataType == DataBaseType.SQLServer)
 			{
 				SqlConnection conn = (SqlConnection)DbTools.GetConnection();
 				SqlCommand cmd = new SqlCommand(DbConst.StoredProcedure.prcRecorderFile_UpdateInsert,conn);
@@ -1446,7 +1446,7 @@ namespace DataAccess
 		{
 			Guid ret;
 
-			if(BaseClass.m_DataType == DataType.SQL)
+			if(BaseClass.m_DataType == DataBaseType.SQLServer)
 			{
 				SqlConnection conn = (SqlConnection)DbTools.GetConnection();
 				SqlCommand cmd = new SqlCommand(DbConst.StoredProcedure.prcReader_UpdateInsert, conn);
@@ -1722,7 +1722,7 @@ namespace DataAccess
         public bool SetNewReaderRecToRecorderFile(Guid RecorderFileGUID)
         {
             bool Suc =false;
-            if(BaseClass.m_DataType == DataType.SQL)
+            if(BaseClass.m_DataType == DataBaseType.SQLServer)
             {
                 SqlConnection conn = (SqlConnection)DbTools.GetConnection();
 
@@ -1781,7 +1781,7 @@ namespace DataAccess
 
 		public bool DeleteReaderRow(Guid g)
 		{
-			if(BaseClass.m_DataType == DataType.SQL)
+			if(BaseClass.m_DataType == DataBaseType.SQLServer)
 			{
 				SqlConnection conn = (SqlConnection)DbTools.GetConnection();
 
@@ -1845,7 +1845,7 @@ namespace DataAccess
 		}
 		public static bool UpdateReaderRowDirction(Guid g)
 		{
-			if(BaseClass.m_DataType == DataType.SQL)
+			if(BaseClass.m_DataType == DataBaseType.SQLServer)
 			{
 				SqlConnection conn = (SqlConnection)DbTools.GetConnection();
 
@@ -1886,7 +1886,7 @@ namespace DataAccess
 		}
 		public static bool UnDeleteReaderRow(Guid g)
 		{
-			if(BaseClass.m_DataType == DataType.SQL)
+			if(BaseClass.m_DataType == DataBaseType.SQLServer)
 			{
 				SqlConnection conn = (SqlConnection)DbTools.GetConnection();
 
@@ -2003,7 +2003,7 @@ namespace DataAccess
 
         public static bool SetLastLogInRecorder(Guid recorder, DateTime lastLogDateTime)
         {
-            if(BaseClass.m_DataType == DataType.SQL)
+            if(BaseClass.m_DataType == DataBaseType.SQLServer)
             {
                 SqlCommand cmd = new SqlCommand("", (SqlConnection)DbTools.GetConnection());
                 cmd.CommandType = CommandType.Text;

@@ -32,7 +32,7 @@ namespace DataAccess
         /// </summary>
         public static bool UpdateRecorders(Guid GUID, String sitting)
         {
-            SqlCommand cmd = new SqlCommand("", BaseClass.GetConnection());
+            SqlCommand cmd = new SqlCommand("", (SqlConnection)BaseClass.GetConnection());
             cmd.CommandType = CommandType.Text;
             cmd.CommandText = "UPDATE Recorder Set Setting = @Setting where GUID = @GUID";
             // A null setting is stored as an empty string instead of NULL.

@@ -74,7 +74,7 @@ namespace DataAccess
         public static void SaveReport(string reportid, string reportname, string reportpath, int isdefault)
         {
             string cmdStr;
-            if (m_DataType == DataType.MicroDB)
+            if (m_DataType == DataBaseType.SQLServer)
                 {
                     // The new row GUID and the current user's GUID are concatenated into the SQL
                     // text, while the user-supplied strings go through parameters. The column
@@ -133,7 +133,7 @@ namespace DataAccess
         public static DataTable GetTable(string reportid)
         {
             DataTable dtblReport = new DataTable(DbConst.Tables.Report);
-            if (m_DataType == DataType.MicroDB)
+            if (m_DataType == DataBaseType.SQLServer)
                 {
                     SqlDataAdapter mySqlDataAdapter = new SqlDataAdapter("select * from Report where ReportID = @ReportID"
                         + " and UserGUID = '" + GetCurrentUserInfo().m_Guid.ToString() + "'", (SqlConnection)GetConnection());
@@ -201,7 +201,7 @@ namespace DataAccess
         {
             string filePath = "";
             string cmdStr;
-            if (m_DataType == DataType.MicroDB)
+            if (m_DataType == DataBaseType.SQLServer)
                 {
                     cmdStr = "select Path from Report where Name = @ReportName and ReportID = @ReportID"
                         + " and UserGUID = '" + GetCurrentUserInfo().m_Guid.ToString() + "'";
@@ -266,7 +266,7 @@ namespace DataAccess
         public static void SetReportDefault(string reportname, string reportid)
         {
             string cmdStr, cmdStr2;
-            if (m_DataType == DataType.MicroDB)
+            if (m_DataType == DataBaseType.SQLServer)
                 {
                     cmdStr = "update Report set IsDefault = 0 where Reportid = @ReportID"
                         + " and UserGUID = '" + GetCurrentUserInfo().m_Guid.ToString() + "'";
@@ -331,7 +331,7 @@ namespace DataAccess
         {
             bool IsExists = false;
             string cmdStr;
-            if (m_DataType == DataType.MicroDB)
+            if (m_DataType == DataBaseType.SQLServer)
                 {
                     cmdStr = "select * from Report where Name = @ReportName and Reportid = @ReportID"
                         + " and UserGUID = '" + GetCurrentUserInfo().m_Guid.ToString() + "'";
@@ -397,7 +397,7 @@ namespace DataAccess
         {
             bool IsExists = false;
             string cmdStr;
-            if (m_DataType == DataType.MicroDB)
+            if (m_DataType == DataBaseType.SQLServer)
                 {
                     cmdStr = "select * from Report where Name = @ReportName and Reportid = @ReportID"
                         + " and UserGUID = '"
@@ -466,7 +466,7 @@ namespace DataAccess
         {
             DataTable dtblReport = new DataTable(DbConst.Tables.Report);
             string cmdStr;
-            if (m_DataType == DataType.MicroDB)
+            if (m_DataType == DataBaseType.SQLServer)
                 {
                     cmdStr = "select * from Report where  ReportID = @ReportID"
                         + " and IsDefault = 1 and UserGUID = '" + GetCurrentUserInfo().m_Guid.ToString() + "'";
@@ -640,7 +640,7 @@ namespace DataAccess
         public static DataTable GetTableOfEmployees(Guid m_attGUID, Guid m_DeptGUID)
         {
             DataTable dtblEmp = new DataTable("Employee");
-            if (m_DataType == DataType.MicroDB)
+            if (m_DataType == DataBaseType.SQLServer)
                 {
                     //Get employee data from stored procedure
                     SqlDataAdapter mySqlDataAdapter = new SqlDataAdapter();
@@ -714,7 +714,7 @@ namespace DataAccess
             DataTable dtblEmp = new DataTable("Employee");
             // Non-SQL-Server data types return an empty table with no columns, here and in the
             // other SQL-only report methods.
-            if (m_DataType == DataType.MicroDB)
+            if (m_DataType == DataBaseType.SQLServer)
                 {
                     //Get employee data from stored procedure
                     SqlDataAdapter mySqlDataAdapter = new SqlDataAdapter();
@@ -759,7 +759,7 @@ namespace DataAccess
         public static DataTable GetInOutTable(ReportEnvironment.ReportInOutOption op)
         {
             DataTable dtblEmp = new DataTable("Employee");
-            if (m_DataType == DataType.MicroDB)
+            if (m_DataType == DataBaseType.SQLServer)
                 {
                     //Get employee data from stored procedure
                     SqlDataAdapter mySqlDataAdapter = new SqlDataAdapter();
@@ -801,7 +801,7 @@ namespace DataAccess
         public static DataTable GetInOutCrosstabTable(ReportEnvironment.ReportInOutOption op)
         {
             DataTable dtblEmp = new DataTable("Employee");
-            if (m_DataType == DataType.MicroDB)
+            if (m_DataType == DataBaseType.SQLServer)
                 {
                     //Get employee data from stored procedure
                     SqlDataAdapter mySqlDataAdapter = new SqlDataAdapter();
@@ -848,7 +848,7 @@ namespace DataAccess
         public static DataTable prcRep_InOut_Crosstab(ReportEnvironment.ReportInOutOption op)
         {
             DataTable dtblEmp = new DataTable("Employee");
-            if (m_DataType == DataType.MicroDB)
+            if (m_DataType == DataBaseType.SQLServer)
                 {
                     //Get employee data from stored procedure
                     SqlDataAdapter mySqlDataAdapter = new SqlDataAdapter();
@@ -897,7 +897,7 @@ namespace DataAccess
         public static DataTable GetDayAttendanceTableOfEmployees_Crosstab(InOutReportOption op)
         {
             DataTable dtblEmp = new DataTable("Employee");
-            if (m_DataType == DataType.MicroDB)
+            if (m_DataType == DataBaseType.SQLServer)
                 {
                     //Get employee data from stored procedure
                     SqlDataAdapter mySqlDataAdapter = new SqlDataAdapter();
@@ -941,7 +941,7 @@ namespace DataAccess
         public static DataTable GetEmpTimeStateTable(ReportEnvironment.ReportEmpTimeStateOption op)
         {
             DataTable dtblEmpTimeState = new DataTable("EmpTimeState");
-            if (m_DataType == DataType.MicroDB)
+            if (m_DataType == DataBaseType.SQLServer)
                 {
                     SqlDataAdapter mySqlDataAdapter = new SqlDataAdapter();
                     mySqlDataAdapter.SelectCommand = new SqlCommand(DbConst.StoredProcedure.prcRep_EmpTimeState,
@@ -984,7 +984,7 @@ namespace DataAccess
         public static DataTable GetAllReadersTable(ReportEnvironment.ReportReadersOption op)
         {
             DataTable dtblReaders = new DataTable("Readers");
-            if (m_DataType == DataType.MicroDB)
+            if (m_DataType == DataBaseType.SQLServer)
                 {
                     SqlDataAdapter mySqlDataAdapter = new SqlDataAdapter();
                     mySqlDataAdapter.SelectCommand = new SqlCommand(DbConst.StoredProcedure.prcRep_Readers,
@@ -1069,7 +1069,7 @@ namespace DataAccess
         public static DataTable GetMonthlyResultTable(ReportEnvironment.ReportMonthlyAttParam op)
         {
             DataTable dtblEmp = new DataTable("Employee");
-            if (m_DataType == DataType.MicroDB)
+            if (m_DataType == DataBaseType.SQLServer)
             {
                 SqlDataAdapter mySqlDataAdapter = new SqlDataAdapter();
                 mySqlDataAdapter.SelectCommand = new SqlCommand(DbConst.StoredProcedure.prcRep_MonthlyResult,
@@ -1138,7 +1138,7 @@ namespace DataAccess
         public static DataTable GetTotlaMonthlyResultTable(ReportEnvironment.ReportTotalMonthlyResultOption op)
         {
             DataTable dtblEmp = new DataTable("Employee");
-            if (m_DataType == DataType.MicroDB)
+            if (m_DataType == DataBaseType.SQLServer)
             {
                 SqlDataAdapter mySqlDataAdapter = new SqlDataAdapter();
                 mySqlDataAdapter.SelectCommand = new SqlCommand(DbConst.StoredProcedure.prcRep_TotalMonthlyResult,
@@ -1198,7 +1198,7 @@ namespace DataAccess
         public static DataTable GetMonthlyResultTable(ReportEnvironment.ReportMonthlyResultOption op)
         {
             DataTable dtblEmp = new DataTable("Employee");
-            if (m_DataType == DataType.MicroDB)
+            if (m_DataType == DataBaseType.SQLServer)
             {
                 SqlDataAdapter mySqlDataAdapter = new SqlDataAdapter();
                 mySqlDataAdapter.SelectCommand = new SqlCommand(DbConst.StoredProcedure.prcRep_MonthlyResult,
@@ -1266,7 +1266,7 @@ namespace DataAccess
         public static DataTable GetDalyeResultTable(AttParamRepOptions op)
         {
             DataTable dtblEmp = new DataTable("Employee");
-            if (m_DataType == DataType.MicroDB)
+            if (m_DataType == DataBaseType.SQLServer)
             {
                 SqlDataAdapter mySqlDataAdapter = new SqlDataAdapter();
                 mySqlDataAdapter.SelectCommand = new SqlCommand(DbConst.StoredProcedure.prcRep_DailyResult,
@@ -1419,7 +1419,7 @@ namespace DataAccess
         public static DataTable GetAttParamOfEmployees_Crosstabdaily(AttParamRepOptions op)
         {
             DataTable dtblEmp = new DataTable("Employee");
-            if (m_DataType == DataType.MicroDB)
+            if (m_DataType == DataBaseType.SQLServer)
             {
                 //Get employee data from stored procedure
                 SqlDataAdapter mySqlDataAdapter = new SqlDataAdapter();
@@ -1490,7 +1490,7 @@ namespace DataAccess
         public static DataTable GetAttParamOfEmployees_Crosstabstate(AttParamRepOptions op)
         {
             DataTable dtblEmp = new DataTable("Employee");
-            if (m_DataType == DataType.MicroDB)
+            if (m_DataType == DataBaseType.SQLServer)
             {
                 //Get employee data from stored procedure
                 SqlDataAdapter mySqlDataAdapter = new SqlDataAdapter();
@@ -1559,7 +1559,7 @@ namespace DataAccess
         public static DataTable GetAttParamOfEmployees_Crosstab(AttParamRepOptions op)
         {
             DataTable dtblEmp = new DataTable("Employee");
-            if (m_DataType == DataType.MicroDB)
+            if (m_DataType == DataBaseType.SQLServer)
                 {
                     //Get employee data from stored procedure
                     SqlDataAdapter mySqlDataAdapter = new SqlDataAdapter();
@@ -1634,7 +1634,7 @@ namespace DataAccess
                  DateTime toDate, int sort, string ParamList, bool ShowEmptyVal, int Arabic)
         {
             DataTable dtblEmp = new DataTable("Employee");
-            if (m_DataType == DataType.MicroDB)
+            if (m_DataType == DataBaseType.SQLServer)
             {
                 //Get employee data from stored procedure
                 SqlDataAdapter mySqlDataAdapter = new SqlDataAdapter();
@@ -1680,7 +1680,7 @@ namespace DataAccess
         public static DataTable GetGetAttParamCalander(AttParamRepOptions op)
         {
             DataTable dtblEmp = new DataTable("Employee");
-            if (m_DataType == DataType.MicroDB)
+            if (m_DataType == DataBaseType.SQLServer)
                 {
                     //Get employee data from stored procedure
                     SqlDataAdapter mySqlDataAdapter = new SqlDataAdapter();
@@ -1745,7 +1745,7 @@ namespace DataAccess
             , bool showClosed, Guid empGUID)
         {
             DataSet dataset = new DataSet();
-            if (m_DataType == DataType.MicroDB)
+            if (m_DataType == DataBaseType.SQLServer)
                 {
                     SqlDataAdapter mySqlDataAdapter = new SqlDataAdapter();
                     mySqlDataAdapter.SelectCommand = new SqlCommand(DbConst.StoredProcedure.prcRep_LoanReport, (SqlConnection)GetConnection());
@@ -1791,7 +1791,7 @@ namespace DataAccess
         public static DataTable GetEmpList1(bool Arabic, int on1, int off1, int NON1, Guid deptGUID)
         {
             DataTable dtblEmp = new DataTable("Employee");
-            if (m_DataType == DataType.MicroDB)
+            if (m_DataType == DataBaseType.SQLServer)
                 {
                     SqlDataAdapter myAdapter = new SqlDataAdapter(new SqlCommand(DbConst.StoredProcedure.prc_GetEmpTable, (SqlConnection)GetConnection())
                         { CommandType = CommandType.StoredProcedure });
@@ -1840,7 +1840,7 @@ namespace DataAccess
         public static DataTable prcReport_LoanGetStatement(LoanRepOptions op, ref DataTable m_footerData)
         {
             DataSet dataset = new DataSet();
-            if (m_DataType == DataType.MicroDB)
+            if (m_DataType == DataBaseType.SQLServer)
             {
                 SqlDataAdapter mySqlDataAdapter = new SqlDataAdapter();
                 mySqlDataAdapter.SelectCommand = new SqlCommand(DbConst.StoredProcedure.prcReport_LoanGetStatement, (SqlConnection)GetConnection());
@@ -1914,7 +1914,7 @@ namespace DataAccess
         public static DataTable GetEmpList(bool Arabic)
         {
             DataTable dtblEmp = new DataTable("Employee");
-            if (m_DataType == DataType.MicroDB)
+            if (m_DataType == DataBaseType.SQLServer)
                 {
                     SqlDataAdapter myAdapter = new SqlDataAdapter(new SqlCommand(DbConst.StoredProcedure.prc_GetEmpTable, (SqlConnection)GetConnection())
                     { CommandType = CommandType.StoredProcedure });

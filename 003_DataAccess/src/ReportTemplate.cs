@@ -4,7 +4,7 @@ using System.Data.SqlClient;
 using System.IO;
 using System.Xml;
 using System.Xml.Serialization;
-using ReportEnvironment;
+using static DataAccess.ReportEnvironment;
 
 namespace DataAccess
 {
@@ -25,7 +25,7 @@ namespace DataAccess
 		/// </summary>
 		public static bool SaveReportTemplate(DataRow reportTemplate, DataTable fields, DataTable filters, DataTable formateStyle = null)
 		{
-			if(m_DataType == DataType.Sql)
+			if(m_DataType == DataBaseType.SQLServer)
 			{
 				SqlConnection conn = GetConnection() as SqlConnection;
 
@@ -164,7 +164,7 @@ namespace DataAccess
 		{
 			DataTable templateList = new DataTable("Template");
 
-			if(m_DataType == DataType.Sql)
+			if(m_DataType == DataBaseType.SQLServer)
 			{
 				SqlDataAdapter da = new SqlDataAdapter();
 				SqlCommand cmd = new SqlCommand();
@@ -193,7 +193,7 @@ namespace DataAccess
 		{
 			DataTable templateList = new DataTable("Template");
 
-			if(m_DataType == DataType.Sql)
+			if(m_DataType == DataBaseType.SQLServer)
 			{
 				SqlDataAdapter da = new SqlDataAdapter();
 				SqlCommand cmd = new SqlCommand();
@@ -221,7 +221,7 @@ namespace DataAccess
 		{
 			DataSet ds = new DataSet();
 
-			if(m_DataType == DataType.Sql)
+			if(m_DataType == DataBaseType.SQLServer)
 			{
 				SqlDataAdapter da = new SqlDataAdapter();
 				SqlCommand cmd = new SqlCommand();
@@ -253,7 +253,7 @@ namespace DataAccess
 		{
 			DataSet ds = new DataSet();
 
-			if(m_DataType == DataType.Sql)
+			if(m_DataType == DataBaseType.SQLServer)
 			{
 				SqlDataAdapter da = new SqlDataAdapter();
 				SqlCommand cmd = new SqlCommand();

@@ -210,7 +210,7 @@ namespace DataAccess
 		{
 			searchText = searchText.Trim(new char[] { '\'' });
 			if (!equal) searchText = searchText.Replace(" ", "%");
-			if (m_DataType == DataType.MicroSoft)
+			if (m_DataType == DataBaseType.SQLServer)
 			{
 
 

@@ -21,7 +21,7 @@ namespace DataAccess
 
         public static DataTable GetShiftsList()
         {
-            if (m_DataType == DataSource.MsSql)
+            if (m_DataType == DataBaseType.SQLServer)
             {
                 SqlDataAdapter myDataAdapter = new SqlDataAdapter("Select * From Shifts ORDER By ID", (SqlConnection)GetConnection());
                 DataTable ShiftsTable = new DataTable();
@@ -34,7 +34,7 @@ namespace DataAccess
         }
         public static DataRow GetShiftRow(int ShiftID)
         {
-            if (m_DataType == DataSource.MsSql)
+            if (m_DataType == DataBaseType.SQLServer)
             {
                 SqlDataAdapter myDataAdapter = new SqlDataAdapter("Select * From Shifts WHERE ID = " + ShiftID.ToString() + " ORDER By ID", (SqlConnection)GetConnection());
                 DataTable ShiftsTable = new DataTable();
@@ -51,7 +51,7 @@ namespace DataAccess
         }
         public static ShiftRec GetShiftRec(string Abbrevia)
         {
-            if (m_DataType == DataSource.MsSql)
+            if (m_DataType == DataBaseType.SQLServer)
             {
                 ShiftRec RecShift = new ShiftRec();
                 SqlDataAdapter myDataAdapter = new SqlDataAdapter("Select * From Shifts WHERE Abbrevia = @Abbrevia ", (SqlConnection)GetConnection());
@@ -77,7 +77,7 @@ namespace DataAccess
 
         public static ShiftRec GetScheduleShiftRec(int EmpID, DateTime date)
         {
-            if (m_DataType == DataSource.MsSql)
+            if (m_DataType == DataBaseType.SQLServer)
             {
                 ShiftRec RecShift = new ShiftRec();
                 SqlDataAdapter myDataAdapter = new SqlDataAdapter("SELECT sh.* FROM ShiftSchedule as sch INNER JOIN Shifts as sh ON sch.ShiftID = sh.ID " +
@@ -107,7 +107,7 @@ namespace DataAccess
         }
         public static DataTable GetEmpScheduleShift(DateTime startDate, DateTime endDate, Guid empGUID)
         {
-            if (m_DataType == DataSource.MsSql)
+            if (m_DataType == DataBaseType.SQLServer)
             {
                 SqlDataAdapter myDataAdapter = new SqlDataAdapter(@"SELECT sh.*, sch.date, cast(2 AS bigint) AS FLAG FROM ShiftSchedule as sch INNER JOIN Employee AS e on e.Number = sch.EmpID 
                         INNER JOIN Shifts as sh ON sch.ShiftID = sh.ID WHERE e.GUID = @EmpGUID   

@@ -29,7 +29,7 @@ using System.Data.SqlClient;
     {
         bool ret = true;
         SqlCommand Cmd = new SqlCommand();
-        Cmd.Connection = DataAccess.BaseClass.GetConnection();
+        Cmd.Connection = (SqlConnection)DataAccess.BaseClass.GetConnection();
 
         Cmd.CommandText = "UPDATE Employee SET " + QuoteField(Field) + " = @newValue WHERE Guid = @GUID";
         Cmd.Parameters.Add(new SqlParameter("@GUID", empGUID));
@@ -54,7 +54,7 @@ using System.Data.SqlClient;
     {
         bool ret = true;
         SqlCommand Cmd = new SqlCommand();
-        Cmd.Connection = DataAccess.BaseClass.GetConnection();
+        Cmd.Connection = (SqlConnection)DataAccess.BaseClass.GetConnection();
 
         // Upsert keyed by EmpGUID. An existing extension row gets this column updated. Otherwise a
         // new row is created with a fresh id and only this column set.
@@ -84,7 +84,7 @@ using System.Data.SqlClient;
     {
         bool ret = true;
         SqlCommand Cmd = new SqlCommand();
-        Cmd.Connection = DataAccess.BaseClass.GetConnection();
+        Cmd.Connection = (SqlConnection)DataAccess.BaseClass.GetConnection();
 
         // Upsert keyed by (EmpGUID, Date). rInfo.RowGUID is used only when inserting, and an
         // existing row keeps its own GUID. The INSERT has no column list, so it depends on the
@@ -124,7 +124,7 @@ else
         // Targets one row by its own GUID, with no employee or date check.
         bool ret = true;
         SqlCommand Cmd = new SqlCommand();
-        Cmd.Connection = DataAccess.BaseClass.GetConnection();
+        Cmd.Connection = (SqlConnection)DataAccess.BaseClass.GetConnection();
 
         Cmd.CommandText = @"
 UPDATE EmpAttendanceSys SET AttendanceSysGUID = @AttendanceSysGUID WHERE GUID = @GUID
@@ -150,7 +150,7 @@ UPDATE EmpAttendanceSys SET AttendanceSysGUID = @AttendanceSysGUID WHERE GUID = 
     {
         bool ret = true;
         SqlCommand Cmd = new SqlCommand();
-        Cmd.Connection = DataAccess.BaseClass.GetConnection();
+        Cmd.Connection = (SqlConnection)DataAccess.BaseClass.GetConnection();
 
         // Does not look for another row of the same employee on the new date, which
         // InsertEmpAttendanceSys treats as its key.
@@ -181,7 +181,7 @@ UPDATE EmpAttendanceSys SET AttendanceSysGUID = @AttendanceSysGUID WHERE GUID = 
     {
         bool ret = true;
         SqlCommand Cmd = new SqlCommand();
-        Cmd.Connection = DataAccess.BaseClass.GetConnection();
+        Cmd.Connection = (SqlConnection)DataAccess.BaseClass.GetConnection();
 
         // Upsert keyed by (EmpGUID, ParamGUID, Date). @OldGUID keeps its initial value when no row
         // matches, and that selects the insert branch. A new row takes rInfo.RowGUID with fixed
@@ -221,7 +221,7 @@ UPDATE EmpAttendanceSys SET AttendanceSysGUID = @AttendanceSysGUID WHERE GUID = 
     {
         bool ret = true;
         SqlCommand Cmd = new SqlCommand();
-        Cmd.Connection = DataAccess.BaseClass.GetConnection();
+        Cmd.Connection = (SqlConnection)DataAccess.BaseClass.GetConnection();
 
         Cmd.CommandText = "UPDATE EmpCustomParam SET Value = @Value WHERE GUID = @GUID";
         Cmd.Parameters.Add(new SqlParameter("@GUID", rowGUID));
@@ -245,7 +245,7 @@ UPDATE EmpAttendanceSys SET AttendanceSysGUID = @AttendanceSysGUID WHERE GUID = 
     {
         bool ret = true;
         SqlCommand Cmd = new SqlCommand();
-        Cmd.Connection = DataAccess.BaseClass.GetConnection();
+        Cmd.Connection = (SqlConnection)DataAccess.BaseClass.GetConnection();
 
         Cmd.CommandText = "UPDATE EmpCustomParam SET Date = @Date WHERE GUID = @GUID";
         Cmd.Parameters.Add(new SqlParameter("@GUID", rowGUID));
@@ -275,7 +275,7 @@ UPDATE EmpAttendanceSys SET AttendanceSysGUID = @AttendanceSysGUID WHERE GUID = 
     {
         bool ret = true;
         SqlCommand Cmd = new SqlCommand();
-        Cmd.Connection = DataAccess.BaseClass.GetConnection();
+        Cmd.Connection = (SqlConnection)DataAccess.BaseClass.GetConnection();
         // Looks at the employee's latest work-state entry. If its work state processes attendance,
         // that entry's date is moved. If there is no entry, or it does not process attendance, a
         // new entry is added using the lowest-code work state that does. If no such work state

@@ -748,7 +748,7 @@ WHERE
         /// </summary>
         private static void UpdateInsertTimeStates(DataRow r, DbTransaction tr)
         {
-            if (m_DataType == TDataDefinition.DTSQL)
+            if (m_DataType == DataBaseType.SQLServer)
             {
                 SqlCommand cmd = new SqlCommand(DbConst.StoredProcedure.prcTimeState_UpdateInsert, (System.Data.SqlClient.SqlConnection)(GetConnection()));
                 cmd.CommandType = CommandType.StoredProcedure;
@@ -847,7 +847,7 @@ WHERE
         /// </summary>
         public static void UpdateInsertTimeStates(TimeStateItem ts)
         {
-            if (m_DataType == TDataDefinition.DTSQL)
+            if (m_DataType == DataBaseType.SQLServer)
             {
                 SqlCommand cmd = new SqlCommand(DbConst.StoredProcedure.prcTimeState_UpdateInsert, (System.Data.SqlClient.SqlConnection)(GetConnection()));
                 cmd.CommandType = CommandType.StoredProcedure;
@@ -888,7 +888,7 @@ WHERE
         {
             DataTable dt = DbTools.GetTableSchema(DbConst.Tables.TimeState);
             CreateEmptyTable(dt);
-            if (m_DataType == TDataDefinition.DTSQL)
+            if (m_DataType == DataBaseType.SQLServer)
             {
                 SqlCommand cmd = new SqlCommand("SELECT  * FROM TimeState", (System.Data.SqlClient.SqlConnection)(GetConnection()));
                 try
@@ -998,7 +998,7 @@ WHERE
         /// </summary>
         public static long GetNewFlag()
         {
-            if (m_DataType == TDataDefinition.DTSQL)
+            if (m_DataType == DataBaseType.SQLServer)
             {
                 SqlCommand cmd = new SqlCommand("Select isnull(Max(FlagValue), 0) From TimeState", (System.Data.SqlClient.SqlConnection)(GetConnection()));
                 SqlDataReader dr = null;
@@ -1033,7 +1033,7 @@ WHERE
 
       public static string GetNewCode()
         {
-            if (m_DataType == TDataDefinition.DTSQL)
+            if (m_DataType == DataBaseType.SQLServer)
             {
                 // Ordering by length before value makes numeric codes sort by magnitude, so "10"
                 // comes before "9".
@@ -1087,7 +1087,7 @@ WHERE
         public static void SaveTimeState(DataTable TimeStateTable)
         {
             // Start a local transaction.
-            if (m_DataType == TDataDefinition.DTSQL)
+            if (m_DataType == DataBaseType.SQLServer)
             {
                 SqlTransaction empTimeStateTransaction = (SqlTransaction)((System.Data.SqlClient.SqlConnection)(GetConnection())).BeginTransaction("TimeState_Transaction");
 
@@ -1143,7 +1143,7 @@ WHERE
        /// </summary>
        public static DataTable GetSpecificTimeStateList(int timeStateType, int hourlyDaily)
         {
-            if (m_DataType == TDataDefinition.DTSQL)
+            if (m_DataType == DataBaseType.SQLServer)
             {
                 SqlDataAdapter da = new SqlDataAdapter("Select * From TimeState WHERE TimeStateType = " + timeStateType + " AND HourlyDaily = " + hourlyDaily + " ORDER By FlagValue", (System.Data.SqlClient.SqlConnection)(GetConnection()));
                 DataTable dt = new DataTable();

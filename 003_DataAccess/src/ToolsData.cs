@@ -46,7 +46,7 @@ namespace DataAccess
 
             dc = new DataColumn("spid", typeof(short));
             dt.Columns.Add(dc);    
-            if ( m_DataType == DataType.SQL)
+            if ( m_DataType == DataBaseType.SQLServer)
             {
                 SqlCommand cm = new SqlCommand(DbConst.StoredProcedure.prcDatabase_getCurrentConnections, (SqlConnection)GetConnection());
                 cm.CommandType = CommandType.StoredProcedure;

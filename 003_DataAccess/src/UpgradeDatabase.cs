@@ -40,7 +40,7 @@ namespace DataAccess
             {
                 return resultcreat;
             }
-            if (m_DataType==DataBaseType.SQL)
+            if (m_DataType==DataBaseType.SQLServer)
             {
                 SqlConnection myconnection=new SqlConnection(connectioninfo.GetConnectionString());
                 myconnection.Open();
@@ -267,7 +267,7 @@ namespace DataAccess
             {
                 return resultcreat;
             }
-            if (m_DataType == DataBaseType.SQL)
+            if (m_DataType == DataBaseType.SQLServer)
             {
                 SqlConnection myconnection = new SqlConnection(connectioninfo.GetConnectionString());
                 myconnection.Open();
@@ -387,7 +387,7 @@ namespace DataAccess
         public NewDatabase.ResultCreate UpgradeDBversion(System.Data.Common.DbConnection conn,System.Data.Common.DbTransaction tr,int ver_app,int extver_app)
         {
             NewDatabase.ResultCreate resultcreat=new NewDatabase.ResultCreate();
-            if (m_DataType==DataBaseType.SQL)
+            if (m_DataType==DataBaseType.SQLServer)
             {
                 SqlCommand cmd=new SqlCommand();
                 cmd.Connection=(SqlConnection) conn;
@@ -440,7 +440,7 @@ namespace DataAccess
         public NewDatabase.ResultCreate UpgradeCreatorversion(System.Data.Common.DbConnection conn,System.Data.Common.DbTransaction tr,int ver_app)
         {
             NewDatabase.ResultCreate resultcreat=new NewDatabase.ResultCreate();
-            if (m_DataType==DataBaseType.SQL)
+            if (m_DataType==DataBaseType.SQLServer)
             {
                 SqlCommand cmd=new SqlCommand();
                 cmd.Connection=(SqlConnection) conn;
@@ -571,7 +571,7 @@ namespace DataAccess
             System.Data.Common.DbTransaction tr)
         {
             NewDatabase.ResultCreate resultcreat = new NewDatabase.ResultCreate();
-            if (m_DataType == DataBaseType.SQL)
+            if (m_DataType == DataBaseType.SQLServer)
             {
 
                 SqlCommand cmd = new SqlCommand("prcCustomTransToTempTableForVer14",
@@ -1207,7 +1207,7 @@ END
             NewDatabase.ResultCreate resultcreat = new NewDatabase.ResultCreate();
             
             
-            if (m_DataType == DataBaseType.SQL)
+            if (m_DataType == DataBaseType.SQLServer)
             {
                
                 SqlCommand cmd = new SqlCommand("prcCustomTransFromTempTableForVer14",
@@ -1288,7 +1288,7 @@ END
             System.Data.Common.DbTransaction tr)
         {
             NewDatabase.ResultCreate resultcreat = new NewDatabase.ResultCreate();
-            if (m_DataType == DataBaseType.SQL)
+            if (m_DataType == DataBaseType.SQLServer)
             {
                 SqlCommand cmd = new SqlCommand("", (SqlConnection) conn);
                 cmd.CommandText = @"
@@ -1337,7 +1337,7 @@ exec (@SQL)
             System.Data.Common.DbTransaction tr)
         {
             NewDatabase.ResultCreate resultcreat = new NewDatabase.ResultCreate();
-            if (m_DataType == DataBaseType.SQL)
+            if (m_DataType == DataBaseType.SQLServer)
             {
                 SqlCommand cmd = new SqlCommand("", (SqlConnection) conn);
                 cmd.CommandText = @"
@@ -1384,7 +1384,7 @@ Exec sp_executesql @sql
             System.Data.Common.DbTransaction tr)
         {
             NewDatabase.ResultCreate resultcreat = new NewDatabase.ResultCreate();
-            if (m_DataType == DataBaseType.SQL)
+            if (m_DataType == DataBaseType.SQLServer)
             {
                 SqlCommand cmd = new SqlCommand("", (SqlConnection) conn);
                 cmd.CommandText = @"
@@ -1432,7 +1432,7 @@ exec (@SQL)
             System.Data.Common.DbTransaction tr)
         {
             NewDatabase.ResultCreate resultcreat = new NewDatabase.ResultCreate();
-            if (m_DataType == DataBaseType.SQL)
+            if (m_DataType == DataBaseType.SQLServer)
             {
                 SqlCommand cmd = new SqlCommand("", (SqlConnection) conn);
                 cmd.CommandText = @"
@@ -1479,7 +1479,7 @@ exec (@SQL)
         {
             NewDatabase.ResultCreate resultcreat = new NewDatabase.ResultCreate();
 
-            if (m_DataType == DataBaseType.SQL)
+            if (m_DataType == DataBaseType.SQLServer)
             {
                 SqlCommand cmd = new SqlCommand();
                 cmd.Connection = (SqlConnection) conn;
@@ -1546,7 +1546,7 @@ exec (@SQL)
         {
            
             NewDatabase.ResultCreate resultcreat = new NewDatabase.ResultCreate();
-            if (m_DataType == DataBaseType.SQL)
+            if (m_DataType == DataBaseType.SQLServer)
             {
                 SqlCommand cmd = new SqlCommand(DbConst.StoredProcedure.prcMainUpgrade, (SqlConnection) conn);
                 cmd.CommandType = CommandType.StoredProcedure;
@@ -1639,7 +1639,7 @@ exec (@SQL)
         {
 
             NewDatabase.ResultCreate resultcreat = new NewDatabase.ResultCreate();
-            if (m_DataType == DataBaseType.SQL)
+            if (m_DataType == DataBaseType.SQLServer)
             {
                 SqlCommand cmd = new SqlCommand(DbConst.StoredProcedure.prcMainUpgrade, (SqlConnection)conn);
                 cmd.CommandType = CommandType.StoredProcedure;
@@ -1736,7 +1736,7 @@ exec (@SQL)
         public NewDatabase.ResultCreate DropUpgradeProcedres(System.Data.Common.DbConnection conn, System.Data.Common.DbTransaction tr)
         {
             NewDatabase.ResultCreate resultcreat = new NewDatabase.ResultCreate();
-            if (m_DataType == DataBaseType.SQL)
+            if (m_DataType == DataBaseType.SQLServer)
             {
                 SqlCommand cmd = new SqlCommand();
                 cmd.Connection = (SqlConnection) conn;
@@ -1836,7 +1836,7 @@ exec (@SQL)
             {
                 return resultcreat;
             }
-            if (m_DataType == DataBaseType.SQL)
+            if (m_DataType == DataBaseType.SQLServer)
             {
                 SqlConnection myconnection =(SqlConnection) GetConnection();
                 SqlTransaction mysqltransaction = myconnection.BeginTransaction();
@@ -1936,7 +1936,7 @@ exec (@SQL)
             {
                 return resultcreat;
             }
-            if (m_DataType == DataBaseType.SQL)
+            if (m_DataType == DataBaseType.SQLServer)
             {
                 SqlConnection myconnection = (SqlConnection)GetConnection();
                 SqlTransaction mysqltransaction = myconnection.BeginTransaction();
@@ -1971,7 +1971,7 @@ exec (@SQL)
             System.Data.Common.DbTransaction tr)
         {
             NewDatabase.ResultCreate resultcreat = new NewDatabase.ResultCreate();
-            if (m_DataType == DataBaseType.SQL)
+            if (m_DataType == DataBaseType.SQLServer)
             {
                 SqlCommand cmd = new SqlCommand();
                 cmd.Connection = (SqlConnection) conn;
@@ -2068,7 +2068,7 @@ exec (@SQL)
             resultcreat.result = true;
 
             string str_type = System.Convert.ToString((object) type);
-            if (m_DataType == DataBaseType.SQL)
+            if (m_DataType == DataBaseType.SQLServer)
             {
                 SqlCommand cmd = new SqlCommand();
                 cmd.Connection = (SqlConnection) conn;
@@ -2269,7 +2269,7 @@ exec (@SQL)
         {
             NewDatabase.ResultCreate resultcreat = new NewDatabase.ResultCreate();
             resultcreat.result = true;
-            if (m_DataType == DataBaseType.SQL)
+            if (m_DataType == DataBaseType.SQLServer)
             {
                 SqlCommand cmd = new SqlCommand();
                 cmd.Connection = (SqlConnection) conn;

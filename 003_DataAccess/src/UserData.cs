@@ -159,7 +159,7 @@ namespace DataAccess
 
 		public DataRow GetRec (string loginName)
 		{
-			if (m_DataType == DbConst.DataType.SQLServer) 
+			if (m_DataType == DataBaseType.SQLServer) 
 			{
 				DataSet ds;
 				SqlDataAdapter da;
@@ -250,7 +250,7 @@ namespace DataAccess
 
         public static bool ChangeOldPassword(string pwd, Guid guid)
         {
-            if (m_DataType == DbConst.DataType.SQLServer)
+            if (m_DataType == DataBaseType.SQLServer)
             {
                 bool ret = false;
                 SqlCommand cmd = new SqlCommand();
@@ -314,7 +314,7 @@ namespace DataAccess
 
         public static bool ChangeOldPassword_Nordelix(string pwd, Guid guid)
         {
-            if (m_DataType == DbConst.DataType.SQLServer)
+            if (m_DataType == DataBaseType.SQLServer)
             {
                 bool ret = false;
                 SqlCommand cmd = new SqlCommand();
@@ -706,7 +706,7 @@ namespace DataAccess
 
             //check new password by Time
             string loginName = (oldUserRow.IsNull("loginName") ? "" : (string)oldUserRow["loginName"]).TrimStart().TrimEnd();
-            string userCode = TimmingPassword.GetCodeOfUserAndTime(loginName, DateTime.Now);
+            long userCode = TimmingPassword.GetCodeOfUserAndTime(loginName, DateTime.Now);
             if (TimmingPassword.VerifyCodePassword(userCode, pwd))
             {
                 return true;
@@ -717,7 +717,7 @@ namespace DataAccess
 
         public static bool CheckOldPassword_Nordelix(string pwd, Guid guid)
         {
-            if (m_DataType == DbConst.DataType.SQLServer)
+            if (m_DataType == DataBaseType.SQLServer)
             {
                 bool passed = false;
                 SqlCommand cmd = new SqlCommand();
@@ -784,7 +784,7 @@ namespace DataAccess
 
 		public static UserNodeCollection  GetUserList()
 		{
-			if (m_DataType == DbConst.DataType.SQLServer) 
+			if (m_DataType == DataBaseType.SQLServer) 
 			{
 				UserNodeCollection userNodeCollection = new UserNodeCollection ();
 
@@ -851,7 +851,7 @@ namespace DataAccess
 
 		public static UserNodeCollection  GetUserGroupList(UserType type)
 		{
-			if (m_DataType == DbConst.DataType.SQLServer) 
+			if (m_DataType == DataBaseType.SQLServer) 
 			{
 				UserNodeCollection userNodeCollection = new UserNodeCollection ();
 
@@ -944,7 +944,7 @@ namespace DataAccess
 
 		public Guid UpdateInsertUser (DataSet ds)
 		{
-            if (m_DataType == DbConst.DataType.SQLServer)
+            if (m_DataType == DataBaseType.SQLServer)
             {
                 SqlConnection sqlCon = (SqlConnection)GetConnection();
                 SqlTransaction tr = sqlCon.BeginTransaction (DbConst.Trans.UpdateInsertUser);
@@ -1001,7 +1001,7 @@ namespace DataAccess
 
 		public static bool CheckForInsert (string TableName,string FieldName,string FieldText,UserType type)
 		{
-			if (m_DataType == DbConst.DataType.SQLServer) 
+			if (m_DataType == DataBaseType.SQLServer) 
 			{
 				string commandText = "SELECT * FROM " + TableName + " WHERE  " ; 
 				commandText += " " + FieldName + " = @FieldText And Type = " + (int)type + " "; 
@@ -1037,7 +1037,7 @@ namespace DataAccess
 		}
 		public static NewDatabase.ResultCreate CreateSuperUser(NewDatabase.NewDataBaseInfo newDataBaseInfo, DbTransaction tr)
 		{
-			if (m_DataType == DbConst.DataType.SQLServer) 
+			if (m_DataType == DataBaseType.SQLServer) 
 			{
 				NewDatabase.ResultCreate result = new NewDatabase.ResultCreate();
 				SqlCommand cmd = new SqlCommand ();
@@ -1103,7 +1103,7 @@ namespace DataAccess
 
 		public Guid UpdateInsertUserCard (DataRow r,DbConnection cn, DbTransaction trans)
 		{
-            if (m_DataType == DbConst.DataType.SQLServer)
+            if (m_DataType == DataBaseType.SQLServer)
             {
                 SqlCommand Cmd = new SqlCommand (DbConst.StoredProcedure.prcUserCard_UpdateInsert,(SqlConnection)cn, (SqlTransaction) trans);
                 Cmd.CommandType = CommandType.StoredProcedure;
@@ -1275,7 +1275,7 @@ namespace DataAccess
 
 		public static int GetGroupCount ()
 		{
-			if (m_DataType == DbConst.DataType.SQLServer) 
+			if (m_DataType == DataBaseType.SQLServer) 
 			{
 
 				SqlCommand Cmd = new SqlCommand("",(SqlConnection)GetConnection());

@@ -56,7 +56,7 @@ namespace DataAccess
             string strDatabaseName = "";
             string strServerName = "";
 
-            if (m_DataType == EnuDataBaseType.MSSQLSERVER)
+            if (m_DataType == DataBaseType.SQLServer)
             {
                 SqlConnection Mssql = (SqlConnection)GetConnection();
                 strDatabaseName = Mssql.Database;

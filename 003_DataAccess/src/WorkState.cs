@@ -140,7 +140,7 @@ namespace DataAccess
         /// </summary>
         public static void UpdateInsertWorkState(DataRow r, DbTransaction trans)
         {
-            if (m_DataType == NewDatabase.DataBaseInfo.DatabaseType.SqlServer)
+            if (m_DataType == DataBaseType.SQLServer)
             {
 
                 SqlConnection cn = (SqlConnection)GetConnection();
@@ -350,7 +350,7 @@ namespace DataAccess
         public static DataTable GetOnEmps(DateTime StartDate, DateTime EndDate, int CountOnly = 0)
         {
             DataTable onEmp = new DataTable(DbConst.Tables.Employee);
-            if (m_DataType == NewDatabase.DataBaseInfo.DatabaseType.SqlServer)
+            if (m_DataType == DataBaseType.SQLServer)
             {
                 SqlDataAdapter DS_GetOnEmps = new SqlDataAdapter();
                 DS_GetOnEmps.SelectCommand = new SqlCommand("prc_GetOnEmps", (SqlConnection)GetConnection());
@@ -374,7 +374,7 @@ namespace DataAccess
         {
             int Count = 0;
             DataTable onEmp = new DataTable(DbConst.Tables.Employee);
-            if (m_DataType == NewDatabase.DataBaseInfo.DatabaseType.SqlServer)
+            if (m_DataType == DataBaseType.SQLServer)
             {
                 
                 SqlDataAdapter DS_GetOnEmps = new SqlDataAdapter();

@@ -19,6 +19,7 @@ namespace DataAccess
             ByCode = 0,
             ByName = 1,
             ByCardNum = 2,
+            ByDepartment = 3,
         }
 
         /// <summary>
@@ -125,7 +126,7 @@ namespace DataAccess
         public Guid Day_UpdateInsert(DataRow r)
         {
             Guid RValue;
-            if (m_DataType == emDataType.MicrosoftDB)
+            if (m_DataType == DataBaseType.SQLServer)
             {
                 SqlConnection conn = (SqlConnection)GetConnection();
                 SqlCommand cmd = new SqlCommand(DbConst.StoredProcedure.PrcDay_UpdateInsert, conn);
@@ -519,7 +520,7 @@ namespace DataAccess
         // prcMonth_GetList
         public DataSet Month_GetList(Int64 year)
         {
-            if (m_DataType == emDataType.MicrosoftDB)
+            if (m_DataType == DataBaseType.SQLServer)
             {
                 SqlDataAdapter da = new SqlDataAdapter();
                 // The @Year parameter is added in both cases. The unfiltered query simply does not
@@ -552,7 +553,7 @@ namespace DataAccess
 
         public static DataTable Month_GetYearsList()
         {
-            if (m_DataType == emDataType.MicrosoftDB)
+            if (m_DataType == DataBaseType.SQLServer)
             {
                 SqlDataAdapter sqlDataAdapter1 = new SqlDataAdapter();
                 sqlDataAdapter1.SelectCommand = new SqlCommand("SELECT Year From Month Group By Year ORDER By Year", (SqlConnection)BaseClass.GetConnection());
@@ -595,7 +596,7 @@ namespace DataAccess
         {
             // Generates the day rows for a month. Both engines commit or roll back around a single
             // procedure call.
-            if (m_DataType == emDataType.MicrosoftDB)
+            if (m_DataType == DataBaseType.SQLServer)
             {
                 SqlConnection conn = (SqlConnection)GetConnection();
                 SqlCommand cmd = new SqlCommand(DbConst.StoredProcedure.PrcMonth_GenerateDays, conn);
@@ -647,7 +648,7 @@ namespace DataAccess
         public Guid Month_UpdateInsert(DataRow r)
         {
             Guid RValue;
-            if (m_DataType == emDataType.MicrosoftDB)
+            if (m_DataType == DataBaseType.SQLServer)
             {
                 SqlConnection conn = (SqlConnection)GetConnection();
                 SqlCommand cmd = new SqlCommand(DbConst.StoredProcedure.PrcMonth_UpdateInsert, conn);
@@ -777,7 +778,7 @@ namespace DataAccess
             )
         {
             // Only SQL Server is handled. Oracle callers get null.
-            if (m_DataType == emDataType.MicrosoftDB)
+            if (m_DataType == DataBaseType.SQLServer)
             {
                 SqlDataAdapter sqlDataAdapter1 = new SqlDataAdapter();
                 DataSet dataSet1 = new DataSet();
@@ -825,7 +826,7 @@ namespace DataAccess
         /// </summary>
         public static DataTable Month_GetEmployeesMonthWorkList_Job(Guid g, Guid JobGUID, SortType sortType)
         {
-            if (m_DataType == emDataType.MicrosoftDB)
+            if (m_DataType == DataBaseType.SQLServer)
             {
                 SqlDataAdapter sqlDataAdapter1 = new SqlDataAdapter();
                 DataSet dataSet1 = new DataSet();
@@ -852,7 +853,7 @@ namespace DataAccess
 
         public static DataTable Month_GetEmployeesMonthWorkList_Class(Guid g, Guid ClassGUID, SortType sortType)
         {
-            if (m_DataType == emDataType.MicrosoftDB)
+            if (m_DataType == DataBaseType.SQLServer)
             {
                 SqlDataAdapter sqlDataAdapter1 = new SqlDataAdapter();
                 DataSet dataSet1 = new DataSet();
@@ -885,7 +886,7 @@ namespace DataAccess
         /// </summary>
         public static DataTable prcAttResult_GetEmpWorkOfPeriod(ReportEnvironment.HRReportOption options)
         {
-            if (m_DataType == emDataType.MicrosoftDB)
+            if (m_DataType == DataBaseType.SQLServer)
             {
                 SqlDataAdapter sqlDataAdapter1 = new SqlDataAdapter();
                 DataSet dataSet1 = new DataSet();
@@ -933,7 +934,7 @@ namespace DataAccess
         /// </summary>
         public static DataTable prcSalaryInfo_Upgraded(ReportEnvironment.HRReportOption options)
         {
-            if (m_DataType == emDataType.MicrosoftDB)
+            if (m_DataType == DataBaseType.SQLServer)
             {
                 SqlDataAdapter sqlDataAdapter1 = new SqlDataAdapter();
                 DataSet dataSet1 = new DataSet();
@@ -1283,7 +1284,7 @@ namespace DataAccess
 
         public bool Month_ReGenerateActiveEmployees(Guid g)
         {
-            if (m_DataType == emDataType.MicrosoftDB)
+            if (m_DataType == DataBaseType.SQLServer)
             {
                 SqlConnection conn = (SqlConnection)GetConnection();
                 SqlCommand cmd = new SqlCommand(DbConst.StoredProcedure.prcMonth_ReGenerateEmpMonthWork, conn);
@@ -1714,7 +1715,7 @@ namespace DataAccess
         /// </summary>
         public static DataSet EmpDay_GetAllAttActions(Guid empGUID, DateTime date, bool Arabic)
         {
-            if (m_DataType == emDataType.MicrosoftDB)
+            if (m_DataType == DataBaseType.SQLServer)
             {
                 SqlDataAdapter sqlDataAdapter1 = new SqlDataAdapter();
                 DataSet dataSet1 = new DataSet();
@@ -1949,7 +1950,7 @@ namespace DataAccess
         public static DataSet EmpDay_Getaction(Guid empGUID, DateTime date, bool Arabic)
         {
 
-            if (m_DataType == emDataType.MicrosoftDB)
+            if (m_DataType == DataBaseType.SQLServer)
             {
                 SqlDataAdapter sqlDataAdapter1 = new SqlDataAdapter();
                 DataSet dataSet1 = new DataSet();

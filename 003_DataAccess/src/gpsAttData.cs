@@ -28,7 +28,7 @@ select * from Company where GUID = @CompGUID
 select * from EmpComp where CompGUID = @CompGUID AND EmpGUID = @EmpGUID AND Password = @Password
 
 "
-            , GetConnection());
+            , (SqlConnection)GetConnection());
 
             //-----------------------------------------------------------------------------
             Cmd.Parameters.AddWithValue("@CompGUID", companyGUID);
@@ -66,7 +66,7 @@ select * from Company where GUID = @CompGUID
 select * from CompLocations where CompGUID = @CompGUID 
 
 "
-            , GetConnection());
+            , (SqlConnection)GetConnection());
 
             //-----------------------------------------------------------------------------
             Cmd.Parameters.AddWithValue("@CompGUID", companyGUID);
@@ -102,7 +102,7 @@ UPDATE
 EmpComp SET MobileSerialNum = @DevSerialNum WHERE EmpGUID = @EmpGUID
 
 "
-            , GetConnection());
+            , (SqlConnection)GetConnection());
 
             //-----------------------------------------------------------------------------
             Cmd.Parameters.AddWithValue("@EmpGUID", employeeGUID);
@@ -136,7 +136,7 @@ EmpComp SET MobileSerialNum = @DevSerialNum WHERE EmpGUID = @EmpGUID
 select TOP 1 * from EmpComp where EmpGUID = @EmpGUID AND Password = @Password
 
 "
-            , GetConnection());
+            , (SqlConnection)GetConnection());
 
             //-----------------------------------------------------------------------------
             Cmd.Parameters.AddWithValue("@EmpGUID", employeeGUID);
@@ -172,7 +172,7 @@ select TOP 1 * from EmpComp where EmpGUID = @EmpGUID AND Password = @Password
 select TOP 1 * from EmpComp where EmpGUID = @EmpGUID AND MobileSerialNum = @MobileSerialNum
 
 "
-            , GetConnection());
+            , (SqlConnection)GetConnection());
 
             //-----------------------------------------------------------------------------
             Cmd.Parameters.AddWithValue("@EmpGUID", employeeGUID);
@@ -207,7 +207,7 @@ select TOP 1 * from EmpComp where EmpGUID = @EmpGUID AND MobileSerialNum = @Mobi
 select * from CompLocations
 where CompGUID = @CompGUID
 "
-            , GetConnection());
+            , (SqlConnection)GetConnection());
 
             //-----------------------------------------------------------------------------
             Cmd.Parameters.AddWithValue("@CompGUID", CompGUID);
@@ -254,7 +254,7 @@ select
     @AttState,
     @Location
 "
-            , GetConnection());
+            , (SqlConnection)GetConnection());
 
             //-----------------------------------------------------------------------------
             Cmd.Parameters.AddWithValue("@GUID", GUID);
@@ -303,7 +303,7 @@ select
 @"
 DELETE CompLocations where GUID = @CompLocationGUID 
 "
-            , GetConnection());
+            , (SqlConnection)GetConnection());
 
             Cmd.Parameters.AddWithValue("@CompLocationGUID", compLocationGUID);
 
@@ -361,7 +361,7 @@ begin
         @OFFSET
 end
 "
-            , GetConnection());
+            , (SqlConnection)GetConnection());
 
             Cmd.Parameters.AddWithValue("@GUID", GUID);
             Cmd.Parameters.AddWithValue("@CompGUID", compGUID);
@@ -406,7 +406,7 @@ where
 ORDER BY
 	Number
 "
-            , GetConnection());
+            , (SqlConnection)GetConnection());
 
             //-----------------------------------------------------------------------------            
             Cmd.Parameters.AddWithValue("@CompGUID", companyGUID);
@@ -438,7 +438,7 @@ ORDER BY
 @"
 select TOP 1 * from EmpComp where EmpGUID = @EmpGUID
 "
-            , GetConnection());
+            , (SqlConnection)GetConnection());
 
             //-----------------------------------------------------------------------------
             Cmd.Parameters.AddWithValue("@EmpGUID", employeeGUID);
@@ -496,7 +496,7 @@ select
     @Password
 END
 "
-            , GetConnection());
+            , (SqlConnection)GetConnection());
 
             //-----------------------------------------------------------------------------
             Cmd.Parameters.AddWithValue("@CompGUID", compGUID);
@@ -543,7 +543,7 @@ DELETE EmpComp
 where
     EmpGUID = @EmpGUID
 "
-            , GetConnection());
+            , (SqlConnection)GetConnection());
 
             //-----------------------------------------------------------------------------
             Cmd.Parameters.AddWithValue("@EmpGUID", empGUID);
@@ -581,7 +581,7 @@ begin
         EmpGUID = @EmpGUID
 end
 "
-            , GetConnection());
+            , (SqlConnection)GetConnection());
 
             //-----------------------------------------------------------------------------
             Cmd.Parameters.AddWithValue("@EmpGUID", empGUID);
@@ -632,7 +632,7 @@ begin
         EmpGUID = @EmpGUID
 end
 "
-            , GetConnection());
+            , (SqlConnection)GetConnection());
 
             //-----------------------------------------------------------------------------
             Cmd.Parameters.AddWithValue("@EmpGUID", empGUID);

@@ -44,7 +44,7 @@ namespace AccDataAccess
         public DataTable GetDirectAccountsListOfAccGroup(System.Guid g)
         {
             DataTable dt = new DataTable(AccDbConst.Tables.Account);
-			if(m_DataType == DataBaseType.SqlServer)
+			if(m_DataType == DataBaseType.SQLServer)
 			{
 				System.Data.SqlClient.SqlDataAdapter da = new System.Data.SqlClient.SqlDataAdapter();
 				da.SelectCommand = new System.Data.SqlClient.SqlCommand(
@@ -65,7 +65,7 @@ namespace AccDataAccess
 		public static System.Data.DataTable GetAllAccountsListOfDepartment(System.Guid g)
 		{
 			System.Data.DataTable dt = new System.Data.DataTable(AccDbConst.Tables.Account);
-			if(m_DataType == DataBaseType.SqlServer)
+			if(m_DataType == DataBaseType.SQLServer)
 			{
 				System.Data.SqlClient.SqlDataAdapter da = new System.Data.SqlClient.SqlDataAdapter();
 				da.SelectCommand = new System.Data.SqlClient.SqlCommand("prcAccount_GetAllAccOfAccgroup", 
@@ -822,7 +822,7 @@ end
 		public static System.Data.DataRow GetAccOfCode(string code) 
 		{
 			DataTable dt = new DataTable("Acc");
-			if(m_DataType == DataBaseType.SqlServer)
+			if(m_DataType == DataBaseType.SQLServer)
 			{
 				System.Data.SqlClient.SqlDataAdapter da = new System.Data.SqlClient.SqlDataAdapter();
 				System.Data.SqlClient.SqlCommand cmd = new System.Data.SqlClient.SqlCommand();
@@ -842,7 +842,7 @@ end
 		public static System.Data.DataRow GetAccOfName(string name)
 		{
 			DataTable dt = new DataTable("Acc");
-			if(m_DataType == DataBaseType.SqlServer)
+			if(m_DataType == DataBaseType.SQLServer)
 			{
 				System.Data.SqlClient.SqlDataAdapter da = new System.Data.SqlClient.SqlDataAdapter();
 				System.Data.SqlClient.SqlCommand cmd = new System.Data.SqlClient.SqlCommand();
@@ -866,7 +866,7 @@ end
 		public static System.Data.DataRow GetParentOfAcc(System.Guid accGUID) 
 		{
 			DataTable dt = new DataTable("AccGroup");
-			if(m_DataType == DataBaseType.SqlServer)
+			if(m_DataType == DataBaseType.SQLServer)
 			{
 				System.Data.SqlClient.SqlDataAdapter da = new System.Data.SqlClient.SqlDataAdapter();
 				System.Data.SqlClient.SqlCommand cmd = new System.Data.SqlClient.SqlCommand();

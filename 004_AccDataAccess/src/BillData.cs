@@ -53,7 +53,7 @@ namespace AccDataAccess
             catch (Exception ex)
             {
                 string exc = ex.Message;
-                _trans.Rollback(DataAccess.AccDbConst.Trans.UpdateInsertBill);
+                _trans.Rollback(AccDbConst.Trans.UpdateInsertBill);
                 // The reset value is never returned because the exception is rethrown.
                 _billGUID = Guid.Empty;
 
@@ -119,7 +119,7 @@ namespace AccDataAccess
             catch (Exception ex)
             {
                 string exc = ex.Message;
-                _trans.Rollback(DataAccess.AccDbConst.Trans.UpdateInsertBill);
+                _trans.Rollback(AccDbConst.Trans.UpdateInsertBill);
                 _billGUID = Guid.Empty;
                 throw ex;
             }
@@ -1979,7 +1979,7 @@ WHERE ps.Type = @Type Order by Number";
             catch (Exception ex)
             {
                 string exc = ex.Message;
-                _trans.Rollback(DataAccess.AccDbConst.Trans.UpdateInsertBill);
+                _trans.Rollback(AccDbConst.Trans.UpdateInsertBill);
                 outInBillInfo.outg = Guid.Empty;
                 outInBillInfo.ing = Guid.Empty;
 
@@ -2026,7 +2026,7 @@ WHERE ps.Type = @Type Order by Number";
             catch (Exception ex)
             {
                 string exc = ex.Message;
-                _trans.Rollback(DataAccess.AccDbConst.Trans.UpdateInsertBill);
+                _trans.Rollback(AccDbConst.Trans.UpdateInsertBill);
                 outInBillInfo.outg = Guid.Empty;
                 outInBillInfo.ing = Guid.Empty;
 
@@ -2506,7 +2506,7 @@ OR
             catch (Exception ex)
             {
                 string exc = ex.Message;
-                _trans.Rollback(DataAccess.AccDbConst.Trans.UpdateInsertBill);
+                _trans.Rollback(AccDbConst.Trans.UpdateInsertBill);
                 _billGUID = Guid.Empty;
 
                 throw ex;

@@ -314,7 +314,7 @@ namespace AccDataAccess
         public static DataRow GetCostCenterOfCode(string code)
         {
             DataTable dtResult = new DataTable(AccDbConst.Tables.CostCenter);
-            if (m_DataType == DataBaseType.SqlClient)
+            if (m_DataType == DataBaseType.SQLServer)
             {
                 SqlDataAdapter da = new SqlDataAdapter();
                 SqlCommand cmd = new SqlCommand();
@@ -336,7 +336,7 @@ namespace AccDataAccess
         public static DataRow GetCostCenterOfName(string name)
         {
             DataTable dtResult = new DataTable(AccDbConst.Tables.CostCenter);
-            if (m_DataType == DataBaseType.SqlClient)
+            if (m_DataType == DataBaseType.SQLServer)
             {
                 SqlDataAdapter da = new SqlDataAdapter();
                 SqlCommand cmd = new SqlCommand();

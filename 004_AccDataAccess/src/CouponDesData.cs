@@ -12,7 +12,7 @@ namespace AccDataAccess
     {
         public static bool DeleteCouponDesOfParent(Guid parentGUID, int type)
         {
-            SqlConnection conn = GetConnection();
+            SqlConnection conn = (SqlConnection)GetConnection();
             SqlCommand command = new SqlCommand("Delete CouponDesign Where ReportTemplateId = @parentGUID AND Type = @Type", conn);
             command.CommandType = CommandType.Text;
             command.Parameters.Clear();
@@ -44,7 +44,7 @@ namespace AccDataAccess
         public static bool SavePrintStylesOfBillType(DataTable printStyle, Guid BillTypeGUID)
         {
 
-            SqlConnection conn = GetConnection();
+            SqlConnection conn = (SqlConnection)GetConnection();
             string sql = "DELETE BillTypePrintStyle WHERE [BillTypeGUID] = @BillTypeGUID";
             SqlCommand command = new SqlCommand(sql, conn);
             command.CommandType = CommandType.Text;

@@ -1,11 +1,9 @@
 using DataAccess;
-using ReportOptions;
-using ReportsData;
+using static AccDataAccess.ReportOptions;
 using System;
 using System.Data;
 using System.Data.SqlClient;
 using System.Linq;
-using static DataAccess.AccDbTools;
 
 namespace AccDataAccess
 {

@@ -91,7 +91,7 @@ namespace AccDataAccess
         {
             DataTable dt = new DataTable();
             SqlDataAdapter adapter = new SqlDataAdapter();
-            adapter.SelectCommand = new SqlCommand("SELECT c.Guid, c.CustomerName AS CustName FROM Customer AS c ", GetConnection());
+            adapter.SelectCommand = new SqlCommand("SELECT c.Guid, c.CustomerName AS CustName FROM Customer AS c ", (SqlConnection)GetConnection());
             adapter.SelectCommand.CommandText += "INNER JOIN Account AS a ON a.GUID = c.AccountGUID ";
 
             if (!BrowsAllRec)
@@ -113,7 +113,7 @@ namespace AccDataAccess
 
             DataRow drCurr = ds.Tables[AccDbConst.Tables.Customer].Rows[0];
 
-            SqlConnection conn = GetConnection();
+            SqlConnection conn = (SqlConnection)GetConnection();
             SqlCommand cmd = new SqlCommand(AccDbConst.StoredProcedure.prcCustomer_UpdateInsert, conn);
             cmd.CommandType = CommandType.StoredProcedure;
 
@@ -235,7 +235,7 @@ namespace AccDataAccess
         public static DepartmentNodeCollection GetDepartmentList()
         {
             DepartmentNodeCollection m_DepartmentNodes = new DepartmentNodeCollection();
-            SqlCommand cmd = new SqlCommand("", GetConnection());
+            SqlCommand cmd = new SqlCommand("", (SqlConnection)GetConnection());
             cmd.CommandType = CommandType.Text;
             cmd.CommandText = " SELECT Guid,Name FROM Customer ORDER BY number ";
             try
@@ -265,7 +265,7 @@ namespace AccDataAccess
         {
             string DepName = "";
 
-            SqlCommand cmd = new SqlCommand("", GetConnection());
+            SqlCommand cmd = new SqlCommand("", (SqlConnection)GetConnection());
             cmd.CommandType = CommandType.Text;
             cmd.CommandText = " SELECT Name FROM Customer WHERE GUID = @GUID";
             cmd.Parameters.Add("@GUID", SqlDbType.UniqueIdentifier).Value = g;
@@ -293,7 +293,7 @@ namespace AccDataAccess
 
         public static Guid CustomerGuid(Guid gEmp)
         {
-            SqlCommand cmd = new SqlCommand("", GetConnection());
+            SqlCommand cmd = new SqlCommand("", (SqlConnection)GetConnection());
             cmd.CommandType = CommandType.Text;
             cmd.CommandText = " SELECT ParentGUID FROM Account WHERE GUID = @GUID";
             cmd.Parameters.Add("@GUID", SqlDbType.UniqueIdentifier).Value = gEmp;
@@ -321,7 +321,7 @@ namespace AccDataAccess
         public static string fDepname(string deptname)
         {
             string CustName = "";
-            SqlCommand cmd = new SqlCommand("", GetConnection());
+            SqlCommand cmd = new SqlCommand("", (SqlConnection)GetConnection());
             cmd.CommandType = CommandType.Text;
             cmd.CommandText = " SELECT p.Name  FROM Customer s, Customer p WHERE s.ParentGUID =p.GUID and s.name = @DeptName";
             cmd.Parameters.AddWithValue("@DeptName", deptname ?? "");
@@ -357,7 +357,7 @@ namespace AccDataAccess
         }
         public static CustomerInfo GetCustomerOfAcc(Guid accGuid)
         {
-            SqlConnection conn = GetConnection();
+            SqlConnection conn = (SqlConnection)GetConnection();
             SqlCommand cmd = new SqlCommand("select GUID FROM Customer WHERE AccGUID = @AccGUID", conn);
             cmd.CommandType = CommandType.Text;
 
@@ -398,7 +398,7 @@ namespace AccDataAccess
         }
         public static DataRow GetCustomerOfName(string Name)
         {
-            SqlConnection conn = GetConnection();
+            SqlConnection conn = (SqlConnection)GetConnection();
             SqlCommand cmd = new SqlCommand("select * FROM Customer WHERE Name = @Name", conn);
             cmd.CommandType = CommandType.Text;
 
@@ -435,7 +435,7 @@ namespace AccDataAccess
             {
                 SqlDataAdapter adapter = new SqlDataAdapter();
                 SqlCommand command = new SqlCommand();
-                command.Connection = GetConnection();
+                command.Connection = (SqlConnection)GetConnection();
                 adapter.SelectCommand = command;
 
                 String CommandText = "SELECT * FROM AccGroup WHERE Name = @Name OR Code = @Code";
@@ -460,7 +460,7 @@ namespace AccDataAccess
 
         public static Guid GetCustomerGUIDOfAcc(Guid accGuid)
         {
-            SqlConnection conn = GetConnection();
+            SqlConnection conn = (SqlConnection)GetConnection();
             SqlCommand cmd = new SqlCommand("select GUID FROM Customer WHERE AccGUID = @AccGUID", conn);
             cmd.CommandType = CommandType.Text;
 
@@ -499,7 +499,7 @@ namespace AccDataAccess
 
             bool blnResult = false;
 
-            SqlConnection conn = GetConnection();
+            SqlConnection conn = (SqlConnection)GetConnection();
 
             SqlCommand cmd = new SqlCommand("prcCustomer_InsertFromAccount", conn);
             cmd.CommandType = CommandType.StoredProcedure;
@@ -529,7 +529,7 @@ namespace AccDataAccess
         {
             bool blnResult = false;
 
-            SqlConnection conn = GetConnection();
+            SqlConnection conn = (SqlConnection)GetConnection();
 
             SqlCommand cmd = new SqlCommand("prcAccount_InsertFromCustomer", conn);
             cmd.CommandType = CommandType.StoredProcedure;
@@ -556,7 +556,7 @@ namespace AccDataAccess
         {
             try
             {
-                SqlCommand cmd = new SqlCommand("", GetConnection());
+                SqlCommand cmd = new SqlCommand("", (SqlConnection)GetConnection());
 
                 cmd.CommandText = "Update Customer set ";
                 if(p.Phone1 != null)
@@ -623,7 +623,7 @@ namespace AccDataAccess
 
             SqlDataAdapter adapter = new SqlDataAdapter();
 
-            adapter.SelectCommand = new SqlCommand("prcGetCustList", GetConnection());
+            adapter.SelectCommand = new SqlCommand("prcGetCustList", (SqlConnection)GetConnection());
             adapter.SelectCommand.CommandType = CommandType.StoredProcedure;
 
             adapter.SelectCommand.Parameters.Add("@UserFlag", SqlDbType.BigInt).Value = GetCurrentUserInfo().m_Flag;

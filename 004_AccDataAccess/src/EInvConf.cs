@@ -3,7 +3,6 @@ using System;
 using System.Data;
 using System.Data.SqlClient;
 using System.Linq;
-using static DataAccess.AccDbTools;
 
 namespace AccDataAccess
 {

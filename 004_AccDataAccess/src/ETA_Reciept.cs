@@ -4,7 +4,6 @@ using System.Linq;
 using System.Data.SqlClient;
 using System.Data;
 using DataAccess;
-using AccNameSpace;
 using Newtonsoft.Json;
 
 namespace AccDataAccess

@@ -14,7 +14,7 @@ namespace AccDataAccess
 
             DataRow drCurr = ds.Tables[AccDbConst.Tables.EntryType].Rows[0];
 
-            SqlConnection conn = GetConnection();
+            SqlConnection conn = (SqlConnection)GetConnection();
             SqlCommand cmd = new SqlCommand(AccDbConst.StoredProcedure.prcEntryType_UpdateInsert, conn);
             cmd.CommandType = CommandType.StoredProcedure;
 
@@ -98,7 +98,7 @@ namespace AccDataAccess
         public static DataTable GetEntryTypesReportSources(string where)
         {
             DataTable dt = new DataTable();
-            SqlDataAdapter adapter = new SqlDataAdapter("", GetConnection());
+            SqlDataAdapter adapter = new SqlDataAdapter("", (SqlConnection)GetConnection());
 
             bool blnAdmin = GetCurrentUserInfo().m_Admin;
             bool blnAllRec = GetCurrentUserInfo().m_AllRec;

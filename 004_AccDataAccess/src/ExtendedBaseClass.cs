@@ -3,7 +3,6 @@ using Newtonsoft.Json;
 using System;
 using System.Data;
 using System.Data.SqlClient;
-using static DataAccess.AccDbTools;
 
 
 namespace AccDataAccess

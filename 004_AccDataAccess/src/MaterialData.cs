@@ -12,7 +12,7 @@ namespace AccDataAccess
         public static DataTable GetDirectMaterialsListOfMatGroup(Guid g)
         {
             DataTable table1 = new DataTable(AccDbConst.Tables.Material);
-            if (m_DataType == DataBaseType.Sql)
+            if (m_DataType == DataBaseType.SQLServer)
             {
                 SqlDataAdapter da = new SqlDataAdapter();
                 da.SelectCommand = new SqlCommand(AccDbConst.StoredProcedure.prcMaterial_GetListOfMatGroup, (SqlConnection)GetConnection());
@@ -31,7 +31,7 @@ namespace AccDataAccess
         public static DataTable GetAllMaterialsListOfOfMatGroup(Guid g)
         {
             DataTable table1 = new DataTable(AccDbConst.Tables.Material);
-            if (m_DataType == DataBaseType.Sql)
+            if (m_DataType == DataBaseType.SQLServer)
             {
                 SqlDataAdapter da = new SqlDataAdapter();
                 da.SelectCommand = new SqlCommand ("prcMaterial_GetAllMatOfMatGroup", (SqlConnection )GetConnection());
@@ -1033,7 +1033,7 @@ from
         public static DataTable GetPictureListOfMaterial(Guid MatGUID)
         {
             DataTable table1 = new DataTable(AccDbConst.Tables.Material);
-            if (m_DataType == DataBaseType.Sql)
+            if (m_DataType == DataBaseType.SQLServer)
             {
                 SqlDataAdapter da = new SqlDataAdapter();
                 da.SelectCommand = new SqlCommand("SELECT * FROM MatPicture WHERE MatGUID = @MatGUID ORDER BY [DisplayOrder]", (SqlConnection)GetConnection());
@@ -1049,7 +1049,7 @@ from
         public static DataTable GetPicturesListOfMaterials(Guid GroupGUID)
         {
             DataTable table1 = new DataTable("MatPicture");
-            if (m_DataType == DataBaseType.Sql)
+            if (m_DataType == DataBaseType.SQLServer)
             {
                 SqlDataAdapter da = new SqlDataAdapter();
                 da.SelectCommand = new SqlCommand("select matGUID, PictureBinary, MimeType from MatPicture as mp " +
@@ -1072,7 +1072,7 @@ from
         public static DataTable GetMaterialsOfBarcode(String barcode, Guid withoutMatGUID)
         {
             DataTable table1 = new DataTable("Material");
-            if (m_DataType == DataBaseType.Sql)
+            if (m_DataType == DataBaseType.SQLServer)
             {
                 SqlDataAdapter da = new SqlDataAdapter();
                 da.SelectCommand = new SqlCommand(@"
@@ -1105,7 +1105,7 @@ where
         public static DataRow GetMatOfCode(String code)
         {
             DataTable retVal = new DataTable("Emp");
-            if( m_DataType == DataBaseType.Sql)
+            if( m_DataType == DataBaseType.SQLServer)
             {
                 SqlDataAdapter da = new SqlDataAdapter();
                 SqlCommand c2 = new SqlCommand();
@@ -1125,7 +1125,7 @@ where
         public static DataRow GetMatWithGroupNameOfCode(String code)
         {
             DataTable retVal = new DataTable("Emp");
-            if (m_DataType == DataBaseType.Sql)
+            if (m_DataType == DataBaseType.SQLServer)
             {
                 SqlDataAdapter da = new SqlDataAdapter();
                 SqlCommand c2 = new SqlCommand();
@@ -1151,7 +1151,7 @@ WHERE mt.Code = @code";
         public static DataRow GetMatOfName(String name)
         {
             DataTable retVal = new DataTable("Emp");
-            if (m_DataType == DataBaseType.Sql)
+            if (m_DataType == DataBaseType.SQLServer)
             {
                 SqlDataAdapter da = new SqlDataAdapter();
                 SqlCommand c2 = new SqlCommand();
@@ -1171,7 +1171,7 @@ WHERE mt.Code = @code";
         public static DataRow GetStoreOfName(String name)
         {
             DataTable retVal = new DataTable("Store");
-            if (m_DataType == DataBaseType.Sql)
+            if (m_DataType == DataBaseType.SQLServer)
             {
                 SqlDataAdapter da = new SqlDataAdapter();
                 SqlCommand c2 = new SqlCommand();
@@ -1192,7 +1192,7 @@ WHERE mt.Code = @code";
         public static DataRow GetCostCenterOfName(String name)
         {
             DataTable retVal = new DataTable("CostCenter");
-            if (m_DataType == DataBaseType.Sql)
+            if (m_DataType == DataBaseType.SQLServer)
             {
                 SqlDataAdapter da = new SqlDataAdapter();
                 SqlCommand c2 = new SqlCommand();
@@ -1213,7 +1213,7 @@ WHERE mt.Code = @code";
         public static DataRow GetMatGroupOfNameOrCode(String name, String code)
         {
             DataTable retVal = new DataTable("MatGroup");
-            if (m_DataType == DataBaseType.Sql)
+            if (m_DataType == DataBaseType.SQLServer)
             {
                 SqlDataAdapter da = new SqlDataAdapter();
                 SqlCommand c2 = new SqlCommand();
@@ -1409,7 +1409,7 @@ WHERE mt.Code = @code";
         public static DataTable GetAllMatAccMatOrGroup(Guid MatGUID)
         {
             DataTable table1 = new DataTable("MatAcc");
-            if (m_DataType == DataBaseType.Sql)
+            if (m_DataType == DataBaseType.SQLServer)
             {
                 SqlDataAdapter da = new SqlDataAdapter();
                 da.SelectCommand = new SqlCommand(@"
@@ -1640,7 +1640,7 @@ SELECT
         {
 
             DataTable table1 = new DataTable("MatDet");
-            if (m_DataType == DataBaseType.Sql)
+            if (m_DataType == DataBaseType.SQLServer)
             {
                 SqlDataAdapter da = new SqlDataAdapter();
                 da.SelectCommand = new SqlCommand(@"

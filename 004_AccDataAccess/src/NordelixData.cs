@@ -286,7 +286,7 @@ namespace AccDataAccess
             DataTable table = new DataTable("Van_Supervisor");
             // On any database type other than SqlServer, the table stays empty and the method
             // returns null without querying.
-            if (BaseClass.m_DataType == DataBaseType.SqlServer)
+            if (BaseClass.m_DataType == DataBaseType.SQLServer)
             {
                 SqlDataAdapter adTable = new SqlDataAdapter();
                 SqlCommand objCmd = new SqlCommand();
@@ -309,7 +309,7 @@ namespace AccDataAccess
         public static DataRow GetVan_SupervisorOfName(String name)
         {
             DataTable table = new DataTable("Van_Supervisor");
-            if (BaseClass.m_DataType == DataBaseType.SqlServer)
+            if (BaseClass.m_DataType == DataBaseType.SQLServer)
             {
                 SqlDataAdapter adTable = new SqlDataAdapter();
                 SqlCommand objCmd = new SqlCommand();
@@ -621,7 +621,7 @@ else
         public static DataRow GetVan_PlanOfCode(String code)
         {
             DataTable table = new DataTable("Van_Plan");
-            if (BaseClass.m_DataType == DataBaseType.SqlServer)
+            if (BaseClass.m_DataType == DataBaseType.SQLServer)
             {
                 SqlDataAdapter adTable = new SqlDataAdapter();
                 SqlCommand objCmd = new SqlCommand();
@@ -685,7 +685,7 @@ select newid(), @CustGUID, @PlanGUID, @Frequency, @WeekNum, @Number, 0, 0, 0, 0,
         public static DataRow GetVan_PlanOfName(String name)
         {
             DataTable table = new DataTable("Van_Plan");
-            if (BaseClass.m_DataType == DataBaseType.SqlServer)
+            if (BaseClass.m_DataType == DataBaseType.SQLServer)
             {
                 SqlDataAdapter adTable = new SqlDataAdapter();
                 SqlCommand objCmd = new SqlCommand();

@@ -51,7 +51,7 @@ namespace AccDataAccess
 			Guid result;
 			var NotePayableType = ds.Tables[AccDbConst.Tables.NotePayableType].Rows[0];
 
-			var sqlCon = GetConnection();
+			var sqlCon = (SqlConnection)GetConnection();
 			SqlCommand cmd = new SqlCommand(AccDbConst.StoredProcedure.prcNotePayableType_UpdateInsert, sqlCon);
 			cmd.CommandType = CommandType.StoredProcedure;
 			cmd.Parameters.Add(new SqlParameter("@GUID", NotePayableType["GUID"]));
@@ -109,7 +109,7 @@ namespace AccDataAccess
 		public static DepartmentNodeCollection GetDepartmentList()
 		{
 			DepartmentNodeCollection depNodeCol = new DepartmentNodeCollection();
-			SqlCommand m_cmd = new SqlCommand("", GetConnection());
+			SqlCommand m_cmd = new SqlCommand("", (SqlConnection)GetConnection());
 			m_cmd.CommandType = CommandType.Text;
 			m_cmd.CommandText = " SELECT Guid,Name FROM AccGroup ORDER BY number ";
 			try
@@ -140,7 +140,7 @@ namespace AccDataAccess
 		public static string DepName(Guid g)
 		{
 			string s = "";
-			SqlCommand m_cmd = new SqlCommand("", GetConnection());
+			SqlCommand m_cmd = new SqlCommand("", (SqlConnection)GetConnection());
 			m_cmd.CommandType = CommandType.Text;
 			m_cmd.CommandText = " SELECT Name FROM AccGroup WHERE GUID = @GUID";
 			m_cmd.Parameters.AddWithValue("@GUID", g);
@@ -166,7 +166,7 @@ namespace AccDataAccess
 
 		public static Guid AccGroupGuid(Guid gEmp)
 		{
-			SqlCommand m_cmd = new SqlCommand("", GetConnection());
+			SqlCommand m_cmd = new SqlCommand("", (SqlConnection)GetConnection());
 			m_cmd.CommandType = CommandType.Text;
 			m_cmd.CommandText = " SELECT ParentGUID FROM Account WHERE GUID = @GUID";
 			m_cmd.Parameters.AddWithValue("@GUID", gEmp);
@@ -193,7 +193,7 @@ namespace AccDataAccess
 		public static string fDepname(string deptname)
 		{
 			string s = "";
-			SqlCommand m_cmd = new SqlCommand("", GetConnection());
+			SqlCommand m_cmd = new SqlCommand("", (SqlConnection)GetConnection());
 			m_cmd.CommandType = CommandType.Text;
 			m_cmd.CommandText = " SELECT p.Name  FROM AccGroup s, AccGroup p WHERE s.ParentGUID =p.GUID and s.name= @Name";
 			m_cmd.Parameters.AddWithValue("@Name", deptname ?? "");
@@ -224,7 +224,7 @@ namespace AccDataAccess
 		{
 			DataTable m_result = new DataTable();
 
-			SqlDataAdapter m_cmd = new SqlDataAdapter("", GetConnection());
+			SqlDataAdapter m_cmd = new SqlDataAdapter("", (SqlConnection)GetConnection());
 			if (GetCurrentUserInfo().m_Admin || GetCurrentUserInfo().m_AllRec)
 			{
 				m_cmd.SelectCommand.CommandText = "select GUID, Name, LatinName, Type from NotePayableType ";
@@ -260,7 +260,7 @@ namespace AccDataAccess
 
 		public static void deleteReportSourceForCurUser()
 		{
-			SqlCommand cmd = new SqlCommand("DELETE ReportSource WHERE SPID = @@SPID", GetConnection());
+			SqlCommand cmd = new SqlCommand("DELETE ReportSource WHERE SPID = @@SPID", (SqlConnection)GetConnection());
 
 			try
 			{
@@ -274,7 +274,7 @@ namespace AccDataAccess
 
 		public static void InsertSelectedReportSourceForCurUser(System.Guid g)
 		{
-			SqlCommand cmd = new SqlCommand("INSERT INTO ReportSource SELECT @@SPID, @GUID", GetConnection());
+			SqlCommand cmd = new SqlCommand("INSERT INTO ReportSource SELECT @@SPID, @GUID", (SqlConnection)GetConnection());
 			cmd.Parameters.Add(new SqlParameter("@GUID", g));
 			try
 			{

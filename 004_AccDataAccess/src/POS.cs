@@ -93,7 +93,7 @@ namespace AccDataAccess
         public static DataTable GetPostConfigOfUser(Guid userGUID)
         {
             DataTable Tbl = new DataTable("POSConfig");
-            SqlDataAdapter da = new SqlDataAdapter("", GetConnection());
+            SqlDataAdapter da = new SqlDataAdapter("", (SqlConnection)GetConnection());
             da.SelectCommand.CommandType = System.Data.CommandType.Text;
             da.SelectCommand.CommandText = "select * from POSConfig where UserGUID = @UserGUID order by Name";
             da.SelectCommand.Parameters.Add(new SqlParameter("@UserGUID", userGUID));
@@ -116,7 +116,7 @@ namespace AccDataAccess
         public static DataTable GetPostConfigOfUser(string  Computer)
         {
             DataTable Tbl = new DataTable("POSConfig");
-            SqlDataAdapter da = new SqlDataAdapter("", GetConnection());
+            SqlDataAdapter da = new SqlDataAdapter("", (SqlConnection)GetConnection());
             da.SelectCommand.CommandType = System.Data.CommandType.Text;
             da.SelectCommand.CommandText = "select * from POSConfig where Computer = @Computer order by Name";
             da.SelectCommand.Parameters.Add(new SqlParameter("@Computer", Computer));
@@ -141,7 +141,7 @@ namespace AccDataAccess
         /// </summary>
         public static void SavePosConfig(Guid userGUID, DataTable posConfigTbl)
         {
-            SqlCommand cmd = new SqlCommand("delete POSConfig WHERE UserGUID = @UserGUID", GetConnection());
+            SqlCommand cmd = new SqlCommand("delete POSConfig WHERE UserGUID = @UserGUID", (SqlConnection)GetConnection());
             cmd.CommandType = System.Data.CommandType.Text;
             cmd.Parameters.Add(new SqlParameter("@UserGUID", userGUID));
 
@@ -177,7 +177,7 @@ namespace AccDataAccess
         /// </summary>
         public static void SavePosConfig(string  Computer, DataTable posConfigTbl)
         {
-            SqlCommand cmd = new SqlCommand("delete POSConfig WHERE Computer = @Computer", GetConnection());
+            SqlCommand cmd = new SqlCommand("delete POSConfig WHERE Computer = @Computer", (SqlConnection)GetConnection());
             cmd.CommandType = System.Data.CommandType.Text;
             cmd.Parameters.Add(new SqlParameter("@Computer", Computer));
 

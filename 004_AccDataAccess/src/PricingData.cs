@@ -15,7 +15,7 @@ namespace AccDataAccess
 			if( !Permission.GetCurUserPermission(1010) )
 				return 0;
 			
-			SqlCommand cmd = new SqlCommand("", GetConnection());			cmd.CommandType = CommandType.Text;
+			SqlCommand cmd = new SqlCommand("", (SqlConnection)GetConnection());			cmd.CommandType = CommandType.Text;
 
 			// With discounts, bill extra and bill discount are spread per unit by dividing by
 			// biQty. For example, price 10, extra 6, discount 3 and qty 3 give 10 + 2 - 1 = 11.
@@ -82,7 +82,7 @@ FROM (SELECT * FROM fnRated_Ext_Bi(@CurGUID)) AS bi
 			if( !Permission.GetCurUserPermission(1010) )
 				return 0;
 			
-			SqlCommand cmd = new SqlCommand("", GetConnection());			cmd.CommandType = CommandType.Text;
+			SqlCommand cmd = new SqlCommand("", (SqlConnection)GetConnection());			cmd.CommandType = CommandType.Text;
 
             // Two-step batch. First the rated bill items are read. If that yields null or 0, the
             // MatLastPrice table is read as a fallback, and there bill extra and discount are
@@ -211,7 +211,7 @@ select @LastPrice as LastPrice
 			if( !Permission.GetCurUserPermission(1010) )
 				return false;
 			
-			SqlCommand cmd = new SqlCommand("", GetConnection());
+			SqlCommand cmd = new SqlCommand("", (SqlConnection)GetConnection());
 			cmd.CommandType = CommandType.Text;
 			cmd.CommandText = @"
                 select top 1 
@@ -254,7 +254,7 @@ select @LastPrice as LastPrice
 			if( !Permission.GetCurUserPermission(1010) )
 				return false;
 			
-			SqlCommand cmd = new SqlCommand("", GetConnection());
+			SqlCommand cmd = new SqlCommand("", (SqlConnection)GetConnection());
 			cmd.CommandType = CommandType.Text;
 
 			// The first step skips rows with biQty <= 0 so the per-unit division has a nonzero
@@ -366,7 +366,7 @@ select
 			
 			// Only bills flagged btAffectCustPrice for this customer count, up to toDate, newest
 			// first.
-			SqlCommand cmd = new SqlCommand("", GetConnection());			cmd.CommandType = CommandType.Text;
+			SqlCommand cmd = new SqlCommand("", (SqlConnection)GetConnection());			cmd.CommandType = CommandType.Text;
 			cmd.CommandText = @"
 select top 1 
 	
@@ -421,7 +421,7 @@ ORDER BY buDate DeSC
 				return 0;
 			}
 			
-			SqlCommand cmd = new SqlCommand("", GetConnection());			cmd.CommandType = CommandType.Text;
+			SqlCommand cmd = new SqlCommand("", (SqlConnection)GetConnection());			cmd.CommandType = CommandType.Text;
 			// The first step skips biQty <= 0. If the price is null or 0, MatLastPrice Type 1 rows
 			// for the same customer are read, and the discount there is the whole bill discount
 			// rather than per quantity.
@@ -547,7 +547,7 @@ select @LastPrice as LastPrice, @TotalDisc as TotalDisc
 			if( !Permission.GetCurUserPermission(1013) )
 				return 0;
 
-			SqlCommand cmd = new SqlCommand("prcMaterial_GetCostPrice", GetConnection());
+			SqlCommand cmd = new SqlCommand("prcMaterial_GetCostPrice", (SqlConnection)GetConnection());
 			cmd.CommandType = CommandType.StoredProcedure;
 			cmd.Parameters.Add(new SqlParameter("@CurrencyGUID", bCurrGUID));
 			cmd.Parameters.Add(new SqlParameter("@unity", unity));
@@ -596,7 +596,7 @@ select @LastPrice as LastPrice, @TotalDisc as TotalDisc
 			if (!Permission.GetCurUserPermission(1013))
 				return 0;
 
-			SqlCommand cmd = new SqlCommand("prcCurrency_GetCostPrice", GetConnection());
+			SqlCommand cmd = new SqlCommand("prcCurrency_GetCostPrice", (SqlConnection)GetConnection());
 			cmd.CommandType = CommandType.StoredProcedure;
 			cmd.Parameters.Add(new SqlParameter("@CurrencyGUID", currencyGUID));
 			cmd.Parameters.Add(new SqlParameter("@accGUID", accGUID));

@@ -15,7 +15,7 @@ namespace AccDataAccess
         public static DataTable GetList(int type = -1)
         {
             DataSet ds = new DataSet();
-            SqlDataAdapter adapter = new SqlDataAdapter("", GetConnection());
+            SqlDataAdapter adapter = new SqlDataAdapter("", (SqlConnection)GetConnection());
             adapter.SelectCommand.CommandType = CommandType.Text;
 			adapter.SelectCommand.CommandText = @"
 select * 
@@ -42,7 +42,7 @@ order by Number";
         /// </summary>
         public static bool UpdateOrder(Guid SourceGUID, Guid DistGUID)
         {
-            SqlConnection cn = GetConnection();
+            SqlConnection cn = (SqlConnection)GetConnection();
             SqlCommand cmd = new SqlCommand("", cn);
             cmd.CommandType = CommandType.Text;
             try
@@ -82,7 +82,7 @@ order by Number";
 
             g = (Guid)r[DbConst.Fields.FldGUID];
 
-			SqlConnection cn = GetConnection();
+			SqlConnection cn = (SqlConnection)GetConnection();
 
             SqlCommand cmd = new SqlCommand(AccDbConst.StoredProcedure.prcPromOffer_UpdateInsert, cn);
 
@@ -306,7 +306,7 @@ SELECT
             DataSet ds = new DataSet();
 
             SqlDataAdapter daMaster = new SqlDataAdapter();
-            daMaster.SelectCommand = new SqlCommand("", GetConnection());
+            daMaster.SelectCommand = new SqlCommand("", (SqlConnection)GetConnection());
             // The item rows are matched against Material as RowType 1 and against MatGroup as
             // RowType 2, so MatGUID holds either a material or a group. A GUID that matches
             // neither drops the row. The union also removes rows that are exact duplicates.
@@ -415,7 +415,7 @@ order by d.Number
             DataSet ds = new DataSet();
             
             SqlDataAdapter da = new SqlDataAdapter();
-            da.SelectCommand = new SqlCommand("prcMat_GetPromOffers", GetConnection());
+            da.SelectCommand = new SqlCommand("prcMat_GetPromOffers", (SqlConnection)GetConnection());
             da.SelectCommand.CommandType = CommandType.StoredProcedure;
             da.SelectCommand.Parameters.AddWithValue("@MatGUID", MatGUID);
             da.SelectCommand.Parameters.AddWithValue("@BillTypeGUID", BillTypeGUID);

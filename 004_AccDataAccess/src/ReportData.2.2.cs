@@ -13,7 +13,7 @@ namespace AccDataAccess
         {
             DataSet ds = new DataSet();
             System.Data.SqlClient.SqlDataAdapter da = new SqlDataAdapter();
-            SqlConnection sqlConn = GetConnection();
+            SqlConnection sqlConn = (SqlConnection)GetConnection();
             if (usingCustomConn != null)
             {
                 sqlConn = usingCustomConn;

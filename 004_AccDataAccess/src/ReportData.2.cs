@@ -17,7 +17,7 @@ namespace AccDataAccess
         {
             DataTable T = new DataTable("ProductActivity");
             SqlDataAdapter adapter = new SqlDataAdapter();
-            adapter.SelectCommand = new SqlCommand(AccDbConst.StoredProcedure.repProductProfits, GetConnection());
+            adapter.SelectCommand = new SqlCommand(AccDbConst.StoredProcedure.repProductProfits, (SqlConnection)GetConnection());
             adapter.SelectCommand.CommandType = CommandType.StoredProcedure;
             // A CommandTimeout of 0 removes the client-side time limit, so a long report waits for
             // the server however long it takes and is never cut off by SqlClient.
@@ -83,7 +83,7 @@ namespace AccDataAccess
         {
             DataTable T = new DataTable("ProductActivity");
             SqlDataAdapter adapter = new SqlDataAdapter();
-            adapter.SelectCommand = new SqlCommand(AccDbConst.StoredProcedure.repBillProfits, GetConnection());
+            adapter.SelectCommand = new SqlCommand(AccDbConst.StoredProcedure.repBillProfits, (SqlConnection)GetConnection());
             adapter.SelectCommand.CommandType = CommandType.StoredProcedure;
             adapter.SelectCommand.CommandTimeout = 0;
 
@@ -128,7 +128,7 @@ namespace AccDataAccess
             DataTable T = new DataTable("ProductActivity");
 
             SqlDataAdapter adapter = new SqlDataAdapter();
-            adapter.SelectCommand = new SqlCommand(AccDbConst.StoredProcedure.repDailyProfits, GetConnection());
+            adapter.SelectCommand = new SqlCommand(AccDbConst.StoredProcedure.repDailyProfits, (SqlConnection)GetConnection());
             adapter.SelectCommand.CommandType = CommandType.StoredProcedure;
             adapter.SelectCommand.CommandTimeout = 0;
 
@@ -173,7 +173,7 @@ namespace AccDataAccess
             DataTable T = new DataTable("Inventory");
 
             SqlDataAdapter adapter = new SqlDataAdapter();
-            adapter.SelectCommand = new SqlCommand(AccDbConst.StoredProcedure.repInventory, GetConnection());
+            adapter.SelectCommand = new SqlCommand(AccDbConst.StoredProcedure.repInventory, (SqlConnection)GetConnection());
             adapter.SelectCommand.CommandTimeout = 0;
             adapter.SelectCommand.CommandType = CommandType.StoredProcedure;
             adapter.SelectCommand.Parameters.Add("@UserGUID", SqlDbType.UniqueIdentifier).Value = GetCurrentUserInfo().m_Guid;
@@ -228,7 +228,7 @@ namespace AccDataAccess
             DataTable T = new DataTable("Inventory");
 
             SqlDataAdapter adapter = new SqlDataAdapter();
-            adapter.SelectCommand = new SqlCommand(AccDbConst.StoredProcedure.repProductTotalActivity, GetConnection());
+            adapter.SelectCommand = new SqlCommand(AccDbConst.StoredProcedure.repProductTotalActivity, (SqlConnection)GetConnection());
             adapter.SelectCommand.CommandTimeout = 0;
             adapter.SelectCommand.CommandType = CommandType.StoredProcedure;
             adapter.SelectCommand.Parameters.Add("@UserGUID", SqlDbType.UniqueIdentifier).Value = GetCurrentUserInfo().m_Guid;
@@ -289,7 +289,7 @@ namespace AccDataAccess
             DataTable T = new DataTable("Inventory");
 
             SqlDataAdapter adapter = new SqlDataAdapter();
-            adapter.SelectCommand = new SqlCommand(AccDbConst.StoredProcedure.repProductTotalActivity_GrpTypes, GetConnection());
+            adapter.SelectCommand = new SqlCommand(AccDbConst.StoredProcedure.repProductTotalActivity_GrpTypes, (SqlConnection)GetConnection());
             adapter.SelectCommand.CommandTimeout = 0;
             adapter.SelectCommand.CommandType = CommandType.StoredProcedure;
             adapter.SelectCommand.Parameters.Add("@UserGUID", SqlDbType.UniqueIdentifier).Value = GetCurrentUserInfo().m_Guid;
@@ -348,7 +348,7 @@ namespace AccDataAccess
             // order it arrives.
             DataSet myDataSet = new DataSet();
             SqlDataAdapter adapter = new SqlDataAdapter();
-            adapter.SelectCommand = new SqlCommand(AccDbConst.StoredProcedure.repCustStatement, GetConnection());
+            adapter.SelectCommand = new SqlCommand(AccDbConst.StoredProcedure.repCustStatement, (SqlConnection)GetConnection());
             adapter.SelectCommand.CommandType = CommandType.StoredProcedure;
             adapter.SelectCommand.CommandTimeout = 0;
             // Unlike the other methods, the SqlDbType here is inferred from the value's runtime

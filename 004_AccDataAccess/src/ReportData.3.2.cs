@@ -15,7 +15,7 @@ namespace AccDataAccess
         {
             System.Data.DataSet ds = new DataSet();
             System.Data.SqlClient.SqlDataAdapter da = new SqlDataAdapter();
-            da.SelectCommand = new SqlCommand("repCustOrder_Getlist", GetConnection());
+            da.SelectCommand = new SqlCommand("repCustOrder_Getlist", (SqlConnection)GetConnection());
             da.SelectCommand.CommandType = System.Data.CommandType.StoredProcedure;
             da.SelectCommand.CommandTimeout = 0;//cmd timout in seconds
             da.SelectCommand.Parameters.Add("@UserGUID", SqlDbType.UniqueIdentifier).Value = GetCurrentUserInfo().m_Guid;

@@ -4,8 +4,7 @@ using System.Data.SqlClient;
 using DataAccess;
 using AccDataAccess;
 using System.Data.Common;
-using ReportOptions;
-using DataAccess.ReportEnvironment;
+using static AccDataAccess.ReportOptions;
 using Newtonsoft.Json.Linq;
 
 

@@ -15,7 +15,7 @@ namespace AccDataAccess
         {
             DataSet ds = new DataSet();
             SqlDataAdapter da = new SqlDataAdapter();
-            SqlConnection sqlConn=GetConnection();
+            SqlConnection sqlConn=(SqlConnection)GetConnection();
             da.SelectCommand = new SqlCommand(AccDbConst.StoredProcedure.repStore_Product_SalesAndStock, sqlConn);
             da.SelectCommand.CommandTimeout = 0;
             da.SelectCommand.CommandType = System.Data.CommandType.StoredProcedure;

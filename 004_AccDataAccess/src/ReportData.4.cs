@@ -2,7 +2,6 @@ using System;
 using System.Data;
 using System.Data.SqlClient;
 using DataAccess;
-using DataAccess.ReportEnvironment;
 namespace AccDataAccess
 {
     public partial class ReportData : BaseClass
@@ -19,7 +18,7 @@ namespace AccDataAccess
             // set of the procedure to its own table: Tables[0], Tables[1] and so on, in the order
             // the procedure selects them.
             DataSet dt = new DataSet(); SqlDataAdapter Da = new SqlDataAdapter();
-            Da.SelectCommand = new SqlCommand(AccDbConst.StoredProcedure.repCostCenterActivity, GetConnection());
+            Da.SelectCommand = new SqlCommand(AccDbConst.StoredProcedure.repCostCenterActivity, (SqlConnection)GetConnection());
             Da.SelectCommand.CommandType = CommandType.StoredProcedure;
             // A timeout of 0 lets the command wait with no limit, so a long report over a wide
             // date range is not cut off. It also means a blocked query will hang the caller.
@@ -79,7 +78,7 @@ namespace AccDataAccess
         public static DataTable GetAccBalanceTable(ReportOptions.AcReportOption op)
         {
             DataTable dt = new DataTable("AccBalance"); SqlDataAdapter Da = new SqlDataAdapter();
-            Da.SelectCommand = new SqlCommand(AccDbConst.StoredProcedure.repAccBalance, GetConnection());
+            Da.SelectCommand = new SqlCommand(AccDbConst.StoredProcedure.repAccBalance, (SqlConnection)GetConnection());
             Da.SelectCommand.CommandType = CommandType.StoredProcedure;
             Da.SelectCommand.CommandTimeout = 0;
             Da.SelectCommand.Parameters.Add("@UserFlag", SqlDbType.BigInt).Value = GetCurrentUserInfo().m_Flag;
@@ -117,7 +116,7 @@ namespace AccDataAccess
         public static DataTable GetCostCenterBalanceTable(ReportOptions.AcReportOption op)
         {
             DataTable dt = new DataTable("AccBalance"); SqlDataAdapter Da = new SqlDataAdapter();
-            Da.SelectCommand = new SqlCommand(AccDbConst.StoredProcedure.repCostCenterBalance, GetConnection());
+            Da.SelectCommand = new SqlCommand(AccDbConst.StoredProcedure.repCostCenterBalance, (SqlConnection)GetConnection());
             Da.SelectCommand.CommandType = CommandType.StoredProcedure;
             Da.SelectCommand.CommandTimeout = 0;
             Da.SelectCommand.Parameters.Add("@UserFlag", SqlDbType.BigInt).Value = GetCurrentUserInfo().m_Flag;
@@ -151,7 +150,7 @@ namespace AccDataAccess
         public static DataTable GetAccReceivableAgingTable(ReportOptions.AcReportOption op)
         {
             DataTable dt = new DataTable("ReceivableAging"); SqlDataAdapter Da = new SqlDataAdapter();
-            Da.SelectCommand = new SqlCommand(AccDbConst.StoredProcedure.repReceivableAging, GetConnection());
+            Da.SelectCommand = new SqlCommand(AccDbConst.StoredProcedure.repReceivableAging, (SqlConnection)GetConnection());
             Da.SelectCommand.CommandType = CommandType.StoredProcedure;
             Da.SelectCommand.CommandTimeout = 0;
             Da.SelectCommand.Parameters.Add("@UserFlag", SqlDbType.BigInt).Value = GetCurrentUserInfo().m_Flag;
@@ -190,7 +189,7 @@ namespace AccDataAccess
         public static DataTable GetRepCustListTable(ReportOptions.AcReportOption op)
         {
             DataTable dt = new DataTable("CustList"); SqlDataAdapter Da = new SqlDataAdapter();
-            Da.SelectCommand = new SqlCommand(AccDbConst.StoredProcedure.repCustList, GetConnection());
+            Da.SelectCommand = new SqlCommand(AccDbConst.StoredProcedure.repCustList, (SqlConnection)GetConnection());
             Da.SelectCommand.CommandType = CommandType.StoredProcedure;
             Da.SelectCommand.CommandTimeout = 0;
             Da.SelectCommand.Parameters.Add("@UserFlag", SqlDbType.BigInt).Value = GetCurrentUserInfo().m_Flag;
@@ -225,7 +224,7 @@ namespace AccDataAccess
         public static DataTable GetrepCostCenter_Acc(ReportOptions.AcReportOption op, ref DataTable totalsTable, ref DataTable colTable)
         {
             DataSet dt = new DataSet(); SqlDataAdapter Da = new SqlDataAdapter();
-            Da.SelectCommand = new SqlCommand(AccDbConst.StoredProcedure.repCostCenter_Acc, GetConnection());
+            Da.SelectCommand = new SqlCommand(AccDbConst.StoredProcedure.repCostCenter_Acc, (SqlConnection)GetConnection());
             Da.SelectCommand.CommandType = CommandType.StoredProcedure;
             Da.SelectCommand.CommandTimeout = 0;
             Da.SelectCommand.Parameters.Add("@UserFlag", SqlDbType.BigInt).Value = GetCurrentUserInfo().m_Flag;
@@ -271,7 +270,7 @@ namespace AccDataAccess
         public static DataTable GetrepAcc_CostCenter(ReportOptions.AcReportOption op, ref DataTable totalsTable, ref DataTable colTable)
         {
             DataSet dt = new DataSet(); SqlDataAdapter Da = new SqlDataAdapter();
-            Da.SelectCommand = new SqlCommand(AccDbConst.StoredProcedure.repAcc_CostCenter, GetConnection());
+            Da.SelectCommand = new SqlCommand(AccDbConst.StoredProcedure.repAcc_CostCenter, (SqlConnection)GetConnection());
             Da.SelectCommand.CommandType = CommandType.StoredProcedure;
             Da.SelectCommand.CommandTimeout = 0;
             Da.SelectCommand.Parameters.Add("@UserFlag", SqlDbType.BigInt).Value = GetCurrentUserInfo().m_Flag;
@@ -311,7 +310,7 @@ namespace AccDataAccess
         public static DataTable GetrepAcc_ContraAcc(ReportOptions.AcReportOption op, ref DataTable totalsTable, ref DataTable colTable)
         {
             DataSet dt = new DataSet(); SqlDataAdapter Da = new SqlDataAdapter();
-            Da.SelectCommand = new SqlCommand(AccDbConst.StoredProcedure.repAcc_ContraAcc, GetConnection());
+            Da.SelectCommand = new SqlCommand(AccDbConst.StoredProcedure.repAcc_ContraAcc, (SqlConnection)GetConnection());
             Da.SelectCommand.CommandType = CommandType.StoredProcedure;
             Da.SelectCommand.CommandTimeout = 0;
             Da.SelectCommand.Parameters.Add("@UserFlag", SqlDbType.BigInt).Value = GetCurrentUserInfo().m_Flag;
@@ -351,7 +350,7 @@ namespace AccDataAccess
         public static DataTable GetrepCostCenter_Product(ReportOptions.AcReportOption op, ref DataTable totalsTable, ref DataTable colTable)
         {
             DataSet dt = new DataSet(); SqlDataAdapter Da = new SqlDataAdapter();
-            Da.SelectCommand = new SqlCommand(AccDbConst.StoredProcedure.repCostCenter_Product, GetConnection());
+            Da.SelectCommand = new SqlCommand(AccDbConst.StoredProcedure.repCostCenter_Product, (SqlConnection)GetConnection());
             Da.SelectCommand.CommandTimeout = 0;
             Da.SelectCommand.CommandType = CommandType.StoredProcedure;
             // This is the only report that passes the user GUID, so the procedure can resolve

@@ -15,7 +15,7 @@ namespace AccDataAccess
         {
             DataTable tab = new DataTable("van_Visit");
             SqlDataAdapter da = new SqlDataAdapter();
-            da.SelectCommand = new SqlCommand(AccDbConst.StoredProcedure.repVanVisits, GetConnection());
+            da.SelectCommand = new SqlCommand(AccDbConst.StoredProcedure.repVanVisits, (SqlConnection)GetConnection());
             da.SelectCommand.CommandType = System.Data.CommandType.StoredProcedure;
             da.SelectCommand.CommandTimeout = 0;//cmd timout in seconds
             da.SelectCommand.Parameters.Add("@UserFlag", SqlDbType.BigInt).Value = GetCurrentUserInfo().m_Flag;

@@ -15,7 +15,7 @@ namespace AccDataAccess
 
             DataSet ds = new DataSet();
             SqlDataAdapter da=new SqlDataAdapter();
-            da.SelectCommand = new SqlCommand(AccDbConst.StoredProcedure.repCostCenter_Daily, GetConnection());
+            da.SelectCommand = new SqlCommand(AccDbConst.StoredProcedure.repCostCenter_Daily, (SqlConnection)GetConnection());
             // A timeout of zero lets the report procedure run with no time limit, so a long date
             // range or a deep group level never fails on the client side.
             da.SelectCommand.CommandTimeout=0;
@@ -88,7 +88,7 @@ namespace AccDataAccess
 
             DataSet ds = new DataSet();
             SqlDataAdapter da=new SqlDataAdapter();
-            da.SelectCommand = new SqlCommand(AccDbConst.StoredProcedure.repProduct_CostCenter, GetConnection());
+            da.SelectCommand = new SqlCommand(AccDbConst.StoredProcedure.repProduct_CostCenter, (SqlConnection)GetConnection());
             da.SelectCommand.CommandTimeout=0;
             da.SelectCommand.CommandType = CommandType.StoredProcedure;
             da.SelectCommand.Parameters.Add("@UserGUID",SqlDbType.UniqueIdentifier).Value=DataAccess.BaseClass.GetCurrentUserInfo().m_Guid; 
@@ -145,7 +145,7 @@ namespace AccDataAccess
 
             DataSet ds = new DataSet();
             SqlDataAdapter da=new SqlDataAdapter();
-            da.SelectCommand = new SqlCommand(AccDbConst.StoredProcedure.repCust_Product, GetConnection());
+            da.SelectCommand = new SqlCommand(AccDbConst.StoredProcedure.repCust_Product, (SqlConnection)GetConnection());
             da.SelectCommand.CommandTimeout=0;
             da.SelectCommand.CommandType = CommandType.StoredProcedure;
             da.SelectCommand.Parameters.Add("@UserGUID",SqlDbType.UniqueIdentifier).Value=DataAccess.BaseClass.GetCurrentUserInfo().m_Guid; 
@@ -205,7 +205,7 @@ namespace AccDataAccess
 
             DataSet ds = new DataSet();
             SqlDataAdapter da=new SqlDataAdapter();
-            SqlConnection conn = GetConnection();
+            SqlConnection conn = (SqlConnection)GetConnection();
             // A caller-supplied connection replaces the default one, so a caller can run this
             // report on a connection it already holds. Fill leaves that connection open if it was
             // open before the call, and the caller keeps ownership of it.
@@ -267,7 +267,7 @@ namespace AccDataAccess
 
             DataSet ds = new DataSet();
             SqlDataAdapter da=new SqlDataAdapter();
-            da.SelectCommand = new SqlCommand(AccDbConst.StoredProcedure.repProduct_BillType, GetConnection());
+            da.SelectCommand = new SqlCommand(AccDbConst.StoredProcedure.repProduct_BillType, (SqlConnection)GetConnection());
             da.SelectCommand.CommandTimeout=0;
             da.SelectCommand.CommandType = CommandType.StoredProcedure;
             da.SelectCommand.Parameters.Add("@UserGUID",SqlDbType.UniqueIdentifier).Value=DataAccess.BaseClass.GetCurrentUserInfo().m_Guid; 
@@ -323,7 +323,7 @@ namespace AccDataAccess
 
             DataSet ds = new DataSet();
             SqlDataAdapter da=new SqlDataAdapter();
-            da.SelectCommand = new SqlCommand(AccDbConst.StoredProcedure.repCust_BillType, GetConnection());
+            da.SelectCommand = new SqlCommand(AccDbConst.StoredProcedure.repCust_BillType, (SqlConnection)GetConnection());
             da.SelectCommand.CommandTimeout=0;
             da.SelectCommand.CommandType = CommandType.StoredProcedure;
             da.SelectCommand.Parameters.Add("@UserGUID",SqlDbType.UniqueIdentifier).Value=DataAccess.BaseClass.GetCurrentUserInfo().m_Guid; 

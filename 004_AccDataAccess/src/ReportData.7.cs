@@ -15,7 +15,7 @@ namespace AccDataAccess
         {
             System.Data.DataSet ds = new DataSet();
             System.Data.SqlClient.SqlDataAdapter da = new SqlDataAdapter();
-            da.SelectCommand = new SqlCommand("repDocExecute_Color", GetConnection());
+            da.SelectCommand = new SqlCommand("repDocExecute_Color", (SqlConnection)GetConnection());
             da.SelectCommand.CommandType = System.Data.CommandType.StoredProcedure;
             // Zero means no command timeout, so a long report is never cut off by the client.
             da.SelectCommand.CommandTimeout = 0;//cmd timout in seconds

@@ -1,4 +1,4 @@
-using DataAccess.ReportEnvironment;
+using static DataAccess.ReportEnvironment;
 using System.Xml.Serialization;
 using Newtonsoft.Json;
 

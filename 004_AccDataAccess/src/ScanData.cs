@@ -1,7 +1,6 @@
 using System.Data;
 using DataAccess;
 using System.Data.SqlClient;
-using AccNameSpace;
 
 namespace AccDataAccess
 {

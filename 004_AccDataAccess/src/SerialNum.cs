@@ -43,7 +43,7 @@ namespace AccDataAccess
                 sql += "order by bi.budate";
             }
 
-            da.SelectCommand = new SqlCommand(sql, GetConnection());
+            da.SelectCommand = new SqlCommand(sql, (SqlConnection)GetConnection());
             da.SelectCommand.CommandType = CommandType.Text;
             da.SelectCommand.Parameters.Clear();
             // A null serial is sent as an empty string, which simply matches no serial rows
@@ -85,7 +85,7 @@ where
     (bi.btPostOptions & 1) <> 0
 order by bi.budate
 ";
-            da.SelectCommand = new SqlCommand(sql, GetConnection());
+            da.SelectCommand = new SqlCommand(sql, (SqlConnection)GetConnection());
             da.SelectCommand.CommandType = CommandType.Text;
             da.SelectCommand.Parameters.Add(new SqlParameter("@SN", SN));
             da.SelectCommand.Parameters.Add(new SqlParameter("@ToDate", toDate));

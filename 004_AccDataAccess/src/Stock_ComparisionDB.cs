@@ -9,7 +9,7 @@ namespace AccDataAccess
     {
         public static void SaveStockComp(DataRow header, DataTable detail)
         {
-            SqlConnection cn = GetConnection();
+            SqlConnection cn = (SqlConnection)GetConnection();
             // The header upsert, the delete of old items and the item inserts share this
             // transaction, so a cast or SQL failure before Commit leaves none of them applied.
             SqlTransaction transaction = cn.BeginTransaction(IsolationLevel.ReadCommitted, AccDbConst.Trans.UpdateInsertStockCompar);
@@ -63,7 +63,7 @@ SELECT newid(), @Number, @ParentGUID, @MatGUID, @StockQty, @Qty, @Unit, @Unit2Va
         public static DataTable GetStockList()
 
         {
-            SqlConnection cn = GetConnection();
+            SqlConnection cn = (SqlConnection)GetConnection();
             SqlDataAdapter da = new SqlDataAdapter("SELECT * from StockState Order by Date", cn);
             DataTable dt = new DataTable();
             da.Fill(dt);
@@ -71,7 +71,7 @@ SELECT newid(), @Number, @ParentGUID, @MatGUID, @StockQty, @Qty, @Unit, @Unit2Va
         }
         public static DataSet GetStock(Guid g)
         {
-            SqlConnection cn = GetConnection();
+            SqlConnection cn = (SqlConnection)GetConnection();
 
             SqlDataAdapter da = new SqlDataAdapter("SELECT * from StockState WHERE GUID = @GUID", cn);
             da.SelectCommand.Parameters.Add(new SqlParameter("GUID", g));

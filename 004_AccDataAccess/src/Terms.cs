@@ -14,7 +14,7 @@ namespace AccDataAccess
         /// </summary>
         public static bool SaveTerm(Guid guid, string Name, DataTable detail)
         {
-            SqlConnection cn = GetConnection();
+            SqlConnection cn = (SqlConnection)GetConnection();
             SqlCommand cmd = new SqlCommand("", cn);
             try
             {
@@ -84,7 +84,7 @@ namespace AccDataAccess
         {
             DataSet ds = new DataSet();
 
-            SqlDataAdapter da = new SqlDataAdapter("SELECT * FROM Terms ORDER BY Number", GetConnection());
+            SqlDataAdapter da = new SqlDataAdapter("SELECT * FROM Terms ORDER BY Number", (SqlConnection)GetConnection());
             try
             {
                 da.Fill(ds);
@@ -99,7 +99,7 @@ namespace AccDataAccess
 
         public static Guid GetTrimGUIDOfNumber(int number)
         {
-            SqlConnection cn = GetConnection();
+            SqlConnection cn = (SqlConnection)GetConnection();
             SqlCommand cmd = new SqlCommand("", cn);
             try
             {
@@ -122,7 +122,7 @@ namespace AccDataAccess
         {
             DataSet ds= new DataSet();
 
-            SqlDataAdapter da = new SqlDataAdapter("SELECT * FROM TermsDetail WHERE ParentGUID = @ParentGUID  ORDER BY Number", GetConnection());
+            SqlDataAdapter da = new SqlDataAdapter("SELECT * FROM TermsDetail WHERE ParentGUID = @ParentGUID  ORDER BY Number", (SqlConnection)GetConnection());
             try
             {
                 da.SelectCommand.Parameters.Add(new SqlParameter("@ParentGUID", parentGUID));

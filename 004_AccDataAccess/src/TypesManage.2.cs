@@ -14,7 +14,7 @@ namespace AccDataAccess
         public static bool UpdateTypesListOrder(Object[] objectlist, ActionTypes type)
         {
             SqlTransaction trans;
-            SqlConnection sqlConn = GetConnection();
+            SqlConnection sqlConn = (SqlConnection)GetConnection();
             // All updates share the transaction, so a failed row leaves the earlier ones
             // unwritten.
             trans = sqlConn.BeginTransaction(IsolationLevel.ReadCommitted, AccDbConst.Trans.UpdateTypesOrder);
@@ -75,7 +75,7 @@ namespace AccDataAccess
         public static DataTable GetTypesList(ActionTypes type)
         {
             DataSet ds = new DataSet();
-            SqlDataAdapter da = new SqlDataAdapter("", DataAccess.BaseClass.GetConnection());
+            SqlDataAdapter da = new SqlDataAdapter("", (SqlConnection)DataAccess.BaseClass.GetConnection());
             da.SelectCommand.CommandType = CommandType.Text;
             switch (type)
             {
@@ -138,7 +138,7 @@ namespace AccDataAccess
         public static DataTable GetStandardBillTypesList()
         {
             DataSet ds = new DataSet();
-            SqlDataAdapter da = new SqlDataAdapter("", GetConnection());
+            SqlDataAdapter da = new SqlDataAdapter("", (SqlConnection)GetConnection());
             da.SelectCommand.CommandType = CommandType.Text;
                 da.SelectCommand.CommandText = "select * from billtype where type = 2 order by Number";
             try
@@ -154,7 +154,7 @@ namespace AccDataAccess
         public static DataTable GetInBillTypesList()
         {
             DataSet ds = new DataSet();
-            SqlDataAdapter da = new SqlDataAdapter("", GetConnection());
+            SqlDataAdapter da = new SqlDataAdapter("", (SqlConnection)GetConnection());
             da.SelectCommand.CommandType = CommandType.Text;
             // Only bill types with BillType 0, 3 or 4 count as in types here.
             da.SelectCommand.CommandText = "select * from billtype where type = 1 AND BillType in (0,3,4) order by Number";
@@ -171,7 +171,7 @@ namespace AccDataAccess
         public static DataTable GetOutBillTypesList()
         {
             DataSet ds = new DataSet();
-            SqlDataAdapter da = new SqlDataAdapter("", GetConnection());
+            SqlDataAdapter da = new SqlDataAdapter("", (SqlConnection)GetConnection());
             da.SelectCommand.CommandType = CommandType.Text;
             // Only bill types with BillType 1, 2 or 5 count as out types here.
             da.SelectCommand.CommandText = "select * from billtype where type = 1 AND BillType in (1,2,5) order by Number";
@@ -188,7 +188,7 @@ namespace AccDataAccess
         public static DataTable GetEntryTypesList()
         {
             DataSet ds = new DataSet();
-            SqlDataAdapter da = new SqlDataAdapter("", GetConnection());
+            SqlDataAdapter da = new SqlDataAdapter("", (SqlConnection)GetConnection());
             da.SelectCommand.CommandType = CommandType.Text;
             da.SelectCommand.CommandText = "select * from EntryType order by Number";
             try

@@ -90,7 +90,7 @@ namespace AccDataAccess
             DataRow baseSalesBillRow, 
             Guid referenceGUID, string docReference, Guid posGUID )
         {
-            SqlCommand cmd = new SqlCommand("", GetConnection());
+            SqlCommand cmd = new SqlCommand("", (SqlConnection)GetConnection());
             cmd.CommandType = CommandType.StoredProcedure;
             Guid NewGuid = Guid.NewGuid();
             try
@@ -132,7 +132,7 @@ namespace AccDataAccess
         {
 
             DataTable zatcaTable = new DataTable("ZATCADoc");
-            SqlDataAdapter zatcaDocDA = new SqlDataAdapter("", GetConnection());
+            SqlDataAdapter zatcaDocDA = new SqlDataAdapter("", (SqlConnection)GetConnection());
             zatcaDocDA.SelectCommand.CommandType = CommandType.Text;
             zatcaDocDA.SelectCommand.CommandText = "select top 1 * from ZATCADoc where POSGUID = @POSGUID order by Number Desc";
             zatcaDocDA.SelectCommand.Parameters.Add(new SqlParameter("@POSGUID", m_posGUID));
@@ -173,7 +173,7 @@ WHERE
 select * from ZatcaDoc WHERE GUID = @RowGUID
 ";
 
-            SqlCommand cmd = new SqlCommand(zatcaDocText, GetConnection());
+            SqlCommand cmd = new SqlCommand(zatcaDocText, (SqlConnection)GetConnection());
             cmd.CommandType = CommandType.Text;
             Guid NewGuid = Guid.NewGuid();
             try
@@ -826,7 +826,7 @@ select * from ZatcaDoc WHERE GUID = @RowGUID
             /// </summary>
             public static void SetZATCADocState(Guid uuid, string sentState, int docState)
         {
-            SqlCommand cmd = new SqlCommand("", GetConnection());
+            SqlCommand cmd = new SqlCommand("", (SqlConnection)GetConnection());
             cmd.CommandType = CommandType.Text;
             cmd.CommandText = @"
 	UPDATE 
@@ -862,7 +862,7 @@ select * from ZatcaDoc WHERE GUID = @RowGUID
             string sentState, int docState,
             string clearedXml, string clearedQR)
         {
-            SqlCommand cmd = new SqlCommand("", GetConnection());
+            SqlCommand cmd = new SqlCommand("", (SqlConnection)GetConnection());
             cmd.CommandType = CommandType.Text;
             cmd.CommandText = @"
 	UPDATE 
@@ -898,7 +898,7 @@ select * from ZatcaDoc WHERE GUID = @RowGUID
         public static DataSet GetSentReceipt(string posserial)
         {
             DataSet ds = new DataSet();
-            SqlDataAdapter da = new SqlDataAdapter("", GetConnection());
+            SqlDataAdapter da = new SqlDataAdapter("", (SqlConnection)GetConnection());
             da.SelectCommand.CommandType = CommandType.Text;
             da.SelectCommand.CommandText = @"
 select bu.*, eInv.*, isnull(cu.Name, '') as cuName from 
@@ -934,7 +934,7 @@ order by eInv.Number
         public static DataSet GetDocReady_To_Reporing_Clearance(Guid posGUID)
         {
             DataSet ds = new DataSet();
-            SqlDataAdapter da = new SqlDataAdapter("", GetConnection());
+            SqlDataAdapter da = new SqlDataAdapter("", (SqlConnection)GetConnection());
             da.SelectCommand.CommandType = CommandType.Text;
             da.SelectCommand.CommandText = @"
 --declare @POSGUID uniqueidentifier
@@ -977,7 +977,7 @@ order by ICV desc
         /// </summary>
         public static bool ZatcaDocAction_Insert(ZATCA.ZatcDocAction action)
         {
-            SqlCommand cmd = new SqlCommand("", GetConnection());
+            SqlCommand cmd = new SqlCommand("", (SqlConnection)GetConnection());
             cmd.CommandType = CommandType.StoredProcedure;
             Guid NewGuid = Guid.NewGuid();
 

@@ -1,5 +1,4 @@
 using DataAccess;
-using ReportsData;
 using System;
 using System.Data;
 using System.Data.SqlClient;

@@ -10,12 +10,11 @@ using System.Linq;
 using System.Management;
 using System.IO.Ports;
 using AccDataAccess;
-using Bill = AccDataAccess.Bill;
 
 namespace POS
 {
     public partial class PosBill2 :
-        WindowsInterface.BaseForm
+        ControlLibrary.BaseForm
     {
         #region Variables
 

@@ -1,7 +1,6 @@
 using System;
 using System.Windows.Forms;
 
-using POS.Controls;
 using DataAccess;
 
 namespace POS

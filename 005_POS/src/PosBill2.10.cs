@@ -3,14 +3,13 @@ using System.Windows.Forms;
 using System.Data;
 using DataAccess;
 using Business;
-using System.Printing;
 using WindowsInterface;
 
 
 using AccDataAccess;
 namespace POS
 {
-    public partial class PosBill2 : WindowsInterface.BaseForm
+    public partial class PosBill2 : ControlLibrary.BaseForm
     {
         /// <summary>
         /// Per-user POS settings. Every flag starts false and every account, store or style GUID

@@ -1,16 +1,13 @@
 using System.Data;
 using System.Windows.Forms;
-using EngCalc;
-using DevExpress.XtraPrinting;
 using WindowsInterface;
-using HasadDataAccess;
 using ControlLibrary;
 using DataAccess;
 using Business;
 
 namespace POS
 {
-	public partial class PosBill2: WindowsInterface.BaseForm
+	public partial class PosBill2: ControlLibrary.BaseForm
 	{
 		private void initItemGrid()
 		{
@@ -40,7 +37,7 @@ namespace POS
 					// row with LatinName but a null Name still gets an empty header and falls back
 					// to the localized default.
 					string name;
-					if(DockingMainForm.m_RToL)
+					if(DataAccess.BaseClass.m_RToL)
 						name = curDR.IsNull("Name")?"":(string)curDR["Name"];
 					else
 						name = curDR.IsNull("Name")?"":curDR.IsNull("LatinName")?(string)(curDR["Name"]):(string)(curDR["LatinName"]);
@@ -85,7 +82,7 @@ namespace POS
 
 							// Numeric columns are right-aligned only in left-to-right mode, and
 							// keep the default alignment when the layout is mirrored.
-							if(!WindowsInterface.DockingMainForm.m_RToL)
+							if(!DataAccess.BaseClass.m_RToL)
 								clmQty.DefaultCellStyle.Alignment = DataGridViewContentAlignment.MiddleRight;
 
 							m_ItemGrid.Columns.Add(clmQty);
@@ -104,7 +101,7 @@ namespace POS
 							clmBonus.HeaderCell.Style.Alignment = DataGridViewContentAlignment.MiddleCenter;
 							clmBonus.SortMode = DataGridViewColumnSortMode.NotSortable;
 
-							if(!WindowsInterface.DockingMainForm.m_RToL)
+							if(!DataAccess.BaseClass.m_RToL)
 								clmBonus.DefaultCellStyle.Alignment = DataGridViewContentAlignment.MiddleRight;
 
 							m_ItemGrid.Columns.Add(clmBonus);
@@ -150,7 +147,7 @@ namespace POS
 								if(!m_BillSec.m_ChangePrice)
 									clmPrice.ReadOnly = true;
 
-								if(!WindowsInterface.DockingMainForm.m_RToL)
+								if(!DataAccess.BaseClass.m_RToL)
 									clmPrice.DefaultCellStyle.Alignment = DataGridViewContentAlignment.MiddleRight;
 
 								m_ItemGrid.Columns.Add(clmPrice);
@@ -172,7 +169,7 @@ namespace POS
 								clmTotalPrice.HeaderCell.Style.Alignment = DataGridViewContentAlignment.MiddleCenter;
 								clmTotalPrice.SortMode = DataGridViewColumnSortMode.NotSortable;
 
-								if(!WindowsInterface.DockingMainForm.m_RToL)
+								if(!DataAccess.BaseClass.m_RToL)
 									clmTotalPrice.DefaultCellStyle.Alignment = DataGridViewContentAlignment.MiddleRight;
 
 								if(!m_BillSec.m_ChangePrice)
@@ -197,7 +194,7 @@ namespace POS
 								clmEndTotalPrice.HeaderCell.Style.Alignment = DataGridViewContentAlignment.MiddleCenter;
 								clmEndTotalPrice.SortMode = DataGridViewColumnSortMode.NotSortable;
 
-								if(!WindowsInterface.DockingMainForm.m_RToL)
+								if(!DataAccess.BaseClass.m_RToL)
 									clmEndTotalPrice.DefaultCellStyle.Alignment = DataGridViewContentAlignment.MiddleRight;
 
 								if(!m_BillSec.m_ChangePrice)
@@ -284,7 +281,7 @@ namespace POS
 							clmQty1.HeaderCell.Style.Alignment = DataGridViewContentAlignment.MiddleCenter;
 							clmQty1.SortMode = DataGridViewColumnSortMode.NotSortable;
 
-							if(!WindowsInterface.DockingMainForm.m_RToL)
+							if(!DataAccess.BaseClass.m_RToL)
 								clmQty1.DefaultCellStyle.Alignment = DataGridViewContentAlignment.MiddleRight;
 
 							m_ItemGrid.Columns.Add(clmQty1);
@@ -303,7 +300,7 @@ namespace POS
 							clmQty2.HeaderCell.Style.Alignment = DataGridViewContentAlignment.MiddleCenter;
 							clmQty2.SortMode = DataGridViewColumnSortMode.NotSortable;
 
-							if(!WindowsInterface.DockingMainForm.m_RToL)
+							if(!DataAccess.BaseClass.m_RToL)
 								clmQty2.DefaultCellStyle.Alignment = DataGridViewContentAlignment.MiddleRight;
 
 							m_ItemGrid.Columns.Add(clmQty2);
@@ -322,7 +319,7 @@ namespace POS
 							clmQty3.HeaderCell.Style.Alignment = DataGridViewContentAlignment.MiddleCenter;
 							clmQty3.SortMode = DataGridViewColumnSortMode.NotSortable;
 
-							if(!WindowsInterface.DockingMainForm.m_RToL)
+							if(!DataAccess.BaseClass.m_RToL)
 								clmQty3.DefaultCellStyle.Alignment = DataGridViewContentAlignment.MiddleRight;
 
 							m_ItemGrid.Columns.Add(clmQty3);

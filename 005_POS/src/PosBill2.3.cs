@@ -3,12 +3,10 @@ using System.Data;
 using System.Drawing;
 using System.Windows.Forms;
 using System.Resources;
-using CalcEngine;
 using ControlLibrary;
 using WindowsInterface;
 using DataAccess;
 using AccDataAccess;
-using DevExpress.XtraReports.UI;
 
 namespace POS
 {
@@ -150,7 +148,7 @@ namespace POS
 			if ((bool)m_BillTypeRow["bIsOutput"])
 			{
 				bool flag = OptionsData.GetBool_FromCash("Bill_BlockOutByNegative");
-				if (!flag && !Permission.GetCurUserPermission_FromCash(39))
+				if (!flag && !AccDataAccess.Permission.GetCurUserPermission_FromCash(39))
 				{
 					flag = true;
 				}
@@ -413,7 +411,7 @@ namespace POS
 					DataRow replaceBillTypesRow = GetReplaceBillTypesRow();
 					// Reading the replace rows overwrites dataSet, so this bill must be fully
 					// inserted before the normal rows are read into the same dataSet below.
-					ReadCardFromInterface(ForInsert: true, ForPrint: false, replaceBillTypesRow, "ReturnRows");
+					ReadCardFromInterface(forNew: true, ForPrint: false, replaceBillTypesRow, "ReturnRows");
 					if (!CheckAfterReadCardFromInterface())
 					{
 						return Guid.Empty;
@@ -431,7 +429,7 @@ namespace POS
 					}
 					AccDataAccess.BillData.PostBill(guid);
 				}
-				ReadCardFromInterface(ForInsert: true, ForPrint: false, m_BillTypeRow, "NormalRows");
+				ReadCardFromInterface(forNew: true, ForPrint: false, m_BillTypeRow, "NormalRows");
 				if (!CheckAfterReadCardFromInterface())
 				{
 					return Guid.Empty;

@@ -4,20 +4,14 @@ using DataAccess;
 using System.Windows.Forms;
 using WindowsInterface;using ControlLibrary;
 using System.Data;
-using HasadDataAccess;
-using Hasad;
 using AccDataAccess;
-using DevExpress.XtraReports.UI;
-using POS.Print;
-using Business.Data;
 using DataAccess;
 using System.Data.SqlClient;
-using CalcEngine;
 
 
 namespace POS
 {
-    public partial class PosBill2 : WindowsInterface.BaseForm
+    public partial class PosBill2 : ControlLibrary.BaseForm
     {
         #region ReadCardFromInterface
         
@@ -511,15 +505,15 @@ namespace POS
         /// </summary>
         protected bool CanInsert()
         {
-            return Security.GetSecOfFunc((System.Guid)(m_BillTypeRow["GUID"])).m_Insert;
+            return AccDataAccess.Security.GetSecOfFunc((System.Guid)(m_BillTypeRow["GUID"])).m_Insert;
         }
         protected bool CanUpdate()
         {
-            return Security.GetSecOfFunc((System.Guid)(m_BillTypeRow["GUID"])).m_Update;
+            return AccDataAccess.Security.GetSecOfFunc((System.Guid)(m_BillTypeRow["GUID"])).m_Update;
         }
         protected bool CanDelete()
         {
-            return Security.GetSecOfFunc((System.Guid)(m_BillTypeRow["GUID"])).m_Delete;
+            return AccDataAccess.Security.GetSecOfFunc((System.Guid)(m_BillTypeRow["GUID"])).m_Delete;
         }
 
         #endregion

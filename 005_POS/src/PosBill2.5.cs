@@ -250,7 +250,7 @@ namespace POS
 			String obligColumnsList=defTablesList;
 			// In left-to-right mode a non-empty eColumnsList replaces the default column list;
 			// here both hold the same five columns.
-			if(!WindowsInterface.DockingMainForm.m_RToL && eColumnsList!="")
+			if(!DataAccess.BaseClass.m_RToL && eColumnsList!="")
 				obligColumnsList=eColumnsList;
 			SearchEngine.SearchResults rows=new SearchEngine(tableName, columnsList, obligColumnsList,"Name").Search("");
 			// Only the first result is taken; an empty or cancelled search clears the customer, so
@@ -281,7 +281,7 @@ namespace POS
 			String columnsList= "Code;Name;GroupName;ParentGroupName;PR6U1;LatinName";
 
 			String obligColumnsList=defTablesList;
-			if(!WindowsInterface.DockingMainForm.m_RToL && eColumnsList!="")
+			if(!DataAccess.BaseClass.m_RToL && eColumnsList!="")
 				obligColumnsList=eColumnsList;
             SearchEngine.SearchResults rows = new SearchEngine(tableName, columnsList, obligColumnsList, "").Search(val);
 			if(rows != null && rows.Count > 0)
@@ -525,14 +525,14 @@ namespace POS
 			int unity=0;
 			string Color="";
 			string Size="";
-			DataRow matRow=AccDataAccess.MaterialData.FindMatRecByBarcode(val, ref unity, ref Color, ref Size);
+			DataRow matRow=AccDataAccess.MaterialData.FindMatRecByBarcode(val, out unity, out Color, out Size);
 			// When the barcode lookup finds nothing and the option allows it, the value is tried
 			// as an item code.
 			if(unity == 0 || matRow == null)
 			{
 				if(m_POSoptions.CanUseMaterialCodeAsBarcode) 
 				{
-					matRow=AccDataAccess.MaterialData.FindMatRecByCode(val, ref unity);
+					matRow=AccDataAccess.MaterialData.FindMatRecByCode(val, out unity);
 				}
 			}
 

@@ -8,7 +8,6 @@ using WindowsInterface.Functions;
 using DataAccess;
 using ControlLibrary;
 using AccDataAccess;
-using DevExpress.XtraReports.UI;
 
 namespace POS
 {
@@ -159,7 +158,7 @@ namespace POS
 		{
             string fieldCaption = FieldsCaption;
             // The Latin captions are used only for left-to-right layouts and only when provided.
-            if (!(WindowsInterface.DockingMainForm.m_RToL) && FieldsCaptionLatin != "")
+            if (!(DataAccess.BaseClass.m_RToL) && FieldsCaptionLatin != "")
                 fieldCaption = FieldsCaptionLatin;
             ControlLibrary.SearchEngine searchEngine;
             searchEngine = new SearchEngine(TableName, Fields, fieldCaption, "");
@@ -333,7 +332,7 @@ namespace POS
 
 			// For left-to-right layouts a non-empty LatinName becomes the window title. Otherwise
 			// Name is used.
-			if (!WindowsInterface.DockingMainForm.m_RToL && (string)this.m_BillTypeRow["LatinName"] != "")
+			if (!DataAccess.BaseClass.m_RToL && (string)this.m_BillTypeRow["LatinName"] != "")
 			{
 				this.Text = (string)this.m_BillTypeRow["LatinName"];
 				return;
@@ -342,7 +341,7 @@ namespace POS
 		}
 		private void WriteBillTypeRow()
 		{
-			if (!WindowsInterface.DockingMainForm.m_RToL && (string)this.m_BillTypeRow["LatinName"] != "")
+			if (!DataAccess.BaseClass.m_RToL && (string)this.m_BillTypeRow["LatinName"] != "")
 			{
 				this.Text = (string)this.m_BillTypeRow["LatinName"];
 				return;

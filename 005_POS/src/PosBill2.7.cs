@@ -3,10 +3,9 @@ using System.Collections;
 using System.Data;
 using System.Windows.Forms;
 using System.Drawing;
-using DevExpress.XtraReports.UI;
 namespace POS
 {
-	public partial class PosBill2 : WindowsInterface.BaseForm
+	public partial class PosBill2 : ControlLibrary.BaseForm
 	{
 		/// <summary>
 		/// Switches a row to unit 1, 2 or 3 and reloads that unit's name, factor, barcode and six
@@ -361,7 +360,7 @@ namespace POS
 			}
 			if (dataRow == null)
 			{
-				System.Windows.Forms.MessageBox.Show(WindowsInterface.BaseForm.GetString("PlzSelectPrintStyle"),WindowsInterface.BaseForm.GetString("Application"),System.Windows.Forms.MessageBoxButtons.OK,System.Windows.Forms.MessageBoxIcon.Hand,System.Windows.Forms.MessageBoxDefaultButton.Button1,System.Windows.Forms.MessageBoxOptions.RightAlign);
+				System.Windows.Forms.MessageBox.Show(ControlLibrary.BaseForm.GetString("PlzSelectPrintStyle"),ControlLibrary.BaseForm.GetString("Application"),System.Windows.Forms.MessageBoxButtons.OK,System.Windows.Forms.MessageBoxIcon.Hand,System.Windows.Forms.MessageBoxDefaultButton.Button1,System.Windows.Forms.MessageBoxOptions.RightAlign);
 				return;
 			}
 			// Each style gets its own copy of the data set, because GenerateExtendedBillItemsTable
@@ -705,7 +704,7 @@ namespace POS
 					MatGUID = (System.Guid)dataRow["MatGUID"]
 				};
 				dataGridViewRow.Cells["BarCodeCol"].Tag = tag;
-				string name = DataAccess.DbTools.GetName("Material",(System.Guid)dataRow["MatGUID"],WindowsInterface.DockingMainForm.m_RToL);
+				string name = DataAccess.DbTools.GetName("Material",(System.Guid)dataRow["MatGUID"],DataAccess.BaseClass.m_RToL);
 				string code = DataAccess.DbTools.GetCode("Material",(System.Guid)dataRow["MatGUID"]);
 				dataGridViewRow.Cells["BarCodeCol"].Value = DataAccess.DbTools.GetCodeName(name,code);
 				if (dataRow["Unit"] != System.DBNull.Value)

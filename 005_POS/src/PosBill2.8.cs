@@ -1,5 +1,5 @@
 namespace POS {
-    public partial class PosBill2 : WindowsInterface.BaseForm {
+    public partial class PosBill2 : ControlLibrary.BaseForm {
         private System.Data.DataRow[] getBillTypeColumnSortedList(System.Data.DataRow BillType) {
             return DataAccess.DbTools.GetRecByField("TypeField", "TypeGUID", (System.Guid)BillType["GUID"], "").Select("", "Number ASC");
         }
@@ -78,17 +78,17 @@ namespace POS {
             ItemDetBtn.Enabled = true;
             ShowInfo("BillMat", ((WindowsInterface.ItemRowInfo)m_ItemGrid.Rows[m_ItemGrid.CurrentCell.RowIndex].Cells["BarCodeCol"].Tag).MatGUID);
             if (rowInfo.m_returnRow) {
-                ReturnItemBtn.Text = WindowsInterface.BaseForm.GetString("CancelReplace");
+                ReturnItemBtn.Text = ControlLibrary.BaseForm.GetString("CancelReplace");
                 return;
             }
-            ReturnItemBtn.Text = WindowsInterface.BaseForm.GetString("Replace");
+            ReturnItemBtn.Text = ControlLibrary.BaseForm.GetString("Replace");
         }
 
         /// <summary>
         /// The number is always shown as 0, since the bill has no number until it is saved.
         /// </summary>
         public string getLogNotes() {
-            return (string)m_BillTypeRow["Name"] + " " + WindowsInterface.BaseForm.GetString("Number") + ": 0";
+            return (string)m_BillTypeRow["Name"] + " " + ControlLibrary.BaseForm.GetString("Number") + ": 0";
         }
 
         private void firstPayTextBox_ManualValueChanged(object clock, System.EventArgs eventArgs) {
@@ -267,7 +267,7 @@ namespace POS {
                         m_BillTypeRow = billTypes.Rows[0];
                     }
                 } else {
-                    System.Windows.Forms.MessageBox.Show(WindowsInterface.BaseForm.GetString("PlsSetDefaultSalesAndReturnBillForUser"), WindowsInterface.BaseForm.GetString("Application"), System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Hand);
+                    System.Windows.Forms.MessageBox.Show(ControlLibrary.BaseForm.GetString("PlsSetDefaultSalesAndReturnBillForUser"), ControlLibrary.BaseForm.GetString("Application"), System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Hand);
                     return false;
                 }
             }
@@ -280,7 +280,7 @@ namespace POS {
                     // DefStoreGUID see it.
                     m_BillTypeRow["DefStoreGUID"] = m_StoreGUID;
                 } else {
-                    System.Windows.Forms.MessageBox.Show(WindowsInterface.BaseForm.GetString("PlsSetDefaultStoreInSalesAndReturnType"), WindowsInterface.BaseForm.GetString("Application"), System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Hand);
+                    System.Windows.Forms.MessageBox.Show(ControlLibrary.BaseForm.GetString("PlsSetDefaultStoreInSalesAndReturnType"), ControlLibrary.BaseForm.GetString("Application"), System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Hand);
                     return false;
                 }
             }
@@ -308,7 +308,7 @@ namespace POS {
                         replaceRow = billTypes.Rows[0];
                     }
                 } else {
-                    System.Windows.Forms.MessageBox.Show(WindowsInterface.BaseForm.GetString("PlsSetDefaultSalesAndReturnBillForUser"), WindowsInterface.BaseForm.GetString("Application"), System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Hand);
+                    System.Windows.Forms.MessageBox.Show(ControlLibrary.BaseForm.GetString("PlsSetDefaultSalesAndReturnBillForUser"), ControlLibrary.BaseForm.GetString("Application"), System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Hand);
                     return null;
                 }
             }
@@ -342,12 +342,12 @@ namespace POS {
                 // row is reported, with its 1-based position in the grid, and that includes blank
                 // rows.
                 if (row.Cells["BarCodeCol"].Tag != null && !(((WindowsInterface.ItemRowInfo)row.Cells["BarCodeCol"].Tag).MatGUID == System.Guid.Empty) && GetQtyValueOfRow(row) > -0.001 && GetQtyValueOfRow(row) < 0.001) {
-                    string message = WindowsInterface.BaseForm.GetString("CantApplyZeroQty");
-                    message = message + System.Environment.NewLine + WindowsInterface.BaseForm.GetString("Material") + ":" + (string)row.Cells["BarCodeCol"].Value;
+                    string message = ControlLibrary.BaseForm.GetString("CantApplyZeroQty");
+                    message = message + System.Environment.NewLine + ControlLibrary.BaseForm.GetString("Material") + ":" + (string)row.Cells["BarCodeCol"].Value;
                     message += System.Environment.NewLine;
-                    message = message + System.Environment.NewLine + WindowsInterface.BaseForm.GetString("InLine") + ":" + lineNumber.ToString();
+                    message = message + System.Environment.NewLine + ControlLibrary.BaseForm.GetString("InLine") + ":" + lineNumber.ToString();
                     message += System.Environment.NewLine;
-                    System.Windows.Forms.MessageBox.Show(message, WindowsInterface.BaseForm.GetString("Application"), System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Hand, System.Windows.Forms.MessageBoxDefaultButton.Button1, System.Windows.Forms.MessageBoxOptions.RightAlign);
+                    System.Windows.Forms.MessageBox.Show(message, ControlLibrary.BaseForm.GetString("Application"), System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Hand, System.Windows.Forms.MessageBoxDefaultButton.Button1, System.Windows.Forms.MessageBoxOptions.RightAlign);
                     return true;
                 }
             }
@@ -380,7 +380,7 @@ namespace POS {
         /// </summary>
         private void SaveBill() {
             if (m_thisForEinvReceipt && !canInsertEReciept) {
-                System.Windows.Forms.MessageBox.Show(WindowsInterface.BaseForm.GetString("ERecieptConfigNotCompleted"), WindowsInterface.BaseForm.GetString("Application"), System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Hand, System.Windows.Forms.MessageBoxDefaultButton.Button1, System.Windows.Forms.MessageBoxOptions.RightAlign);
+                System.Windows.Forms.MessageBox.Show(ControlLibrary.BaseForm.GetString("ERecieptConfigNotCompleted"), ControlLibrary.BaseForm.GetString("Application"), System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Hand, System.Windows.Forms.MessageBoxDefaultButton.Button1, System.Windows.Forms.MessageBoxOptions.RightAlign);
                 return;
             }
             if (!checkDate(System.DateTime.Now)) {
@@ -392,7 +392,7 @@ namespace POS {
             // At least one row must be a normal sale; a bill made only of return rows is refused
             // here.
             if (GetNoReplaceItemsCount() == 0) {
-                System.Windows.Forms.MessageBox.Show(WindowsInterface.BaseForm.GetString("MustHasActiveItem"), WindowsInterface.BaseForm.GetString("Application"), System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Hand, System.Windows.Forms.MessageBoxDefaultButton.Button1, System.Windows.Forms.MessageBoxOptions.RightAlign);
+                System.Windows.Forms.MessageBox.Show(ControlLibrary.BaseForm.GetString("MustHasActiveItem"), ControlLibrary.BaseForm.GetString("Application"), System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Hand, System.Windows.Forms.MessageBoxDefaultButton.Button1, System.Windows.Forms.MessageBoxOptions.RightAlign);
                 return;
             }
             if (!CheckIItemDet()) {
@@ -518,7 +518,7 @@ namespace POS {
                 if (m_POSoptions.m_CanOpenMultiBills) {
                     openNewBill();
                 } else {
-                    System.Windows.Forms.MessageBox.Show(WindowsInterface.BaseForm.GetString("YouCantOpenMyltiInvoice"), WindowsInterface.BaseForm.GetString("Application"));
+                    System.Windows.Forms.MessageBox.Show(ControlLibrary.BaseForm.GetString("YouCantOpenMyltiInvoice"), ControlLibrary.BaseForm.GetString("Application"));
                 }
             }
             if (e.KeyCode == System.Windows.Forms.Keys.F10) {
@@ -542,14 +542,14 @@ namespace POS {
                 if (m_POSoptions.m_CanDeleteItem) {
                     cancelItem();
                 } else {
-                    System.Windows.Forms.MessageBox.Show(WindowsInterface.BaseForm.GetString("YouCantDeleteItemMustReturn"), WindowsInterface.BaseForm.GetString("Application"), System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Hand, System.Windows.Forms.MessageBoxDefaultButton.Button1, System.Windows.Forms.MessageBoxOptions.RightAlign);
+                    System.Windows.Forms.MessageBox.Show(ControlLibrary.BaseForm.GetString("YouCantDeleteItemMustReturn"), ControlLibrary.BaseForm.GetString("Application"), System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Hand, System.Windows.Forms.MessageBoxDefaultButton.Button1, System.Windows.Forms.MessageBoxOptions.RightAlign);
                 }
             }
             if (e.KeyCode == System.Windows.Forms.Keys.Escape) {
                 if (m_POSoptions.m_CanCancelBillBeforSave) {
                     CancelBill();
                 } else {
-                    System.Windows.Forms.MessageBox.Show(WindowsInterface.BaseForm.GetString("YouCantCancelInvoiceBeforSave"), WindowsInterface.BaseForm.GetString("Application"));
+                    System.Windows.Forms.MessageBox.Show(ControlLibrary.BaseForm.GetString("YouCantCancelInvoiceBeforSave"), ControlLibrary.BaseForm.GetString("Application"));
                 }
             }
             if (e.KeyCode == System.Windows.Forms.Keys.Up && m_ItemGrid.CurrentCell != null && m_ItemGrid.CurrentCell.RowIndex > 0) {
@@ -605,7 +605,7 @@ namespace POS {
         }
 
         private void CancelBill() {
-            if (System.Windows.Forms.MessageBox.Show(WindowsInterface.BaseForm.GetString("DoYouWantToCancelThisBill"), WindowsInterface.BaseForm.GetString("Application"), System.Windows.Forms.MessageBoxButtons.YesNo, System.Windows.Forms.MessageBoxIcon.Question, System.Windows.Forms.MessageBoxDefaultButton.Button2, System.Windows.Forms.MessageBoxOptions.RightAlign) == System.Windows.Forms.DialogResult.Yes) {
+            if (System.Windows.Forms.MessageBox.Show(ControlLibrary.BaseForm.GetString("DoYouWantToCancelThisBill"), ControlLibrary.BaseForm.GetString("Application"), System.Windows.Forms.MessageBoxButtons.YesNo, System.Windows.Forms.MessageBoxIcon.Question, System.Windows.Forms.MessageBoxDefaultButton.Button2, System.Windows.Forms.MessageBoxOptions.RightAlign) == System.Windows.Forms.DialogResult.Yes) {
                 DoNew();
             }
         }
@@ -647,7 +647,7 @@ namespace POS {
                 cancelItem();
                 return;
             }
-            System.Windows.Forms.MessageBox.Show(WindowsInterface.BaseForm.GetString("YouCantDeleteItemMustReturn"), WindowsInterface.BaseForm.GetString("Application"), System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Hand, System.Windows.Forms.MessageBoxDefaultButton.Button1, System.Windows.Forms.MessageBoxOptions.RightAlign);
+            System.Windows.Forms.MessageBox.Show(ControlLibrary.BaseForm.GetString("YouCantDeleteItemMustReturn"), ControlLibrary.BaseForm.GetString("Application"), System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Hand, System.Windows.Forms.MessageBoxDefaultButton.Button1, System.Windows.Forms.MessageBoxOptions.RightAlign);
         }
 
         /// <summary>
@@ -694,7 +694,7 @@ namespace POS {
                 CancelBill();
                 return;
             }
-            System.Windows.Forms.MessageBox.Show(WindowsInterface.BaseForm.GetString("YouCantCancelInvoiceBeforSave"), WindowsInterface.BaseForm.GetString("Application"));
+            System.Windows.Forms.MessageBox.Show(ControlLibrary.BaseForm.GetString("YouCantCancelInvoiceBeforSave"), ControlLibrary.BaseForm.GetString("Application"));
         }
 
         private void OpenDrawerBtn_Click(object sender, System.EventArgs e) {

@@ -6,22 +6,13 @@ using AccDataAccess;
 using System.Drawing;
 using System.Data;
 using System.Data.SqlClient;
-using WindowsInterface.ConstraintAddComp.SerialPointing.ItemBalancePointing;
 using System.Drawing.Printing;
-using Business.Data;
-using HasadDataAccess;
 using ControlLibrary;
-using AccDataAccess.Security;
-using DevExpress.XtraPrinting.Shape.Native;
 using POS.Properties;
-using POS.Line;
-using Hasad.DataAccess;
-using Hasad.Common;
 using System.Runtime.InteropServices;
 using static WindowsInterface.Bill;
+using BillForm = WindowsInterface.Bill;
 using System.Linq;
-using Configuration;
-using HasadDataAccess.Manufacturing;
 
 namespace POS
 {
@@ -230,7 +221,7 @@ namespace POS
                             double discRatio = 0;
                             tempPrice = AccDataAccess.PricingData.GetCustLastPriceOfMaterial(matGUID, ir.unity,
                                 m_Bill_Ext_Struct.m_CustGUID, DateTime.Now, (Guid)m_BillTypeRow["DefCurrGUID"],
-                                ref discRatio);
+                                out discRatio);
                             // On a return bill, and only when the option is on, the customer's
                             // last discount is subtracted. This lets the refund match what the
                             // customer actually paid.
@@ -555,7 +546,7 @@ namespace POS
                     // Each price list row appears only if the current user holds the permission
                     // with that number. Prices of the second and third units also need that unit
                     // to exist and the price to be non-null.
-                    if (Permission.GetCurUserPermission(1004))
+                    if (AccDataAccess.Permission.GetCurUserPermission(1004))
                     {
                         int nextRow1 = dataGridView1.Rows.Add(1);
                         dataGridView1.Rows[nextRow1].Cells[0].Value = GetString("Whole");
@@ -569,7 +560,7 @@ namespace POS
                             dataGridView1.Rows[nextRow1].Cells[3].Value = StsticValue.GetPriceFormates((double)dr1["PR1U3"]);
                         }
                     }
-                    if (Permission.GetCurUserPermission(1005))
+                    if (AccDataAccess.Permission.GetCurUserPermission(1005))
                     {
                         int nextRow1 = dataGridView1.Rows.Add(1);
                         dataGridView1.Rows[nextRow1].Cells[0].Value = GetString("Half");
@@ -583,7 +574,7 @@ namespace POS
                             dataGridView1.Rows[nextRow1].Cells[3].Value = StsticValue.GetPriceFormates((double)dr1["PR2U3"]);
                         }
                     }
-                    if (Permission.GetCurUserPermission(1006))
+                    if (AccDataAccess.Permission.GetCurUserPermission(1006))
                     {
                         int nextRow1 = dataGridView1.Rows.Add(1);
                         dataGridView1.Rows[nextRow1].Cells[0].Value = GetString("Vendor");
@@ -597,7 +588,7 @@ namespace POS
                             dataGridView1.Rows[nextRow1].Cells[3].Value = StsticValue.GetPriceFormates((double)dr1["PR3U3"]);
                         }
                     }
-                    if (Permission.GetCurUserPermission(1007))
+                    if (AccDataAccess.Permission.GetCurUserPermission(1007))
                     {
                         int nextRow1 = dataGridView1.Rows.Add(1);
                         dataGridView1.Rows[nextRow1].Cells[0].Value = GetString("Export");
@@ -611,7 +602,7 @@ namespace POS
                             dataGridView1.Rows[nextRow1].Cells[3].Value = StsticValue.GetPriceFormates((double)dr1["PR4U3"]);
                         }
                     }
-                    if (Permission.GetCurUserPermission(1008))
+                    if (AccDataAccess.Permission.GetCurUserPermission(1008))
                     {
                         int nextRow1 = dataGridView1.Rows.Add(1);
                         dataGridView1.Rows[nextRow1].Cells[0].Value = GetString("Retail");
@@ -625,7 +616,7 @@ namespace POS
                             dataGridView1.Rows[nextRow1].Cells[3].Value = StsticValue.GetPriceFormates((double)dr1["PR5U3"]);
                         }
                     }
-                    if (Permission.GetCurUserPermission(1009))
+                    if (AccDataAccess.Permission.GetCurUserPermission(1009))
                     {
                         int nextRow1 = dataGridView1.Rows.Add(1);
                         dataGridView1.Rows[nextRow1].Cells[0].Value = GetString("Enduser");

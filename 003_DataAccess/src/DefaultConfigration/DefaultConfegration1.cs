@@ -1,6 +1,6 @@
 using System;
 using System.Data;
-using NewDatabase;
+using static DataAccess.NewDatabase;
 
 
 namespace DataAccess.DefaultConfigration

@@ -1,4 +1,3 @@
-using Common;
 using System;
 
 namespace DataAccess.DefaultConfigration
@@ -253,7 +252,7 @@ namespace DataAccess.DefaultConfigration
         public override void fillWorkState(NewDatabase.NewDataBaseInfo m_newDataBaseInfo)
         {
             // Replaces any table already held, so rows from an earlier call are dropped.
-            m_newDataBaseInfo.m_DefWorkState = WorkState.GetTableSchema();
+            m_newDataBaseInfo.m_DefWorkState = DataAccess.WorkState.GetTableSchema();
 
             var row1 = m_newDataBaseInfo.m_DefWorkState.NewRow();
             // A fresh GUID is made on every run, so the same status gets a different key in each
