@@ -5,9 +5,6 @@ using System.Data;
 using System.Drawing;
 using System.Data.SqlClient;
 using System.Windows.Forms;
-using Business.Data;
-using Business.Data.Hr;
-using NordelixDataAccess;
 
 namespace ControlLibrary
 {

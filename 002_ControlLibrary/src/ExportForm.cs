@@ -96,7 +96,7 @@ namespace ControlLibrary
         /// </summary>
         private void InitializeComponent()
         {
-            System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(ExportForm));
+            CodeResources resources = DialogLayouts.ExportForm();
             this.CancelBtn = new System.Windows.Forms.Button();
             this.checkBoxExportSerialField = new System.Windows.Forms.CheckBox();
             this.checkBoxExportFieldHeader = new System.Windows.Forms.CheckBox();

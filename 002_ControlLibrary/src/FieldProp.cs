@@ -3,10 +3,6 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
 using DataAccess.RT;
-using Business.BCL;
-using DevExpress.XtraReports.UI;
-using DevExpress.XtraPrinting;
-using DevExpress.XtraPrintingLinks;
 
 namespace ControlLibrary
 {
@@ -105,7 +101,7 @@ namespace ControlLibrary
 
         private void InitializeComponent()
         {
-            System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(FieldProp));
+            CodeResources resources = DialogLayouts.FieldProp();
             this.groupBox3 = new System.Windows.Forms.GroupBox();
             this.FormatHeaderButton = new System.Windows.Forms.Button();
             this.label2 = new System.Windows.Forms.Label();

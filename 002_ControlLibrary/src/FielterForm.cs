@@ -4,10 +4,6 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
 using DataAccess.RT;
-using Business.BCL;
-using DevExpress.XtraReports.UI;
-using DevExpress.XtraPrinting;
-using DevExpress.XtraPrintingLinks;
 
 namespace ControlLibrary
 {
@@ -209,7 +205,7 @@ namespace ControlLibrary
         }
         private void InitializeComponent()
         {
-            System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(FielterForm));
+            CodeResources resources = DialogLayouts.FielterForm();
             this.m_filterGrid = new System.Windows.Forms.DataGridView();
             this.FieldCol = new System.Windows.Forms.DataGridViewComboBoxColumn();
             this.SortCol = new System.Windows.Forms.DataGridViewComboBoxColumn();

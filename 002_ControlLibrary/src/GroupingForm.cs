@@ -4,10 +4,6 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
 using DataAccess.RT;
-using Business.BCL;
-using DevExpress.XtraReports.UI;
-using DevExpress.XtraPrinting;
-using DevExpress.XtraPrintingLinks;
 
 namespace ControlLibrary
 {
@@ -69,7 +65,7 @@ namespace ControlLibrary
         }
         private void InitializeComponent()
         {
-            System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(GroupingForm));
+            CodeResources resources = DialogLayouts.GroupingForm();
             this.eachemponpage = new System.Windows.Forms.CheckBox();
             this.m_GroupingGrid = new System.Windows.Forms.DataGridView();
             this.CancelBtn = new System.Windows.Forms.Button();

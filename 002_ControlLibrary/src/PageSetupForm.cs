@@ -171,7 +171,7 @@ namespace ControlLibrary
 		/// </summary>
 		private void InitializeComponent()
 		{
-			System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(PageSetupForm));
+			CodeResources resources = DialogLayouts.PageSetupForm();
 			this.CancelBtn = new System.Windows.Forms.Button();
 			this.button4 = new System.Windows.Forms.Button();
 			this.MM2label = new System.Windows.Forms.Label();

@@ -14,6 +14,8 @@ using System.Collections.Generic;
 using System.Linq;
 using TextAlignment = DevExpress.XtraPrinting.TextAlignment;
 using BorderSide = DevExpress.XtraPrinting.BorderSide;
+using ReportTemplate = DataAccess.RT.ReportTemplate;
+using GroupField = DevExpress.XtraReports.UI.GroupField;
 
 namespace ControlLibrary
 {

@@ -6,12 +6,12 @@ using DataAccess;
 namespace ControlLibrary
 {
 	/// <summary>
-	/// The program's string table (ResourceTools.resx, embedded as ControlLibrary.ResourceTools.resources)
-	/// and the term list that renames words in captions.
+	/// The program's string table (src/ResourceTools.resx, which the build embeds by default as
+	/// ControlLibrary.src.ResourceTools.resources) and the term list that renames words in captions.
 	/// </summary>
 	public class ResourceTools
 	{
-		private static ResourceManager m_Resources = new ResourceManager(typeof(ResourceTools));
+		private static ResourceManager m_Resources = new ResourceManager("ControlLibrary.src.ResourceTools", typeof(ResourceTools).Assembly);
 
 		/// <summary>
 		/// The text of a key; an empty string when the table has no such key, so callers can

@@ -259,7 +259,7 @@ namespace ControlLibrary
 		/// </summary>
 		private void InitializeComponent()
 		{
-			System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(SearchResultForm));
+			CodeResources resources = DialogLayouts.SearchResultForm();
 			this.m_gridView = new System.Windows.Forms.DataGridView();
 			this.SearchTextBox = new System.Windows.Forms.TextBox();
 			this.CancelBtn = new System.Windows.Forms.Button();

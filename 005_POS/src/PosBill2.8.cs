@@ -571,7 +571,7 @@ namespace POS {
 
         /// <summary>
         /// The magnitude never drops below 1: 3 becomes 2, while 1 stays 1, and -3 becomes -2 while
-        /// -1 stays -1. Detail quantities are refreshed even when nothing changed.
+        /// -1 stays -1. Detail quantities and totals are refreshed even when nothing changed.
         /// </summary>
         private void increaseQty() {
             if (m_ItemGrid.CurrentCell != null && m_ItemGrid[0, m_ItemGrid.CurrentCell.RowIndex].Tag != null) {
@@ -580,11 +580,14 @@ namespace POS {
                 if (qty >= 0d) {
                     if (qty > 1d) {
                         row.Cells["Qty"].Value = DataAccess.StsticValue.GetQtyFormates(qty - 1d);
+                        row.Cells["Qty"].Tag = qty - 1d;
                     }
                 } else if (qty < -1d) {
                     row.Cells["Qty"].Value = DataAccess.StsticValue.GetQtyFormates(qty + 1d);
+                    row.Cells["Qty"].Tag = qty + 1d;
                 }
                 UpdateDetQtyWhenUpdateRowQty(m_ItemGrid.CurrentCell.RowIndex);
+                ReCalcRowValues(m_ItemGrid.CurrentCell.RowIndex);
             }
         }
 
@@ -597,10 +600,13 @@ namespace POS {
                 double qty = GetQtyValueOfRow(row);
                 if (qty >= 0d) {
                     row.Cells["Qty"].Value = DataAccess.StsticValue.GetQtyFormates(qty + 1d);
+                    row.Cells["Qty"].Tag = qty + 1d;
                 } else {
                     row.Cells["Qty"].Value = DataAccess.StsticValue.GetQtyFormates(qty - 1d);
+                    row.Cells["Qty"].Tag = qty - 1d;
                 }
                 UpdateDetQtyWhenUpdateRowQty(m_ItemGrid.CurrentCell.RowIndex);
+                ReCalcRowValues(m_ItemGrid.CurrentCell.RowIndex);
             }
         }
 

@@ -28,6 +28,7 @@ namespace POS
             {
                 if (new WindowsInterface.LanguageForm().ShowDialog() != System.Windows.Forms.DialogResult.OK)
                     return;
+                cult = DataAccess.OptionsData.GetLanguage();
                 // Both the UI and the formatting culture take the stored name. Any name starting
                 // with "ar", e.g. "ar-EG", switches both the UI and data layers to right-to-left;
                 // "en-US" switches them back.
@@ -197,7 +198,7 @@ namespace POS
             // shown as a network error, anything else with its own message.
             try
             {
-                if (BaseClass.m_DataType == BaseClass.DataBaseType.Sql)
+                if (BaseClass.m_DataType == BaseClass.DataBaseType.SQLServer)
                 {
                     // Convert.ToInt32 turns a null property into 0, which counts as older than
                     // required; a non-numeric value throws and is caught below.
@@ -212,12 +213,12 @@ namespace POS
             }
             catch (HrmsException ex)
             {
-                MessageBox.Show(WindowsInterface.BaseForm.GetString("ErrorInNetWork") + "\n" + ex.Message, WindowsInterface.BaseForm.GetString("SOFTWARENAME"), System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Error);
+                MessageBox.Show(ControlLibrary.BaseForm.GetString("ErrorInNetWork") + "\n" + ex.Message, ControlLibrary.BaseForm.GetString("SOFTWARENAME"), System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Error);
                 return false;
             }
             catch (Exception ex)
             {
-                MessageBox.Show(ex.Message, WindowsInterface.BaseForm.GetString("SOFTWARENAME"), System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Error);
+                MessageBox.Show(ex.Message, ControlLibrary.BaseForm.GetString("SOFTWARENAME"), System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Error);
                 return false;
             }
 
@@ -229,12 +230,12 @@ namespace POS
             }
             else if (hrmsVer > reqVersion)
             {
-                MessageBox.Show(WindowsInterface.BaseForm.GetString("DBVersionGreaterThanAppVersion"), WindowsInterface.BaseForm.GetString("SOFTWARENAME"), System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Information);
+                MessageBox.Show(ControlLibrary.BaseForm.GetString("DBVersionGreaterThanAppVersion"), ControlLibrary.BaseForm.GetString("SOFTWARENAME"), System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Information);
                 return false;
             }
             else if (hrmsVer < reqVersion)
             {
-                MessageBox.Show(WindowsInterface.BaseForm.GetString("DBVersionSmallerThanAppVersion"), WindowsInterface.BaseForm.GetString("SOFTWARENAME"), System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Information);
+                MessageBox.Show(ControlLibrary.BaseForm.GetString("DBVersionSmallerThanAppVersion"), ControlLibrary.BaseForm.GetString("SOFTWARENAME"), System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Information);
                 return false;
             }
             return false;
@@ -254,7 +255,7 @@ namespace POS
                     WindowsInterface.ActivateByHDDSerial ActivateByHDDSerialFrom = new WindowsInterface.ActivateByHDDSerial();
                     if (ActivateByHDDSerialFrom.ShowDialog() == DialogResult.Cancel)
                     {
-                        MessageBox.Show("License key isn't correct, please check USB Dongle or check it with support teams.", WindowsInterface.BaseForm.GetString("Application"));
+                        MessageBox.Show("License key isn't correct, please check USB Dongle or check it with support teams.", ControlLibrary.BaseForm.GetString("Application"));
                         m_hasLicense = false;
                         return false;
                     }
@@ -266,14 +267,14 @@ namespace POS
                     // and the warning.
                     if ((ExpierDate - DateTime.Now).Days < 0)
                     {
-                        MessageBox.Show("License is Expired, please Contact your Supplier.", WindowsInterface.BaseForm.GetString("Application"));
+                        MessageBox.Show("License is Expired, please Contact your Supplier.", ControlLibrary.BaseForm.GetString("Application"));
                         m_hasLicense = false;
                         return false;
                     }
                     else if ((ExpierDate - DateTime.Now).Days < 7)
                     {
                         int days = (ExpierDate - DateTime.Now).Days;
-                        MessageBox.Show("License will Expire in : " + days.ToString() + " Days" + System.Environment.NewLine + "please Contact your Supplier.", WindowsInterface.BaseForm.GetString("Application"));
+                        MessageBox.Show("License will Expire in : " + days.ToString() + " Days" + System.Environment.NewLine + "please Contact your Supplier.", ControlLibrary.BaseForm.GetString("Application"));
                     }
                 }
 

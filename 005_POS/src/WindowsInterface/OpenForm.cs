@@ -82,10 +82,10 @@ namespace WindowsInterface
         /// <summary>
         /// The connection as the fields describe it.
         /// </summary>
-        private BaseClass.ConnectionInfo ReadConnectionInfo()
+        private Business.BaseClass.ConnectionInfo ReadConnectionInfo()
         {
-            BaseClass.ConnectionInfo info = new BaseClass.ConnectionInfo();
-            info.DatabaseType = BaseClass.m_DataType;
+            Business.BaseClass.ConnectionInfo info = new Business.BaseClass.ConnectionInfo();
+            info.DatabaseType = DataAccess.BaseClass.m_DataType;
             info.ServerName = serverTextBox.Text.Trim();
             info.DataBaseName = databaseComboBox.Text.Trim();
             info.Integrated = integratedCheckBox.Checked ? 0 : 1;
@@ -97,7 +97,7 @@ namespace WindowsInterface
 
         private void listDatabasesButton_Click(object sender, EventArgs e)
         {
-            BaseClass.ConnectionInfo info = ReadConnectionInfo();
+            Business.BaseClass.ConnectionInfo info = ReadConnectionInfo();
             info.DataBaseName = "master";
             try
             {
@@ -124,7 +124,7 @@ namespace WindowsInterface
         /// </summary>
         private Business.OpenDatabase.DataRegistry SaveEntry()
         {
-            BaseClass.ConnectionInfo info = ReadConnectionInfo();
+            Business.BaseClass.ConnectionInfo info = ReadConnectionInfo();
             if (!info.CheckDataMember() || info.DataBaseName == "")
             {
                 MessageBox.Show("اكتب اسم المخدم واسم قاعدة البيانات واسم المستخدم", Text, MessageBoxButtons.OK, MessageBoxIcon.Warning);
@@ -261,7 +261,7 @@ namespace WindowsInterface
             this.FormBorderStyle = FormBorderStyle.FixedDialog;
             this.MaximizeBox = false;
             this.MinimizeBox = false;
-            this.RightToLeft = BaseClass.m_RToL ? RightToLeft.Yes : RightToLeft.No;
+            this.RightToLeft = DataAccess.BaseClass.m_RToL ? RightToLeft.Yes : RightToLeft.No;
             this.StartPosition = FormStartPosition.CenterScreen;
             this.Name = "OpenForm";
             this.Text = "فتح قاعدة البيانات";
