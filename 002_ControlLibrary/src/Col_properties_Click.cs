@@ -1,5 +1,4 @@
 using DataAccess;
-using static ControlLibrary.FormLayout;
 using System;
 using System.Windows.Forms;
 
@@ -377,6 +376,7 @@ namespace ControlLibrary
 
 		private void InitializeComponent()
 		{
+			CodeResources resources = CouponDialogLayouts.Col_properties_Click();
 			Font = new Button();
 			groupBox2 = new GroupBox();
 			RightLabel = new Label();
@@ -405,11 +405,11 @@ namespace ControlLibrary
 			((System.ComponentModel.ISupportInitialize)BorderWidth).BeginInit();
 			((System.ComponentModel.ISupportInitialize)numericUpDown1).BeginInit();
 			SuspendLayout();
-			Place(Font, "Font...", 96, 92, 100, 24);
+			resources.ApplyResources(Font, "Font");
 			Font.Name = "Font";
 			Font.UseVisualStyleBackColor = true;
 			Font.Click += FontB_Click;
-			Place(groupBox2, "Borders", 304, 4, 232, 176);
+			resources.ApplyResources(groupBox2, "groupBox2");
 			groupBox2.Controls.Add(RightLabel);
 			groupBox2.Controls.Add(LeftLabel);
 			groupBox2.Controls.Add(DownLable);
@@ -422,82 +422,81 @@ namespace ControlLibrary
 			groupBox2.Controls.Add(BorderRight);
 			groupBox2.Name = "groupBox2";
 			groupBox2.TabStop = false;
-			Place(RightLabel, null, 161, 42, 5, 73);
+			resources.ApplyResources(RightLabel, "RightLabel");
 			RightLabel.BorderStyle = BorderStyle.FixedSingle;
 			RightLabel.Name = "RightLabel";
-			Place(LeftLabel, null, 62, 42, 5, 73);
+			resources.ApplyResources(LeftLabel, "LeftLabel");
 			LeftLabel.BorderStyle = BorderStyle.FixedSingle;
 			LeftLabel.Name = "LeftLabel";
-			Place(DownLable, null, 62, 110, 104, 5);
+			resources.ApplyResources(DownLable, "DownLable");
 			DownLable.BorderStyle = BorderStyle.FixedSingle;
 			DownLable.Name = "DownLable";
-			Place(TopLabel, null, 62, 42, 104, 5);
+			resources.ApplyResources(TopLabel, "TopLabel");
 			TopLabel.BorderStyle = BorderStyle.FixedSingle;
 			TopLabel.Name = "TopLabel";
-			Place(BorderWidth, null, 100, 147, 60, 20);
+			resources.ApplyResources(BorderWidth, "BorderWidth");
 			BorderWidth.Name = "BorderWidth";
 			BorderWidth.Value = new decimal(new int[] { 7, 0, 0, 0 });
-			Place(label4, "Border width", 8, 150, 90, 16);
+			resources.ApplyResources(label4, "label4");
 			label4.Name = "label4";
-			Place(BorderDown, "Bottom", 89, 119, 50, 24);
+			resources.ApplyResources(BorderDown, "BorderDown");
 			BorderDown.Name = "BorderDown";
 			BorderDown.UseVisualStyleBackColor = true;
 			BorderDown.Click += Bottom_Border_Click;
-			Place(BorderUp, "Top", 89, 14, 50, 24);
+			resources.ApplyResources(BorderUp, "BorderUp");
 			BorderUp.Name = "BorderUp";
 			BorderUp.UseVisualStyleBackColor = true;
 			BorderUp.Click += Top_border_Click;
-			Place(BorderLeft, "Left", 6, 66, 50, 24);
+			resources.ApplyResources(BorderLeft, "BorderLeft");
 			BorderLeft.Name = "BorderLeft";
 			BorderLeft.UseVisualStyleBackColor = true;
 			BorderLeft.Click += Left_Border_Click;
-			Place(BorderRight, "Right", 172, 66, 54, 24);
+			resources.ApplyResources(BorderRight, "BorderRight");
 			BorderRight.Name = "BorderRight";
 			BorderRight.UseVisualStyleBackColor = true;
 			BorderRight.Click += Right_border_Click;
-			Place(comboBox3, null, 96, 65, 200, 21);
+			resources.ApplyResources(comboBox3, "comboBox3");
 			comboBox3.FormattingEnabled = true;
 			comboBox3.Items.AddRange(new object[]
 			{
-				"dd-MM-yy",
-				"MM-dd-yy",
-				"dd/MM/yyyy",
-				"MM/dd/yyyy",
-				"HH:mm",
-				"0.00"
+				resources.GetString("comboBox3.Items"),
+				resources.GetString("comboBox3.Items1"),
+				resources.GetString("comboBox3.Items2"),
+				resources.GetString("comboBox3.Items3"),
+				resources.GetString("comboBox3.Items4"),
+				resources.GetString("comboBox3.Items5")
 			});
 			comboBox3.Name = "comboBox3";
-			Place(label12, "Format", 8, 68, 84, 16);
+			resources.ApplyResources(label12, "label12");
 			label12.Name = "label12";
-			Place(label3, "Font", 8, 96, 84, 16);
+			resources.ApplyResources(label3, "label3");
 			label3.Name = "label3";
-			Place(comboBox2, null, 96, 37, 200, 21);
+			resources.ApplyResources(comboBox2, "comboBox2");
 			comboBox2.FormattingEnabled = true;
 			comboBox2.Name = "comboBox2";
-			Place(label2, "Alignment", 8, 40, 84, 16);
+			resources.ApplyResources(label2, "label2");
 			label2.Name = "label2";
-			Place(comboBox1, null, 96, 9, 200, 21);
+			resources.ApplyResources(comboBox1, "comboBox1");
 			comboBox1.FormattingEnabled = true;
 			comboBox1.Name = "comboBox1";
 			comboBox1.SelectedIndexChanged += comboBox1_SelectedIndexChanged;
-			Place(label1, "Field", 8, 12, 84, 16);
+			resources.ApplyResources(label1, "label1");
 			label1.Name = "label1";
-			Place(button1, "OK", 380, 188, 75, 25);
+			resources.ApplyResources(button1, "button1");
 			button1.Name = "button1";
 			button1.UseVisualStyleBackColor = true;
 			button1.Click += button1_Click;
-			Place(button2, "Cancel", 461, 188, 75, 25);
+			resources.ApplyResources(button2, "button2");
 			button2.Name = "button2";
 			button2.UseVisualStyleBackColor = true;
 			button2.Click += button2_Click;
-			Place(label5, "Width", 8, 126, 84, 16);
+			resources.ApplyResources(label5, "label5");
 			label5.Name = "label5";
-			Place(numericUpDown1, null, 96, 123, 100, 20);
+			resources.ApplyResources(numericUpDown1, "numericUpDown1");
 			numericUpDown1.Maximum = new decimal(new int[] { 100000000, 0, 0, 0 });
 			numericUpDown1.Name = "numericUpDown1";
 			numericUpDown1.Value = new decimal(new int[] { 50, 0, 0, 0 });
-			ClientSize = new System.Drawing.Size(544, 222);
-			Text = "Column properties";
+			resources.ApplyResources(this, "$this");
 			AccessibleRole = AccessibleRole.None;
 			AutoScaleMode = AutoScaleMode.Font;
 			Controls.Add(numericUpDown1);

@@ -2,12 +2,22 @@ using System;
 using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
-using static ControlLibrary.FormLayout;
 
 namespace ControlLibrary
 {
     public partial class CouponDesign : BaseForm
     {
+        /// <summary>
+        /// Gives a control its place, size and caption; a null text leaves Text as it is.
+        /// </summary>
+        private static void Place(Control c, string text, int x, int y, int width, int height)
+        {
+            c.Location = new Point(x, y);
+            c.Size = new Size(width, height);
+            if (text != null)
+                c.Text = text;
+        }
+
         /// <summary>
         /// Builds the designer window: the toolbar and design size on top, the field lists and text
         /// properties on the left, the position, border, barcode and column pages on the right, and

@@ -5,7 +5,6 @@ using System.Windows.Forms;
 using System.Data;
 
 using DataAccess;
-using static ControlLibrary.FormLayout;
 using System.Text;
 
 
@@ -353,6 +352,7 @@ namespace ControlLibrary
         /// </summary>
         private void InitializeComponent()
         {
+            CodeResources resources = CouponDialogLayouts.Coupon_ColName_Properties();
             this.groupBox3 = new System.Windows.Forms.GroupBox();
             this.label6 = new System.Windows.Forms.Label();
             this.PNComboBox = new System.Windows.Forms.ComboBox();
@@ -398,7 +398,7 @@ namespace ControlLibrary
             // 
             // groupBox3
             // 
-            Place(this.groupBox3, "Value", 8, 8, 300, 136);
+            resources.ApplyResources(this.groupBox3, "groupBox3");
             this.groupBox3.Controls.Add(this.label6);
             this.groupBox3.Controls.Add(this.PNComboBox);
             this.groupBox3.Controls.Add(this.Font);
@@ -412,64 +412,64 @@ namespace ControlLibrary
             // 
             // label6
             // 
-            Place(this.label6, "Parameter", 8, 22, 90, 16);
+            resources.ApplyResources(this.label6, "label6");
             this.label6.Name = "label6";
             // 
             // PNComboBox
             // 
-            Place(this.PNComboBox, null, 100, 19, 190, 21);
+            resources.ApplyResources(this.PNComboBox, "PNComboBox");
             this.PNComboBox.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
             this.PNComboBox.FormattingEnabled = true;
             this.PNComboBox.Name = "PNComboBox";
             // 
             // Font
             // 
-            Place(this.Font, "Font...", 100, 46, 100, 24);
+            resources.ApplyResources(this.Font, "Font");
             this.Font.Name = "Font";
             this.Font.UseVisualStyleBackColor = true;
             this.Font.Click += new System.EventHandler(this.FontB_Click);
             // 
             // label12
             // 
-            Place(this.label12, "Font", 8, 50, 90, 16);
+            resources.ApplyResources(this.label12, "label12");
             this.label12.Name = "label12";
             this.label12.Click += new System.EventHandler(this.label12_Click);
             // 
             // ValueFComboBox
             // 
-            Place(this.ValueFComboBox, null, 100, 77, 190, 21);
+            resources.ApplyResources(this.ValueFComboBox, "ValueFComboBox");
             this.ValueFComboBox.FormattingEnabled = true;
             this.ValueFComboBox.Items.AddRange(new object[] {
-            "dd-MM-yy",
-            "MM-dd-yy",
-            "dd/MM/yyyy",
-            "MM/dd/yyyy",
-            "HH:mm",
-            "0.00"});
+            resources.GetString("ValueFComboBox.Items"),
+            resources.GetString("ValueFComboBox.Items1"),
+            resources.GetString("ValueFComboBox.Items2"),
+            resources.GetString("ValueFComboBox.Items3"),
+            resources.GetString("ValueFComboBox.Items4"),
+            resources.GetString("ValueFComboBox.Items5")});
             this.ValueFComboBox.Name = "ValueFComboBox";
             // 
             // label5
             // 
-            Place(this.label5, "Value format", 8, 80, 90, 16);
+            resources.ApplyResources(this.label5, "label5");
             this.label5.ImageKey = "";
             this.label5.Name = "label5";
             // 
             // TextAComboBox
             // 
-            Place(this.TextAComboBox, null, 100, 105, 190, 21);
+            resources.ApplyResources(this.TextAComboBox, "TextAComboBox");
             this.TextAComboBox.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
             this.TextAComboBox.FormattingEnabled = true;
             this.TextAComboBox.Name = "TextAComboBox";
             // 
             // label4
             // 
-            Place(this.label4, "Alignment", 8, 108, 90, 16);
+            resources.ApplyResources(this.label4, "label4");
             this.label4.ImageKey = "EnterShortcutValue";
             this.label4.Name = "label4";
             // 
             // groupBox1
             // 
-            Place(this.groupBox1, "Position and size", 8, 150, 300, 76);
+            resources.ApplyResources(this.groupBox1, "groupBox1");
             this.groupBox1.Controls.Add(this.X);
             this.groupBox1.Controls.Add(this.label11);
             this.groupBox1.Controls.Add(this.label8);
@@ -483,59 +483,59 @@ namespace ControlLibrary
             // 
             // X
             // 
-            Place(this.X, null, 60, 19, 70, 20);
+            resources.ApplyResources(this.X, "X");
             this.X.BackColor = System.Drawing.SystemColors.HighlightText;
             this.X.Name = "X";
             this.X.KeyPress += new System.Windows.Forms.KeyPressEventHandler(this.textKeyPress);
             // 
             // label11
             // 
-            Place(this.label11, "X", 8, 22, 50, 16);
+            resources.ApplyResources(this.label11, "label11");
             this.label11.ImageKey = "EnterShortcutValue";
             this.label11.Name = "label11";
             // 
             // label8
             // 
-            Place(this.label8, "Y", 150, 22, 50, 16);
+            resources.ApplyResources(this.label8, "label8");
             this.label8.ImageKey = "EnterShortcutValue";
             this.label8.Name = "label8";
             // 
             // H
             // 
-            Place(this.H, null, 200, 45, 70, 20);
+            resources.ApplyResources(this.H, "H");
             this.H.BackColor = System.Drawing.SystemColors.HighlightText;
             this.H.Name = "H";
             this.H.KeyPress += new System.Windows.Forms.KeyPressEventHandler(this.textKeyPress);
             // 
             // W
             // 
-            Place(this.W, null, 60, 45, 70, 20);
+            resources.ApplyResources(this.W, "W");
             this.W.BackColor = System.Drawing.SystemColors.HighlightText;
             this.W.Name = "W";
             this.W.KeyPress += new System.Windows.Forms.KeyPressEventHandler(this.textKeyPress);
             // 
             // Y
             // 
-            Place(this.Y, null, 200, 19, 70, 20);
+            resources.ApplyResources(this.Y, "Y");
             this.Y.BackColor = System.Drawing.SystemColors.HighlightText;
             this.Y.Name = "Y";
             this.Y.KeyPress += new System.Windows.Forms.KeyPressEventHandler(this.textKeyPress);
             // 
             // label10
             // 
-            Place(this.label10, "Height", 150, 48, 50, 16);
+            resources.ApplyResources(this.label10, "label10");
             this.label10.ImageKey = "EnterShortcutValue";
             this.label10.Name = "label10";
             // 
             // label9
             // 
-            Place(this.label9, "Width", 8, 48, 50, 16);
+            resources.ApplyResources(this.label9, "label9");
             this.label9.ImageKey = "EnterShortcutValue";
             this.label9.Name = "label9";
             // 
             // button1
             // 
-            Place(this.button1, "OK", 392, 258, 75, 25);
+            resources.ApplyResources(this.button1, "button1");
             this.button1.ImageKey = "EnterShortcutValue";
             this.button1.Name = "button1";
             this.button1.UseVisualStyleBackColor = true;
@@ -543,7 +543,7 @@ namespace ControlLibrary
             // 
             // button2
             // 
-            Place(this.button2, "Close", 473, 258, 75, 25);
+            resources.ApplyResources(this.button2, "button2");
             this.button2.ImageKey = "EnterShortcutValue";
             this.button2.Name = "button2";
             this.button2.UseVisualStyleBackColor = true;
@@ -551,7 +551,7 @@ namespace ControlLibrary
             // 
             // BorderRight
             // 
-            Place(this.BorderRight, "Right", 172, 66, 54, 24);
+            resources.ApplyResources(this.BorderRight, "BorderRight");
             this.BorderRight.ImageKey = "EnterShortcutValue";
             this.BorderRight.Name = "BorderRight";
             this.BorderRight.UseVisualStyleBackColor = true;
@@ -559,7 +559,7 @@ namespace ControlLibrary
             // 
             // BorderLeft
             // 
-            Place(this.BorderLeft, "Left", 6, 66, 50, 24);
+            resources.ApplyResources(this.BorderLeft, "BorderLeft");
             this.BorderLeft.ImageKey = "EnterShortcutValue";
             this.BorderLeft.Name = "BorderLeft";
             this.BorderLeft.UseVisualStyleBackColor = true;
@@ -567,7 +567,7 @@ namespace ControlLibrary
             // 
             // BorderUp
             // 
-            Place(this.BorderUp, "Top", 89, 14, 50, 24);
+            resources.ApplyResources(this.BorderUp, "BorderUp");
             this.BorderUp.ImageKey = "EnterShortcutValue";
             this.BorderUp.Name = "BorderUp";
             this.BorderUp.UseVisualStyleBackColor = true;
@@ -575,7 +575,7 @@ namespace ControlLibrary
             // 
             // BorderDown
             // 
-            Place(this.BorderDown, "Bottom", 89, 119, 50, 24);
+            resources.ApplyResources(this.BorderDown, "BorderDown");
             this.BorderDown.ImageKey = "EnterShortcutValue";
             this.BorderDown.Name = "BorderDown";
             this.BorderDown.UseVisualStyleBackColor = true;
@@ -583,13 +583,13 @@ namespace ControlLibrary
             // 
             // label3
             // 
-            Place(this.label3, "Border width", 8, 150, 90, 16);
+            resources.ApplyResources(this.label3, "label3");
             this.label3.ImageKey = "EnterShortcutValue";
             this.label3.Name = "label3";
             // 
             // BorderWidth
             // 
-            Place(this.BorderWidth, null, 100, 147, 60, 20);
+            resources.ApplyResources(this.BorderWidth, "BorderWidth");
             this.BorderWidth.Name = "BorderWidth";
             this.BorderWidth.Value = new decimal(new int[] {
             7,
@@ -599,35 +599,35 @@ namespace ControlLibrary
             // 
             // TopLabel
             // 
-            Place(this.TopLabel, null, 62, 42, 104, 5);
+            resources.ApplyResources(this.TopLabel, "TopLabel");
             this.TopLabel.BorderStyle = System.Windows.Forms.BorderStyle.FixedSingle;
             this.TopLabel.ImageKey = "EnterShortcutValue";
             this.TopLabel.Name = "TopLabel";
             // 
             // DownLable
             // 
-            Place(this.DownLable, null, 62, 110, 104, 5);
+            resources.ApplyResources(this.DownLable, "DownLable");
             this.DownLable.BorderStyle = System.Windows.Forms.BorderStyle.FixedSingle;
             this.DownLable.ImageKey = "EnterShortcutValue";
             this.DownLable.Name = "DownLable";
             // 
             // LeftLabel
             // 
-            Place(this.LeftLabel, null, 62, 42, 5, 73);
+            resources.ApplyResources(this.LeftLabel, "LeftLabel");
             this.LeftLabel.BorderStyle = System.Windows.Forms.BorderStyle.FixedSingle;
             this.LeftLabel.ImageKey = "EnterShortcutValue";
             this.LeftLabel.Name = "LeftLabel";
             // 
             // RightLabel
             // 
-            Place(this.RightLabel, null, 161, 42, 5, 73);
+            resources.ApplyResources(this.RightLabel, "RightLabel");
             this.RightLabel.BorderStyle = System.Windows.Forms.BorderStyle.FixedSingle;
             this.RightLabel.ImageKey = "EnterShortcutValue";
             this.RightLabel.Name = "RightLabel";
             // 
             // groupBox2
             // 
-            Place(this.groupBox2, "Borders", 316, 8, 232, 176);
+            resources.ApplyResources(this.groupBox2, "groupBox2");
             this.groupBox2.Controls.Add(this.RightLabel);
             this.groupBox2.Controls.Add(this.LeftLabel);
             this.groupBox2.Controls.Add(this.DownLable);
@@ -643,7 +643,7 @@ namespace ControlLibrary
             // 
             // groupBox4
             // 
-            Place(this.groupBox4, "Color", 8, 232, 300, 52);
+            resources.ApplyResources(this.groupBox4, "groupBox4");
             this.groupBox4.Controls.Add(this.Colorpanel);
             this.groupBox4.Controls.Add(this.label1);
             this.groupBox4.Name = "groupBox4";
@@ -651,21 +651,20 @@ namespace ControlLibrary
             // 
             // Colorpanel
             // 
-            Place(this.Colorpanel, null, 170, 18, 40, 22);
+            resources.ApplyResources(this.Colorpanel, "Colorpanel");
             this.Colorpanel.BorderStyle = System.Windows.Forms.BorderStyle.FixedSingle;
             this.Colorpanel.Name = "Colorpanel";
             this.Colorpanel.DoubleClick += new System.EventHandler(this.Colorpanel_DoubleClick);
             // 
             // label1
             // 
-            Place(this.label1, "Back color (double-click)", 8, 22, 150, 16);
+            resources.ApplyResources(this.label1, "label1");
             this.label1.ImageKey = "EnterShortcutValue";
             this.label1.Name = "label1";
             // 
             // Coupon_ColName_Properties
             // 
-            this.ClientSize = new System.Drawing.Size(556, 292);
-            this.Text = "Column name properties";
+            resources.ApplyResources(this, "$this");
             this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
             this.Controls.Add(this.groupBox4);
             this.Controls.Add(this.groupBox3);

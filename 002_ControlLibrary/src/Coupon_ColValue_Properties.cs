@@ -6,7 +6,6 @@ using System.Drawing;
 using System.Text;
 using System.Windows.Forms;
 using DataAccess;
-using static ControlLibrary.FormLayout;
 
 namespace ControlLibrary
 {
@@ -340,6 +339,7 @@ namespace ControlLibrary
 
         private void InitializeComponent()
         {
+            CodeResources resources = CouponDialogLayouts.Coupon_ColValue_Properties();
             this.groupBox3 = new System.Windows.Forms.GroupBox();
             this.label6 = new System.Windows.Forms.Label();
             this.PVComboBox = new System.Windows.Forms.ComboBox();
@@ -393,62 +393,62 @@ namespace ControlLibrary
             this.groupBox3.Controls.Add(this.label5);
             this.groupBox3.Controls.Add(this.TextAComboBox);
             this.groupBox3.Controls.Add(this.label4);
-            Place(this.groupBox3, "Value", 8, 8, 300, 136);
+            resources.ApplyResources(this.groupBox3, "groupBox3");
             this.groupBox3.Name = "groupBox3";
             this.groupBox3.TabStop = false;
             // 
             // label6
             // 
-            Place(this.label6, "Parameter", 8, 22, 90, 16);
+            resources.ApplyResources(this.label6, "label6");
             this.label6.Name = "label6";
             // 
             // PVComboBox
             // 
             this.PVComboBox.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
             this.PVComboBox.FormattingEnabled = true;
-            Place(this.PVComboBox, null, 100, 19, 190, 21);
+            resources.ApplyResources(this.PVComboBox, "PVComboBox");
             this.PVComboBox.Name = "PVComboBox";
             // 
             // Font
             // 
-            Place(this.Font, "Font...", 100, 46, 100, 24);
+            resources.ApplyResources(this.Font, "Font");
             this.Font.Name = "Font";
             this.Font.UseVisualStyleBackColor = true;
             this.Font.Click += new System.EventHandler(this.FontB_Click);
             // 
             // label12
             // 
-            Place(this.label12, "Font", 8, 50, 90, 16);
+            resources.ApplyResources(this.label12, "label12");
             this.label12.Name = "label12";
             // 
             // ValueFComboBox
             // 
             this.ValueFComboBox.FormattingEnabled = true;
             this.ValueFComboBox.Items.AddRange(new object[] {
-            "dd-MM-yy",
-            "MM-dd-yy",
-            "dd/MM/yyyy",
-            "MM/dd/yyyy",
-            "HH:mm",
-            "0.00"});
-            Place(this.ValueFComboBox, null, 100, 77, 190, 21);
+            resources.GetString("ValueFComboBox.Items"),
+            resources.GetString("ValueFComboBox.Items1"),
+            resources.GetString("ValueFComboBox.Items2"),
+            resources.GetString("ValueFComboBox.Items3"),
+            resources.GetString("ValueFComboBox.Items4"),
+            resources.GetString("ValueFComboBox.Items5")});
+            resources.ApplyResources(this.ValueFComboBox, "ValueFComboBox");
             this.ValueFComboBox.Name = "ValueFComboBox";
             // 
             // label5
             // 
-            Place(this.label5, "Value format", 8, 80, 90, 16);
+            resources.ApplyResources(this.label5, "label5");
             this.label5.Name = "label5";
             // 
             // TextAComboBox
             // 
             this.TextAComboBox.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
             this.TextAComboBox.FormattingEnabled = true;
-            Place(this.TextAComboBox, null, 100, 105, 190, 21);
+            resources.ApplyResources(this.TextAComboBox, "TextAComboBox");
             this.TextAComboBox.Name = "TextAComboBox";
             // 
             // label4
             // 
-            Place(this.label4, "Alignment", 8, 108, 90, 16);
+            resources.ApplyResources(this.label4, "label4");
             this.label4.Name = "label4";
             // 
             // groupBox1
@@ -461,68 +461,68 @@ namespace ControlLibrary
             this.groupBox1.Controls.Add(this.Y);
             this.groupBox1.Controls.Add(this.label9);
             this.groupBox1.Controls.Add(this.label10);
-            Place(this.groupBox1, "Position and size", 8, 150, 300, 76);
+            resources.ApplyResources(this.groupBox1, "groupBox1");
             this.groupBox1.Name = "groupBox1";
             this.groupBox1.TabStop = false;
             // 
             // X
             // 
             this.X.BackColor = System.Drawing.SystemColors.HighlightText;
-            Place(this.X, null, 60, 19, 70, 20);
+            resources.ApplyResources(this.X, "X");
             this.X.Name = "X";
             this.X.KeyPress += new System.Windows.Forms.KeyPressEventHandler(this.textKeyPress);
             // 
             // label11
             // 
-            Place(this.label11, "X", 8, 22, 50, 16);
+            resources.ApplyResources(this.label11, "label11");
             this.label11.Name = "label11";
             // 
             // label8
             // 
-            Place(this.label8, "Y", 150, 22, 50, 16);
+            resources.ApplyResources(this.label8, "label8");
             this.label8.Name = "label8";
             // 
             // H
             // 
             this.H.BackColor = System.Drawing.SystemColors.HighlightText;
-            Place(this.H, null, 200, 45, 70, 20);
+            resources.ApplyResources(this.H, "H");
             this.H.Name = "H";
             this.H.KeyPress += new System.Windows.Forms.KeyPressEventHandler(this.textKeyPress);
             // 
             // W
             // 
             this.W.BackColor = System.Drawing.SystemColors.HighlightText;
-            Place(this.W, null, 60, 45, 70, 20);
+            resources.ApplyResources(this.W, "W");
             this.W.Name = "W";
             this.W.KeyPress += new System.Windows.Forms.KeyPressEventHandler(this.textKeyPress);
             // 
             // Y
             // 
             this.Y.BackColor = System.Drawing.SystemColors.HighlightText;
-            Place(this.Y, null, 200, 19, 70, 20);
+            resources.ApplyResources(this.Y, "Y");
             this.Y.Name = "Y";
             this.Y.KeyPress += new System.Windows.Forms.KeyPressEventHandler(this.textKeyPress);
             // 
             // label9
             // 
-            Place(this.label9, "Width", 8, 48, 50, 16);
+            resources.ApplyResources(this.label9, "label9");
             this.label9.Name = "label9";
             // 
             // label10
             // 
-            Place(this.label10, "Height", 150, 48, 50, 16);
+            resources.ApplyResources(this.label10, "label10");
             this.label10.Name = "label10";
             // 
             // button1
             // 
-            Place(this.button1, "OK", 392, 258, 75, 25);
+            resources.ApplyResources(this.button1, "button1");
             this.button1.Name = "button1";
             this.button1.UseVisualStyleBackColor = true;
             this.button1.Click += new System.EventHandler(this.OK_Click);
             // 
             // button2
             // 
-            Place(this.button2, "Close", 473, 258, 75, 25);
+            resources.ApplyResources(this.button2, "button2");
             this.button2.Name = "button2";
             this.button2.UseVisualStyleBackColor = true;
             this.button2.Click += new System.EventHandler(this.Close_Click);
@@ -539,37 +539,37 @@ namespace ControlLibrary
             this.groupBox2.Controls.Add(this.BorderUp);
             this.groupBox2.Controls.Add(this.BorderLeft);
             this.groupBox2.Controls.Add(this.BorderRight);
-            Place(this.groupBox2, "Borders", 316, 8, 232, 176);
+            resources.ApplyResources(this.groupBox2, "groupBox2");
             this.groupBox2.Name = "groupBox2";
             this.groupBox2.TabStop = false;
             // 
             // RightLabel
             // 
             this.RightLabel.BorderStyle = System.Windows.Forms.BorderStyle.FixedSingle;
-            Place(this.RightLabel, null, 161, 42, 5, 73);
+            resources.ApplyResources(this.RightLabel, "RightLabel");
             this.RightLabel.Name = "RightLabel";
             // 
             // LeftLabel
             // 
             this.LeftLabel.BorderStyle = System.Windows.Forms.BorderStyle.FixedSingle;
-            Place(this.LeftLabel, null, 62, 42, 5, 73);
+            resources.ApplyResources(this.LeftLabel, "LeftLabel");
             this.LeftLabel.Name = "LeftLabel";
             // 
             // DownLable
             // 
             this.DownLable.BorderStyle = System.Windows.Forms.BorderStyle.FixedSingle;
-            Place(this.DownLable, null, 62, 110, 104, 5);
+            resources.ApplyResources(this.DownLable, "DownLable");
             this.DownLable.Name = "DownLable";
             // 
             // TopLabel
             // 
             this.TopLabel.BorderStyle = System.Windows.Forms.BorderStyle.FixedSingle;
-            Place(this.TopLabel, null, 62, 42, 104, 5);
+            resources.ApplyResources(this.TopLabel, "TopLabel");
             this.TopLabel.Name = "TopLabel";
             // 
             // BorderWidth
             // 
-            Place(this.BorderWidth, null, 100, 147, 60, 20);
+            resources.ApplyResources(this.BorderWidth, "BorderWidth");
             this.BorderWidth.Name = "BorderWidth";
             this.BorderWidth.Value = new decimal(new int[] {
             7,
@@ -579,33 +579,33 @@ namespace ControlLibrary
             // 
             // label3
             // 
-            Place(this.label3, "Border width", 8, 150, 90, 16);
+            resources.ApplyResources(this.label3, "label3");
             this.label3.Name = "label3";
             // 
             // BorderDown
             // 
-            Place(this.BorderDown, "Bottom", 89, 119, 50, 24);
+            resources.ApplyResources(this.BorderDown, "BorderDown");
             this.BorderDown.Name = "BorderDown";
             this.BorderDown.UseVisualStyleBackColor = true;
             this.BorderDown.Click += new System.EventHandler(this.Bottom_Border_Click);
             // 
             // BorderUp
             // 
-            Place(this.BorderUp, "Top", 89, 14, 50, 24);
+            resources.ApplyResources(this.BorderUp, "BorderUp");
             this.BorderUp.Name = "BorderUp";
             this.BorderUp.UseVisualStyleBackColor = true;
             this.BorderUp.Click += new System.EventHandler(this.Top_Border_Click);
             // 
             // BorderLeft
             // 
-            Place(this.BorderLeft, "Left", 6, 66, 50, 24);
+            resources.ApplyResources(this.BorderLeft, "BorderLeft");
             this.BorderLeft.Name = "BorderLeft";
             this.BorderLeft.UseVisualStyleBackColor = true;
             this.BorderLeft.Click += new System.EventHandler(this.Left_Border_Click);
             // 
             // BorderRight
             // 
-            Place(this.BorderRight, "Right", 172, 66, 54, 24);
+            resources.ApplyResources(this.BorderRight, "BorderRight");
             this.BorderRight.Name = "BorderRight";
             this.BorderRight.UseVisualStyleBackColor = true;
             this.BorderRight.Click += new System.EventHandler(this.Right_border_Click);
@@ -614,26 +614,25 @@ namespace ControlLibrary
             // 
             this.groupBox4.Controls.Add(this.Colorpanel);
             this.groupBox4.Controls.Add(this.label1);
-            Place(this.groupBox4, "Color", 8, 232, 300, 52);
+            resources.ApplyResources(this.groupBox4, "groupBox4");
             this.groupBox4.Name = "groupBox4";
             this.groupBox4.TabStop = false;
             // 
             // Colorpanel
             // 
             this.Colorpanel.BorderStyle = System.Windows.Forms.BorderStyle.FixedSingle;
-            Place(this.Colorpanel, null, 170, 18, 40, 22);
+            resources.ApplyResources(this.Colorpanel, "Colorpanel");
             this.Colorpanel.Name = "Colorpanel";
             this.Colorpanel.DoubleClick += new System.EventHandler(this.Colorpanel_DoubleClick);
             // 
             // label1
             // 
-            Place(this.label1, "Back color (double-click)", 8, 22, 150, 16);
+            resources.ApplyResources(this.label1, "label1");
             this.label1.Name = "label1";
             // 
             // Coupon_ColValue_Properties
             // 
-            this.ClientSize = new System.Drawing.Size(556, 292);
-            this.Text = "Column value properties";
+            resources.ApplyResources(this, "$this");
             this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
             this.Controls.Add(this.groupBox4);
             this.Controls.Add(this.groupBox2);

@@ -132,9 +132,6 @@ namespace POS
 
         private bool duration;
         private bool m_CanClose;
-        #region Navigator
-        private ControlLibrary.Navigator.NavigatorState State;
-        #endregion
         #region Designer generated code
         /// <summary>
         /// Required designer variable.

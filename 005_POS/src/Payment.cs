@@ -61,28 +61,28 @@ namespace POS
             this.SuspendLayout();
             int y = 12;
             totalLabel = AddRow("Total", new Label() { Name = "totalLabel" }, ref y) as Label;
-            discTextBox = AddRow("BillDisc", new TextBox() { Name = "discTextBox" }, ref y) as TextBox;
-            extraTextBox = AddRow("BillExtra", new TextBox() { Name = "extraTextBox" }, ref y) as TextBox;
-            netLabel = AddRow("NetTotal", new Label() { Name = "netLabel", Font = new Font("Tahoma", 14F, FontStyle.Bold) }, ref y) as Label;
-            cashRadio = new RadioButton() { Name = "cashRadio", Text = GetString("Cash"), Location = new Point(140, y), Width = 100 };
-            creditRadio = new RadioButton() { Name = "creditRadio", Text = GetString("Credit"), Location = new Point(250, y), Width = 100 };
+            discTextBox = AddRow("Bill discount", new TextBox() { Name = "discTextBox" }, ref y) as TextBox;
+            extraTextBox = AddRow("Bill extra", new TextBox() { Name = "extraTextBox" }, ref y) as TextBox;
+            netLabel = AddRow("Net total", new Label() { Name = "netLabel", Font = new Font("Tahoma", 14F, FontStyle.Bold) }, ref y) as Label;
+            cashRadio = new RadioButton() { Name = "cashRadio", Text = "Cash", Location = new Point(140, y), Width = 100 };
+            creditRadio = new RadioButton() { Name = "creditRadio", Text = "Credit", Location = new Point(250, y), Width = 100 };
             this.Controls.Add(cashRadio);
             this.Controls.Add(creditRadio);
             y += 32;
-            firstPayTextBox = AddRow("FirstPay", new TextBox() { Name = "firstPayTextBox" }, ref y) as TextBox;
+            firstPayTextBox = AddRow("First payment", new TextBox() { Name = "firstPayTextBox" }, ref y) as TextBox;
             paidTextBox = AddRow("Paid", new TextBox() { Name = "paidTextBox", Font = new Font("Tahoma", 14F) }, ref y) as TextBox;
-            changeLabel = AddRow("Remainder", new Label() { Name = "changeLabel", Font = new Font("Tahoma", 14F, FontStyle.Bold) }, ref y) as Label;
-            custNameTextBox = AddRow("CustomerName", new TextBox() { Name = "custNameTextBox" }, ref y) as TextBox;
+            changeLabel = AddRow("Change", new Label() { Name = "changeLabel", Font = new Font("Tahoma", 14F, FontStyle.Bold) }, ref y) as Label;
+            custNameTextBox = AddRow("Customer name", new TextBox() { Name = "custNameTextBox" }, ref y) as TextBox;
             notesTextBox = AddRow("Notes", new TextBox() { Name = "notesTextBox" }, ref y) as TextBox;
             discTextBox.TextChanged += new EventHandler(values_Changed);
             extraTextBox.TextChanged += new EventHandler(values_Changed);
             paidTextBox.TextChanged += new EventHandler(values_Changed);
             creditRadio.CheckedChanged += new EventHandler(values_Changed);
 
-            saveAndPrintBtn = new Button() { Name = "saveAndPrintBtn", Text = GetString("SaveAndPrint"), Location = new Point(12, y + 8), Size = new Size(110, 34) };
-            saveBtn = new Button() { Name = "saveBtn", Text = GetString("Save"), Location = new Point(128, y + 8), Size = new Size(80, 34) };
-            previewBtn = new Button() { Name = "previewBtn", Text = GetString("Preview"), Location = new Point(214, y + 8), Size = new Size(80, 34) };
-            Button cancelBtn = new Button() { Name = "cancelBtn", Text = GetString("Cancel"), DialogResult = DialogResult.Cancel, Location = new Point(300, y + 8), Size = new Size(80, 34) };
+            saveAndPrintBtn = new Button() { Name = "saveAndPrintBtn", Text = "Save and print", Location = new Point(12, y + 8), Size = new Size(110, 34) };
+            saveBtn = new Button() { Name = "saveBtn", Text = "Save", Location = new Point(128, y + 8), Size = new Size(80, 34) };
+            previewBtn = new Button() { Name = "previewBtn", Text = "Preview", Location = new Point(214, y + 8), Size = new Size(80, 34) };
+            Button cancelBtn = new Button() { Name = "cancelBtn", Text = "Cancel", DialogResult = DialogResult.Cancel, Location = new Point(300, y + 8), Size = new Size(80, 34) };
             saveAndPrintBtn.Click += new EventHandler(saveAndPrintBtn_Click);
             saveBtn.Click += new EventHandler(saveBtn_Click);
             previewBtn.Click += new EventHandler(previewBtn_Click);
@@ -94,13 +94,13 @@ namespace POS
             this.MaximizeBox = this.MinimizeBox = false;
             this.StartPosition = FormStartPosition.CenterParent;
             this.Name = "Payment";
-            this.Text = GetString("Payment");
+            this.Text = "Payment";
             this.ResumeLayout(false);
         }
 
         private Control AddRow(string caption, Control c, ref int y)
         {
-            this.Controls.Add(new Label() { Text = GetString(caption), Location = new Point(12, y + 3), Width = 120 });
+            this.Controls.Add(new Label() { Text = caption, Location = new Point(12, y + 3), Width = 120 });
             c.Location = new Point(140, y);
             c.Width = 240;
             this.Controls.Add(c);

@@ -124,10 +124,7 @@ namespace POS
 
         private void m_ItemGrid_FillDefaultUnity(object source, ChangeGUIDEventArgs e)
         {
-            DataGridViewCell cell = (source as DataGridViewCell) ?? m_ItemGrid.CurrentCell;
-            if (cell == null)
-                return;
-            m_ItemGrid_FillDefaultUnity((cell is GUIDCell) ? ((GUIDCell)cell).GUID : Guid.Empty, cell.RowIndex);
+            m_ItemGrid_FillDefaultUnity(e.m_GUID, e.m_RowIndex);
         }
 
         /// <summary>
@@ -283,7 +280,7 @@ namespace POS
             DataGridViewRow row = m_ItemGrid.Rows[rowIndex];
             ReCalcTotalPrice(rowIndex);
             UpdateDiscValueOfDiscRatioOfRow(row);
-            if (m_ItemGrid.Columns.Contains("ExtraRatio"))
+            if (m_ItemGrid.Columns.Contains("ExtraRatio") && row.Cells["ExtraRatio"].Tag != null)
                 UpdateExtraValueOfExtraRatioOfRow(row);
             if (m_BillSec.m_ReadPrice)
                 ReCalcVATOfRow(row);
@@ -425,11 +422,11 @@ namespace POS
 
         /// <summary>
         /// DiscValue = |row total| * DiscRatio, as UpdateExtraValueOfExtraRatioOfRow; left as it is
-        /// when the total is 0 or the grid has no ratio column.
+        /// when the total is 0 or the line has no ratio.
         /// </summary>
         private void UpdateDiscValueOfDiscRatioOfRow(DataGridViewRow r)
         {
-            if (!m_ItemGrid.Columns.Contains("DiscRatio"))
+            if (!m_ItemGrid.Columns.Contains("DiscRatio") || r.Cells["DiscRatio"].Tag == null)
                 return;
             double rowTotal = GetTotalValueOfRow(r);
             var c = Math.Abs(rowTotal) * GetDiscRatioOfRow(r);
@@ -627,7 +624,7 @@ namespace POS
         public bool GetPermitionFromOtherUser(string permName)
         {
             Form f = new Form();
-            f.Text = GetString("Application");
+            f.Text = "Permission of another user";
             f.FormBorderStyle = FormBorderStyle.FixedDialog;
             f.StartPosition = FormStartPosition.CenterParent;
             f.MinimizeBox = f.MaximizeBox = false;
@@ -638,8 +635,8 @@ namespace POS
             Button okBtn = new Button() { Text = "OK", DialogResult = DialogResult.OK, Location = new Point(110, 80) };
             Button cancelBtn = new Button() { Text = "Cancel", DialogResult = DialogResult.Cancel, Location = new Point(200, 80) };
             f.Controls.AddRange(new Control[] {
-                new Label() { Text = GetString("UserName"), Location = new Point(10, 15), Width = 95 }, userBox,
-                new Label() { Text = GetString("Password"), Location = new Point(10, 47), Width = 95 }, passBox, okBtn, cancelBtn });
+                new Label() { Text = "User name", Location = new Point(10, 15), Width = 95 }, userBox,
+                new Label() { Text = "Password", Location = new Point(10, 47), Width = 95 }, passBox, okBtn, cancelBtn });
             f.AcceptButton = okBtn;
             f.CancelButton = cancelBtn;
             if (f.ShowDialog(this) != DialogResult.OK)

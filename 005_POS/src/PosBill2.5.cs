@@ -317,8 +317,9 @@ namespace POS
                         DataGridViewRow elem = ee;
                         double qty = GetQtyValueOfRow(elem);
                         elem.Cells["Qty"].Value = DataAccess.StsticValue.GetQtyFormates(qty + 1);
+                        elem.Cells["Qty"].Tag = qty + 1;
                         this.m_ItemGrid.CurrentCell = elem.Cells["Qty"];
-                        CalcTotales(); // refresh value panel
+                        ReCalcRowValues(elem.Index); // refresh value panel
                         // This early return skips the promotional offer and return checks for the
                         // merged row.
                         return;

@@ -11,7 +11,6 @@ using ControlLibrary;
 using POS.Properties;
 using System.Runtime.InteropServices;
 using static WindowsInterface.Bill;
-using BillForm = WindowsInterface.Bill;
 using System.Linq;
 
 namespace POS
@@ -352,15 +351,20 @@ namespace POS
                     // example, two rows of 3 units with a discount of 2 each become one row of 6
                     // units with a discount of 4.
                     row1.Cells["Qty"].Value = StsticValue.GetQtyFormates(q1 + q2);
-                    if (m_ItemGrid.Columns.Contains("Disc"))
+                    row1.Cells["Qty"].Tag = q1 + q2;
+                    if (m_ItemGrid.Columns.Contains("DiscValue"))
                     {
-                        row1.Cells["Disc"].Value = StsticValue.GetPriceFormates(d1 + d2);
+                        row1.Cells["DiscValue"].Value = StsticValue.GetPriceFormates(d1 + d2);
+                        row1.Cells["DiscValue"].Tag = d1 + d2;
                     }
-                    if (m_ItemGrid.Columns.Contains("Extra"))
+                    if (m_ItemGrid.Columns.Contains("ExtraValue"))
                     {
-                        row1.Cells["Extra"].Value = StsticValue.GetPriceFormates(e1 + e2);
+                        row1.Cells["ExtraValue"].Value = StsticValue.GetPriceFormates(e1 + e2);
+                        row1.Cells["ExtraValue"].Tag = e1 + e2;
                     }
                     m_ItemGrid.Rows.RemoveAt(j);
+                    // The merged row's total and VAT follow its new quantity.
+                    ReCalcRowValues(i);
                     // m_NewRow tracks a row position, so it is moved back by one for each removed
                     // row. It never drops below zero.
                     if (m_NewRow > 0)

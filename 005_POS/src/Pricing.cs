@@ -20,8 +20,8 @@ namespace POS
             BillTypeCard.PriceType.Price1, BillTypeCard.PriceType.Price2, BillTypeCard.PriceType.Price3,
             BillTypeCard.PriceType.Price4, BillTypeCard.PriceType.Price5, BillTypeCard.PriceType.Price6,
             BillTypeCard.PriceType.LastPrice, BillTypeCard.PriceType.CustPrice };
-        // captions as in the item info window
-        private static readonly string[] s_PriceNames = { "Whole", "Half", "Vendor", "Export", "Retail", "Enduser", "LastPrice", "CustPrice" };
+        // the price columns PR1..PR6 of the material card, then the last prices
+        private static readonly string[] s_PriceNames = { "Wholesale", "Half wholesale", "Vendor", "Export", "Retail", "End user", "Last price", "Customer last price" };
 
         public Pricing(PosBill2 bill)
         {
@@ -52,12 +52,12 @@ namespace POS
             custSearchEdt.LatinNameField = "LatinName";
             custSearchEdt.Location = new Point(100, 12);
             custSearchEdt.Width = 260;
-            this.Controls.Add(new Label() { Text = GetString("Customer"), Location = new Point(12, 15), Width = 85 });
+            this.Controls.Add(new Label() { Text = "Customer", Location = new Point(12, 15), Width = 85 });
             this.Controls.Add(custSearchEdt);
             priceRadio = new RadioButton[s_PriceTypes.Length];
             for (int i = 0; i < s_PriceTypes.Length; i++)
             {
-                priceRadio[i] = new RadioButton() { Name = "price" + i + "Radio", Text = GetString(s_PriceNames[i]), Location = new Point(100 + (i % 2) * 130, 50 + (i / 2) * 28), Width = 125 };
+                priceRadio[i] = new RadioButton() { Name = "price" + i + "Radio", Text = s_PriceNames[i], Location = new Point(100 + (i % 2) * 130, 50 + (i / 2) * 28), Width = 125 };
                 this.Controls.Add(priceRadio[i]);
             }
             Button okBtn = new Button() { Name = "okBtn", Text = "OK", Location = new Point(100, 170), Size = new Size(80, 30) };
@@ -71,7 +71,7 @@ namespace POS
             this.MaximizeBox = this.MinimizeBox = false;
             this.StartPosition = FormStartPosition.CenterParent;
             this.Name = "Pricing";
-            this.Text = GetString("Pricing");
+            this.Text = "Pricing";
             this.ResumeLayout(false);
         }
 

@@ -37,7 +37,7 @@ namespace POS
         private void InitializeComponent()
         {
             this.SuspendLayout();
-            Label qtyLabel = new Label() { Text = GetString("Qty"), Location = new Point(12, 15), Width = 80 };
+            Label qtyLabel = new Label() { Text = "Quantity", Location = new Point(12, 15), Width = 80 };
             qtyTextBox = new TextBox() { Name = "qtyTextBox", Location = new Point(100, 12), Width = 150, Font = new Font("Tahoma", 14F) };
             this.Controls.Add(qtyLabel);
             this.Controls.Add(qtyTextBox);
@@ -58,7 +58,7 @@ namespace POS
             this.MaximizeBox = this.MinimizeBox = false;
             this.StartPosition = FormStartPosition.CenterParent;
             this.Name = "SelectUnit";
-            this.Text = GetString("Qty");
+            this.Text = "Quantity and unit";
             this.ResumeLayout(false);
         }
 

@@ -41,7 +41,7 @@ namespace POS
             this.ClientSize = new Size(420, 360);
             this.StartPosition = FormStartPosition.CenterParent;
             this.Name = "SerialNum";
-            this.Text = GetString("SerialNumbers");
+            this.Text = "Serial numbers";
             this.ResumeLayout(false);
         }
 

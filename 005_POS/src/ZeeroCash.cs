@@ -34,13 +34,13 @@ namespace POS
         private void InitializeComponent()
         {
             this.SuspendLayout();
-            this.Controls.Add(new Label() { Text = GetString("Balance"), Location = new Point(12, 15), Width = 100 });
+            this.Controls.Add(new Label() { Text = "Cash balance", Location = new Point(12, 15), Width = 100 });
             balanceLabel = new Label() { Name = "balanceLabel", Location = new Point(120, 15), Width = 200, Font = new Font("Tahoma", 10F, FontStyle.Bold) };
             this.Controls.Add(balanceLabel);
-            this.Controls.Add(new Label() { Text = GetString("Value"), Location = new Point(12, 47), Width = 100 });
+            this.Controls.Add(new Label() { Text = "Amount", Location = new Point(12, 47), Width = 100 });
             amountTextBox = new TextBox() { Name = "amountTextBox", Location = new Point(120, 44), Width = 200 };
             this.Controls.Add(amountTextBox);
-            this.Controls.Add(new Label() { Text = GetString("Notes"), Location = new Point(12, 79), Width = 100 });
+            this.Controls.Add(new Label() { Text = "Notes", Location = new Point(12, 79), Width = 100 });
             notesTextBox = new TextBox() { Name = "notesTextBox", Location = new Point(120, 76), Width = 200 };
             this.Controls.Add(notesTextBox);
             Button okBtn = new Button() { Name = "okBtn", Text = "OK", Location = new Point(120, 115), Size = new Size(90, 30) };
@@ -54,7 +54,7 @@ namespace POS
             this.MaximizeBox = this.MinimizeBox = false;
             this.StartPosition = FormStartPosition.CenterParent;
             this.Name = "ZeeroCash";
-            this.Text = GetString("ZeeroCash");
+            this.Text = "Move the cash to the main cash";
             this.ResumeLayout(false);
         }
 

@@ -173,9 +173,18 @@ namespace DevExpress.XtraReports.UI
         public event EventHandler SummaryReset;
         public event EventHandler SummaryRowChanged;
 
+        /// <summary>A summary is worked out over the column the label's Text is bound to; unbound, it has none.</summary>
         internal bool HasSummary
         {
-            get { return Summary.Running != SummaryRunning.None; }
+            get
+            {
+                if (Summary.Running == SummaryRunning.None)
+                    return false;
+                foreach (XRBinding b in DataBindings)
+                    if (b.PropertyName == "Text")
+                        return true;
+                return false;
+            }
         }
         internal void RaiseSummaryReset()
         {

@@ -1,0 +1,195 @@
+using System;
+using System.Data;
+using System.Drawing;
+using System.Windows.Forms;
+using Business;
+using ControlLibrary;
+using DataAccess;
+using Xunit;
+
+namespace Tests
+{
+    public class ControlLibraryBaseTests
+    {
+        class TermsForm : BaseForm
+        {
+            public Label label = new Label();
+            public TextBox textBox = new TextBox();
+            public ComboBox combo = new ComboBox();
+            public CheckedListBox checkedList = new CheckedListBox();
+            public Panel panel = new Panel();
+            public Label inner = new Label();
+
+            public TermsForm()
+            {
+                label.Text = "Customer name";
+                textBox.Text = "Customer";
+                combo.Items.Add("Customer");
+                checkedList.Items.Add("Customer");
+                inner.Text = "Customer";
+                panel.Controls.Add(inner);
+                Controls.AddRange(new Control[] { label, textBox, combo, checkedList, panel });
+            }
+            public void RaiseLoad() { OnLoad(EventArgs.Empty); }
+            public void RaiseShown() { OnShown(EventArgs.Empty); }
+        }
+
+        class Sheet : AttendanceResultSheet
+        {
+            public int RightClick(Point p)
+            {
+                OnMouseDown(new MouseEventArgs(MouseButtons.Right, 1, p.X, p.Y, 0));
+                return menuType == MenuType.CellMenu ? cellUnderMenu : -1;
+            }
+        }
+
+        static DataTable Terms()
+        {
+            DataTable t = new DataTable();
+            t.Columns.Add("OldTerm");
+            t.Columns.Add("NewTerm");
+            t.Rows.Add("Customer", "Client");
+            return t;
+        }
+
+        [Fact]
+        public void StringTableGivesTheTextOfAKeyAndEmptyForAnUnknownOne()
+        {
+            Assert.Equal("Sum", ResourceTools.GetString("sum"));
+            Assert.Equal("Bottom right", ResourceTools.GetString("BottomRight"));
+            Assert.Equal("", ResourceTools.GetString("NoSuchKey"));
+        }
+
+        [Fact]
+        public void BaseFormGetStringAndCalculatedNames()
+        {
+            Assert.Equal("Point of Sale", BaseForm.GetString("Application"));
+            Assert.Equal("Total", BaseForm.GetChangedString("CALCULATED:Total:x"));
+        }
+
+        [Fact]
+        public void TermsRenameCaptionsButNotTextBoxes()
+        {
+            Assert.Equal("Customer name", ResourceTools.ReplaceTerms("Customer name"));
+            CashingData.m_Terms = Terms();
+            try
+            {
+                Assert.Equal("Client list", ResourceTools.ReplaceTerms("Customer list"));
+                using (TermsForm f = new TermsForm())
+                {
+                    f.RaiseLoad();
+                    Assert.Equal("Client name", f.label.Text);
+                    Assert.Equal("Customer", f.textBox.Text);
+                    Assert.Equal("Client", f.combo.Items[0]);
+                    Assert.Equal("Client", f.checkedList.Items[0]);
+                    Assert.Equal("Client", f.inner.Text);
+                }
+            }
+            finally
+            {
+                CashingData.m_Terms = null;
+            }
+        }
+
+        [Fact]
+        public void FormIsCentredOnItsOwnerUnlessNamedInfo()
+        {
+            using (Form owner = new Form())
+            using (TermsForm f = new TermsForm())
+            {
+                owner.SetBounds(100, 50, 800, 600);
+                f.Owner = owner;
+                f.Size = new Size(300, 200);
+                f.Location = new Point(0, 0);
+                f.RaiseShown();
+                Assert.Equal(new Point(350, 250), f.Location);
+                f.Name = "Info";
+                f.Location = new Point(0, 0);
+                f.RaiseShown();
+                Assert.Equal(new Point(0, 0), f.Location);
+            }
+        }
+
+        [Fact]
+        public void MonthGridHasADayRowEachDayAndANightShiftRunsIntoTheNextDayCutAtTheEnd()
+        {
+            using (AttendanceResultSheet s = new AttendanceResultSheet())
+            {
+                s.StartDate = new DateTime(2024, 3, 1);
+                s.EndDate = new DateTime(2024, 3, 30);
+                s.LoadOptionsFromMonthCard(Guid.Empty);
+                Assert.Equal(7, s.FirstDay);
+                Assert.Equal(30, s.data.m_Row.Length);
+                Assert.Equal(30 * 24 * 12, s.data.cells.Length);
+                DataTable shifts = new DataTable();
+                shifts.Columns.Add("Date", typeof(DateTime));
+                shifts.Columns.Add("StartTime", typeof(DateTime));
+                shifts.Columns.Add("EndTime", typeof(DateTime));
+                shifts.Columns.Add("Flag", typeof(long));
+                shifts.Rows.Add(new DateTime(2024, 3, 1), new DateTime(1900, 1, 1, 22, 0, 0), new DateTime(1900, 1, 1, 6, 0, 0), 4L);
+                shifts.Rows.Add(new DateTime(2024, 3, 30), new DateTime(1900, 1, 1, 22, 0, 0), new DateTime(1900, 1, 1, 6, 0, 0), 4L);
+                s.data.cells[300].Flage = 1;
+                s.LoadShiftSchedule(Guid.Empty, shifts, s.StartDate, new DateTime(2024, 3, 31));
+                Assert.Equal(0, s.data.cells[263].Flage);
+                Assert.Equal(4, s.data.cells[264].Flage);
+                Assert.Equal(5, s.data.cells[300].Flage);
+                Assert.Equal(4, s.data.cells[359].Flage);
+                Assert.Equal(0, s.data.cells[360].Flage);
+                Assert.Equal(4, s.data.cells[8639].Flage);
+            }
+        }
+
+        [Fact]
+        public void CalendarDrawsEachCellInItsStateColourAndFindsTheCellUnderTheMouse()
+        {
+            using (Sheet s = new Sheet())
+            {
+                s.Size = new Size(24 + 288 * 2, 300);
+                s.StartDate = new DateTime(2024, 3, 1);
+                s.EndDate = new DateTime(2024, 3, 3);
+                s.LoadOptionsFromMonthCard(Guid.Empty);
+                s.m_TimeStates = new AttendanceBusiness.TimeStateCollection();
+                s.m_TimeStates.Add(new AttendanceBusiness.TimeState { FlagValue = 4, AColor = 255, RColor = 200 });
+                s.data.m_Row[1].m_OnDay = true;
+                s.data.cells[300].Flage = 4 | 8;
+                using (Bitmap b = new Bitmap(s.Width, s.Height))
+                {
+                    s.DrawToBitmap(b, new Rectangle(0, 0, s.Width, s.Height));
+                    // Row 1 starts 16 + 18 pixels down; cell 300 is its 12th, 2 pixels a cell.
+                    Assert.Equal(Color.FromArgb(255, 200, 0, 0).ToArgb(), b.GetPixel(24 + 12 * 2 + 1, 43).ToArgb());
+                    Assert.Equal(SystemColors.Window.ToArgb(), b.GetPixel(24 + 72 * 2 + 1, 43).ToArgb());
+                    Assert.Equal(SystemColors.Control.ToArgb(), b.GetPixel(24 + 72 * 2 + 1, 43 + 18).ToArgb());
+                }
+                Assert.Equal(300, s.RightClick(new Point(24 + 12 * 2 + 1, 43)));
+                Assert.Equal(-1, s.RightClick(new Point(5, 5)));
+            }
+        }
+
+        [Fact]
+        public void ParamValuesRoundToTheStepInTheChosenDirection()
+        {
+            using (AttendanceResultSheet s = new AttendanceResultSheet())
+            {
+                AttendanceBusiness.Param p = new AttendanceBusiness.Param();
+                p.m_Around = AttendanceParamData.Around.Arround15;
+                p.Result_Value = 47;
+                p.m_AroundType = AttendanceParamData.AroundType.Non;
+                Assert.Equal(47, s.AroundedParamValue(p));
+                p.m_AroundType = AttendanceParamData.AroundType.around;
+                Assert.Equal(45, s.AroundedParamValue(p));
+                p.m_AroundType = AttendanceParamData.AroundType.Max;
+                Assert.Equal(60, s.AroundedParamValue(p));
+                p.m_AroundType = AttendanceParamData.AroundType.Min;
+                Assert.Equal(45, s.AroundedParamValue(p));
+                p.Result_Value = 45;
+                p.m_AroundType = AttendanceParamData.AroundType.Max;
+                Assert.Equal(45, s.AroundedParamValue(p));
+                // Daily rounding rounds each day: 7 and 7 to the nearest 5 give 10, not 15.
+                p.m_Around = AttendanceParamData.Around.Arround5;
+                p.m_AroundType = AttendanceParamData.AroundType.around;
+                p.RowResult_Value = new double[] { 7, 7 };
+                Assert.Equal(10, s.AroundedParamValue_Daily(p));
+            }
+        }
+    }
+}
