@@ -315,6 +315,9 @@ namespace ControlLibrary
 			this.m_FooterGrid.ReadOnly = true;
 			this.m_FooterGrid.AllowUserToAddRows = false;
 			this.m_FooterGrid.BackgroundColor = Color.White;
+			// A report puts its result and totals tables here; until then both are empty.
+			this.m_dataGrid.DataSource = new DataTable("Detail");
+			this.m_FooterGrid.DataSource = new DataTable("Footer");
 			this.Controls.Add(this.m_dataGrid);
 			this.Controls.Add(this.m_FooterGrid);
 			this.Controls.Add(this.m_ButtonsPanel);

@@ -322,6 +322,8 @@ namespace ControlLibrary
             this.Controls.Add(this.PropTabControl);
             this.Controls.Add(this.tabControl1);
             this.Controls.Add(this.Header);
+            // The design area is measured in pixels, so the form is not rescaled for its font.
+            this.AutoScaleMode = AutoScaleMode.None;
             this.ClientSize = new Size(1000, 650);
             this.Name = "CouponDesign";
             this.Text = "Coupon Design";

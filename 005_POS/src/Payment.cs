@@ -12,7 +12,7 @@ namespace POS
     /// OK writes them into the bill's m_Bill_Ext_Struct. "Save and print" sets printAfterSaveSave,
     /// "Save" (only when saving without print is allowed) does not, "Preview" sets PreviewOnly.
     /// </summary>
-    public class Payment : ControlLibrary.BaseForm
+    public class Payment : PosDialog
     {
         public bool PreviewOnly = false;
         public bool printAfterSaveSave = true;
@@ -89,12 +89,7 @@ namespace POS
             this.Controls.AddRange(new Control[] { saveAndPrintBtn, saveBtn, previewBtn, cancelBtn });
             this.AcceptButton = saveAndPrintBtn;
             this.CancelButton = cancelBtn;
-            this.ClientSize = new Size(395, y + 52);
-            this.FormBorderStyle = FormBorderStyle.FixedDialog;
-            this.MaximizeBox = this.MinimizeBox = false;
-            this.StartPosition = FormStartPosition.CenterParent;
-            this.Name = "Payment";
-            this.Text = "Payment";
+            SetDialog("Payment", "Payment", 395, y + 52);
             this.ResumeLayout(false);
         }
 

@@ -623,22 +623,14 @@ namespace POS
         /// </summary>
         public bool GetPermitionFromOtherUser(string permName)
         {
-            Form f = new Form();
-            f.Text = "Permission of another user";
-            f.FormBorderStyle = FormBorderStyle.FixedDialog;
-            f.StartPosition = FormStartPosition.CenterParent;
-            f.MinimizeBox = f.MaximizeBox = false;
-            f.ClientSize = new Size(300, 120);
-            f.RightToLeft = this.RightToLeft;
+            PosDialog f = new PosDialog();
+            f.SetDialog("Permission", "Permission of another user", 300, 120);
             TextBox userBox = new TextBox() { Location = new Point(110, 12), Width = 176 };
             TextBox passBox = new TextBox() { Location = new Point(110, 44), Width = 176, UseSystemPasswordChar = true };
-            Button okBtn = new Button() { Text = "OK", DialogResult = DialogResult.OK, Location = new Point(110, 80) };
-            Button cancelBtn = new Button() { Text = "Cancel", DialogResult = DialogResult.Cancel, Location = new Point(200, 80) };
             f.Controls.AddRange(new Control[] {
                 new Label() { Text = "User name", Location = new Point(10, 15), Width = 95 }, userBox,
-                new Label() { Text = "Password", Location = new Point(10, 47), Width = 95 }, passBox, okBtn, cancelBtn });
-            f.AcceptButton = okBtn;
-            f.CancelButton = cancelBtn;
+                new Label() { Text = "Password", Location = new Point(10, 47), Width = 95 }, passBox });
+            f.AddOkCancel(f, 110, 80, (s, e) => f.DialogResult = DialogResult.OK);
             if (f.ShowDialog(this) != DialogResult.OK)
                 return false;
 

@@ -264,7 +264,7 @@ namespace POS {
                         m_BillTypeRow = billTypes.Rows[0];
                     }
                     if (typeName == "ReturnBillType") {
-                        m_BillTypeRow = billTypes.Rows[0];
+                        m_BillTypeRow = billTypes.Rows[1];
                     }
                 } else {
                     System.Windows.Forms.MessageBox.Show(ControlLibrary.BaseForm.GetString("PlsSetDefaultSalesAndReturnBillForUser"), ControlLibrary.BaseForm.GetString("Application"), System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Hand);
@@ -305,7 +305,7 @@ namespace POS {
                 System.Data.DataTable billTypes = AccDataAccess.BillTypeData.GetFirstSalesAndReturnBillTypeForPOS();
                 if (billTypes.Rows.Count == 2) {
                     if (typeName == "ReturnBillType") {
-                        replaceRow = billTypes.Rows[0];
+                        replaceRow = billTypes.Rows[1];
                     }
                 } else {
                     System.Windows.Forms.MessageBox.Show(ControlLibrary.BaseForm.GetString("PlsSetDefaultSalesAndReturnBillForUser"), ControlLibrary.BaseForm.GetString("Application"), System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Hand);

@@ -273,7 +273,7 @@ namespace POS
                         // 15.75 instead of 15.
                         if (m_CalcVATAfterItemDiscAndExtraVal)
                         {
-                            totalRow = totalRow + GetExtraRatioOfRow(dr) - GetDiscValueOfRow(dr);
+                            totalRow = totalRow + GetExtraValueOfRow(dr) - GetDiscValueOfRow(dr);
                         }
 
                         // vatRatio is a fraction, not a percent. A ratio of 0.15 on a total of 200

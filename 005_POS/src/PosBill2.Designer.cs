@@ -191,33 +191,33 @@ namespace POS
             // panel2 : command buttons, the function key first
             // 
             this.panel2.Dock = DockStyle.Bottom;
-            this.panel2.Height = 112;
+            this.panel2.Height = 165;
             this.panel2.Name = "panel2";
-            this.SaveButton = AddButton("SaveButton", "F12 Pay", 0, 0, this.SaveButton_Click);
-            this.PrintBtn = AddButton("PrintBtn", "F8 Print", 1, 0, this.PrintBtn_Click);
-            this.OpenDrawerBtn = AddButton("OpenDrawerBtn", "F1 Drawer", 2, 0, this.OpenDrawerBtn_Click);
-            this.CancelBtn = AddButton("CancelBtn", "Esc Cancel bill", 3, 0, this.CancelBtn_Click);
-            this.cancelItemBtn = AddButton("cancelItemBtn", "Del Delete item", 4, 0, this.cancelItemBtn_Click);
-            this.SearchMatBtn = AddButton("SearchMatBtn", "F2 Find item", 5, 0, this.SearchMatBtn_Click);
-            this.SelectCust = AddButton("SelectCust", "Customer", 6, 0, this.SelectCust_Click);
-            this.AddCustomer = AddButton("AddCustomer", "F5 New customer", 7, 0, this.AddCustomer_Click);
-            this.CashBalance = AddButton("CashBalance", "F6 Cash balance", 8, 0, this.CashBalance_Click);
-            this.PricingBtn = AddButton("PricingBtn", "F7 Pricing", 9, 0, this.PricingBtn_Click);
-            this.newBillBtn = AddButton("newBillBtn", "F9 New bill", 10, 0, this.newBillBtn_Click);
-            this.newReturnBtn = AddButton("newReturnBtn", "F10 Return bill", 11, 0, this.newReturnBtn_Click);
-            this.ZeeroCashBtn = AddButton("ZeeroCashBtn", "F11 Empty cash", 12, 0, this.ZeeroCashBtn_Click);
-            this.GetPaymentBtn = AddButton("GetPaymentBtn", "Payment", 0, 1, null);
-            this.OpenLastInsertedBillBtn = AddButton("OpenLastInsertedBillBtn", "Last bill", 1, 1, this.OpenLastInsertedBillBtn_Click);
-            this.ChangePasswordBtn = AddButton("ChangePasswordBtn", "Password", 2, 1, this.ChangePasswordBtn_Click);
-            this.SelectPrinterBtn = AddButton("SelectPrinterBtn", "Printer", 3, 1, null);
-            this.increaseQtyBtn = AddButton("increaseQtyBtn", "Qty +", 4, 1, null);
-            this.decreaseQtyBtn = AddButton("decreaseQtyBtn", "Qty -", 5, 1, null);
-            this.ChangeItemQtyBtn = AddButton("ChangeItemQtyBtn", "Qty / Unit", 6, 1, this.ChangeItemQtyBtn_Click);
-            this.CancelRowBtn = AddButton("CancelRowBtn", "Delete line", 7, 1, null);
-            this.ChangeItemPriceBtn = AddButton("ChangeItemPriceBtn", "Price", 8, 1, null);
-            this.SetSaleBillNumber = AddButton("SetSaleBillNumber", "Sales bill", 9, 1, null);
-            this.ReturnItemBtn = AddButton("ReturnItemBtn", "Replace", 10, 1, null);
-            this.ItemDetBtn = AddButton("ItemDetBtn", "Details", 11, 1, null);
+            this.SaveButton = AddButton("SaveButton", "F12 Pay", 0, this.SaveButton_Click);
+            this.PrintBtn = AddButton("PrintBtn", "F8 Print", 1, this.PrintBtn_Click);
+            this.OpenDrawerBtn = AddButton("OpenDrawerBtn", "F1 Drawer", 2, this.OpenDrawerBtn_Click);
+            this.CancelBtn = AddButton("CancelBtn", "Esc Cancel bill", 3, this.CancelBtn_Click);
+            this.cancelItemBtn = AddButton("cancelItemBtn", "Del Delete item", 4, this.cancelItemBtn_Click);
+            this.SearchMatBtn = AddButton("SearchMatBtn", "F2 Find item", 5, this.SearchMatBtn_Click);
+            this.SelectCust = AddButton("SelectCust", "Customer", 6, this.SelectCust_Click);
+            this.AddCustomer = AddButton("AddCustomer", "F5 New customer", 7, this.AddCustomer_Click);
+            this.CashBalance = AddButton("CashBalance", "F6 Cash balance", 8, this.CashBalance_Click);
+            this.PricingBtn = AddButton("PricingBtn", "F7 Pricing", 9, this.PricingBtn_Click);
+            this.newBillBtn = AddButton("newBillBtn", "F9 New bill", 10, this.newBillBtn_Click);
+            this.newReturnBtn = AddButton("newReturnBtn", "F10 Return bill", 11, this.newReturnBtn_Click);
+            this.ZeeroCashBtn = AddButton("ZeeroCashBtn", "F11 Empty cash", 12, this.ZeeroCashBtn_Click);
+            this.GetPaymentBtn = AddButton("GetPaymentBtn", "Payment", 13, null);
+            this.OpenLastInsertedBillBtn = AddButton("OpenLastInsertedBillBtn", "Last bill", 14, this.OpenLastInsertedBillBtn_Click);
+            this.ChangePasswordBtn = AddButton("ChangePasswordBtn", "Password", 15, this.ChangePasswordBtn_Click);
+            this.SelectPrinterBtn = AddButton("SelectPrinterBtn", "Printer", 16, null);
+            this.increaseQtyBtn = AddButton("increaseQtyBtn", "Qty +", 17, null);
+            this.decreaseQtyBtn = AddButton("decreaseQtyBtn", "Qty -", 18, null);
+            this.ChangeItemQtyBtn = AddButton("ChangeItemQtyBtn", "Qty / Unit", 19, this.ChangeItemQtyBtn_Click);
+            this.CancelRowBtn = AddButton("CancelRowBtn", "Delete line", 20, null);
+            this.ChangeItemPriceBtn = AddButton("ChangeItemPriceBtn", "Price", 21, null);
+            this.SetSaleBillNumber = AddButton("SetSaleBillNumber", "Sales bill", 22, null);
+            this.ReturnItemBtn = AddButton("ReturnItemBtn", "Replace", 23, null);
+            this.ItemDetBtn = AddButton("ItemDetBtn", "Details", 24, null);
             // 
             // statusStrip1
             // 
@@ -244,13 +244,12 @@ namespace POS
             // 
             // PosBill2
             // 
-            this.ClientSize = new Size(1280, 720);
+            this.ClientSize = new Size(1024, 740);
             this.Controls.AddRange(new Control[] { this.panel4, this.splitter2, this.InfoPanel, this.splitter1, this.TouchPanel, this.panel1, this.panel2, this.statusStrip1 });
             this.KeyPreview = true;
             this.Name = "PosBill2";
             this.RightToLeft = DataAccess.BaseClass.m_RToL ? RightToLeft.Yes : RightToLeft.No;
             this.StartPosition = FormStartPosition.CenterScreen;
-            this.WindowState = FormWindowState.Maximized;
             this.Load += new System.EventHandler(this.Bill_Load);
             this.Shown += new System.EventHandler(this.Bill_Shown);
             this.MouseMove += new MouseEventHandler(this.Bill_MouseMove);
@@ -284,15 +283,15 @@ namespace POS
         }
 
         /// <summary>
-        /// A command button in column col and row row of panel2; click may be null.
+        /// Command button number index of panel2, nine to a row; click may be null.
         /// </summary>
-        private NoSelectButton AddButton(string name, string text, int col, int row, System.EventHandler click)
+        private NoSelectButton AddButton(string name, string text, int index, System.EventHandler click)
         {
             NoSelectButton button = new NoSelectButton();
             button.Name = name;
             button.Text = text;
             button.TabStop = false;
-            button.Location = new Point(4 + col * 97, 4 + row * 53);
+            button.Location = new Point(4 + (index % 9) * 97, 4 + (index / 9) * 53);
             button.Size = new Size(94, 50);
             button.Font = new Font("Tahoma", 9F, FontStyle.Bold);
             if (click != null)

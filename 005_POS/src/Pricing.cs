@@ -10,7 +10,7 @@ namespace POS
     /// the customer on the bill and the list in the bill's m_SelectedPriceType; PosBill2 then
     /// reprices every line. The card price lists need the user's price permission (1004..1009).
     /// </summary>
-    public class Pricing : ControlLibrary.BaseForm
+    public class Pricing : PosDialog
     {
         public ControlLibrary.searhcEdit custSearchEdt;
 
@@ -60,18 +60,10 @@ namespace POS
                 priceRadio[i] = new RadioButton() { Name = "price" + i + "Radio", Text = s_PriceNames[i], Location = new Point(100 + (i % 2) * 130, 50 + (i / 2) * 28), Width = 125 };
                 this.Controls.Add(priceRadio[i]);
             }
-            Button okBtn = new Button() { Name = "okBtn", Text = "OK", Location = new Point(100, 170), Size = new Size(80, 30) };
-            Button cancelBtn = new Button() { Name = "cancelBtn", Text = "Cancel", DialogResult = DialogResult.Cancel, Location = new Point(190, 170), Size = new Size(80, 30) };
-            okBtn.Click += new EventHandler(okBtn_Click);
-            this.Controls.Add(okBtn);
-            this.Controls.Add(cancelBtn);
-            this.CancelButton = cancelBtn;
-            this.ClientSize = new Size(380, 215);
-            this.FormBorderStyle = FormBorderStyle.FixedDialog;
-            this.MaximizeBox = this.MinimizeBox = false;
-            this.StartPosition = FormStartPosition.CenterParent;
-            this.Name = "Pricing";
-            this.Text = "Pricing";
+            AddOkCancel(this, 100, 170, okBtn_Click);
+            // Enter in the customer box searches, so it does not press OK
+            this.AcceptButton = null;
+            SetDialog("Pricing", "Pricing", 380, 215);
             this.ResumeLayout(false);
         }
 

@@ -9,7 +9,7 @@ namespace POS
     /// Asks the quantity of a bill line and, when showUnit is set, its unit among those the
     /// material has. OK leaves the quantity in m_returnedValue and the unit (1..3) in m_NewUnit.
     /// </summary>
-    public class SelectUnit : ControlLibrary.BaseForm
+    public class SelectUnit : PosDialog
     {
         public double m_returnedValue;
         public int m_NewUnit;
@@ -46,19 +46,8 @@ namespace POS
                 unitRadio[i] = new RadioButton() { Name = "unit" + (i + 1) + "Radio", Location = new Point(100, 55 + i * 28), Width = 150 };
                 this.Controls.Add(unitRadio[i]);
             }
-            Button okBtn = new Button() { Name = "okBtn", Text = "OK", Location = new Point(100, 145), Size = new Size(75, 30) };
-            Button cancelBtn = new Button() { Name = "cancelBtn", Text = "Cancel", DialogResult = DialogResult.Cancel, Location = new Point(180, 145), Size = new Size(75, 30) };
-            okBtn.Click += new EventHandler(okBtn_Click);
-            this.Controls.Add(okBtn);
-            this.Controls.Add(cancelBtn);
-            this.AcceptButton = okBtn;
-            this.CancelButton = cancelBtn;
-            this.ClientSize = new Size(270, 190);
-            this.FormBorderStyle = FormBorderStyle.FixedDialog;
-            this.MaximizeBox = this.MinimizeBox = false;
-            this.StartPosition = FormStartPosition.CenterParent;
-            this.Name = "SelectUnit";
-            this.Text = "Quantity and unit";
+            AddOkCancel(this, 80, 145, okBtn_Click);
+            SetDialog("SelectUnit", "Quantity and unit", 270, 190);
             this.ResumeLayout(false);
         }
 

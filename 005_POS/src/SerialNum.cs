@@ -10,7 +10,7 @@ namespace POS
     /// OK keeps the rows that have a serial number in m_SerialNumTable; a serial number written
     /// twice is refused.
     /// </summary>
-    public class SerialNum : ControlLibrary.BaseForm
+    public class SerialNum : PosDialog
     {
         public DataTable m_SerialNumTable;
 
@@ -30,14 +30,10 @@ namespace POS
             this.SuspendLayout();
             snGrid = new DataGridView() { Name = "snGrid", Dock = DockStyle.Fill, AllowUserToAddRows = false, AutoSizeColumnsMode = DataGridViewAutoSizeColumnsMode.Fill };
             Panel buttonsPanel = new Panel() { Dock = DockStyle.Bottom, Height = 44 };
-            Button okBtn = new Button() { Name = "okBtn", Text = "OK", Location = new Point(8, 7), Size = new Size(80, 30) };
-            Button cancelBtn = new Button() { Name = "cancelBtn", Text = "Cancel", DialogResult = DialogResult.Cancel, Location = new Point(96, 7), Size = new Size(80, 30) };
-            okBtn.Click += new EventHandler(okBtn_Click);
-            buttonsPanel.Controls.Add(okBtn);
-            buttonsPanel.Controls.Add(cancelBtn);
+            AddOkCancel(buttonsPanel, 8, 7, okBtn_Click);
             this.Controls.Add(snGrid);
             this.Controls.Add(buttonsPanel);
-            this.CancelButton = cancelBtn;
+            this.AcceptButton = null;
             this.ClientSize = new Size(420, 360);
             this.StartPosition = FormStartPosition.CenterParent;
             this.Name = "SerialNum";

@@ -12,7 +12,7 @@ namespace POS
     /// POS entry type that moves the amount (the whole balance unless changed) from that account
     /// to the main cash account of the POS options.
     /// </summary>
-    public class ZeeroCash : ControlLibrary.BaseForm
+    public class ZeeroCash : PosDialog
     {
         private PosBill2 m_Bill;
         private Label balanceLabel;
@@ -43,18 +43,8 @@ namespace POS
             this.Controls.Add(new Label() { Text = "Notes", Location = new Point(12, 79), Width = 100 });
             notesTextBox = new TextBox() { Name = "notesTextBox", Location = new Point(120, 76), Width = 200 };
             this.Controls.Add(notesTextBox);
-            Button okBtn = new Button() { Name = "okBtn", Text = "OK", Location = new Point(120, 115), Size = new Size(90, 30) };
-            Button cancelBtn = new Button() { Name = "cancelBtn", Text = "Cancel", DialogResult = DialogResult.Cancel, Location = new Point(220, 115), Size = new Size(90, 30) };
-            okBtn.Click += new EventHandler(okBtn_Click);
-            this.Controls.Add(okBtn);
-            this.Controls.Add(cancelBtn);
-            this.CancelButton = cancelBtn;
-            this.ClientSize = new Size(340, 160);
-            this.FormBorderStyle = FormBorderStyle.FixedDialog;
-            this.MaximizeBox = this.MinimizeBox = false;
-            this.StartPosition = FormStartPosition.CenterParent;
-            this.Name = "ZeeroCash";
-            this.Text = "Move the cash to the main cash";
+            AddOkCancel(this, 120, 115, okBtn_Click);
+            SetDialog("ZeeroCash", "Move the cash to the main cash", 340, 160);
             this.ResumeLayout(false);
         }
 

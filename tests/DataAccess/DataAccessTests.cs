@@ -63,7 +63,9 @@ namespace Tests
             user.m_AllRec = false;
             user.m_Flag = 4;
             BaseClass.SetCurrentUserInfo(user);
-            string sql = new Navigator().GetSQLStatementForFirstRec("Material", new Navigator.NavigatorRec(), "", false);
+            string sql;
+            try { sql = new Navigator().GetSQLStatementForFirstRec("Material", new Navigator.NavigatorRec(), "", false); }
+            finally { BaseClass.SetCurrentUserInfo(null); }
             Assert.Equal("SELECT TOP 1 Material.GUID, cast(Number as int) as Number  FROM Material INNER JOIN Security ON Security.GUID = Material.GroupGUID AND 4& Security.BrowseFlag <> 0 ORDER BY Number ASC, Material.GUID ASC", sql);
         }
 

@@ -24,6 +24,7 @@ namespace WindowsInterface
         {
             InitializeComponent();
             serialTextBox.Text = GetDiskSerial();
+            this.ActiveControl = codeTextBox;
         }
 
         /// <summary>
@@ -74,6 +75,7 @@ namespace WindowsInterface
             this.serialTextBox.Location = new Point(145, 12);
             this.serialTextBox.Size = new Size(230, 20);
             this.serialTextBox.ReadOnly = true;
+            this.serialTextBox.TabStop = false;
             this.serialTextBox.Name = "serialTextBox";
             this.codeLabel.Location = new Point(12, 45);
             this.codeLabel.Size = new Size(130, 20);

@@ -1,0 +1,165 @@
+using System;
+using System.Data;
+using System.Drawing;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using ControlLibrary;
+using DataAccess;
+using Xunit;
+
+namespace Tests
+{
+    public class CouponDesignerTests
+    {
+        private class KeyBox : FloatEditBox
+        {
+            public void Press(Keys key) { OnKeyDown(new KeyEventArgs(key)); }
+        }
+
+        private static object Call(object o, string method, params object[] args)
+        {
+            return o.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(o, args);
+        }
+
+        [Fact]
+        public void FloatEditBoxEvaluatesTheTypedFormulaOnEnter()
+        {
+            KeyBox box = new KeyBox();
+            box.Type_Q_P_C = "N";
+            int raised = 0;
+            box.ManualValueChanged += (s, e) => raised++;
+            box.Text = "2*(3+4)";
+            box.Press(Keys.Enter);
+            Assert.Equal(14, box.GetValue());
+            Assert.Equal("14", box.Text);
+            // Type N rounds to 9 places.
+            box.Text = "1/3";
+            box.Press(Keys.Enter);
+            Assert.Equal(Math.Round(1.0 / 3, 9).ToString(), box.Text);
+            // Text that is neither a formula nor a number is cleared, and the change is still raised.
+            box.Text = "abc";
+            box.Press(Keys.Enter);
+            Assert.Equal("", box.Text);
+            Assert.Equal(0, box.GetValue());
+            Assert.Equal(3, raised);
+        }
+
+        [Fact]
+        public void NumberEditBoxTakesOnlyWholeNumbers()
+        {
+            NumberEditBox box = new NumberEditBox();
+            box.Text = "42";
+            Assert.Equal(42, box.GetValue());
+            box.Text = "12.5";
+            Assert.Equal(0, box.GetValue());
+            Assert.Equal("", box.Text);
+        }
+
+        [Fact]
+        public void NewBarcodeGetsAnImageFromTheDesignersDefaultSettings()
+        {
+            using (CouponDesign form = new CouponDesign(new disghnclass()))
+            {
+                CouponDataRow row = new CouponDataRow { W = 150, H = 50 };
+                Call(form, "readBacodePropFromInterface", row);
+                Assert.Equal("10001", row.StrValue);
+                Bitmap img = (Bitmap)Call(form, "GetBarcodeImage", row);
+                Assert.Equal(new Size(150, 50), img.Size);
+                Assert.Contains(Enumerable.Range(0, 150), x => img.GetPixel(x, 10).ToArgb() == Color.Black.ToArgb());
+                // The rotation name is parsed whatever its case; a quarter turn swaps the sides.
+                row.ValueFormat = "rotate90flipnone";
+                Assert.Equal(new Size(50, 150), ((Image)Call(form, "GetBarcodeImage", row)).Size);
+            }
+        }
+
+        [Fact]
+        public void OkOnAReopenedDesignWritesTheLabelsBackIntoIt()
+        {
+            disghnclass des = new disghnclass();
+            CouponDataRow row = new CouponDataRow { Type = 1, X = 10, Y = 20, W = 60, H = 15, StrValue = "Total", FontName = "Tahoma", FontSiza = 8, BackColor = Color.White.ToArgb() };
+            des.Obdesign.AddNode(new CouponObjectData(null, row));
+            using (CouponDesign form = new CouponDesign(des))
+            {
+                Panel area = (Panel)typeof(CouponDesign).GetField("DesAreaPanel", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(form);
+                Label label = (Label)area.Controls[0];
+                Assert.Equal("Total", label.Text);
+                label.Location = new Point(30, 40);
+                label.Text = "Sum";
+                Call(form, "savea_Click", form, EventArgs.Empty);
+            }
+            CouponDataRow saved = des.Obdesign[0].CouD;
+            Assert.Equal(new Point(30, 40), new Point(saved.X, saved.Y));
+            Assert.Equal("Sum", saved.StrValue);
+            // The page size goes back through the whole millimetres shown: 800 px is 203 mm, 799 px.
+            Assert.Equal(799, des.Pagewidth);
+            Assert.Equal(598, des.Pagehieght);
+        }
+
+        [Fact]
+        public void ColumnDialogWritesItsEditsIntoTheCallersRowOnlyOnOk()
+        {
+            CouponDataRow row = new CouponDataRow { W = 80, ValueFormat = "0.00" };
+            using (Col_properties_Click f = new Col_properties_Click(row))
+            {
+                Call(f, "Top_border_Click", f, EventArgs.Empty);
+                Call(f, "button2_Click", f, EventArgs.Empty);
+                Assert.NotEqual(DialogResult.OK, f.DialogResult);
+                Assert.Equal(0, row.BorderTop);
+            }
+            using (Col_properties_Click f = new Col_properties_Click(row))
+            {
+                Call(f, "Top_border_Click", f, EventArgs.Empty);
+                Call(f, "button1_Click", f, EventArgs.Empty);
+                Assert.Equal(DialogResult.OK, f.DialogResult);
+                Assert.Same(row, f.m_DataRow);
+                Assert.Equal(1, row.BorderTop);
+                Assert.Equal(3, row.ValueType);
+            }
+        }
+
+        [Fact]
+        public void PageSetupOfABillStyleRoundTripsThroughADataRow()
+        {
+            DataTable t = new DataTable();
+            foreach (string c in new[] { "TopMargin", "BottomMargin", "LeftMargin", "RightMargin", "PageOriantation", "PaperKind", "CustomPageHeight", "CustomPageWidth", "Continuous" })
+                t.Columns.Add(c, typeof(int));
+            DataRow r = t.NewRow();
+            CouponTools.BillPrintStyle style = new CouponTools.BillPrintStyle();
+            style.m_PageSetup.TopMargin = 10;
+            style.m_PageSetup.Continuous = 1;
+            Assert.True(style.m_PageSetup.SetToDataRow(ref r));
+            CouponTools.PageSetup read = new CouponTools.PageSetup();
+            Assert.True(read.getFromDataRow(r));
+            Assert.Equal(new[] { 10, 25, 9, 1900, 1 }, new[] { read.TopMargin, read.BottomMargin, read.PaperKind, read.CustomPageWidth, read.Continuous });
+        }
+
+        [Fact]
+        public void RowOptionsKeepTheirFontFamilyWhenTheRowHasNoneAndNeedADoubleFontSize()
+        {
+            DataTable t = new DataTable();
+            t.Columns.Add("RowHeight", typeof(int));
+            t.Columns.Add("FontFamily", typeof(string));
+            t.Columns.Add("FontSize", typeof(double));
+            t.Columns.Add("FontStyle", typeof(int));
+            t.Columns.Add("Printer", typeof(string));
+            t.Columns.Add("VirticalLines", typeof(int));
+            t.Columns.Add("HorizintalLines", typeof(int));
+            DataRow r = t.NewRow();
+            new CouponTools.RowOptionsSetup { RowHeight = 12, FontSize = 11, Printer = "P1" }.SetToDataRow(ref r);
+            r["FontFamily"] = DBNull.Value;
+            CouponTools.RowOptionsSetup read = new CouponTools.RowOptionsSetup { FontFamily = "Tahoma" };
+            read.getFromDataRow(r);
+            Assert.Equal("Tahoma", read.FontFamily);
+            Assert.Equal(12, read.RowHeight);
+            Assert.Equal(11.0, read.FontSize);
+            Assert.Equal("P1", read.Printer);
+
+            DataTable ints = t.Clone();
+            ints.Columns["FontSize"].DataType = typeof(int);
+            DataRow ri = ints.NewRow();
+            read.SetToDataRow(ref ri);
+            Assert.Throws<InvalidCastException>(() => read.getFromDataRow(ri));
+        }
+    }
+}
