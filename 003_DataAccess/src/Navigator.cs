@@ -68,7 +68,7 @@ namespace DataAccess
                 {
                     sql += " WHERE Number > ";
                     sql += currentRec.m_Number.ToString();
-                    sql += " OR (Number = " + currentRec.m_Number.ToString() + " AND " + DataTable + ".GUID > '" + currentRec.m_Guid.ToString() + "')";
+                    sql += "OR (Number = " + currentRec.m_Number.ToString() + " AND " + DataTable + ".GUID > '" + currentRec.m_Guid.ToString() + "')";
                 }
                 else
                 {
@@ -181,7 +181,7 @@ namespace DataAccess
                 {
                     sql += " WHERE Number < ";
                     sql += currentRec.m_Number.ToString();
-                    sql += " OR (Number = " + currentRec.m_Number.ToString() + " AND " + DataTable + ".GUID < '" + currentRec.m_Guid.ToString() + "')";
+                    sql += "OR (Number = " + currentRec.m_Number.ToString() + " AND " + DataTable + ".GUID < '" + currentRec.m_Guid.ToString() + "')";
                 }
                 else
                 {

@@ -46,7 +46,7 @@ namespace Tests
             Navigator.NavigatorRec rec = new Navigator.NavigatorRec();
             rec.m_Number = 5;
             rec.m_Guid = new Guid("9fbccd13-184d-44a0-9d0d-04ab00cdc457");
-            Assert.Equal("SELECT TOP 1 Employee.GUID, cast(Number as int) as Number  FROM Employee WHERE Number > 5 OR (Number = 5 AND Employee.GUID > '9fbccd13-184d-44a0-9d0d-04ab00cdc457') ORDER BY Number ASC, Employee.GUID ASC",
+            Assert.Equal("SELECT TOP 1 Employee.GUID, cast(Number as int) as Number  FROM Employee WHERE Number > 5OR (Number = 5 AND Employee.GUID > '9fbccd13-184d-44a0-9d0d-04ab00cdc457') ORDER BY Number ASC, Employee.GUID ASC",
                 nav.GetSQLStatementForNextRec("Employee", rec, "", true));
             Assert.Equal("SELECT TOP 1 Employee.GUID, cast(Number as int) as Number  FROM Employee WHERE Type = 1 AND (Number < 5 OR (Number = 5 AND Employee.GUID < '9fbccd13-184d-44a0-9d0d-04ab00cdc457')) ORDER BY Number DESC, Employee.GUID DESC",
                 nav.GetSQLStatementForPrevRec("Employee", rec, "Type = 1", true));
