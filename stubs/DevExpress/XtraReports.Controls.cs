@@ -53,21 +53,22 @@ namespace DevExpress.XtraReports.UI
         }
     }
 
-    public class XRControlCollection : Collection<XRControl>
+    /// <summary>The elements held by a control, a row's cells or a table's rows: each takes the owner as its Parent.</summary>
+    public class XRControlCollection<T> : Collection<T> where T : XRControl
     {
         private readonly XRControl m_Owner;
         public XRControlCollection(XRControl owner)
         {
             m_Owner = owner;
         }
-        protected override void InsertItem(int index, XRControl item)
+        protected override void InsertItem(int index, T item)
         {
             item.Parent = m_Owner;
             base.InsertItem(index, item);
         }
-        public void AddRange(XRControl[] controls)
+        public void AddRange(T[] controls)
         {
-            foreach (XRControl c in controls)
+            foreach (T c in controls)
                 Add(c);
         }
     }
@@ -77,7 +78,7 @@ namespace DevExpress.XtraReports.UI
     {
         public XRControl()
         {
-            Controls = new XRControlCollection(this);
+            Controls = new XRControlCollection<XRControl>(this);
             DataBindings = new XRBindingCollection();
             ParentStyleUsing = new StyleUsage();
             Size = new Size(100, 25);
@@ -108,7 +109,7 @@ namespace DevExpress.XtraReports.UI
         public XRDockStyle Dock { get; set; }
         public bool CanGrow { get; set; }
         public StyleUsage ParentStyleUsing { get; private set; }
-        public XRControlCollection Controls { get; private set; }
+        public XRControlCollection<XRControl> Controls { get; private set; }
         public XRBindingCollection DataBindings { get; private set; }
 
         /// <summary>Raised before the control is laid out for each record or band it prints in.</summary>
@@ -219,47 +220,14 @@ namespace DevExpress.XtraReports.UI
     {
     }
 
-    public class XRTableCellCollection : Collection<XRTableCell>
-    {
-        private readonly XRControl m_Owner;
-        public XRTableCellCollection(XRControl owner)
-        {
-            m_Owner = owner;
-        }
-        protected override void InsertItem(int index, XRTableCell item)
-        {
-            item.Parent = m_Owner;
-            base.InsertItem(index, item);
-        }
-    }
-
     /// <summary>A row of a table: its cells are laid side by side, each as wide as its Width.</summary>
     public class XRTableRow : XRControl
     {
         public XRTableRow()
         {
-            Cells = new XRTableCellCollection(this);
+            Cells = new XRControlCollection<XRTableCell>(this);
         }
-        public XRTableCellCollection Cells { get; private set; }
-    }
-
-    public class XRTableRowCollection : Collection<XRTableRow>
-    {
-        private readonly XRControl m_Owner;
-        public XRTableRowCollection(XRControl owner)
-        {
-            m_Owner = owner;
-        }
-        protected override void InsertItem(int index, XRTableRow item)
-        {
-            item.Parent = m_Owner;
-            base.InsertItem(index, item);
-        }
-        public void AddRange(XRTableRow[] rows)
-        {
-            foreach (XRTableRow r in rows)
-                Add(r);
-        }
+        public XRControlCollection<XRTableCell> Cells { get; private set; }
     }
 
     /// <summary>A table: its rows are stacked, sharing the table's height.</summary>
@@ -267,9 +235,9 @@ namespace DevExpress.XtraReports.UI
     {
         public XRTable()
         {
-            Rows = new XRTableRowCollection(this);
+            Rows = new XRControlCollection<XRTableRow>(this);
         }
-        public XRTableRowCollection Rows { get; private set; }
+        public XRControlCollection<XRTableRow> Rows { get; private set; }
         public void BeginInit()
         {
         }
