@@ -161,7 +161,7 @@ namespace AccDataAccess
             cmd.Parameters.Add(new SqlParameter("@Options", drCurr["Options"]));
             cmd.Parameters.AddWithValue("@PriceTypeGUID", drCurr.IsNull("PriceTypeGUID") ? Guid.Empty : drCurr["PriceTypeGUID"]);
 
-            SqlTransaction trans = conn.BeginTransaction(IsolationLevel.ReadCommitted, DbConst.Trans.UpdateInsertDepartment);
+            SqlTransaction trans = conn.BeginTransaction(IsolationLevel.ReadCommitted, AccDbConst.Trans.UpdateInsertCustomer);
             cmd.Transaction = trans;
 
             try
