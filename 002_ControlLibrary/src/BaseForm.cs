@@ -42,6 +42,17 @@ namespace ControlLibrary
             }
         }
 
+        /// <summary>
+        /// The windows this one owns, such as a message box it showed, let go of it when it
+        /// closes, so that finalizing them later doesn't lay out this closed window.
+        /// </summary>
+        protected override void OnFormClosed(FormClosedEventArgs e)
+        {
+            foreach (Form owned in OwnedForms)
+                owned.Owner = null;
+            base.OnFormClosed(e);
+        }
+
         public virtual void settopicId()
         {
             this.TopicId = "1";
@@ -54,8 +65,10 @@ namespace ControlLibrary
                 {
                     components.Dispose();
                 }
+                // A window that is finalized leaves its owner and the other windows alone: they
+                // belong to the UI thread, not to the finalizer's.
+                base.Dispose(disposing);
             }
-            base.Dispose(disposing);
         }
 
 

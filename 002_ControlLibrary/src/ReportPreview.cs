@@ -123,8 +123,13 @@ namespace ControlLibrary
             }
             else
             {
+                // Adding the table to a DataSet gives it a new default view, so the report's
+                // filter and sort are carried over to it.
+                DataView view = this.table.DefaultView;
                 m_DataSet.Tables.Add(this.table);
                 m_DataSet.Tables.Add(this.footerTable);
+                this.table.DefaultView.RowFilter = view.RowFilter;
+                this.table.DefaultView.Sort = view.Sort;
             }
             this.ExtraInitializeComponent();
         }

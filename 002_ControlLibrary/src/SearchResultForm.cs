@@ -156,6 +156,9 @@ namespace ControlLibrary
 		{
 			this.Font = new System.Drawing.Font("Tahoma", 9F); 
 			InitializeComponent();
+			// The columns are made as for a search of the given table that shows no further fields.
+			m_SearchEngine = new SearchEngine(dt.TableName, "", "", "");
+			InitializeTable();
 
 			m_gridView.Rows.Clear();
 			foreach(DataRow dr in dt.Rows)

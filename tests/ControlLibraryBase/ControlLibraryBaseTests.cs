@@ -43,6 +43,11 @@ namespace Tests
             }
         }
 
+        class Dialog : BaseForm
+        {
+            public void Finalized() { Dispose(false); }
+        }
+
         static DataTable Terms()
         {
             DataTable t = new DataTable();
@@ -50,6 +55,27 @@ namespace Tests
             t.Columns.Add("NewTerm");
             t.Rows.Add("Customer", "Client");
             return t;
+        }
+
+        [Fact]
+        public void FinalizingAWindowLeavesTheOtherWindowsAlone()
+        {
+            using (Form owner = new Form())
+            using (Dialog dialog = new Dialog())
+            {
+                dialog.Owner = owner;
+                dialog.Finalized();
+                Assert.Same(owner, dialog.Owner);
+                Assert.Contains(dialog, owner.OwnedForms);
+            }
+            // A closed dialog's message box no longer points at it, so finalizing the box leaves it alone.
+            using (Dialog closed = new Dialog())
+            using (Form box = new Form())
+            {
+                closed.Shown += (s, e) => { box.Owner = closed; closed.Close(); };
+                closed.ShowDialog();
+                Assert.Null(box.Owner);
+            }
         }
 
         [Fact]

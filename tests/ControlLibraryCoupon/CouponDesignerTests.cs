@@ -74,6 +74,25 @@ namespace Tests
         }
 
         [Fact]
+        public void DroppingEanAddsABarcodeElement()
+        {
+            using (CouponDesign form = new CouponDesign(new disghnclass()))
+            {
+                ListBox items = (ListBox)typeof(CouponDesign).GetField("listBox3", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(form);
+                int ean = items.Items.Cast<CouponDesign.FieldItem>().ToList().FindIndex(i => i.m_FieldName == "EAN");
+                // The drop handler knows the EAN element by its caption.
+                Assert.Equal("EAN Barcode", items.Items[ean].ToString());
+                items.SetSelected(ean, true);
+                typeof(CouponDesign).GetField("drug3", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(form, true);
+                Call(form, "panel4_DragDrop", form, null);
+                CouponObjectData added = (CouponObjectData)((System.Collections.ArrayList)typeof(CouponDesign).GetField("Pic_al", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(form))[0];
+                Assert.Equal(8, added.CouD.Type);
+                Bitmap img = (Bitmap)((PictureBox)added.Obj).Image;
+                Assert.Contains(Enumerable.Range(0, img.Width), x => img.GetPixel(x, img.Height / 2).ToArgb() == Color.Black.ToArgb());
+            }
+        }
+
+        [Fact]
         public void OkOnAReopenedDesignWritesTheLabelsBackIntoIt()
         {
             disghnclass des = new disghnclass();

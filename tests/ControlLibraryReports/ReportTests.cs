@@ -5,6 +5,7 @@ using System.Drawing.Printing;
 using System.Globalization;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Text;
 using System.Threading;
 using System.Windows.Forms;
@@ -30,15 +31,20 @@ namespace Tests
             return t;
         }
 
-        static DataSet Data()
+        static DataTable Footer()
         {
-            DataSet ds = new DataSet();
-            ds.Tables.Add(Detail());
             DataTable f = new DataTable();
             f.Columns.Add("Name", typeof(string));
             f.Columns.Add("Salary", typeof(double));
             f.Columns.Add("Hours", typeof(string));
-            ds.Tables.Add(f);
+            return f;
+        }
+
+        static DataSet Data()
+        {
+            DataSet ds = new DataSet();
+            ds.Tables.Add(Detail());
+            ds.Tables.Add(Footer());
             return ds;
         }
 
@@ -98,6 +104,18 @@ namespace Tests
             Assert.Equal("3\tLina\t2.25\t00:15", lines[3]);
             // The totals row: doubles with two decimals, hour strings added up as hours.
             Assert.EndsWith("\t17.50\t04:30", lines[4]);
+        }
+
+        [Fact]
+        public void PreviewOfAResultTableShowsTheRowsOfItsFilterAndSort()
+        {
+            DataTable t = Detail();
+            t.DefaultView.RowFilter = "Salary > 3";
+            t.DefaultView.Sort = "Salary DESC";
+            string[] lines = Csv(new ReportPreview(new BaseReport2(), t, Footer(), Template(), new ArrayList(), true, true, true, true, true));
+            Assert.Equal(new[] { "1\tSami\t10.25\t01:30", "2\tOmar\t5\t02:45" }, lines.Skip(1).Take(2).ToArray());
+            Assert.Equal(4, lines.Length);
+            Assert.EndsWith("\t15.25\t04:15", lines[3]);
         }
 
         [Fact]
@@ -239,6 +257,27 @@ namespace Tests
             Assert.Equal("SELECT [GUID], [Code], [Name], [LatinName], [PR6U1] FROM [vwNVMaterial] WHERE "
                 + "CAST([Code] AS NVARCHAR(4000)) LIKE @SearchText OR CAST([Name] AS NVARCHAR(4000)) LIKE @SearchText"
                 + " OR CAST([PR6U1] AS NVARCHAR(4000)) LIKE @SearchText ORDER BY Name", se.GetSelectCommand(false));
+        }
+
+        [Fact]
+        public void SearchResultsOfAGivenTableListItsRows()
+        {
+            DataTable t = new DataTable("Store");
+            t.Columns.Add("GUID", typeof(Guid));
+            t.Columns.Add("Code");
+            t.Columns.Add("Name");
+            t.Columns.Add("LatinName");
+            Guid g = Guid.NewGuid();
+            t.Rows.Add(g, "S1", "مخزن", "Main");
+            t.Rows.Add(Guid.NewGuid(), "S2", "فرع", "");
+            using (SearchResultForm form = new SearchResultForm(t))
+            {
+                DataGridView grid = (DataGridView)typeof(SearchResultForm).GetField("m_gridView", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(form);
+                Assert.Equal(2, grid.Rows.Count);
+                // Latin names are shown left to right unless they are blank.
+                Assert.Equal(new object[] { "Main", g, "S1" }, new[] { grid["Name", 0].Value, grid["GUID", 0].Value, grid["Code", 0].Value });
+                Assert.Equal("فرع", grid["Name", 1].Value);
+            }
         }
 
         [Fact]
