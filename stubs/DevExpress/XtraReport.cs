@@ -2,8 +2,9 @@
 // had here. It does the part this program needs, in a plain way: it lays the bands out page by page over the
 // rows of the data source (report header, page header, groups with header and footer, detail, report
 // footer, page footer), fills data bindings, raises BeforePrint and the custom summary events, and exports
-// the pages it laid out as text, CSV, HTML or one image. It writes no PDF, XLSX or XLS: those exports throw
-// NotSupportedException. Sizes are report units (hundredths of an inch), drawn one unit to one pixel.
+// the pages it laid out as text, CSV, HTML or one image; as PDF through PDFsharp 6.2.4, one drawn picture a
+// page; and as XLSX or XLS through NPOI 2.7.2, the lines and fields of the CSV export as rows and cells.
+// Sizes are report units (hundredths of an inch), drawn one unit to one pixel.
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -15,6 +16,11 @@ using System.IO;
 using System.Linq;
 using System.Text;
 using DevExpress.XtraPrinting;
+using NPOI.HSSF.UserModel;
+using NPOI.SS.UserModel;
+using NPOI.XSSF.UserModel;
+using PdfSharp.Drawing;
+using PdfSharp.Pdf;
 
 namespace DevExpress.XtraReports.UI
 {
@@ -583,19 +589,58 @@ namespace DevExpress.XtraReports.UI
             }
         }
 
+        /// <summary>Draws each page into a picture and puts it on a PDF page of the report's page size.</summary>
         public void ExportToPdf(string path)
         {
-            throw new NotSupportedException("The report stand-in writes no PDF; export as HTML, CSV, text or image.");
+            using (PdfDocument pdf = new PdfDocument())
+            {
+                foreach (RenderPage page in CreateDocument())
+                {
+                    using (Bitmap bmp = new Bitmap(Math.Max(1, PageWidth), Math.Max(1, PageHeight)))
+                    using (Graphics g = Graphics.FromImage(bmp))
+                    using (MemoryStream png = new MemoryStream())
+                    {
+                        g.Clear(Color.White);
+                        foreach (RenderItem item in page.Items)
+                            Draw(g, item, Margins.Left, Margins.Top);
+                        bmp.Save(png, ImageFormat.Png);
+                        png.Position = 0;
+                        PdfPage pdfPage = pdf.AddPage();
+                        pdfPage.Width = XUnit.FromPoint(PageWidth * 72.0 / 100);
+                        pdfPage.Height = XUnit.FromPoint(PageHeight * 72.0 / 100);
+                        using (XImage image = XImage.FromStream(png))
+                        using (XGraphics gfx = XGraphics.FromPdfPage(pdfPage))
+                            gfx.DrawImage(image, 0, 0, pdfPage.Width.Point, pdfPage.Height.Point);
+                    }
+                }
+                pdf.Save(path);
+            }
         }
 
+        /// <summary>Writes the fields line by line into the rows of one XLSX sheet, a text cell a field.</summary>
         public void ExportToXlsx(string path)
         {
-            throw new NotSupportedException("The report stand-in writes no XLSX; export as CSV, HTML, text or image.");
+            ExportToWorkbook(new XSSFWorkbook(), path);
         }
 
+        /// <summary>Writes the fields line by line into the rows of one XLS sheet, a text cell a field.</summary>
         public void ExportToXls(string path)
         {
-            throw new NotSupportedException("The report stand-in writes no XLS; export as CSV, HTML, text or image.");
+            ExportToWorkbook(new HSSFWorkbook(), path);
+        }
+
+        private void ExportToWorkbook(IWorkbook book, string path)
+        {
+            ISheet sheet = book.CreateSheet();
+            List<List<string>> lines = Lines();
+            for (int r = 0; r < lines.Count; r++)
+            {
+                IRow row = sheet.CreateRow(r);
+                for (int c = 0; c < lines[r].Count; c++)
+                    row.CreateCell(c).SetCellValue(lines[r][c]);
+            }
+            using (FileStream file = new FileStream(path, FileMode.Create, FileAccess.Write))
+                book.Write(file);
         }
 
         #endregion
