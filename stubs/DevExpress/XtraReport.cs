@@ -547,10 +547,16 @@ namespace DevExpress.XtraReports.UI
             {
                 g.Clear(Color.White);
                 for (int p = 0; p < pages.Count; p++)
-                    foreach (RenderItem item in pages[p].Items)
-                        Draw(g, item, Margins.Left, p * PageHeight + Margins.Top);
+                    DrawPage(g, pages[p], p * PageHeight);
                 bmp.Save(path, format);
             }
+        }
+
+        /// <summary>Draws one page's items inside its margins, the page's top edge at top.</summary>
+        private void DrawPage(Graphics g, RenderPage page, float top)
+        {
+            foreach (RenderItem item in page.Items)
+                Draw(g, item, Margins.Left, top + Margins.Top);
         }
 
         private static void Draw(Graphics g, RenderItem item, float dx, float dy)
@@ -601,8 +607,7 @@ namespace DevExpress.XtraReports.UI
                     using (MemoryStream png = new MemoryStream())
                     {
                         g.Clear(Color.White);
-                        foreach (RenderItem item in page.Items)
-                            Draw(g, item, Margins.Left, Margins.Top);
+                        DrawPage(g, page, 0);
                         bmp.Save(png, ImageFormat.Png);
                         png.Position = 0;
                         PdfPage pdfPage = pdf.AddPage();
