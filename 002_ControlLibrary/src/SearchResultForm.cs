@@ -164,10 +164,13 @@ namespace ControlLibrary
 			foreach(DataRow dr in dt.Rows)
 			{
 				// LatinName is shown unless the layout is right-to-left or LatinName is blank.
+				int ind;
 				if(this.RightToLeft == RightToLeft.Yes || dr["LatinName"].ToString().Trim() == "")
-					m_gridView.Rows.Add(new object[] {dr["Name"], dr["GUID"], dr["Code"]});
+					ind = m_gridView.Rows.Add(new object[] {dr["Name"], dr["GUID"], dr["Code"]});
 				else
-					m_gridView.Rows.Add(new object[] {dr["LatinName"], dr["GUID"], dr["Code"]});
+					ind = m_gridView.Rows.Add(new object[] {dr["LatinName"], dr["GUID"], dr["Code"]});
+				// The source row is kept in Tag so OnOk can return it with the result.
+				m_gridView.Rows[ind].Tag = dr;
 			}
 			setababiclatinCaptions();
 

@@ -269,14 +269,37 @@ namespace Tests
             t.Columns.Add("LatinName");
             Guid g = Guid.NewGuid();
             t.Rows.Add(g, "S1", "مخزن", "Main");
-            t.Rows.Add(Guid.NewGuid(), "S2", "فرع", "");
+            Guid g2 = Guid.NewGuid();
+            DataRow picked = t.Rows.Add(g2, "S2", "فرع", "");
+            t.Rows.Add(Guid.NewGuid(), "S3", "ثالث", "Third");
             using (SearchResultForm form = new SearchResultForm(t))
             {
                 DataGridView grid = (DataGridView)typeof(SearchResultForm).GetField("m_gridView", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(form);
-                Assert.Equal(2, grid.Rows.Count);
+                Assert.Equal(3, grid.Rows.Count);
                 // Latin names are shown left to right unless they are blank.
                 Assert.Equal(new object[] { "Main", g, "S1" }, new[] { grid["Name", 0].Value, grid["GUID", 0].Value, grid["Code", 0].Value });
                 Assert.Equal("فرع", grid["Name", 1].Value);
+
+                // The form's Shown and FormClosed read and save column sizes on SQL Server; without
+                // one Show throws from Shown, and FormClosed's error reaches ThreadException.
+                bool closed = false;
+                form.FormClosing += (s, e) => closed = !e.Cancel;
+                ThreadExceptionEventHandler ignore = (s, e) => { };
+                Application.ThreadException += ignore;
+                try
+                {
+                    Assert.ThrowsAny<Exception>(() => form.Show());
+                    grid.ClearSelection();
+                    grid.Rows[1].Selected = true;
+                    ((Button)typeof(SearchResultForm).GetField("OkBtn", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(form)).PerformClick();
+                }
+                finally
+                {
+                    Application.ThreadException -= ignore;
+                }
+                Assert.True(closed);
+                SearchEngine.SearchResult result = Assert.Single(form.m_SearchResult.Cast<SearchEngine.SearchResult>());
+                Assert.Equal(new object[] { g2, "S2", "فرع", picked }, new object[] { result.m_Guid, result.m_Code, result.m_Name, result.m_DataRow });
             }
         }
 
