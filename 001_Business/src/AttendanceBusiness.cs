@@ -182,8 +182,8 @@ namespace Business
                        ds.Tables.Add(_card.Tables[0].Copy());
                    }
                 }
-                // One detail Guid is generated and used as the Guid of every sector row written
-                // below, so these rows do not have distinct Guids.
+                // One detail Guid is generated to fetch the detail and separator table schemas;
+                // each sector row written below gets its own new Guid.
                 Guid detailGuid = Guid.NewGuid();
                 using (DataAccess.AttendanceData.AttendanceSysDetailData detail = new DataAccess.AttendanceData.AttendanceSysDetailData())
                 {
@@ -198,6 +198,7 @@ namespace Business
                 main["Guid"] = g;
                 main["PartInHour"] = this.PartInHour;
                 main["StartDay"] = this.startDay;
+                main["DayCount"] = this.dayCount;
                 ds.Tables[0].Rows.Add(main);
                 int num = 0;
                 foreach (ActiveState state in states)
@@ -207,7 +208,7 @@ namespace Business
                     foreach(AttendanceBusiness.Sector se in state.sectors)
                     {
                         DataRow daily = ds.Tables[1].NewRow();
-                        daily["Guid"] = detailGuid;
+                        daily["Guid"] = Guid.NewGuid();
                         daily["ParentGuid"] = g;
                         // Number runs from 1 across all states together, in the order states and
                         // their sectors appear in the collections.
@@ -237,7 +238,7 @@ namespace Business
                 {
 
                     DataRow daily = ds.Tables[2].NewRow();
-                    // Unlike sector rows, each separator row gets its own new Guid.
+                    // Like sector rows, each separator row gets its own new Guid.
                     daily["Guid"] = Guid.NewGuid();
                     daily["ParentGuid"] = g;
                     daily["Number"] = ++num;
