@@ -267,7 +267,7 @@ namespace ControlLibrary
 					attSysCell = ((row + (DayOfY - 1)) % Row) + 1;
 				// This maps the sheet row to its template day, then to the same position within
 				// that day's row of template cells.
-				int index = (attSysCell - 1) * rowCellsCount + cellPosition;
+				int index = (attSysCell - 1) * col * part + cellPosition * part / PartCount;
 				int iii = p - ShiftStartIndex;
 				// The shift by ShiftStartIndex can give negative sheet positions near the period
 				// start. Those are skipped.
@@ -340,6 +340,11 @@ namespace ControlLibrary
 				{
 					Guid empGUID = (Guid)r["EmployeeGUID"];
 					long Actual_Work_State = DataAccess.TimeState.GetFlag(i);
+					if (i > 0)
+					{
+						this.StartDate = m_OrginalStartDate;
+						this.EndDate = m_OrginalEndDate;
+					}
 					bool ret = LoadActualAttendanceFromMonthCardOfEmployee(empGUID, Actual_Work_State);
 					if (ret == false)
 						return ret;
@@ -799,7 +804,7 @@ namespace ControlLibrary
 						else
 						{
 							i++;
-							if (i >= rt.Rows.Count)
+							if (i >= rt.Rows.Count && !in2)
 							{
 								Finish = true;
 							}
@@ -950,7 +955,7 @@ namespace ControlLibrary
 				DateTime nextDay = DeviceDayDate.AddDays(1);
 				// The DataTable filter uses #MM/dd/yyyy# date literals. Both ends are inclusive,
 				// so a reading exactly at the next day's start can match two rows.
-				string whereStatement = "datetime >= #" + DeviceDayDate.ToString("MM/dd/yyyy HH:mm") + "#" + " AND datetime <= #" + nextDay.ToString("MM/dd/yyyy HH:mm") + "#";
+				string whereStatement = "datetime >= #" + DeviceDayDate.ToString("MM/dd/yyyy HH:mm", System.Globalization.CultureInfo.InvariantCulture) + "#" + " AND datetime <= #" + nextDay.ToString("MM/dd/yyyy HH:mm", System.Globalization.CultureInfo.InvariantCulture) + "#";
 				string sortExpression = "datetime";
 				int rgIn1From = (rd.m_RangeIn1From.HasValue) ? rd.m_RangeIn1From.Value.Hour * 60 + rd.m_RangeIn1From.Value.Minute : 0;
 				int rgIn1To = (rd.m_RangeIn1To.HasValue) ? rd.m_RangeIn1To.Value.Hour * 60 + rd.m_RangeIn1To.Value.Minute : 0;
@@ -1495,7 +1500,7 @@ namespace ControlLibrary
 				if (eDate > EndDate)
 					eDate = new DateTime(EndDate.Year, EndDate.Month, EndDate.Day);
 
-				for (DateTime newDate = sDate; newDate < eDate; newDate = newDate.AddDays(1))
+				for (DateTime newDate = sDate; newDate.Date <= eDate.Date; newDate = newDate.AddDays(1))
 				{
 					// Calculate start and end times by index of cells
 					if ((bool)timeR["InSpecificDays"])
@@ -1638,7 +1643,7 @@ namespace ControlLibrary
 				if (eDate > EndDate)
 					eDate = new DateTime(EndDate.Year, EndDate.Month, EndDate.Day);
 
-				for (DateTime newDate = sDate; newDate < eDate; newDate = newDate.AddDays(1))
+				for (DateTime newDate = sDate; newDate.Date <= eDate.Date; newDate = newDate.AddDays(1))
 				{
 					// Calculate start and end times by index of cells
 					if ((bool)timeR["InSpecificDays"])
@@ -1809,7 +1814,7 @@ namespace ControlLibrary
 				int rowCellsCount = Col * PartCount;
 				int inRow = inInt / rowCellsCount;
 				int outRow = outInt / rowCellsCount;
-				for (int i = inRow; i < outRow; i++)
+				for (int i = inRow; i <= outRow && i < this.data.m_Row.Length; i++)
 				{
 					if (this.data.m_Row[i].m_Notes != "")
 						this.data.m_Row[i].m_Notes += " / ";
@@ -2965,10 +2970,10 @@ namespace ControlLibrary
 													}
 												}
 											}
-											// cellInRow reaches rowCountCells one cell after the
-											// day boundary, so this check fires one cell later
-											// than colCount2 does.
-											if (cellInRow == rowCountCells || i == colCount - 1)
+											// cellInRow reaches rowCountCells - 1 on the last cell
+											// of each day, so this check fires on the same cell
+											// as colCount2 does.
+											if (cellInRow == rowCountCells - 1 || i == colCount - 1)
 											{
 												#region first
 												if (firstOT && firstEnd == -1)
@@ -3066,7 +3071,7 @@ namespace ControlLibrary
 													}
 												}
 												#endregion
-												cellInRow = 0;
+												cellInRow = -1;
 												firstOT = false;
 												secondOT = false;
 												firstStart = -1;
@@ -3120,6 +3125,8 @@ namespace ControlLibrary
 													{
 														if (p2.GUID == param.m_CondParam)
 														{
+															if (p2.RowResult_Value == null || p2.RowResult_Value.Length <= p)
+																break;
 															if (p2.RowResult_Value[p] == 0)
 															{
 																for (int ii = 0; ii < rowInt; ii++)
@@ -3225,7 +3232,7 @@ namespace ControlLibrary
 													}
 												}
 											}
-											if (colCount3 == rowCountCells || i == colCount - 1)
+											if (colCount3 == rowCountCells - 1 || i == colCount - 1)
 											{
 												#region first
 												if (firstOT && firstEnd == -1)
@@ -3285,6 +3292,8 @@ namespace ControlLibrary
 														{
 															if (p2.GUID == param.m_CondParam)
 															{
+																if (p2.RowResult_Value == null || p2.RowResult_Value.Length <= dayIndex)
+																	break;
 																// If the condition parameter is zero for this day,
 																// all result cells collected so far are cleared,
 																// including earlier days.
@@ -3354,7 +3363,7 @@ namespace ControlLibrary
 													param.Result_Value = rowCount3;
 												}
 												#endregion
-												colCount3 = 0;
+												colCount3 = -1;
 												dayIndex++;
 												firstOT = false;
 												secondOT = false;
