@@ -120,7 +120,7 @@ namespace ControlLibrary
                     command1.CommandText = "Select case latinName when '' then ArabicName else LatinName End from FieldNames where FieldName=@name";
                 }
                 command1.Parameters.AddWithValue("@name", name);
-                tmp = (string)command1.ExecuteScalar();
+                tmp = command1.ExecuteScalar() as string;
                 // When there is no matching row or the caption is empty, the resource string for
                 // the same name is used.
                 if ((tmp == "") || (tmp == null))
@@ -146,7 +146,7 @@ namespace ControlLibrary
                 // ODBC binds the "?" placeholder by position, so the parameter name is not used to
                 // match it.
                 command1.Parameters.AddWithValue("@name", name);
-                tmp = (string)command1.ExecuteScalar();
+                tmp = command1.ExecuteScalar() as string;
                 if ((tmp == "") || (tmp == null))
                 {
                     return ResourceTools.GetString(name);
@@ -160,6 +160,12 @@ namespace ControlLibrary
 
         public static string GetparamName(string guid)
         {
+            if (BaseClass.m_DataType == BaseClass.DataBaseType.Oracle)
+            {
+                AttendanceParamData.AttendanceParamNode node = AttendanceParamData.GetAttendanceParamNode(new Guid(guid));
+                string name = (BaseClass.m_RToL || string.IsNullOrEmpty(node.latinNameNode)) ? node.nameNode : node.latinNameNode;
+                return string.IsNullOrEmpty(name) ? "Param" : name;
+            }
             SqlCommand command1 = new SqlCommand("", (SqlConnection)BaseClass.GetConnection());
             if (BaseClass.m_RToL == true)
             {
