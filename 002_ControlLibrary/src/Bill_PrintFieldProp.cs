@@ -55,6 +55,7 @@ namespace ControlLibrary
 			// Required for Windows Form Designer support
 			//
 			InitializeComponent();
+			fillTextAComboBox();
 		}
 
 		/// <summary>
