@@ -39,8 +39,8 @@ namespace ControlLibrary
 
                 // Index 0 is the anchor and is never moved. Each later item is placed against the
                 // one before it, so list order decides the left-to-right order. With fewer than
-                // two items nothing moves, and selectedlast keeps whatever value it held before
-                // this click.
+                // two items nothing moves, and selectedlast stays on the anchor.
+                selectedlast = selectedfirst;
                 for (int i = 1; i < this.selectedlable.Count; i++)
                 {
                     // The four type checks run in this order, and each move ends in continue or is
