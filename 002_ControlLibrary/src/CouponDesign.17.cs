@@ -35,8 +35,9 @@ namespace ControlLibrary
                 // here would throw again out of the handler.
                 try
                 {
-                    // This compares references, so only the element at index 0 is skipped.
-                    if (selectedlable[j] != selectedlable[0])
+                    // This compares references, so only the element at index 0 is skipped, unless a
+                    // picture is the anchor.
+                    if (selectedlable[j] != selectedlable[0] || selectedfirst is System.Windows.Forms.PictureBox)
                     {
                         // The old frame is painted over in the panel's back colour before the
                         // move, because the frame is drawn one pixel outside the control and would
@@ -51,7 +52,7 @@ namespace ControlLibrary
                 }
                 catch
                 {
-                    if (selectedlable[j] != selectedlable[0])
+                    if (selectedlable[j] != selectedlable[0] || selectedfirst is System.Windows.Forms.PictureBox)
                     {
                         ob.DrawRectangle(new Pen(DesAreaPanel.BackColor), ((System.Windows.Forms.DataGridView)selectedlable[j]).Location.X - 1, ((System.Windows.Forms.DataGridView)selectedlable[j]).Location.Y - 1, ((System.Windows.Forms.DataGridView)selectedlable[j]).Width + 1, ((System.Windows.Forms.DataGridView)selectedlable[j]).Height + 1);
                         ((System.Windows.Forms.DataGridView)selectedlable[j]).Location = new Point(((System.Windows.Forms.DataGridView)selectedlable[j]).Location.X, ((System.Windows.Forms.DataGridView)selectedlable[j]).Location.Y + i);
@@ -62,7 +63,7 @@ namespace ControlLibrary
             }
             // The offset carries on from the label loop, so pictures always land below the moved
             // labels' steps rather than restarting at 10.
-            for (int k = 0; k < selectedpic.Count; k++)
+            for (int k = (selectedfirst is System.Windows.Forms.PictureBox) ? 1 : 0; k < selectedpic.Count; k++)
             {
                 ob.DrawRectangle(new Pen(DesAreaPanel.BackColor), ((System.Windows.Forms.PictureBox)selectedpic[k]).Location.X - 1, ((System.Windows.Forms.PictureBox)selectedpic[k]).Location.Y - 1, ((System.Windows.Forms.PictureBox)selectedpic[k]).Width + 1, ((System.Windows.Forms.PictureBox)selectedpic[k]).Height + 1);
                 ((System.Windows.Forms.PictureBox)selectedpic[k]).Location = new Point(((System.Windows.Forms.PictureBox)selectedpic[k]).Location.X, ((System.Windows.Forms.PictureBox)selectedpic[k]).Location.Y + i);
@@ -96,7 +97,7 @@ namespace ControlLibrary
                 try
                 {
                     // The anchor at index 0 is skipped here as in the increase command.
-                    if (selectedlable[j] != selectedlable[0])
+                    if (selectedlable[j] != selectedlable[0] || selectedfirst is System.Windows.Forms.PictureBox)
                     {
                         ob.DrawRectangle(new Pen(DesAreaPanel.BackColor), ((System.Windows.Forms.Label)selectedlable[j]).Location.X - 1, ((System.Windows.Forms.Label)selectedlable[j]).Location.Y - 1, ((System.Windows.Forms.Label)selectedlable[j]).Width + 1, ((System.Windows.Forms.Label)selectedlable[j]).Height + 1);
                         ((System.Windows.Forms.Label)selectedlable[j]).Location = new Point(((System.Windows.Forms.Label)selectedlable[j]).Location.X, ((System.Windows.Forms.Label)selectedlable[j]).Location.Y - i);
@@ -106,7 +107,7 @@ namespace ControlLibrary
                 }
                 catch
                 {
-                    if (selectedlable[j] != selectedlable[0])
+                    if (selectedlable[j] != selectedlable[0] || selectedfirst is System.Windows.Forms.PictureBox)
                     {
                         ob.DrawRectangle(new Pen(DesAreaPanel.BackColor), ((System.Windows.Forms.DataGridView)selectedlable[j]).Location.X - 1, ((System.Windows.Forms.DataGridView)selectedlable[j]).Location.Y - 1, ((System.Windows.Forms.DataGridView)selectedlable[j]).Width + 1, ((System.Windows.Forms.DataGridView)selectedlable[j]).Height + 1);
                         ((System.Windows.Forms.DataGridView)selectedlable[j]).Location = new Point(((System.Windows.Forms.DataGridView)selectedlable[j]).Location.X, ((System.Windows.Forms.DataGridView)selectedlable[j]).Location.Y - i);
@@ -115,7 +116,7 @@ namespace ControlLibrary
                     }
                 }
             }
-            for (int k = 0; k < selectedpic.Count; k++)
+            for (int k = (selectedfirst is System.Windows.Forms.PictureBox) ? 1 : 0; k < selectedpic.Count; k++)
             {
                 ob.DrawRectangle(new Pen(DesAreaPanel.BackColor), ((System.Windows.Forms.PictureBox)selectedpic[k]).Location.X - 1, ((System.Windows.Forms.PictureBox)selectedpic[k]).Location.Y - 1, ((System.Windows.Forms.PictureBox)selectedpic[k]).Width + 1, ((System.Windows.Forms.PictureBox)selectedpic[k]).Height + 1);
                 ((System.Windows.Forms.PictureBox)selectedpic[k]).Location = new Point(((System.Windows.Forms.PictureBox)selectedpic[k]).Location.X, ((System.Windows.Forms.PictureBox)selectedpic[k]).Location.Y - i);
