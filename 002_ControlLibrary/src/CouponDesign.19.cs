@@ -449,6 +449,12 @@ namespace ControlLibrary
                                 }
                             }
 
+                            for (int item = 0; item < selectedpic.Count; item++)
+                            {
+                                ob.DrawRectangle(new Pen(DesAreaPanel.BackColor), ((PictureBox)selectedpic[item]).Location.X - 1,
+                                  ((PictureBox)selectedpic[item]).Location.Y - 1, ((PictureBox)selectedpic[item]).Width + 1, ((PictureBox)selectedpic[item]).Height + 1);
+                            }
+                            selectedpic.Clear();
                             selectedlable.Clear();
                             selectedlable.Add(sender);
                             mousedown = true;
