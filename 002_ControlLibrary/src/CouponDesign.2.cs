@@ -1052,7 +1052,7 @@ namespace ControlLibrary
                                                                 FileStream fs = new FileStream(openFileDialog1.FileName, FileMode.Open, FileAccess.Read);
                                                                 dataimage = new byte[fs.Length];
                                                                 fs.Read(dataimage, 0, Convert.ToInt32(fs.Length));
-                                                                Image image = new Bitmap(fs);
+                                                                Image image = new Bitmap(new MemoryStream(dataimage));
                                                                 fs.Close();
                                                                 A.Image = image;
                                                                 // Fixed 150 x 150 with StretchImage, so the picture
@@ -1604,7 +1604,6 @@ namespace ControlLibrary
                         A.RowHeadersVisible = false;
                         DesAreaPanel.Controls.Add(A);
 
-                        l = 0;
                         DataAccess.CouponObjectData B = new DataAccess.CouponObjectData(A, new DataAccess.CouponDataRow());
                         B.CouD.GUID = Guid.NewGuid();
                         B.CouD.Parent_GUID = designguid;
@@ -1618,7 +1617,7 @@ namespace ControlLibrary
                         B.CouD.FontName = "Tahoma";
                         B.CouD.FontSiza = (float)8;
                         B.CouD.H = A.Size.Height;
-                        B.CouD.StrValue = listView2.Items[l].Text;
+                        B.CouD.StrValue = listView2.SelectedItems[l].Text;
                         B.CouD.TextAlign = 4;
                         B.CouD.Children = new ArrayList();
                         B.CouD.ValueFormat = "";
