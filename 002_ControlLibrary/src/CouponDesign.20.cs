@@ -215,8 +215,6 @@ namespace ControlLibrary
                             ((DataGridView)selectedlable[index]).Width = ((DataGridView)selectedlable[index]).Width + (e.X - PrevX);
                             ((DataGridView)selectedlable[index]).Height = ((DataGridView)selectedlable[index]).Height + (e.Y - PrevY);
                             ob.DrawRectangle(Pens.Black, ((DataGridView)selectedlable[index]).Location.X - 1, ((DataGridView)selectedlable[index]).Location.Y - 1, ((DataGridView)selectedlable[index]).Width + 1, ((DataGridView)selectedlable[index]).Height + 1);
-                            PrevX = e.X;
-                            PrevY = e.Y;
                         }
                         catch
                         {
@@ -224,8 +222,6 @@ namespace ControlLibrary
                             ((Label)selectedlable[index]).Width = ((Label)selectedlable[index]).Width + (e.X - PrevX);
                             ((Label)selectedlable[index]).Height = ((Label)selectedlable[index]).Height + (e.Y - PrevY);
                             ob.DrawRectangle(Pens.Black, ((Label)selectedlable[index]).Location.X - 1, ((Label)selectedlable[index]).Location.Y - 1, ((Label)selectedlable[index]).Width + 1, ((Label)selectedlable[index]).Height + 1);
-                            PrevX = e.X;
-                            PrevY = e.Y;
                         }
                     }
 
@@ -235,8 +231,6 @@ namespace ControlLibrary
                         ((PictureBox)selectedpic[index]).Width = ((PictureBox)selectedpic[index]).Width + (e.X - PrevX);
                         ((PictureBox)selectedpic[index]).Height = ((PictureBox)selectedpic[index]).Height + (e.Y - PrevY);
                         ob.DrawRectangle(Pens.Black, ((PictureBox)selectedpic[index]).Location.X - 1, ((PictureBox)selectedpic[index]).Location.Y - 1, ((PictureBox)selectedpic[index]).Width + 1, ((PictureBox)selectedpic[index]).Height + 1);
-                        PrevX = e.X;
-                        PrevY = e.Y;
                     }
 
                     PrevX = e.X;
