@@ -47,6 +47,7 @@ namespace ControlLibrary
 
         private void DeleteColButton_Click(object sender, System.EventArgs e)
         {
+            if (ColDetailListView.SelectedItems.Count <= 0) return;
             ColDetailListView.Items.RemoveAt(ColDetailListView.SelectedItems[0].Index);
             CouponD.Children.RemoveAt(indx);
 
