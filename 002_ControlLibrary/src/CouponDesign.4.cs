@@ -559,7 +559,9 @@ namespace ControlLibrary {
 		}
 		private void Font_Click(object sender, System.EventArgs e) {
 			try{
-				fontDialog1.ShowDialog();
+				if (fontDialog1.ShowDialog() != DialogResult.OK){
+					return;
+				}
 			
 				// Font name and size are stored only on CouponD, the last clicked element, while
 				// every selected Label gets the new font.
