@@ -197,13 +197,13 @@ namespace ControlLibrary
                 {
                     // Erased before the move, because the erase uses the old location.
                     ob.DrawRectangle(new System.Drawing.Pen(DesAreaPanel.BackColor), ((Label)selectedlable[i]).Location.X - 1, ((Label)selectedlable[i]).Location.Y - 1, ((Label)selectedlable[i]).Width + 1, ((Label)selectedlable[i]).Height + 1);
-                    ((Label)selectedlable[i]).Location = new Point(((Label)selectedlable[0]).Location.X, ((Label)selectedlable[i]).Location.Y);
+                    ((Label)selectedlable[i]).Location = new Point(((Control)selectedlable[0]).Location.X, ((Label)selectedlable[i]).Location.Y);
                     ob.DrawRectangle(System.Drawing.Pens.Black, ((Label)selectedlable[i]).Location.X - 1, ((Label)selectedlable[i]).Location.Y - 1, ((Label)selectedlable[i]).Width + 1, ((Label)selectedlable[i]).Height + 1);
                 }
                 catch
                 {
                     ob.DrawRectangle(new System.Drawing.Pen(DesAreaPanel.BackColor), ((DataGridView)selectedlable[i]).Location.X - 1, ((DataGridView)selectedlable[i]).Location.Y - 1, ((DataGridView)selectedlable[i]).Width + 1, ((DataGridView)selectedlable[i]).Height + 1);
-                    ((DataGridView)selectedlable[i]).Location = new Point(((DataGridView)selectedlable[0]).Location.X, ((DataGridView)selectedlable[i]).Location.Y);
+                    ((DataGridView)selectedlable[i]).Location = new Point(((Control)selectedlable[0]).Location.X, ((DataGridView)selectedlable[i]).Location.Y);
                     ob.DrawRectangle(System.Drawing.Pens.Black, ((DataGridView)selectedlable[i]).Location.X - 1, ((DataGridView)selectedlable[i]).Location.Y - 1, ((DataGridView)selectedlable[i]).Width + 1, ((DataGridView)selectedlable[i]).Height + 1);
                 }
             }
