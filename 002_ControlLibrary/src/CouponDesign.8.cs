@@ -228,8 +228,8 @@ namespace ControlLibrary
 		#endregion
 
 		/// <summary>
-		/// Gives every selected text element the width of the first one in selectedlable. If the
-		/// cast to Label fails, the catch treats the entry as a DataGridView.
+		/// Gives every selected text element the width of the first one in selectedlable. Each
+		/// entry is cast to Control, so labels and grids are handled alike.
 		/// </summary>
 		private void button7_Click(object sender, System.EventArgs e)
 		{
@@ -237,7 +237,7 @@ namespace ControlLibrary
 			{
 				try
 				{
-					((Label)this.selectedlable[i]).Width = ((Label)this.selectedlable[0]).Width;
+					((Control)this.selectedlable[i]).Width = ((Control)this.selectedlable[0]).Width;
 				}
 				catch
 				{
