@@ -172,15 +172,15 @@ namespace ControlLibrary
                 try
                 {
                     ob.DrawRectangle(new Pen(DesAreaPanel.BackColor), ((Label)selectedlable[i]).Location.X - 1, ((Label)selectedlable[i]).Location.Y - 1, ((Label)selectedlable[i]).Width + 1, ((Label)selectedlable[i]).Height + 1);
-                    ((Label)selectedlable[i]).Width = ((Label)selectedlable[0]).Width;
-                    ((Label)selectedlable[i]).Height = ((Label)selectedlable[0]).Height;
+                    ((Label)selectedlable[i]).Width = ((Control)selectedlable[0]).Width;
+                    ((Label)selectedlable[i]).Height = ((Control)selectedlable[0]).Height;
                     ob.DrawRectangle(Pens.Black, ((Label)selectedlable[i]).Location.X - 1, ((Label)selectedlable[i]).Location.Y - 1, ((Label)selectedlable[i]).Width + 1, ((Label)selectedlable[i]).Height + 1);
                 }
                 catch
                 {
                     ob.DrawRectangle(new Pen(DesAreaPanel.BackColor), ((DataGridView)selectedlable[i]).Location.X - 1, ((DataGridView)selectedlable[i]).Location.Y - 1, ((DataGridView)selectedlable[i]).Width + 1, ((DataGridView)selectedlable[i]).Height + 1);
-                    ((DataGridView)selectedlable[i]).Width = ((DataGridView)selectedlable[0]).Width;
-                    ((DataGridView)selectedlable[i]).Height = ((DataGridView)selectedlable[0]).Height;
+                    ((DataGridView)selectedlable[i]).Width = ((Control)selectedlable[0]).Width;
+                    ((DataGridView)selectedlable[i]).Height = ((Control)selectedlable[0]).Height;
                     ob.DrawRectangle(Pens.Black, ((DataGridView)selectedlable[i]).Location.X - 1, ((DataGridView)selectedlable[i]).Location.Y - 1, ((DataGridView)selectedlable[i]).Width + 1, ((DataGridView)selectedlable[i]).Height + 1);
                 }
             }
