@@ -414,8 +414,6 @@ namespace ControlLibrary
                                             ((Label)selectedlable[i]).Location.Y - 1,
                                             ((Label)selectedlable[i]).Width + 1,
                                             ((Label)selectedlable[i]).Height + 1);
-                                PrevX = e.X;
-                                PrevY = e.Y;
                             }
                             else
                             {
@@ -431,8 +429,6 @@ namespace ControlLibrary
                                             ((DataGridView)selectedlable[i]).Location.Y - 1,
                                             ((DataGridView)selectedlable[i]).Width + 1,
                                             ((DataGridView)selectedlable[i]).Height + 1);
-                                PrevX = e.X;
-                                PrevY = e.Y;
                             }
                         }
                         for (int i = 0; i < selectedpic.Count; i++)
@@ -449,8 +445,6 @@ namespace ControlLibrary
                                             ((PictureBox)selectedpic[i]).Location.Y - 1,
                                             ((PictureBox)selectedpic[i]).Width + 1,
                                             ((PictureBox)selectedpic[i]).Height + 1);
-                            PrevX = e.X;
-                            PrevY = e.Y;
                         }
                         PrevX = e.X;
                         PrevY = e.Y;
