@@ -183,14 +183,14 @@ namespace ControlLibrary
                 DataAccess.CouponObjectDataCollection o = new DataAccess.CouponObjectDataCollection();
 
                 // Each pass replaces o, so only the details of the last node in b are kept; page
-                // size below still comes from b[0].
+                // size below comes from that same last node.
                 foreach (object r in b)
                 {
                     o = DataAccess.AttendanceParamData.GetCouponDetails(((DataAccess.AttendanceParamData.CouponNode)r).guidNode);
                 }
                 z.Obdesign = new DataAccess.CouponObjectDataCollection();
-                z.Pagehieght = ((DataAccess.AttendanceParamData.CouponNode)b[0]).CustomPageHeight;
-                z.Pagewidth = ((DataAccess.AttendanceParamData.CouponNode)b[0]).CustomPageWidth;
+                z.Pagehieght = ((DataAccess.AttendanceParamData.CouponNode)b[b.Count - 1]).CustomPageHeight;
+                z.Pagewidth = ((DataAccess.AttendanceParamData.CouponNode)b[b.Count - 1]).CustomPageWidth;
                 for (int C = 0; C < o.Count; C++)
                 {
                     z.Obdesign.AddNode(o[C]);
