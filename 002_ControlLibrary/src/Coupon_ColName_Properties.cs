@@ -76,8 +76,8 @@ namespace ControlLibrary
         }
 
         /// <summary>
-        /// Copies the edited state into the caller's row. int.Parse throws on empty text or numbers
-        /// past int.MaxValue, and by then the font and border fields are already written.
+        /// Copies the edited state into the caller's row. OK_Click checks that the four position and
+        /// size boxes parse before calling this, so int.Parse does not throw part way through.
         /// </summary>
         private void save()
         {
@@ -291,6 +291,9 @@ namespace ControlLibrary
 
         private void OK_Click(object sender, System.EventArgs e)
         {
+            int n;
+            if (!int.TryParse(X.Text, out n) || !int.TryParse(Y.Text, out n) || !int.TryParse(W.Text, out n) || !int.TryParse(H.Text, out n))
+                return;
             save();
             this.Close();
         }
