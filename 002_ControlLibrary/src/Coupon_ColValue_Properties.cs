@@ -237,6 +237,12 @@ namespace ControlLibrary
         private void OK_Click(object sender, EventArgs e)
         {
             // The row is written before the form closes. Closing by any other route skips save.
+            int n;
+            if (!int.TryParse(X.Text, out n) || !int.TryParse(Y.Text, out n) ||
+                !int.TryParse(W.Text, out n) || !int.TryParse(H.Text, out n))
+            {
+                return;
+            }
             save();
             Close();
         }
