@@ -145,6 +145,8 @@ namespace ControlLibrary
         /// </summary>
         public void InitPage(bool rotated)
         {
+            if (m_Template == null)
+                return;
             if (rotated)
             {
                 this.PaperKind = (PaperKind)m_Template.m_PaperKind;
@@ -329,7 +331,7 @@ namespace ControlLibrary
                         }
                         else
                         {
-                            gTable.Location = new System.Drawing.Point(150, 20);
+                            gTable.Location = new System.Drawing.Point(cury, 20);
                         }
                         gTableRow = new XRTableRow();
                         gTableRow.Name = "egTableRow";
@@ -1052,7 +1054,7 @@ namespace ControlLibrary
                 }
                 else
                 {
-                    label.Location = new Point(this.PageSize.Width + ob.X + this.Margins.Left, ob.Y);
+                    label.Location = new Point(this.PageSize.Width - ob.X - ob.W - this.Margins.Left - this.Margins.Right, ob.Y);
                 }
                 label.Font = new Font(ob.FontName, (int)ob.FontSiza, FontStyle.Regular, GraphicsUnit.Point, (byte)204);
 
@@ -1060,7 +1062,7 @@ namespace ControlLibrary
                 label.ParentStyleUsing.UseFont = false;
                 label.Size = new System.Drawing.Size(ob.W, ob.H);
                 label.TextAlignment = GetTextAlignment(ob.TextAlign);
-                label.Borders = DevExpress.XtraPrinting.BorderSide.All;
+                label.Borders = DevExpress.XtraPrinting.BorderSide.None;
                 label.Borders = ob.BorderTop == 1 ? label.Borders | BorderSide.Top : label.Borders;
                 label.Borders = ob.BorderBottom == 1 ? label.Borders | BorderSide.Bottom : label.Borders;
                 label.Borders = ob.BorderLeft == 1 ? label.Borders | BorderSide.Left : label.Borders;
@@ -1129,7 +1131,7 @@ namespace ControlLibrary
                     {
                         for (int i = 0; i < avilabfelde.Count; i++)
                         {
-                            if (((datafelde)avilabfelde[i]).Name == "إلى تاريخ")
+                            if (((datafelde)avilabfelde[i]).Name == "إلى رقم")
                             {
                                 label.Text = ((datafelde)avilabfelde[i]).Feldname;
                             }
@@ -1213,7 +1215,7 @@ namespace ControlLibrary
                 }
                 else
                 {
-                    pictureH.Location = new Point(this.PageSize.Width + ob.X + this.Margins.Left, ob.Y);
+                    pictureH.Location = new Point(this.PageSize.Width - ob.X - ob.W - this.Margins.Left - this.Margins.Right, ob.Y);
                 }
 
                 pictureH.Name = "Cell" + (m_curC++).ToString();
@@ -1260,7 +1262,7 @@ namespace ControlLibrary
                     }
                     else
                     {
-                        label.Location = new Point(this.PageSize.Width + ob.CouD.X + this.Margins.Left, ob.CouD.Y);
+                        label.Location = new Point(this.PageSize.Width - ob.CouD.X - ob.CouD.W - this.Margins.Left - this.Margins.Right, ob.CouD.Y);
                     }
                     label.Font = new Font(ob.CouD.FontName, (int)ob.CouD.FontSiza, FontStyle.Regular, GraphicsUnit.Point, (byte)204);
 
@@ -1268,7 +1270,7 @@ namespace ControlLibrary
                     label.ParentStyleUsing.UseFont = false;
                     label.Size = new System.Drawing.Size(ob.CouD.W, ob.CouD.H);
                     label.TextAlignment = GetTextAlignment(ob.CouD.TextAlign);
-                    label.Borders = DevExpress.XtraPrinting.BorderSide.All;
+                    label.Borders = DevExpress.XtraPrinting.BorderSide.None;
                     label.Borders = ob.CouD.BorderTop == 1 ? label.Borders | BorderSide.Top : label.Borders;
                     label.Borders = ob.CouD.BorderBottom == 1 ? label.Borders | BorderSide.Bottom : label.Borders;
                     label.Borders = ob.CouD.BorderLeft == 1 ? label.Borders | BorderSide.Left : label.Borders;
@@ -1291,7 +1293,7 @@ namespace ControlLibrary
                     }
                     else
                     {
-                        label1.Location = new Point(this.PageSize.Width + ob.CouD.X + this.Margins.Left, ob.CouD.Y);
+                        label1.Location = new Point(this.PageSize.Width - ob.CouD.X - ob.CouD.W - this.Margins.Left - this.Margins.Right, ob.CouD.Y);
                     }
                     label1.Font = new Font(ob.CouD.FontName, (int)ob.CouD.FontSiza, FontStyle.Regular, GraphicsUnit.Point, (byte)204);
 
@@ -1361,7 +1363,7 @@ namespace ControlLibrary
                 }
                 else
                 {
-                    pictureH.Location = new Point(this.PageSize.Width + ob.CouD.X + this.Margins.Left, ob.CouD.Y);
+                    pictureH.Location = new Point(this.PageSize.Width - ob.CouD.X - ob.CouD.W - this.Margins.Left - this.Margins.Right, ob.CouD.Y);
                 }
 
                 pictureH.Name = "Cell" + (m_curC++).ToString();
