@@ -187,6 +187,8 @@ namespace ControlLibrary
             set
             {
                 m_GUID = value;
+                m_code = "";
+                m_name = "";
                 if (m_GUID == Guid.Empty)
                 {
                     SetTextWithoutProcessChanged("");
