@@ -1601,12 +1601,13 @@ namespace DataAccess
                         OracleCommand cmd = new OracleCommand("SELECT Count(Name) FROM CalcTemplate", (OracleConnection)GetConnection());
                         OracleDataReader odr;
                         odr = cmd.ExecuteReader();
-                        if (!odr.Read())
+                        bool isEmpty = !odr.Read() || Convert.ToDecimal(odr.GetValue(0)) == 0;
+                        odr.Close();
+                        if (isEmpty)
                         {
-                            // Runs only when the count query returns no row; a COUNT query returns
-                            // one row even when the table is empty, so a zero count does not reach
-                            // this insert on its own.
-                            cmd.CommandText = "INSERT INTO CalcTemplate(guid, num, Name, latinname, Code) Values(sys_GUID(), 1, 'Default', 'Default', '1' );";
+                            // Runs only when the template table holds no rows, so running this
+                            // again adds no second row.
+                            cmd.CommandText = "INSERT INTO CalcTemplate(guid, num, Name, latinname, Code) Values(sys_GUID(), 1, 'Default', 'Default', '1' )";
                             cmd.CommandType = CommandType.Text;
                             cmd.ExecuteNonQuery();
                         }
@@ -1667,10 +1668,10 @@ SELECT
                             num = 1;
                         odr.Close();
 
-                        // On Oracle the name argument is not used. Name, latin name and code are
-                        // all built as 'Type' followed by the new number, so for num = 3 each one
-                        // becomes "Type3".
-                        cmd.CommandText = "insert into CalcTemplate (guid,num,name,latinname,code) values (sys_Guid()," + num.ToString() + ",'Type'||" + num.ToString() + ",'Type'||" + num.ToString() + ",'Type'||" + num.ToString() + ")";
+                        // Name and latin name take the given name. The code is built as 'Type'
+                        // followed by the new number, so for num = 3 it becomes "Type3".
+                        cmd.CommandText = "insert into CalcTemplate (guid,num,name,latinname,code) values (sys_Guid()," + num.ToString() + ",:NewName,:NewName,'Type'||" + num.ToString() + ")";
+                        cmd.Parameters.AddWithValue("NewName", newNam ?? "");
                         cmd.CommandType = CommandType.Text;
 
                         //Execute 
