@@ -223,6 +223,9 @@ namespace DataAccess {
             dcNativeLatinShortName = new DataColumn("NativeLatinShortName", System.Type.GetType("System.String"));
             dt.Columns.Add(dcNativeLatinShortName);
 
+            DataColumn dcType = new DataColumn ( "Type", System.Type.GetType ( "System.Int32" ) );
+            dt.Columns.Add( dcType );
+
             DataColumn dcValueType = new DataColumn ( "ValueType", System.Type.GetType ( "System.Int32" ) );
             dt.Columns.Add( dcValueType );
 
@@ -840,7 +843,7 @@ namespace DataAccess {
                     + " attendanceparam,"
 			        + " AttParamCalcTemplate"
                     + " where attendanceparam.GUID=AttParamCalcTemplate.AttParamGUID and AttParamCalcTemplate.Type in(1,12) "
-                    + " and (attendanceparam.Name=@Name OR attendanceparam.Name=@Name) "
+                    + " and (attendanceparam.Name=@Name OR attendanceparam.LatinName=@Name) "
                     + " Order by len(Code)asc, code asc";
 
                 cmd.Parameters.AddWithValue("@Name", (object)name ?? "");
@@ -2390,9 +2393,9 @@ where
             foreach ( OperatorParam op in formula.m_OperatorParams ) {
                 Guid FormulaItemGuid = Guid.NewGuid();
                 Number++;
-                // The value is put into the SQL text with double.ToString, which uses the current
-                // culture; the Value column gets whatever text that produces.
-                cmd.CommandText = "INSERT INTO AttParamCalculated(GUID, ParentGUID, Operator, AttParamGUID, Value, Number, Type, FormulaType) VALUES('" + FormulaItemGuid.ToString() + "','" + attParamCalcTemplateGUID.ToString() + "'," + ((int)op.m_op).ToString() + ",'" + op.guidNode.ToString() + "'," + op.customeVal.ToString() + "," + Number.ToString() + "," + ((int)op.m_Type).ToString() + "," + FormulaType.ToString () +")";
+                // The value is put into the SQL text with double.ToString in the invariant
+                // culture, so the decimal separator is always a point.
+                cmd.CommandText = "INSERT INTO AttParamCalculated(GUID, ParentGUID, Operator, AttParamGUID, Value, Number, Type, FormulaType) VALUES('" + FormulaItemGuid.ToString() + "','" + attParamCalcTemplateGUID.ToString() + "'," + ((int)op.m_op).ToString() + ",'" + op.guidNode.ToString() + "'," + op.customeVal.ToString(System.Globalization.CultureInfo.InvariantCulture) + "," + Number.ToString() + "," + ((int)op.m_Type).ToString() + "," + FormulaType.ToString () +")";
                 cmd.ExecuteNonQuery();
 
                 // Nested formulas are written right after their parent row, so each parent GUID
@@ -2741,9 +2744,11 @@ where
         //internal function for coupon.delete design
         public static void DeleteEmpInfoDesign(Guid designguid)
         {
-            // The elements come from CouponDesigndetail, yet each is deleted from
-            // EmpInfoDesignRepDetail.
-            foreach ( CouponDataRow cd in GetCouponDetails( designguid ) ) {
+            // The elements come from EmpInfoDesignRepDetail, and each is deleted from there.
+            foreach ( DataInfoDesignDataRow d in GetEmpInfoDesignDetails( designguid ) ) {
+                CouponDataRow cd = new CouponDataRow ();
+                cd.GUID = d.GUID;
+                cd.Type = d.Type;
                 DeleteEmpInfoDesignDetail ( cd );
             }
 
@@ -3697,15 +3702,16 @@ where
         }
 
         /// <summary>
-        /// The date is formatted month first and compared as text, so the server must read it as
-        /// month-day-year. A missing row gives 0.
+        /// The day of the date is sent as a typed parameter, so culture and server date format do
+        /// not matter. A missing row gives 0.
         /// </summary>
         public static double GetDayEmpAttendanceParamValue(Guid empGUID, Guid attendanceParamGUID, DateTime date) {
             if ( m_DataType == DataBaseType.SQLServer ) {
                 SqlCommand cmd = new SqlCommand("", (SqlConnection)BaseClass.GetConnection());
                 cmd.CommandType = CommandType.Text;
-                string sql = "SELECT Value FROM EmpCustomParamDaily where EmpGUID = '" + empGUID.ToString() + "' AND ParamGUID = '" +attendanceParamGUID.ToString()+"' AND Date = '"+date.ToString ("MM-dd-yyyy")+"' ";
+                string sql = "SELECT Value FROM EmpCustomParamDaily where EmpGUID = '" + empGUID.ToString() + "' AND ParamGUID = '" +attendanceParamGUID.ToString()+"' AND Date = @Date ";
                 cmd.CommandText = sql;
+                cmd.Parameters.Add("@Date", SqlDbType.DateTime).Value = date.Date;
                 try {
 
                     SqlDataAdapter n = new SqlDataAdapter(cmd);
@@ -4263,6 +4269,8 @@ where
 
             SqlCommand cmd = new SqlCommand("DELETE GlobalParamVal", (SqlConnection)BaseClass.GetConnection());
             cmd.Transaction = Mytrans;
+            try
+            {
             cmd.ExecuteNonQuery();
 
             cmd.CommandText = "INSERT INTO GlobalParamVal select @GUID, @GlobalParamGUID, @Number, @Value, @Date, @MonthGUID, @DeptGUID, @JobGUID, @ClassGUID, @CalcTemplateGUID, @Notes";
@@ -4293,6 +4301,17 @@ where
             }
 
             Mytrans.Commit();
+            }
+            catch
+            {
+                Mytrans.Rollback();
+                throw;
+            }
+            finally
+            {
+                cmd.Dispose();
+                Mytrans.Dispose();
+            }
 
             return true;
         }
