@@ -120,6 +120,7 @@ namespace DataAccess
                 cnCurrentState = 0; //state 0=close to close the connection, as Error while closing connection by SqlClient.Close(), state 1=open
                 cn.Close();
                 System.Data.SqlClient.SqlConnection.ClearAllPools();
+                cn.ConnectionString = connectionString;
                 // Open throws on failure and leaves cnCurrentState at 0, so the handler does not
                 // try to reopen.
                 cn.Open();
