@@ -272,7 +272,7 @@ namespace DataAccess
         }
 
         /// <summary>
-        /// Saves the cached default values the same way, and errors are ignored here too.
+        /// Saves the cached default values the same way, but errors are passed on to the caller.
         /// </summary>
         public static void SaveDefaultVal()
         {
@@ -288,7 +288,7 @@ namespace DataAccess
                 DM_SaveDimintions.ExecuteNonQuery();
             }
             catch
-            { }
+            { throw; }
         }
     }
 }
