@@ -282,13 +282,13 @@ Order bY Len(Code), Code
                 myCommand.CommandText = SQL;
                 myCommand.Parameters.AddWithValue("@EmpGUID", m_UserInfo.m_EmpGUID);
             }
-            else if (m_UserInfo.m_AllRec)
+            else if (m_UserInfo.m_Admin || m_UserInfo.m_AllRec)
             {
                 myCommand.CommandText = "SELECT e.* FROM Employee AS e ORDER BY Len(e.Code), e.Code";
             }
             else
             {
-                long flag = GetCurrentUserInfo().m_Flag;
+                long flag = m_UserInfo.m_Flag;
 
                 myCommand.CommandText = "SELECT e.* FROM Employee AS e ";
                 myCommand.CommandText += "INNER JOIN Security AS s ON s.GUID = e.GUID AND s.BrowseFlag & @Flag <> 0";
@@ -514,7 +514,7 @@ ORDER BY r.Number
             }
             else
             {
-                long flag = BaseClass.GetCurrentUserInfo().m_Flag;
+                long flag = m_UserInfo.m_Flag;
 
                 string SQL =
 @"
@@ -533,7 +533,7 @@ from
     left join Users as u on u.GUID = r.EnteredUserGUID
 ";
 
-                if (!BaseClass.GetCurrentUserInfo().m_Admin && !BaseClass.GetCurrentUserInfo().m_AllRec)
+                if (!m_UserInfo.m_Admin && !m_UserInfo.m_AllRec)
                 {
                     SQL += @"
  INNER JOIN Security AS s ON s.GUID = e.GUID AND s.BrowseFlag & @Flag <> 0
