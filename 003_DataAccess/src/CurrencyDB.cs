@@ -170,7 +170,7 @@ namespace DataAccess
             {
                 // The subquery must return a single row, so these updates only succeed while
                 // exactly one currency exists. With more, SQL Server raises an error, all four
-                // updates are rolled back, and true is still returned.
+                // updates are rolled back, and false is returned.
                 cmd.CommandText = "update Account set currencyGUID = (SELECT GUID from currency)";
                 cmd.ExecuteNonQuery();
 
@@ -189,6 +189,7 @@ namespace DataAccess
             {
                 string s = ex.Message;
                 trans.Rollback(DbConst.Trans.UpdateInsertDepartment);
+                return false;
             }
 
             return true;
