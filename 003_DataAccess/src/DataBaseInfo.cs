@@ -15,10 +15,11 @@ namespace DataAccess
 
 
             DataSet ds = new DataSet("info");
-            // sysfiles describes the files of the connection's current database. The three result
+            // sysfiles describes the files of the requested database. The three result
             // columns are unnamed: logical name, size text with a KB suffix, and file path.
-            SqlCommand cmd = new SqlCommand("SELECT rtrim(ltrim(name)), Cast(size AS varchar)+ 'KB', rtrim(ltrim(Filename)) FROM sysfiles", (SqlConnection)GetConnection());
+            SqlCommand cmd = new SqlCommand("DECLARE @sql nvarchar(4000); SET @sql = N'SELECT rtrim(ltrim(name)), Cast(size AS varchar)+ ''KB'', rtrim(ltrim(Filename)) FROM ' + QUOTENAME(@db) + N'..sysfiles'; EXEC sp_executesql @sql", (SqlConnection)GetConnection());
             cmd.CommandType = CommandType.Text;
+            cmd.Parameters.AddWithValue("@db", DataBaseName);
             SqlDataAdapter adp = new SqlDataAdapter();
             adp.SelectCommand = cmd;
             adp.Fill(ds, "info");
