@@ -55,7 +55,11 @@ namespace DataAccess
                                     ((System.Int32)row[col.ColumnName]).ToString() + ", ";
                             if (col.DataType.Name == "Double")
                                 command.CommandText +=
-                                    ((Double)row[col.ColumnName]).ToString() + ", ";
+                                    ((Double)row[col.ColumnName]).ToString("R", CultureInfo.InvariantCulture) + ", ";
+                            if (col.DataType.Name == "Decimal" || col.DataType.Name == "Int64" ||
+                                col.DataType.Name == "Int16")
+                                command.CommandText +=
+                                    Convert.ToString(row[col.ColumnName], CultureInfo.InvariantCulture) + ", ";
                             if (col.DataType.Name == "bit" || col.DataType.Name == "Boolean")
                                 command.CommandText +=
                                     (((bool)row[col.ColumnName]) ? "1" : "0") + ", ";
@@ -164,7 +168,7 @@ namespace DataAccess
                 SqlCommand cmd = new SqlCommand("DELETE "
                     + TableName + " ", (SqlConnection)GetConnection());
                 cmd.CommandType = System.Data.CommandType.Text;
-                cmd.ExecuteReader();
+                cmd.ExecuteNonQuery();
 
             }
             else
@@ -463,7 +467,7 @@ namespace DataAccess
             sda.SelectCommand = cmd;
             sda.Fill(ds, TableName);
 
-            if (ds.Tables.Count <= 0)
+            if (ds.Tables.Count <= 0 || ds.Tables[0].Rows.Count <= 0)
                 return null;
 
             return ds.Tables[0].Rows[0][0].ToString();
@@ -504,7 +508,7 @@ namespace DataAccess
             sda.SelectCommand = cmd;
             sda.Fill(ds, TableName);
 
-            if (ds.Tables.Count <= 0)
+            if (ds.Tables.Count <= 0 || ds.Tables[0].Rows.Count <= 0)
                 return Guid.Empty;
 
             return (Guid)ds.Tables[0].Rows[0]["GUID"];
@@ -996,7 +1000,8 @@ namespace DataAccess
             else
             {
                 OracleCommand cmd = new OracleCommand("SELECT NVL(Max(Num), 0) + 1"
-                     + " AS NewNum FROM " + TableName, (OracleConnection)GetConnection());
+                     + " AS NewNum FROM " + TableName +
+                     (where != null && where != "" ? " where " + where : ""), (OracleConnection)GetConnection());
                 cmd.CommandType = System.Data.CommandType.Text;
 
                 decimal val = Decimal.One;
@@ -1173,7 +1178,8 @@ namespace DataAccess
             {
                 string name = "";
                 OracleCommand Cmd = new OracleCommand("SELECT " + FieldName + " FROM " +
-                    "(SELECT " + FieldName + " FROM  " + TableName + " " +
+                    "(SELECT " + FieldName + " FROM  " + TableName +
+                    " where type = " + ((int)type).ToString() + " " +
                     "ORDER BY Num DESC) WHERE ROWNUM = 1 ",
                     (OracleConnection)GetConnection());
                 try
