@@ -272,7 +272,10 @@ namespace DataAccess
 				cmdDoc.Dispose();
 			}
 			// DELETE DocAttachFile
-			SqlCommand _cmdDocAttachFile = new SqlCommand("DELETE DocAttachFile WHERE ParentGUID = @ParentGUID", (SqlConnection)GetConnection());
+			SqlTransaction tran = ((SqlConnection)GetConnection()).BeginTransaction();
+			try
+			{
+			SqlCommand _cmdDocAttachFile = new SqlCommand("DELETE DocAttachFile WHERE ParentGUID = @ParentGUID", (SqlConnection)GetConnection(), tran);
 			_cmdDocAttachFile.Parameters.Add(new SqlParameter("@ParentGUID", (Guid)doc.Tables[0].Rows[0]["GUID"] ));
 			try
 			{
@@ -294,7 +297,7 @@ namespace DataAccess
                 // Each attachment gets a new server-side GUID, so attachment GUIDs change on every
                 // save.
                 SqlCommand cmdDocAttachFile = new SqlCommand("INSERT INTO DocAttachFile (GUID, Number, ParentGUID, FileBit) " +
-                    "select newid(), @Number, @ParentGUID, @FileBit", (SqlConnection)GetConnection());
+                    "select newid(), @Number, @ParentGUID, @FileBit", (SqlConnection)GetConnection(), tran);
 				cmdDocAttachFile.Parameters.Add(new SqlParameter("@Number", anumber));
 				cmdDocAttachFile.Parameters.Add(new SqlParameter("@ParentGUID", (Guid)doc.Tables[0].Rows[0]["GUID"] ));
 				// The cast throws if FileBit is DBNull, so every attachment row must carry file
@@ -312,6 +315,13 @@ namespace DataAccess
 				{
 					cmdDocAttachFile.Dispose();
 				}
+			}
+			tran.Commit();
+			}
+			catch
+			{
+				tran.Rollback();
+				throw;
 			}
 			// SQL failures surface as exceptions, so this method never returns false.
 			return true;
