@@ -34,8 +34,16 @@ namespace DataAccess
                     using (System.Net.Sockets.NetworkStream stream = client.GetStream())
                     using (System.Net.Security.SslStream sstream = new System.Net.Security.SslStream(stream))
                     {
-                        // The handshake runs immediately after connect, so a server that waits for
-                        // STARTTLS on a plain-text port fails here.
+                        // The server is asked for STARTTLS on the plain connection first, as the
+                        // sending code does, and the handshake follows its acceptance.
+                        StreamReader plainReader = new StreamReader(stream);
+                        StreamWriter plainWriter = new StreamWriter(stream) { AutoFlush = true, NewLine = "\r\n" };
+                        ReadSmtpReply(plainReader);
+                        plainWriter.WriteLine("EHLO " + Dns.GetHostName());
+                        ReadSmtpReply(plainReader);
+                        plainWriter.WriteLine("STARTTLS");
+                        if (!ReadSmtpReply(plainReader).StartsWith("220"))
+                            throw new IOException("STARTTLS was refused by " + address);
                         sstream.AuthenticateAsClient(address);
 
                         using (StreamWriter writer = new StreamWriter(sstream))
@@ -56,6 +64,16 @@ namespace DataAccess
             }
 
             return false;
+        }
+
+        private static string ReadSmtpReply(StreamReader reader)
+        {
+            string line = reader.ReadLine();
+            while (line != null && line.Length > 3 && line[3] == '-')
+                line = reader.ReadLine();
+            if (line == null)
+                throw new IOException("Connection closed by SMTP server");
+            return line;
         }
 
         /// <summary>
