@@ -124,6 +124,8 @@ namespace DataAccess
             {
                 SqlConnection conn = (SqlConnection)GetConnection();
                 SqlTransaction trans = conn.BeginTransaction(IsolationLevel.ReadCommitted, DbConst.Trans.UpdateInsertEmployee);
+                try
+                {
                 SqlCommand cmd = new SqlCommand(DbConst.StoredProcedure.prcEmpInfo_Update, conn, trans);
                 cmd.CommandType = CommandType.StoredProcedure;
                 cmd.Parameters.Add(DbConst.Param.EmpGUID, SqlDbType.UniqueIdentifier).Value = empGUID;
@@ -411,6 +413,13 @@ namespace DataAccess
                 finally
                 {
                     cmd.Dispose();
+                }
+                }
+                catch
+                {
+                    if (trans.Connection != null)
+                        trans.Rollback(DbConst.Trans.UpdateInsertEmployee);
+                    throw;
                 }
             }
             else
@@ -935,6 +944,8 @@ namespace DataAccess
             if (m_DataType == DataBaseType.SQLServer)
             {
                 SqlTransaction trans = ((SqlConnection)GetConnection()).BeginTransaction(IsolationLevel.ReadCommitted, "EmpInfoDesignRep_UpdateInsert");
+                try
+                {
                 SqlCommand cmd = new SqlCommand("prc_EmpInfoDesignRep_UpdateInsert", (SqlConnection)GetConnection(), trans);
                 cmd.CommandType = CommandType.StoredProcedure;
                 cmd.Parameters.Add(DbConst.Param.GUID, SqlDbType.UniqueIdentifier).Value = m_desGUID;
@@ -985,6 +996,13 @@ namespace DataAccess
 
                 }
 
+                }
+                catch
+                {
+                    if (trans.Connection != null)
+                        trans.Rollback("EmpInfoDesignRep_UpdateInsert");
+                    throw;
+                }
                 return true;
             }
 
