@@ -490,7 +490,7 @@ namespace DataAccess
             myCommand.CommandType = CommandType.StoredProcedure;
             myCommand.Parameters.Add(DbConst.Param.GUID, SqlDbType.UniqueIdentifier).Value = r[EmpDayWorkParamFieldName.GUID];
             myCommand.Parameters.Add(DbConst.Param.WorkParamGUID, SqlDbType.UniqueIdentifier).Value = r[EmpDayWorkParamFieldName.WorkParamGUID];
-            myCommand.Parameters.Add(DbConst.Param.EmpHourWorkGUID, SqlDbType.UniqueIdentifier).Value = r[EmpDayWorkParamFieldName.EmpDayWorkGUID];
+            myCommand.Parameters.Add(DbConst.Param.EmpDayWorkGUID, SqlDbType.UniqueIdentifier).Value = r[EmpDayWorkParamFieldName.EmpDayWorkGUID];
             // FldType is the same field name in every FieldName class, so the row is read at its
             // Type column here.
             myCommand.Parameters.Add(DbConst.Param.Type, SqlDbType.Int).Value = r[EmpHourWorkParamFieldName.Type];
