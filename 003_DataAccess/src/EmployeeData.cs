@@ -2,6 +2,7 @@ using System;
 using System.Text;
 using System.Data;
 using System.Data.SqlClient;
+using System.Data.SqlTypes;
 using System.Data.OracleClient;
 using System.Windows.Forms;
 using System.Collections;
@@ -251,8 +252,8 @@ namespace DataAccess
                 // ShowWorkedOnOnly defaults to true, so callers that leave it alone get the
                 // restricted list.
                 adapter.SelectCommand.Parameters.Add(new SqlParameter("@ShowWorkedOnOnly", fielter.ShowWorkedOnOnly));
-                adapter.SelectCommand.Parameters.Add(new SqlParameter("@HiringDateAfter", fielter.HiringDateAfter));
-                adapter.SelectCommand.Parameters.Add(new SqlParameter("@HiringDateBefor", fielter.HiringDateBefor));
+                adapter.SelectCommand.Parameters.Add(new SqlParameter("@HiringDateAfter", fielter.HiringDateAfter < SqlDateTime.MinValue.Value ? SqlDateTime.MinValue.Value : fielter.HiringDateAfter));
+                adapter.SelectCommand.Parameters.Add(new SqlParameter("@HiringDateBefor", fielter.HiringDateBefor > SqlDateTime.MaxValue.Value ? SqlDateTime.MaxValue.Value : fielter.HiringDateBefor));
 
                 adapter.SelectCommand.Parameters.Add(new SqlParameter("@Options", fielter.Options));
 
@@ -555,7 +556,7 @@ namespace DataAccess
             cmd.Parameters.Add(DbConst.Param.CalcTemplateGUID, SqlDbType.UniqueIdentifier).Value = r[FieldNames.CalcTemplateGUID];
             // CalcTemplate2GUID is optional in the incoming row. If the column is absent,
             // Guid.Empty is sent.
-            cmd.Parameters.Add(DbConst.Param.CalcTemplate2GUID, SqlDbType.UniqueIdentifier).Value = (r.Table.Columns.Contains(FieldNames.CalcTemplate2GUID) ? (Guid)r[FieldNames.CalcTemplate2GUID] : Guid.Empty);
+            cmd.Parameters.Add(DbConst.Param.CalcTemplate2GUID, SqlDbType.UniqueIdentifier).Value = (r.Table.Columns.Contains(FieldNames.CalcTemplate2GUID) && !r.IsNull(FieldNames.CalcTemplate2GUID) ? (Guid)r[FieldNames.CalcTemplate2GUID] : Guid.Empty);
             cmd.Parameters.Add("@RFID", SqlDbType.VarChar).Value = r["RFID"];
             
             
