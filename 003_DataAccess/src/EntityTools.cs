@@ -20,16 +20,21 @@ namespace DataAccess
         /// </summary>
         public static bool SaveRowInTableCompareByGUID(DataRow r, string TableName)
         {
-            // The delete and insert run as separate commands with no transaction, so a failed
-            // insert leaves the row deleted.
-            SqlCommand cmd = new SqlCommand("DELETE " + TableName + " where GUID = @GUID", (SqlConnection)GetConnection());
+            // The delete and insert run in one transaction, so a failed insert leaves the
+            // original row in place.
+            SqlConnection conn = (SqlConnection)GetConnection();
+            SqlCommand cmd = new SqlCommand("DELETE " + TableName + " where GUID = @GUID", conn);
             cmd.Parameters.Add(new SqlParameter("@GUID", r["GUID"]));
+            SqlTransaction tran = conn.BeginTransaction();
+            cmd.Transaction = tran;
             try
             {
                 cmd.ExecuteNonQuery();
             }
             catch (SqlException ex)
             {
+                if (tran.Connection != null)
+                    tran.Rollback();
                 throw ex;
             }
             finally
@@ -49,7 +54,7 @@ namespace DataAccess
             sParameters = sParameters.TrimEnd(new char[] { ',' });
 
             cmd = new SqlCommand("Insert into " + TableName + "(" + sColumns + ") " +
-                                    "select " + sParameters, (SqlConnection)GetConnection());
+                                    "select " + sParameters, conn, tran);
             int i = 0;
             foreach (DataColumn col in r.Table.Columns)
             {
@@ -62,10 +67,13 @@ namespace DataAccess
             try
             {
                 cmd.ExecuteNonQuery();
+                tran.Commit();
                 return true;
             }
-            catch (SqlException ex)
+            catch (Exception ex)
             {
+                if (tran.Connection != null)
+                    tran.Rollback();
                 throw ex;
             }
             finally
