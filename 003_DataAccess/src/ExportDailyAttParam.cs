@@ -94,7 +94,7 @@ namespace DataAccess
            
             sColumns = sColumns.TrimEnd(new char[] { ',' });
             sColumns = sColumns + ")";
-            sParameters = sParameters.TrimEnd(new char[] { ',' });
+            sParameters = sParameters.TrimEnd(new char[] { ',', ' ' });
 
             // Example: with columns "EmpNo" and "Day" and one mapped parameter "Late", this builds
             // "insert into T(EmpNo,Day,Late) SELECT @EmpCode, @Date, @Late".
