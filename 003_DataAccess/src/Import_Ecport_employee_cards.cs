@@ -1360,6 +1360,7 @@ DbConst.Tables.CalcTemplate + " where Name=@Name",
                  catch (Exception ex)
                 {
                     transaction.Rollback();
+                    throw;
                 }
                 
             }
@@ -1380,6 +1381,7 @@ DbConst.Tables.CalcTemplate + " where Name=@Name",
                 catch (Exception ex)
                 {
                     transaction.Rollback();
+                    throw;
                 }
 
             }
