@@ -106,12 +106,11 @@ namespace DataAccess
 						// or NULL is stored instead of a zero.
 						if (row["Annual"] is System.DBNull)
 						{
-							// The doubles are formatted with the current culture. Where the
-							// decimal separator is a comma, 2.5 becomes "2,5", which SQL reads as
-							// an extra value.
+							// The doubles are formatted with the invariant culture, so the decimal
+							// separator is always a point.
 							c.CommandText = "INSERT INTO AnnualLeaves(GUID, EmpGUID, TimeStateGUID, Year, OldBalance, Notes) " +
 								"SELECT  NewID(), '" +((Guid)row["EmpGUID"]).ToString() + "','"+((Guid)row["TimeStateGUID"]).ToString()+"',"+ ((int)row["Year"]).ToString()+","+
-								((double)row["OldBalance"]).ToString() +",@Notes";
+								((double)row["OldBalance"]).ToString(System.Globalization.CultureInfo.InvariantCulture) +",@Notes";
 							// The command object is reused for every row, so the earlier @Notes
 							// must be cleared before it is added again.
 							c.Parameters.Clear();
@@ -122,19 +121,17 @@ namespace DataAccess
 						{
 							c.CommandText = "INSERT INTO AnnualLeaves(GUID, EmpGUID, TimeStateGUID, Year,Annual, OldBalance, Notes) " +
 								"SELECT  NewID(), '" + ((Guid)row["EmpGUID"]).ToString() + "','" + ((Guid)row["TimeStateGUID"]).ToString() + "'," + ((int)row["Year"]).ToString() + "," +
-								((double)row["Annual"]).ToString()+","+((double)row["OldBalance"]).ToString() + ",@Notes";
+								((double)row["Annual"]).ToString(System.Globalization.CultureInfo.InvariantCulture)+","+((double)row["OldBalance"]).ToString(System.Globalization.CultureInfo.InvariantCulture) + ",@Notes";
 							c.Parameters.Clear();
 							c.Parameters.AddWithValue("@Notes", (string)row["Notes"]);
 							c.ExecuteNonQuery();
 						}	
 					}
 					
-					// Only a SqlException triggers the rollback. An InvalidCastException from a
-					// null Notes or OldBalance leaves the transaction uncommitted and open on the
-					// shared connection.
+					// Any exception rolls the transaction back before it is rethrown.
 					t.Commit();
 				}
-				catch(SqlException exc)
+				catch(Exception exc)
 				{
 					 t.Rollback();
 					 throw exc;
@@ -206,8 +203,8 @@ namespace DataAccess
 					return ds.Tables[0];
 				}
 				/// <summary>
-				/// Returns periods that start or end inside the range. A period that starts before
-				/// StartDate and ends after EndDate covers the whole range but is not returned.
+				/// Returns periods that start or end inside the range, or that start before
+				/// StartDate and end after EndDate.
 				/// </summary>
 				public static System.Data.DataTable getlLeavesOfEmployee(Guid EmpGUID,Guid TimesStateGUID,DateTime StartDate,DateTime EndDate)
 				{
@@ -220,7 +217,7 @@ EmpTimeState
 where 
     EmpGUID = @EmpGUID AND 
     TimeStateGUID = @TimeStateGUID And 
-    (StartDate Between @StartDate And @EndDate OR EndDate Between @StartDate And @EndDate)
+    (StartDate Between @StartDate And @EndDate OR EndDate Between @StartDate And @EndDate OR (StartDate < @StartDate AND EndDate > @EndDate))
 ORDER BY [StartDATE]", (System.Data.SqlClient.SqlConnection)GetConnection());
 					com.CommandType = System.Data.CommandType.Text;
 					SqlDataAdapter ad = new SqlDataAdapter();
@@ -260,10 +257,14 @@ ORDER BY [StartDATE]", (System.Data.SqlClient.SqlConnection)GetConnection());
 					// adjust todate to inside balance year
 
 					int year = toDate.Year;
-					// The balance year begins on the configured month and day of toDate's calendar
-					// year. For a 1 July start and toDate 10 March 2020 the window is 1 July 2020
-					// to 30 June 2021, so toDate comes before the window and is left as it is.
+					// The balance year begins on the configured month and day. For a 1 July start
+					// and toDate 10 March 2020 the window is 1 July 2019 to 30 June 2020.
 					DateTime minDate = new DateTime(year,leaveConfig.m_StartBalance_Month,leaveConfig.m_StartBalance_Day);
+					if (toDate < minDate)
+					{
+						year--;
+						minDate = minDate.AddYears(-1);
+					}
 					DateTime MaxDate = minDate.AddYears(1).AddMilliseconds(-1);
 					if (MaxDate < toDate)
 					{
@@ -272,8 +273,9 @@ ORDER BY [StartDATE]", (System.Data.SqlClient.SqlConnection)GetConnection());
 
 					System.Data.DataTable x = Leave_GetBalances(new GetBalanceOptions() {empGUID = EmpGUID,DepGUID = Guid.Empty,TimeStateGUID = DependOnTimeState,Year = year,ToDate = toDate,ShowInServiceOnly = 0,CalcToDate = true ,ResultOfParentType = true}); 
 
-					// This assumes the procedure always returns a row. An empty result throws
-					// IndexOutOfRangeException.
+					// An empty result gives a zero balance.
+					if (x.Rows.Count == 0)
+						return 0;
 					DataRow r = x.Rows[0];
 
 					double annualLeavs = 0;
