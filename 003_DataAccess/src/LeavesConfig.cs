@@ -34,8 +34,7 @@ namespace DataAccess
 		}
 		/// <summary>
 		/// Replaces every rule for a leave type and returns an empty table. The delete and the
-		/// inserts do not share a transaction, so an error partway leaves the type with only some
-		/// of its rules.
+		/// inserts share a transaction, so an error partway leaves the existing rules in place.
 		/// </summary>
 		public static System.Data.DataTable SaveLeavesConfigOfLeaveType(Guid leavesTypeGUID,System.Data.DataTable t)
 		{
@@ -51,6 +50,8 @@ namespace DataAccess
 				);
 				
 				c.CommandType = System.Data.CommandType.Text;
+				SqlTransaction tx = c.Connection.BeginTransaction();
+				c.Transaction = tx;
 
 				try
 				{
@@ -65,15 +66,15 @@ namespace DataAccess
 						c.CommandText = c.CommandText + "'" + Guid.NewGuid().ToString() + "', ";
 						c.CommandText = c.CommandText + "'" + leavesTypeGUID.ToString() + "', ";
 						c.CommandText = c.CommandText + iNumber.ToString() + ", ";
-						// Years and Annual are formatted with the current culture, the same as in
-						// SaveAnnualLeavs.
-						c.CommandText = c.CommandText + ((double)r["Years"]).ToString() + ", ";
-						c.CommandText = c.CommandText + ((double)r["Annual"]).ToString() + ", ";
+						// Years and Annual are formatted with the invariant culture.
+						c.CommandText = c.CommandText + ((double)r["Years"]).ToString(System.Globalization.CultureInfo.InvariantCulture) + ", ";
+						c.CommandText = c.CommandText + ((double)r["Annual"]).ToString(System.Globalization.CultureInfo.InvariantCulture) + ", ";
 						c.CommandText = c.CommandText + "@Notes";
 						c.Parameters.Clear();
 						c.Parameters.AddWithValue("@Notes", ((string)r["Notes"]).ToString());
 						c.ExecuteNonQuery();
 					}
+					tx.Commit();
 				}
 				catch (SqlException x)
 				{
@@ -81,6 +82,8 @@ namespace DataAccess
 				}
 				finally
 				{
+					if (tx.Connection != null)
+						tx.Rollback();
 					ad.Dispose();
 				}
 			}
