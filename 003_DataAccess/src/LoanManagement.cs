@@ -13,8 +13,8 @@ namespace DataAccess
 	{
 		/// <summary>
 		/// Returns every loan row as a LoanNode, or null when the data type is not SQL Server.
-		/// Value and MonthPayment are read as Int32 here, while GetLoanInfo reads the same columns
-		/// as Double.
+		/// Value, MonthPayment and Mergelastpayment are read as Double, as GetLoanInfo reads the
+		/// same columns.
 		/// </summary>
 		public  static ArrayList GetAllLoans()
 		{
@@ -39,11 +39,11 @@ namespace DataAccess
                         ln.Number = EmpPayR.GetInt32(1);
                         ln.EmpGUID = EmpPayR.GetGuid(2);
                         ln.TypeGUID = EmpPayR.GetGuid(3);
-                        ln.Value = EmpPayR.GetInt32(4);
+                        ln.Value = EmpPayR.GetDouble(4);
                         ln.StartMonth = EmpPayR.GetGuid(5);
-                        ln.MonthPayment = EmpPayR.GetInt32(6);
+                        ln.MonthPayment = EmpPayR.GetDouble(6);
                         ln.closed = EmpPayR.GetInt32(7);
-                        ln.Mergelastpayment = EmpPayR.GetInt32(8);
+                        ln.Mergelastpayment = EmpPayR.GetDouble(8);
                         ln.ParamGUID = EmpPayR.GetGuid(9);
                         ln.CalcType = EmpPayR.GetInt32(10);
                         // GetString throws on a DB null, so Notes must be stored non-null. The
@@ -91,11 +91,11 @@ namespace DataAccess
                     ln.Number = EmpPayR.GetInt32(1);
                     ln.EmpGUID = EmpPayR.GetGuid(2);
                     ln.TypeGUID = EmpPayR.GetGuid(3);
-                    ln.Value = EmpPayR.GetInt32(4);
+                    ln.Value = EmpPayR.GetDouble(4);
                     ln.StartMonth = EmpPayR.GetGuid(5);
-                    ln.MonthPayment = EmpPayR.GetInt32(6);
+                    ln.MonthPayment = EmpPayR.GetDouble(6);
                     ln.closed = EmpPayR.GetInt32(7);
-                    ln.Mergelastpayment = EmpPayR.GetInt32(8);
+                    ln.Mergelastpayment = EmpPayR.GetDouble(8);
                     ln.ParamGUID = EmpPayR.GetGuid(9);
                     ln.CalcType = EmpPayR.GetInt32(10);
                     ln.Notes = EmpPayR.GetString(11);
@@ -625,7 +625,8 @@ namespace DataAccess
 			C.Connection=(SqlConnection)GetConnection();
 			C.CommandType=CommandType.Text;
 			C.CommandText="Delete from LoanPayment Where GUID='"+PayGUID.ToString()+"'";
-			
+			C.ExecuteNonQuery();
+			C.Dispose();
 		}
 		public static void DeleteLoanDelay(Guid DelayGUID)
 		{
@@ -633,7 +634,8 @@ namespace DataAccess
 			C.Connection=(SqlConnection)GetConnection();
 			C.CommandType=CommandType.Text;
 			C.CommandText="Delete from LoanDelay Where GUID='"+DelayGUID.ToString()+"'";
-			
+			C.ExecuteNonQuery();
+			C.Dispose();
 		}
         /// <summary>
         /// Arabic true returns Name, false returns LatinName. An unknown employee gives "".
@@ -1169,9 +1171,9 @@ namespace DataAccess
 			{
 				if(!LRea.IsDBNull(0))
 				{
-					// Monthly payment is read as Int32 here, while the other overloads read it as
-					// Double.
-					LoanList.Add(LRea.GetInt32(0));
+					// Monthly payment is read as Double, as in the other overloads, and truncated
+					// to a whole number here.
+					LoanList.Add((int)LRea.GetDouble(0));
 					LoanList.Add(LRea.GetInt32(1));
 					LoanList.Add(LRea.GetGuid(2));
 					LoanList.Add(LRea.GetGuid(3));
@@ -1371,11 +1373,11 @@ namespace DataAccess
 			C.Connection=(SqlConnection)GetConnection();
 			C.CommandType=CommandType.Text;
 			// This update sets monthguid to its own value, so no data changes. It is used only for
-			// its affected-row count: exactly one matching payment means the month was paid.
+			// its affected-row count: any matching payment means the month was paid.
 			C.CommandText="update  loanpayment set  monthguid='"+monthguid.ToString()+"' where monthguid='"+monthguid.ToString()+"' And Loanguid='"+loanGUID.ToString()+"'";
-			// Two or more matching payments return a count other than 1, so the check falls
+			// With no matching payment the count is 0, so the check falls
 			// through to the installment query.
-			if(C.ExecuteNonQuery()==1)
+			if(C.ExecuteNonQuery()>0)
 				return false;
             
 			SqlCommand C1=new SqlCommand("");
