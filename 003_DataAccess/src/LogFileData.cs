@@ -284,6 +284,7 @@ namespace DataAccess
                 try
                 {
                     m_Command.ExecuteNonQuery();
+                    m_Transaction.Commit();
                 }
 
                 catch (SqlException sqle)
@@ -295,7 +296,6 @@ namespace DataAccess
                 finally
                 {
                     m_Command.Dispose();
-                    m_Transaction.Commit();
                 }
             }
 
@@ -309,6 +309,7 @@ namespace DataAccess
                 try
                 {
                     m_Command.ExecuteNonQuery();
+                    m_Transaction.Commit();
                 }
 
                 catch (OracleException sqle)
@@ -320,7 +321,6 @@ namespace DataAccess
                 finally
                 {
                     m_Command.Dispose();
-                    m_Transaction.Commit();
                 }
             }
             
@@ -404,11 +404,16 @@ namespace DataAccess
         }
 
        /// <summary>
-       /// Takes the object as a plain int for codes outside the Objects enum. It always builds SQL
-       /// Server commands, whatever m_DataType is.
+       /// Takes the object as a plain int for codes outside the Objects enum. On Oracle it hands
+       /// the entry to the Objects overload.
        /// </summary>
        public static void Registration(Guid m_recguid, Operations m_Operation, int m_object, string m_notes)
         {
+           if (m_DataType != 0)
+           {
+               Registration(m_recguid, m_Operation, (Objects)m_object, m_notes);
+               return;
+           }
            if (GetCurrentUserInfo() != null)
            {
                Guid m_userguid = GetCurrentUserInfo().m_Guid;
