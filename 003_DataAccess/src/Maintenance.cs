@@ -9,8 +9,7 @@ namespace DataAccess
 
         /// <summary>
         /// Runs the duplicate-attendance cleanup procedure inside a named read-committed
-        /// transaction. Any error is rolled back and swallowed, so the method returns true even
-        /// when the cleanup failed.
+        /// transaction. Any error is rolled back and the method returns false.
         /// </summary>
         public static bool prcMaintenance_DelRepeatedEmpAttSys()
         {
@@ -29,6 +28,7 @@ namespace DataAccess
                 string s = ex.Message;
                 // The rollback uses the same name given to BeginTransaction.
                 trans.Rollback(DataAccess.DbConst.Trans.UpdateInsertJobs);
+                return false;
             }
             return true;
         }  
