@@ -215,7 +215,7 @@ namespace DataAccess
                             cmd.Parameters.Add(new SqlParameter("@Number", index));
                             cmd.Parameters.Add(new SqlParameter("@ParentGUID", detGUID));
                             cmd.Parameters.Add(new SqlParameter("@EmpGUID", (Guid)row["EmpGUID"]));
-                            cmd.Parameters.Add(new SqlParameter("@Notes", row.IsNull("Notes") ? 0 : row["Notes"]));
+                            cmd.Parameters.Add(new SqlParameter("@Notes", row.IsNull("Notes") ? "" : row["Notes"]));
                             cmd.ExecuteNonQuery();
                             index++;
                         }
