@@ -84,7 +84,7 @@ namespace DataAccess
             }
             else
             {
-                return "SELECT " + DataTable + ".GUID, Num FROM (select GUID, Num FROM " + DataTable + " WHERE Num > " + currentRec.m_Number.ToString() + " ORDER BY Num ASC) WHERE ROWNUM =1";
+                return "SELECT GUID, Num FROM (select GUID, Num FROM " + DataTable + " WHERE Num > " + currentRec.m_Number.ToString() + " ORDER BY Num ASC) WHERE ROWNUM =1";
             }
         }
 
@@ -137,7 +137,7 @@ namespace DataAccess
             }
             else
             {
-                return "SELECT " + DataTable + ".GUID, Num FROM (select GUID, Num FROM " + DataTable + " WHERE Num = " + Num.ToString() +  " ORDER BY Num ASC) WHERE ROWNUM =1";
+                return "SELECT GUID, Num FROM (select GUID, Num FROM " + DataTable + " WHERE Num = " + Num.ToString() +  " ORDER BY Num ASC) WHERE ROWNUM =1";
             }
         }
 
@@ -204,7 +204,7 @@ namespace DataAccess
         /// <summary>
         /// //this function returns the sql statement for the first rec which equals the sql statement SELECT TOP 1 GUID, CAST(NUMBER AS int) as Number FROM 
         /// TableName  ORDER BY NUMBER ASC, GUID ASC;<br/>
-        /// for all database types
+        /// for both access and sql server, for Oracle: SELECT GUID, Num FROM (SELECT GUID, Num FROM TableName ORDER BY Num ASC) WHERE ROWNUM =1
         /// </summary>
         /// <param name="DataTable">the data table name without []</param>
         /// <param name="currentRec">the current record used as a reference for the next</param>
@@ -213,6 +213,10 @@ namespace DataAccess
         /// <param name="withoutSec">Get first Record without Security</param>
         public string GetSQLStatementForFirstRec(string DataTable,NavigatorRec currentRec, string extraCondition, bool withoutSec)
         {
+                if (m_DataType != DataBaseType.SQLServer)
+                {
+                    return "SELECT GUID, Num FROM (select GUID,Num FROM " + DataTable + " ORDER BY Num ASC) WHERE ROWNUM =1";
+                }
                 string sql;
                 sql = "SELECT TOP 1 " + DataTable + ".GUID, cast(Number as int) as Number  FROM ";
                 sql += DataTable;
@@ -332,6 +336,18 @@ namespace DataAccess
             NavigatorRec firstRec;
             firstRec = new NavigatorRec();
             SqlCommand ada;
+            if (m_DataType != DataBaseType.SQLServer)
+            {
+                OracleCommand oraCmd = new OracleCommand(GetSQLStatementForNum(DataTable, num, extraCondition, withoutSec), (OracleConnection)GetConnection());
+                OracleDataReader oraDir = oraCmd.ExecuteReader();
+                while (oraDir.Read())
+                {
+                    firstRec.m_Guid = oraDir.IsDBNull(0) ? Guid.Empty : new Guid((byte[])oraDir["GUID"]);
+                    firstRec.m_Number = oraDir.IsDBNull(1) ? 1 : oraDir.GetInt32(1);
+                }
+                oraDir.Close();
+                return firstRec;
+            }
             ada = new SqlCommand(GetSQLStatementForNum(DataTable, num, extraCondition, withoutSec), (SqlConnection)GetConnection());
 
             SqlDataReader dir;
@@ -371,6 +387,18 @@ namespace DataAccess
             NavigatorRec firstRec;
             firstRec = new NavigatorRec();
             SqlCommand ada;
+            if (m_DataType != DataBaseType.SQLServer)
+            {
+                OracleCommand oraCmd = new OracleCommand(GetSQLStatementForGetRec(DataTable, GUID), (OracleConnection)GetConnection());
+                OracleDataReader oraDir = oraCmd.ExecuteReader();
+                while (oraDir.Read())
+                {
+                    firstRec.m_Guid = oraDir.IsDBNull(0) ? Guid.Empty : GUID;
+                    firstRec.m_Number = oraDir.IsDBNull(0) ? 0 : oraDir.GetInt32(0);
+                }
+                oraDir.Close();
+                return firstRec;
+            }
             ada = new SqlCommand("SELECT NUMBER FROM " + DataTable  +" WHERE GUID = '" + GUID.ToString() +"'", (SqlConnection)GetConnection());
 
             SqlDataReader dir;
