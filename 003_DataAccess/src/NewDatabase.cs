@@ -1068,6 +1068,7 @@ namespace DataAccess
         public ResultCreate CreateIndexes()
         {
             ResultCreate result = new ResultCreate();
+            result.result = true;
 
             if (BaseClass.m_DataType == BaseClass.DataBaseType.SQLServer)
             {
