@@ -222,7 +222,7 @@ namespace DataAccess
 			catch(Exception  odbEx)
 			{
 				string Message = odbEx.Message;
-				
+				myTrans.Rollback();
 				throw odbEx;
 			}
 			finally
@@ -295,6 +295,8 @@ namespace DataAccess
 						dr["Latinname"]=odr["Latinname"];
 					dt.Rows.Add(dr);
 				}
+				odr.Close();
+				odCmd.Dispose();
 				ds.Tables.Add(dt);
 				return ds;
 
@@ -464,6 +466,7 @@ namespace DataAccess
 			// target the same period.
 			sql=  " Delete from PeriodSysAttSys where PeriodSysGUID=:GUIDParam";
 			Dcmd.CommandText = sql ;
+			Dcmd.Connection = (OracleConnection) GetConnection () ;
 
 			try
 			{
