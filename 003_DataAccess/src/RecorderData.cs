@@ -756,7 +756,7 @@ namespace DataAccess
 		{
 			DataTable t = GetTableSchemaReaders();
 
-			// Rows are filled in but never added to t, so this always returns an empty table.
+			// Each row read is filled in and added to t.
 			while(odr.Read())
 			{
 				DataRow r = t.NewRow();
@@ -773,6 +773,7 @@ namespace DataAccess
 				r["IsManual"] = odr["IsManual"];
 				r["UserGUID"] = new Guid((byte[])odr["UserGUID"]);
 				r["ActualDirection"] = odr["ActualDirection"];
+				t.Rows.Add(r);
 			}
 			return t;
 		}
