@@ -645,19 +645,20 @@ namespace DataAccess
                     pubCmd.ExecuteNonQuery();
                 }
 
-                // The log row is marked published once the publisher statements have run, so it is
+                pubTrans.Commit();
+
+                // The log row is marked published once the publisher transaction has committed, so it is
                 // not selected again by GetNeedPushArtiles.
                 locCmd.CommandText = "update Repl_trans set published = 1 where guid = @TransGuid";
                 locCmd.Parameters.Add(new SqlParameter("@TransGuid", artRow["GUID"]));
                 locCmd.ExecuteNonQuery();
-
-                pubTrans.Commit();
             }
             catch (System.Data.SqlClient.SqlException ex)
             {
-                // Only SqlException is rolled back here. Any other exception leaves the try block
-                // without a rollback or commit.
-                pubTrans.Rollback();
+                // Only a SqlException before the commit is rolled back here. Any other exception leaves
+                // the try block without a rollback or commit.
+                if (pubTrans.Connection != null)
+                    pubTrans.Rollback();
                 throw ex;
             }
             return true;
@@ -863,19 +864,19 @@ namespace DataAccess
                     locCmd.ExecuteNonQuery();
                 }
 
-                // This is marked on the publisher before the local commit. If the commit then
-                // failed, the change would count as delivered without being applied locally.
+                pubTrans.Commit();
+
+                // This is marked on the publisher only after the local commit has succeeded.
                 subCmd.CommandText = "update Repl_subTrans set published = 1 where guid = @SubTransGuid";
                 subCmd.Parameters.Add(new SqlParameter("@SubTransGuid", artRow["stGUID"]));
                 subCmd.ExecuteNonQuery();
-
-                pubTrans.Commit();
             }
             catch (System.Data.SqlClient.SqlException ex)
             {
                 // After a rollback, the local database is unchanged and the delivery row stays
                 // unpublished, because its update had not run yet.
-                pubTrans.Rollback();
+                if (pubTrans.Connection != null)
+                    pubTrans.Rollback();
                 // An error whose message contains this text is swallowed, and the method returns
                 // true. The same change is selected again on the next pull.
                 if (!ex.Message.Contains("Can't Delete this employee because it is begin used"))
@@ -1021,11 +1022,11 @@ namespace DataAccess
         /// </summary>
         public static string Repl_PullPushSub(Guid subGUID)
         {
+            // A fresh connection is used so the long-running procedures do not tie up the
+            // shared connection.
+            SqlConnection conn = new SqlConnection(connectionString);
             try
             {
-                // A fresh connection is used so the long-running procedures do not tie up the
-                // shared connection.
-                SqlConnection conn = new SqlConnection(connectionString);
                 conn.Open();
                 // This throws if the subscriber GUID has no row, since Rows[0] is read without a
                 // check.
@@ -1054,6 +1055,10 @@ namespace DataAccess
             catch (System.Data.SqlClient.SqlException ex)
             {
                 return ex.Message;
+            }
+            finally
+            {
+                conn.Dispose();
             }
         }
     }
