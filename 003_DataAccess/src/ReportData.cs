@@ -234,7 +234,7 @@ namespace DataAccess
                     // filePath carries a result.
                     DataTable temp = ReportData.GetTableSchema();
                     cmdStr = "select Path from Report where Name = :ReportName and ReportID = :ReportID"
-                        + " and UserGUID = '" + GetCurrentUserInfo().m_Guid.ToString() + "'";
+                        + " and UserGUID = '" + GetOracleString(GetCurrentUserInfo().m_Guid) + "'";
                     OracleCommand myOracleCommand = new OracleCommand(cmdStr, (OracleConnection)GetConnection());
                     myOracleCommand.Parameters.AddWithValue("ReportName", reportname ?? "");
                     myOracleCommand.Parameters.AddWithValue("ReportID", reportid ?? "");
@@ -430,7 +430,7 @@ namespace DataAccess
                 {
                     OracleCommand myOracleCommand = new OracleCommand("select * from Report where Name = :ReportName"
                         + " and Reportid = :ReportID and UserGUID = '"
-                        + GetCurrentUserInfo().m_Guid.ToString() + "' and Path = :ReportPath",
+                        + GetOracleString(GetCurrentUserInfo().m_Guid) + "' and Path = :ReportPath",
                         (OracleConnection)GetConnection());
                     myOracleCommand.Parameters.AddWithValue("ReportName", reportname ?? "");
                     myOracleCommand.Parameters.AddWithValue("ReportID", reportid ?? "");
@@ -459,8 +459,8 @@ namespace DataAccess
         }
 
         /// <summary>
-        /// The Oracle branch adds rows to a table created with no columns, so only the MicroDB
-        /// branch yields Path and Name columns from the query.
+        /// The Oracle branch rebuilds the table from GetTableSchema and copies only Path and Name
+        /// into each row.
         /// </summary>
         public static DataTable GetDefaultReport(string reportid)
         {
@@ -489,8 +489,9 @@ namespace DataAccess
                 }
                 else
                 {
+                    dtblReport = GetTableSchema();
                     cmdStr = "select * from Report where  ReportID = :ReportID"
-                        + " and IsDefault = 1 and UserGUID = '" + GetCurrentUserInfo().m_Guid.ToString() + "'";
+                        + " and IsDefault = 1 and UserGUID = '" + GetOracleString(GetCurrentUserInfo().m_Guid) + "'";
                     OracleCommand myOracleCommand = new OracleCommand(cmdStr, (OracleConnection)GetConnection());
                     myOracleCommand.Parameters.AddWithValue("ReportID", reportid ?? "");
                     try
