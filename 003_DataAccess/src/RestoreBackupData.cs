@@ -170,6 +170,14 @@ namespace DataAccess
            }
            catch(SqlException e)
            {
+               try
+               {
+                   if (((SqlConnection)GetConnection()).State == ConnectionState.Open)
+                       ((SqlConnection)GetConnection()).ChangeDatabase(CurrentDB);
+               }
+               catch (SqlException)
+               {
+               }
                throw new HrmsException(e);
            }
 
