@@ -271,14 +271,16 @@ namespace DataAccess
 				foreach (string fld in fields)
 				{
 					i++;
-					searchText = searchText.Replace(' ', '%');
+					if (!equal) searchText = searchText.Replace(' ', '%');
 					text = text + "To_CHAR(" + fld + ") LIKE :SearchText";
 					if (i < fields.Length)
 						text = text + " OR ";
 				}
+				if (orderby != null && orderby != "")
+					text = text + " ORDER BY " + orderby;
 
 				OracleCommand command = new OracleCommand(text, (OracleConnection)BaseClass.GetConnection());
-				command.Parameters.AddWithValue("SearchText", "%" + searchText + "%");
+				command.Parameters.AddWithValue("SearchText", equal ? searchText : "%" + searchText + "%");
 				try
 				{
 					OracleDataReader reader = command.ExecuteReader();
