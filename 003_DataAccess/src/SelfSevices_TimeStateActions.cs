@@ -114,7 +114,7 @@ namespace DataAccess
                 myDataAdapter.SelectCommand = myCommand;
                 myDataAdapter.Fill(tempDataSet, "User");
 
-                if (tempDataSet.Tables[0].Rows[0][0] != System.DBNull.Value)
+                if (tempDataSet.Tables[0].Rows.Count > 0 && tempDataSet.Tables[0].Rows[0][0] != System.DBNull.Value)
                 {
                     return new System.Guid(tempDataSet.Tables[0].Rows[0][0].ToString());
                 }
