@@ -81,7 +81,8 @@ namespace DataAccess
             {
                 ShiftRec RecShift = new ShiftRec();
                 SqlDataAdapter myDataAdapter = new SqlDataAdapter("SELECT sh.* FROM ShiftSchedule as sch INNER JOIN Shifts as sh ON sch.ShiftID = sh.ID " +
-                        "WHERE sch.EmpID = " + EmpID.ToString() + " AND sch.Date ='" + date.ToString("MM-dd-yyyy") + "'", (SqlConnection)GetConnection());
+                        "WHERE sch.EmpID = " + EmpID.ToString() + " AND sch.Date = @Date", (SqlConnection)GetConnection());
+                myDataAdapter.SelectCommand.Parameters.Add(new SqlParameter("@Date", SqlDbType.DateTime)).Value = date.Date;
 
 
                 DataTable ShiftsTable = new DataTable();
