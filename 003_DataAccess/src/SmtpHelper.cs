@@ -61,14 +61,14 @@ namespace DataAccess
             socket.Send(senderbyte, 0, senderbyte.Length, SocketFlags.None);
         }
         /// <summary>
-        /// Polls every 100 ms with no timeout, so a server that never speaks blocks the caller
-        /// indefinitely.
+        /// Waits up to five minutes, the reply wait suggested by the SMTP standard, and gives false
+        /// when nothing arrives in that time or the server closes without data.
         /// </summary>
         private static bool CheckResponse(Socket socket, int expectedCode)
         {
-            while(socket.Available == 0)
+            if(!socket.Poll(300000000, SelectMode.SelectRead) || socket.Available == 0)
             {
-                System.Threading.Thread.Sleep(100);
+                return false;
             }
 
             byte[] responseCode = new byte[1024];
