@@ -291,9 +291,10 @@ where h.step_id=1 and j.job_id='"+g.ToString()+"'",(SqlConnection)GetConnection(
             // The localjob row is removed before the agent job. Its errors are shown in a message
             // box and swallowed, so sp_delete_job still runs even when the local delete failed.
             DeletejobDataBase(g);
-            // A result of 1 or more gives "true" and anything else "false". On an exception the
-            // error text is returned instead, so callers must compare against these exact strings.
-            if(command.ExecuteNonQuery()>=1)
+            // Any result other than 0 gives "true" (-1 comes back when the procedure runs with row
+            // counting off) and 0 gives "false". On an exception the error text is returned
+            // instead, so callers must compare against these exact strings.
+            if(command.ExecuteNonQuery()!=0)
                 return "true";
            return "false";
             }catch(Exception e)
