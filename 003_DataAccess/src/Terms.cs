@@ -14,10 +14,13 @@ namespace DataAccess
 		public static bool SaveTerm(Guid guid, string Name, DataTable detail)
 		{
 			System.Data.SqlClient.SqlConnection con = (System.Data.SqlClient.SqlConnection)GetConnection();
+			System.Data.SqlClient.SqlTransaction tx = null;
 			System.Data.SqlClient.SqlCommand com = new System.Data.SqlClient.SqlCommand("", con);
 
 			try
 			{
+				tx = con.BeginTransaction();
+				com.Transaction = tx;
 				com.CommandText = "select GUID From Terms Where guid = @guid";
 				com.Parameters.Add(new System.Data.SqlClient.SqlParameter("@guid", guid));
 				object GUID = com.ExecuteScalar();
@@ -69,10 +72,15 @@ namespace DataAccess
 					com.ExecuteNonQuery();
 				}
 
+				tx.Commit();
 				return true;
 			}
 			catch
 			{
+				if (tx != null)
+				{
+					try { tx.Rollback(); } catch {}
+				}
 				return false;
 			}
 		}
