@@ -644,7 +644,7 @@ WHERE EmpGUID = '" + empguid.ToString() + "'" + "and StartDate= @Date" + " and T
             DataSet myDS = new DataSet("EmpTimeState");
             string strsql = "SELECT * ";
             strsql += " FROM " + "EmpTimeState" + "";
-            strsql = strsql + " WHERE EmpGUID = '" + empguid.ToString() + "'and (StartDate>= @Date and @Date <= EndDate) and  Type ='" + type.ToString() + "'";
+            strsql = strsql + " WHERE EmpGUID = '" + empguid.ToString() + "'and (StartDate<= @Date and @Date <= EndDate) and  Type ='" + type.ToString() + "'";
 
             SqlCommand sqlGetRecord = new SqlCommand(strsql, (System.Data.SqlClient.SqlConnection)(GetConnection()));
             sqlGetRecord.CommandType = CommandType.Text;
@@ -670,7 +670,7 @@ WHERE EmpGUID = '" + empguid.ToString() + "'" + "and StartDate= @Date" + " and T
             DataSet myDS = new DataSet("EmpTimeState");
             string strsql = "SELECT * ";
             strsql += " FROM " + "EmpTimeState" + "";
-            strsql = strsql + " WHERE EmpGUID = '" + empguid.ToString() + "'and (StartDate>= @Date and @Date <= EndDate) and  Type ='" + type.ToString() + "'  and CHARINDEX('" + day.ToString() + "' ,InDays,0)>0";
+            strsql = strsql + " WHERE EmpGUID = '" + empguid.ToString() + "'and (StartDate<= @Date and @Date <= EndDate) and  Type ='" + type.ToString() + "'  and CHARINDEX('" + day.ToString() + "' ,InDays,0)>0";
 
             SqlCommand sqlGetRecord = new SqlCommand(strsql, (System.Data.SqlClient.SqlConnection)(GetConnection()));
             sqlGetRecord.CommandType = CommandType.Text;
@@ -723,7 +723,7 @@ WHERE
         public static DataTable getTimeStatesList()
         {
             DataSet myDS = new DataSet("TimeState");
-            string strsql = "select * from TimeState where [TimeStateType] = 1 OR [TimeStateType] = 2 and HourlyDaily = 1 OR HourlyDaily = 2 ORDER BY [TimeStateType], HourlyDaily dESC, Number";
+            string strsql = "select * from TimeState where ([TimeStateType] = 1 OR [TimeStateType] = 2) and (HourlyDaily = 1 OR HourlyDaily = 2) ORDER BY [TimeStateType], HourlyDaily dESC, Number";
 
             SqlCommand sqlGetRecord = new SqlCommand(strsql, (System.Data.SqlClient.SqlConnection)(GetConnection()));
             sqlGetRecord.CommandType = CommandType.Text;
@@ -812,6 +812,7 @@ WHERE
                     }
                     else
                     {
+                        dr.Close();
                         // A row is inserted only when its GUID converts to a non-empty Oracle
                         // string.
                         if (GetOracleString((Guid)r[DbConst.Fields.FldGUID]) != "")
