@@ -908,9 +908,9 @@ select
 	0 as PositionX, 
 	0 as PositionY, 
 	UserFld1 as ExtraFld1, 
-	UserFld1 as ExtraFld2, 
-	UserFld1 as ExtraFld3, 	
-	UserFld1 as ExtraFld4, 
+	UserFld2 as ExtraFld2, 
+	UserFld3 as ExtraFld3, 	
+	UserFld4 as ExtraFld4, 
 	'' as ExtraFld5
 into Customer0
 from 
@@ -1631,8 +1631,8 @@ exec (@SQL)
         }
         /// <summary>
         /// Calls one procedure per version step, named Upgrade_from_FFFF_To_TTTT with both numbers
-        /// zero-padded to four digits. With db_version &gt;= app_version no step runs and the
-        /// result stays at its default.
+        /// zero-padded to four digits. On Oracle the steps run through ExecuteUpgradeProcedres.
+        /// With db_version &gt;= app_version no step runs and the result is success.
         /// </summary>
         public NewDatabase.ResultCreate ExecuteUpgradeProcedres_StepByStep(System.Data.Common.DbConnection conn,
             System.Data.Common.DbTransaction tr, int app_version, int db_version)
@@ -1724,6 +1724,14 @@ exec (@SQL)
                 }
 
             }
+            else if (db_version < app_version)
+            {
+                resultcreat = ExecuteUpgradeProcedres(conn, tr, app_version, db_version);
+            }
+            else
+            {
+                resultcreat.result = true;
+            }
 
             return resultcreat;
         }
@@ -1792,8 +1800,8 @@ exec (@SQL)
                 {
                     foreach (DataBaseSchema.DataScriptItem upgradeitem in databaseschema.dataSchema.m_Upgrade)
                     {
-                        // On Oracle no error is tolerated. Dropping an upgrade object that is not
-                        // there fails the whole call.
+                        // On Oracle ORA-04043 means the object does not exist, so it counts as
+                        // dropped. Any other error fails the whole call.
                         if (upgradeitem.FileName.Substring(upgradeitem.FileName.Length - 3, 3) == "UDF")
                         {
                             cmd.CommandText = "DROP FUNCTION " + upgradeitem.ObjectName;
@@ -1802,7 +1810,15 @@ exec (@SQL)
                         {
                             cmd.CommandText = "DROP PROCEDURE " + upgradeitem.ObjectName;
                         }
-                        cmd.ExecuteNonQuery();
+                        try
+                        {
+                            cmd.ExecuteNonQuery();
+                        }
+                        catch (OracleException dropEx)
+                        {
+                            if (dropEx.Code != 4043)
+                                throw;
+                        }
                         resultcreat.result = true;
                     }
                 }
@@ -2171,8 +2187,9 @@ exec (@SQL)
         }
 
         /// <summary>
-        /// SQL Server only. Drops each listed object of the given type, ignoring error 3701 and
-        /// error 218, so objects that are already absent do not fail the call.
+        /// Drops each listed object of the given type, ignoring error 3701 and error 218 on SQL
+        /// Server and ORA-04043, ORA-00942 and ORA-04080 on Oracle, so objects that are already
+        /// absent do not fail the call.
         /// </summary>
         public NewDatabase.ResultCreate MaintenanceObject_Drop(System.Data.Common.DbConnection conn, 
             System.Data.Common.DbTransaction tr, DataBaseSchema.DataSecriptTypes type, DataBaseSchema.DataScriptCollection items)
@@ -2180,6 +2197,37 @@ exec (@SQL)
             NewDatabase.ResultCreate resultcreat = new NewDatabase.ResultCreate();
             resultcreat.result = true;
             string str_type = System.Convert.ToString((object) type);
+            if (m_DataType != DataBaseType.SQLServer)
+            {
+                OracleCommand ocmd = new OracleCommand();
+                ocmd.Connection = (OracleConnection) conn;
+                ocmd.Transaction = (OracleTransaction) tr;
+                try
+                {
+                    foreach (DataBaseSchema.DataScriptItem item in items)
+                    {
+                        try
+                        {
+                            ocmd.CommandText = "DROP " + str_type + " " + item.ObjectName;
+                            ocmd.ExecuteNonQuery();
+                        }
+                        catch (OracleException ex)
+                        {
+                            if (ex.Code != 4043 && ex.Code != 942 && ex.Code != 4080)
+                            {
+                                resultcreat.result = false;
+                                resultcreat.Message = ex.Message + "\r" + ocmd.CommandText;
+                                return resultcreat;
+                            }
+                        }
+                    }
+                }
+                finally
+                {
+                    ocmd.Dispose();
+                }
+                return resultcreat;
+            }
             SqlCommand cmd = new SqlCommand();
             cmd.Connection = (SqlConnection) conn;
             cmd.Transaction = (SqlTransaction) tr;
@@ -2232,6 +2280,30 @@ exec (@SQL)
             resultcreat.result = true;
 
             string str_type = System.Convert.ToString((object)type);
+            if (m_DataType != DataBaseType.SQLServer)
+            {
+                OracleCommand ocmd1 = new OracleCommand();
+                ocmd1.Connection = (OracleConnection)conn;
+                ocmd1.Transaction = (OracleTransaction)tr;
+                try
+                {
+                    foreach (DataBaseSchema.DataScriptItem item in items)
+                    {
+                        ocmd1.CommandText = item.Script.Replace("\r\n", " ");
+                        ocmd1.ExecuteNonQuery();
+                    }
+                }
+                catch (OracleException ex)
+                {
+                    resultcreat.Message = ex.Message + "\r" + ocmd1.CommandText;
+                    resultcreat.result = false;
+                }
+                finally
+                {
+                    ocmd1.Dispose();
+                }
+                return resultcreat;
+            }
             SqlCommand cmd1 = new SqlCommand();
             cmd1.Connection = (SqlConnection)conn;
             cmd1.Transaction = (SqlTransaction)tr;
@@ -2329,10 +2401,18 @@ exec (@SQL)
                 {
                     try
                     {
-                        // On Oracle any error, including dropping an index that does not yet
-                        // exist, fails the whole call.
+                        // On Oracle an index that does not exist yet (ORA-01418) is skipped on
+                        // drop. Any other error fails the whole call.
                         cmd.CommandText = "DROP INDEX " + item.IndexName;
-                        cmd.ExecuteNonQuery();
+                        try
+                        {
+                            cmd.ExecuteNonQuery();
+                        }
+                        catch (OracleException dropEx)
+                        {
+                            if (dropEx.Code != 1418)
+                                throw;
+                        }
                         cmd.CommandText = "CREATE INDEX " + item.IndexName + " ON  " + item.TableName + " ( " +
                                           item.FieldName + " )";
                         cmd.ExecuteNonQuery();
