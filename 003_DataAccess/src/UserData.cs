@@ -270,6 +270,7 @@ namespace DataAccess
                 try
                 {
                     cmd.ExecuteNonQuery();
+                    ret = true;
                 }
                 catch (SqlException ) 
                 {
@@ -601,6 +602,7 @@ namespace DataAccess
             try
             {
                 cmd.ExecuteNonQuery();
+                ret = true;
             }
             catch (SqlException)
             {
@@ -794,6 +796,7 @@ namespace DataAccess
 				try
 				{
 					SqlDataReader odr = Cmd.ExecuteReader();
+					using (odr)
 					while (odr.Read())
 					{
 						UserNode n = new UserNode ();
@@ -1051,7 +1054,7 @@ namespace DataAccess
 				cmd.CommandText += "VALUES (1, @LoginName , @FirstName , @Password,1 ,1 ,1, + 0, @PasswordHash, '', 0, 0, 1, 0, 0, 0x00)";
 				cmd.Parameters.Add(new System.Data.SqlClient.SqlParameter("@LoginName", newDataBaseInfo.superUserName ?? ""));
 				cmd.Parameters.Add(new System.Data.SqlClient.SqlParameter("@FirstName", newDataBaseInfo.superUserName ?? ""));
-				cmd.Parameters.Add(new System.Data.SqlClient.SqlParameter("@Password", newDataBaseInfo.superUserPassword ?? ""));
+				cmd.Parameters.Add(new System.Data.SqlClient.SqlParameter("@Password", ""));
 				cmd.Parameters.Add(new System.Data.SqlClient.SqlParameter("@PasswordHash", PasswordHash ?? ""));
 				try
 				{
