@@ -122,8 +122,8 @@ namespace DataAccess
                         if (row.RowState == DataRowState.Deleted && row.HasVersion(DataRowVersion.Original))
                         {
                             Guid gd = (Guid)row["GUID", DataRowVersion.Original];
-                            // The transaction is not passed on to this delete.
-                            DbTools.DeleteRec(DbConst.Tables.WorkState, gd);
+                            // The delete runs inside the same transaction as the upserts.
+                            DeleteWorkState(gd, trans);
                         }
                     }
             }
@@ -132,6 +132,26 @@ namespace DataAccess
                 throw ex;
             }
 
+        }
+
+        private static void DeleteWorkState(Guid gd, DbTransaction trans)
+        {
+            if (m_DataType == DataBaseType.SQLServer)
+            {
+                using (SqlCommand cm = new SqlCommand("Delete from WorkState where GUID = @GUID", (SqlConnection)GetConnection(), (SqlTransaction)trans))
+                {
+                    cm.Parameters.Add(new SqlParameter("@GUID", gd));
+                    cm.ExecuteNonQuery();
+                }
+            }
+            else
+            {
+                using (OracleCommand cm = new OracleCommand("Delete from WorkState where GUID = :GUIDParam", (OracleConnection)GetConnection(), (OracleTransaction)trans))
+                {
+                    cm.Parameters.Add("GUIDParam", OracleType.Raw).Value = gd.ToByteArray();
+                    cm.ExecuteNonQuery();
+                }
+            }
         }
 
         /// <summary>
