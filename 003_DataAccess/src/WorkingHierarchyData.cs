@@ -566,10 +566,9 @@ namespace DataAccess
             {
                 OracleCommand cmd = new OracleCommand("SELECT Year From Month Group By Year ORDER By Year", (OracleConnection)BaseClass.GetConnection());
                 cmd.CommandType = CommandType.Text;
-                // This cursor parameter is added to a plain-text query. The result goes through
-                // GetTableMonth, which expects the full month column set.
-                cmd.Parameters.Add("Result", OracleType.Cursor);
-                return GetTableMonth(cmd.ExecuteReader());
+                DataTable dt = new DataTable();
+                dt.Load(cmd.ExecuteReader());
+                return dt;
             }
         }
 
@@ -1834,13 +1833,6 @@ namespace DataAccess
                     myNextDate = myNextDate.AddMinutes(StartTime.Minute);
 
                
-                    // These strings are built without zero padding and in day/month/year order,
-                    // for example "5/3/2021 6:30:0". They are passed to DateTime parameters of the
-                    // time-state call, so the result depends on how that text is turned into a
-                    // date.
-                    string dtstart = myDate.Day + "/" + myDate.Month + "/" + myDate.Year + " " + myDate.Hour + ":" + myDate.Minute + ":" + myDate.Second;
-                    string dtend = myNextDate.Day + "/" + myNextDate.Month + "/" + myNextDate.Year + " " + myNextDate.Hour + ":" + myNextDate.Minute + ":" + myNextDate.Second;
-               
 
                     // Readers are fetched by card number over the same window, while time states
                     // further down are fetched by employee GUID.
@@ -1858,8 +1850,8 @@ namespace DataAccess
                     timeSTate.Columns.Add("Name");
                     cmd = new OracleCommand("prcget_timestateDate", (OracleConnection)GetConnection());
                     cmd.CommandType = CommandType.StoredProcedure;
-                    cmd.Parameters.Add("DateStart", OracleType.DateTime).Value = dtstart;
-                    cmd.Parameters.Add("DateEND", OracleType.DateTime).Value = dtend;
+                    cmd.Parameters.Add("DateStart", OracleType.DateTime).Value = myDate;
+                    cmd.Parameters.Add("DateEND", OracleType.DateTime).Value = myNextDate;
                     cmd.Parameters.Add("daystart", OracleType.DateTime).Value = StartTime;
                     cmd.Parameters.Add("empGUID", OracleType.Raw).Value = empGUID.ToByteArray();
                     cmd.Parameters.Add("Result", OracleType.Cursor).Direction = ParameterDirection.Output;
@@ -2058,10 +2050,6 @@ namespace DataAccess
                     myNextDate = myNextDate.AddHours(StartTime.Hour);
                     myNextDate = myNextDate.AddMinutes(StartTime.Minute);
 
-                    
-                    // These are unpadded day/month/year strings bound to DateTime parameters.
-                    string dtstart = myDate.Day + "/" + myDate.Month + "/" + myDate.Year + " " + myDate.Hour + ":" + myDate.Minute + ":" + myDate.Second;
-                    string dtend = myNextDate.Day + "/" + myNextDate.Month + "/" + myNextDate.Year + " " + myNextDate.Hour + ":" + myNextDate.Minute + ":" + myNextDate.Second;
                  
 
                     cmd = new OracleCommand("prcget_ReadersDate", (OracleConnection)GetConnection());
@@ -2076,8 +2064,8 @@ namespace DataAccess
                     timeSTate.Columns.Add("Name");
                     cmd = new OracleCommand("prcget_timestateDate", (OracleConnection)GetConnection());
                     cmd.CommandType = CommandType.StoredProcedure;
-                    cmd.Parameters.Add("DateStart", OracleType.DateTime).Value = dtstart;
-                    cmd.Parameters.Add("DateEND", OracleType.DateTime).Value = dtend;
+                    cmd.Parameters.Add("DateStart", OracleType.DateTime).Value = myDate;
+                    cmd.Parameters.Add("DateEND", OracleType.DateTime).Value = myNextDate;
                     cmd.Parameters.Add("daystart", OracleType.DateTime).Value = StartTime;
                     cmd.Parameters.Add("empGUID", OracleType.Raw).Value = empGUID.ToByteArray();
                     cmd.Parameters.Add("Result", OracleType.Cursor).Direction = ParameterDirection.Output;
