@@ -118,12 +118,12 @@ namespace AccDataAccess
 			(isnull(sum(ed.Debit), 0.00) - isnull( Sum(ed.Credit), 0.00)) as Balance
 			from 
 		Account as ac 
-		INNER JOIN EntryDetail as ed on ed.AccountGUID = ac.GUID
+		LEFT JOIN (EntryDetail as ed
 		INNER JOIN Entry as en on ed.ParentGUID = en.GUID
+			AND (@BranchGUID = 0x00 OR en.BranchGUID = @BranchGUID))
+		on ed.AccountGUID = ac.GUID
 		WHERE 
             ac.ParentGUID = @ParentGUID
-            AND
-            (@BranchGUID = 0x00 OR en.BranchGUID = @BranchGUID)
 
         group By ac.GUID, ac.Name
 
