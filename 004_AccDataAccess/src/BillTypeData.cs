@@ -159,7 +159,7 @@ namespace AccDataAccess
 		
 		public DataSet GetCard(Guid g)
 		{
-			return DbTools.GetRec( AccDbConst.Tables.AccGroup, g );
+			return DbTools.GetRec( AccDbConst.Tables.BillType, g );
 		}
 
 		public bool DeleteCard(Guid g)
