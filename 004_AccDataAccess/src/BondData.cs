@@ -383,7 +383,8 @@ namespace AccDataAccess
 
         #region DeleteBond
         /// <summary>
-        /// Deletes the entry and its lines, then the relation, then the bond, in one transaction.
+        /// Deletes the bill payments, item details, the entry and its lines, then the relation,
+        /// then the bond, in one transaction.
         /// </summary>
         public static bool DeleteBond(Guid guid)
         {
@@ -404,9 +405,10 @@ namespace AccDataAccess
             _ = cmdDelete.Parameters.Add("@GUID", SqlDbType.UniqueIdentifier).Value = guid;
             try
             {
-                // Both calls return true or throw, so the bond delete and the commit depend only
+                // All calls return true or throw, so the bond delete and the commit depend only
                 // on no exception being raised.
-                if (DeleteEntry(entryGUID, cn, trDelete) && DeleteBondRelationWithEntry(guid, cn, trDelete))
+                if (DeleteBillPaysOfEntry(entryGUID, cn, trDelete) && DeleteEntryItemDet(guid, cn, trDelete)
+                    && DeleteEntry(entryGUID, cn, trDelete) && DeleteBondRelationWithEntry(guid, cn, trDelete))
                 {
                     _ = cmdDelete.ExecuteNonQuery();
                     trDelete.Commit();
@@ -599,6 +601,8 @@ order by
         public static string GetParentTypeNameOfEntry(ParentInfo pInfo)
         {
             string strName = "";
+            if (pInfo.m_Type != 2)
+                return strName;
             DbConnection cn = GetConnection();
             SqlCommand cmd = new SqlCommand("", (SqlConnection)cn)
             {
