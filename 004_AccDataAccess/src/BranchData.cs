@@ -180,7 +180,7 @@ select top 1 * from
 Repl2_Sync as sy
 inner join Branch as b on b.GUID = sy.BranchGUID
 where branchGUID = @BranchGUID 
-order by EndDate
+order by EndDate desc
 
 select * from Branch where GUID = @BranchGUID 
 "
