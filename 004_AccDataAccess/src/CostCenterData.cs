@@ -119,7 +119,8 @@ namespace AccDataAccess
                 ex.Message.ToString();
                 // Failures are reported only through the Guid.Empty return value; the exception is
                 // not rethrown.
-                Trans.Rollback(AccDbConst.Trans.UpdateInsertCostCenter);
+                if (Trans.Connection != null)
+                    Trans.Rollback(AccDbConst.Trans.UpdateInsertCostCenter);
                 return Guid.Empty;
             }
         }
