@@ -128,7 +128,7 @@ namespace AccDataAccess.DefaultConfigration
             wrDM.Gcolor = 100;
             wrDM.Bcolor = 100;
             wrDM.TimeStateType = (int)TimeStateTypeEnum.Decrease;
-            wrDM.HourlyDaily = (int)BreakTimeEnum.Hourly;
+            wrDM.HourlyDaily = (int)BreakTimeEnum.Daily;
             wrDM.FlagValue = (long)(TimeStatePropertyEnum.DailyMission);
 
             m_newDataBaseInfo.defTimeStates.Add(wrDM);
