@@ -413,8 +413,11 @@ namespace AccDataAccess
             SqlCommand cmd = new SqlCommand("delete EInvConf WHERE BranchGUID = @BranchGUID", GetConnection() as SqlConnection);
             cmd.CommandType = CommandType.Text;
             cmd.Parameters.Add(new SqlParameter("@BranchGUID", branchGUID));
+            SqlTransaction tran = null;
             try
             {
+                tran = cmd.Connection.BeginTransaction();
+                cmd.Transaction = tran;
                 cmd.ExecuteNonQuery();
                 foreach (DataRow dr in eInvConfigTbl.Rows)
                 {
@@ -432,10 +435,16 @@ namespace AccDataAccess
                     cmd.Parameters.Add(new SqlParameter("@Value", dr["Value"]));
                     cmd.ExecuteNonQuery();
                 }
+                tran.Commit();
             }
             catch (SqlException se)
             {
                 throw se;
+            }
+            finally
+            {
+                if (tran != null && tran.Connection != null)
+                    tran.Rollback();
             }
         }
         //------------------------------------------------------------------------
