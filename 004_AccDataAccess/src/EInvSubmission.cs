@@ -84,15 +84,15 @@ select
                     cmd.Parameters.Clear();
 
                     cmd.Parameters.Add(new SqlParameter("@GUID", GUID));
-                    // A null UUID is stored as an empty string. Computer and Command have no such
-                    // guard, and a null parameter value there is not sent as a database NULL.
+                    // A null UUID, Computer or Command is stored as an empty string, since a null
+                    // parameter value is not sent as a database NULL.
                     cmd.Parameters.Add(new SqlParameter("@uuid", UUID == null ? "" : UUID));
 
                     cmd.Parameters.Add(new SqlParameter("@StartDate", StartDate));
                     cmd.Parameters.Add(new SqlParameter("@EndDate", EndDate));
                     cmd.Parameters.Add(new SqlParameter("@UserGUID", UserGUID));
-                    cmd.Parameters.Add(new SqlParameter("@Computer", Computer));
-                    cmd.Parameters.Add(new SqlParameter("@Command", Command));
+                    cmd.Parameters.Add(new SqlParameter("@Computer", Computer == null ? "" : Computer));
+                    cmd.Parameters.Add(new SqlParameter("@Command", Command == null ? "" : Command));
                     cmd.Parameters.Add(new SqlParameter("@ToDoDocsCount", ToDoDocsCount));
                     cmd.Parameters.Add(new SqlParameter("@AcceptedDocsCount", AcceptedDocsCount));
 
