@@ -76,7 +76,7 @@ namespace AccDataAccess
         #endregion
         public DataSet GetCard(Guid g)
         {
-            DataSet ds = DbTools.GetRec(AccDbConst.Tables.AccGroup, g);
+            DataSet ds = DbTools.GetRec(AccDbConst.Tables.EntryType, g);
 
             return ds;
         }
