@@ -15,7 +15,7 @@ namespace AccDataAccess
             string SQLString_Page;
 
             // Bills of type 1 count as positive and type 3 as negative. Quantities are converted
-            // to the material's default unit, and the result is ranked by Val.
+            // to the material's default unit, and the result is ranked by Qty.
             SQLString_Page =
              @"
 declare @CurrencyGUID UNIQUEIDENTIFIER
@@ -87,7 +87,7 @@ Group by
 create index tt_Result_Qty on #Result(Qty)
 
 
-select top 10 * from #Result order by Val Desc
+select top 10 * from #Result order by Qty Desc
 
 drop TABLE #MatGrpTree
 drop TABLE #result            
