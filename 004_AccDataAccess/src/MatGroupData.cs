@@ -123,9 +123,9 @@ namespace AccDataAccess
             catch (Exception ex)
             {
                 string msg = ex.Message;
-                // The rollback names a savepoint different from the one passed to
-                // BeginTransaction. Whatever happens here stays inside this catch.
-                trans.Rollback(AccDbConst.Trans.UpdateInsertMatGroup);
+                // The rollback undoes the whole transaction started above. Whatever happens
+                // here stays inside this catch.
+                trans.Rollback();
                 m_GUID = Guid.Empty;
 
             }
@@ -164,7 +164,7 @@ namespace AccDataAccess
             catch (Exception ex)
             {
                 string msg = ex.Message;
-                trans.Rollback(AccDbConst.Trans.UpdateInsertMatGroup);
+                trans.Rollback();
                 m_GUID = Guid.Empty;
 
             }
