@@ -70,8 +70,7 @@ namespace AccDataAccess
 
             // The transaction only wraps the single procedure call. A failure rolls back and
             // returns Guid.Empty instead of throwing, so callers must check for Guid.Empty.
-            // Rollback is given a savepoint name that differs from the name the transaction was
-            // begun with.
+            // Rollback undoes the whole transaction.
             SqlTransaction objTr = objCon.BeginTransaction(IsolationLevel.ReadCommitted, DbConst.Trans.UpdateInsertDepartment);
             objCmd.Transaction = objTr;
             try
@@ -87,7 +86,7 @@ namespace AccDataAccess
             {
                 string Str;
                 Str = ex.Message;
-                objTr.Rollback(AccDbConst.Trans.UpdateInsertVan_Supervisor);
+                objTr.Rollback();
                 g = (Guid.Empty);
             }
             return g;
@@ -433,7 +432,7 @@ else
             {
                 string Str;
                 Str = ex.Message;
-                objTr.Rollback(AccDbConst.Trans.UpdateInsertVan_Plan);
+                objTr.Rollback();
                 g = (Guid.Empty);
             }
             return g;
@@ -760,60 +759,59 @@ select newid(), @CustGUID, @PlanGUID, @Frequency, @WeekNum, @Number, 0, 0, 0, 0,
                 if (rowInfo.Frequency_Updated)
                 {
                     cmd.CommandText += " Frequency = @Frequency,";
-                    // AddWithValue with a null int? stores a null object as the value, not
-                    // DBNull.Value. SqlClient then reports the parameter as missing instead of
-                    // writing NULL. The same applies to every nullable field in this method.
-                    cmd.Parameters.AddWithValue("@Frequency", p.Frequency);
+                    // A null value is sent as DBNull.Value, so the column is written as NULL.
+                    // The same applies to every nullable field in this method.
+                    cmd.Parameters.AddWithValue("@Frequency", (object)p.Frequency ?? DBNull.Value);
                 }
                 if (rowInfo.WeekNum_Updated)
                 {
                     cmd.CommandText += " WeekNum = @WeekNum,";
-                    cmd.Parameters.AddWithValue("@WeekNum", p.WeekNum);
+                    cmd.Parameters.AddWithValue("@WeekNum", (object)p.WeekNum ?? DBNull.Value);
                 }
                 if (rowInfo.Sat_Updated)
                 {
                     cmd.CommandText += " Sat = @Sat,";
-                    cmd.Parameters.AddWithValue("@Sat", p.Sat);
+                    cmd.Parameters.AddWithValue("@Sat", (object)p.Sat ?? DBNull.Value);
                 }
                 if (rowInfo.Sun_Updated)
                 {
                     cmd.CommandText += " Sun = @Sun,";
-                    cmd.Parameters.AddWithValue("@Sun", p.Sun);
+                    cmd.Parameters.AddWithValue("@Sun", (object)p.Sun ?? DBNull.Value);
                 }
                 if (rowInfo.Mon_Updated)
                 {
                     cmd.CommandText += " Mon = @Mon,";
-                    cmd.Parameters.AddWithValue("@Mon", p.Mon);
+                    cmd.Parameters.AddWithValue("@Mon", (object)p.Mon ?? DBNull.Value);
                 }
                 if (rowInfo.Tue_Updated)
                 {
                     cmd.CommandText += " Tue = @Tue,";
-                    cmd.Parameters.AddWithValue("@Tue", p.Tue);
+                    cmd.Parameters.AddWithValue("@Tue", (object)p.Tue ?? DBNull.Value);
                 }
                 if (rowInfo.Wed_Updated)
                 {
                     cmd.CommandText += " Wed = @Wed,";
-                    cmd.Parameters.AddWithValue("@Wed", p.Wed);
+                    cmd.Parameters.AddWithValue("@Wed", (object)p.Wed ?? DBNull.Value);
                 }
                 if (rowInfo.Thu_Updated)
                 {
                     cmd.CommandText += " Thu = @Thu,";
-                    cmd.Parameters.AddWithValue("@Thu", p.Thu);
+                    cmd.Parameters.AddWithValue("@Thu", (object)p.Thu ?? DBNull.Value);
                 }
                 if (rowInfo.Fri_Updated)
                 {
                     cmd.CommandText += " Fri = @Fri,";
-                    cmd.Parameters.AddWithValue("@Fri", p.Fri);
+                    cmd.Parameters.AddWithValue("@Fri", (object)p.Fri ?? DBNull.Value);
                 }
                 if (rowInfo.VisitTime_Updated)
                 {
                     cmd.CommandText += " VisitTime = @VisitTime,";
-                    cmd.Parameters.AddWithValue("@VisitTime", p.VisitTime);
+                    cmd.Parameters.AddWithValue("@VisitTime", (object)p.VisitTime ?? DBNull.Value);
                 }
                 if (rowInfo.Notes_Updated)
                 {
                     cmd.CommandText += " Notes = @Notes,";
-                    cmd.Parameters.AddWithValue("@Notes", p.Notes);
+                    cmd.Parameters.AddWithValue("@Notes", (object)p.Notes ?? DBNull.Value);
                 }
                 // Each optional clause above ends with a comma, so the trailing one is trimmed
                 // before WHERE is appended. If no RowInfo flag is set, the text becomes "Update
