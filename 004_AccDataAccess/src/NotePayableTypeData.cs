@@ -90,7 +90,7 @@ namespace AccDataAccess
 
 		public DataSet GetCard(Guid g)
 		{
-			return DbTools.GetRec(AccDbConst.Tables.AccGroup, g);
+			return DbTools.GetRec(AccDbConst.Tables.NotePayableType, g);
 		}
 
 		public bool DeleteCard(Guid g)
