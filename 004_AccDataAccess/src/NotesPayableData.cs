@@ -324,7 +324,7 @@ namespace AccDataAccess
 			SqlConnection cn = (SqlConnection)BaseClass.GetConnection();
 			SqlCommand cmd = new SqlCommand("", cn);
 			cmd.CommandType = CommandType.Text;
-			cmd.CommandText = "SELECT e.GUID FROM Entry AS e INNER JOIN EntryRelation AS er On er.EntryGUID = e.GUID INNER JOIN NotesPayable AS b on b.GUID = er.ParentGUID WHERE b.GUID = @GUID";
+			cmd.CommandText = "SELECT e.GUID FROM Entry AS e INNER JOIN EntryRelation AS er On er.EntryGUID = e.GUID INNER JOIN NotePayable AS b on b.GUID = er.ParentGUID WHERE b.GUID = @GUID";
 			cmd.Parameters.Add("@GUID", SqlDbType.UniqueIdentifier).Value = NotesPayableGUID;
 			SqlDataReader r = null;
 			try
