@@ -197,9 +197,9 @@ namespace AccDataAccess
             }
         }
         /// <summary>
-        /// Deletes the terminal's rows, then inserts one row per table row with a new GUID. No
-        /// transaction spans these steps, so a failure after the delete can leave only part of the
-        /// set saved. Duplicate names are inserted as given; the loader reads only the first.
+        /// Deletes the terminal's rows, then inserts one row per table row with a new GUID. One
+        /// transaction spans these steps, so a failure after the delete rolls the whole set back.
+        /// Duplicate names are inserted as given; the loader reads only the first.
         /// </summary>
         public static void SavePOSEInvConfigTable(Guid POSGUID, DataTable POSEInvConfigTbl)
         {
@@ -207,6 +207,8 @@ namespace AccDataAccess
             Command.CommandType = CommandType.Text;
             Command.Parameters.Add(new SqlParameter("@POSGUID", POSGUID));
 
+            SqlTransaction Tran = Command.Connection.BeginTransaction();
+            Command.Transaction = Tran;
             try
             {
                 Command.ExecuteNonQuery();
@@ -223,9 +225,11 @@ namespace AccDataAccess
                     Command.Parameters.Add(new SqlParameter("@Value", r["Value"]));
                     Command.ExecuteNonQuery();
                 }
+                Tran.Commit();
             }
             catch (SqlException ex)
             {
+                try { Tran.Rollback(); } catch (InvalidOperationException) { }
                 throw ex;
             }
         }
