@@ -53,7 +53,7 @@ FROM (SELECT * FROM fnRated_Ext_Bi(@CurGUID)) AS bi
 
 			cmd.Parameters.Add(new SqlParameter("@CurGUID", bCurrGUID));
 			cmd.Parameters.Add(new SqlParameter("@unity", unity));
-			cmd.Parameters.Add(new SqlParameter("@todate", todate));
+			cmd.Parameters.Add(new SqlParameter("@todate", (object)todate ?? DBNull.Value));
 			cmd.Parameters.Add(new SqlParameter("@matguid", matGUID));
 
 			double lastPrice = 0.0;
@@ -121,6 +121,7 @@ FROM (SELECT * FROM fnRated_Ext_Bi(@CurGUID)) AS bi
 		(SELECT * FROM fnRated_Ext_Bi(@CurGUID)) AS bi 
 	where 
 		btAffectLastPrice = 1 AND buDate <= @todate AND biMatGUID = @MatGUID
+		AND bi.biQty > 0
 	ORDER BY 
 		buDate DeSC
 
@@ -182,7 +183,7 @@ select @LastPrice as LastPrice
 			cmd.Parameters.Add(new SqlParameter("@CurGUID", bCurrGUID));
 			cmd.Parameters.Add(new SqlParameter("@unity", unity));
 			// Rows dated after @todate are excluded in both steps.
-			cmd.Parameters.Add(new SqlParameter("@todate", todate));
+			cmd.Parameters.Add(new SqlParameter("@todate", (object)todate ?? DBNull.Value));
 			cmd.Parameters.Add(new SqlParameter("@matguid", matGUID));
 
 			double lastPrice = 0.0;
@@ -258,8 +259,7 @@ select @LastPrice as LastPrice
 			cmd.CommandType = CommandType.Text;
 
 			// The first step skips rows with biQty <= 0 so the per-unit division has a nonzero
-			// divisor. The fallback reads MatLastPrice Type 2 with whole totals, and it has no
-			// ORDER BY, so "top 1" there picks no set row.
+			// divisor. The fallback reads MatLastPrice Type 2 with whole totals, newest first.
 			cmd.CommandText = @"
 --declare @unity int
 --declare @CurGUID uniqueidentifier
@@ -322,6 +322,8 @@ if (@LastPrice1 is null OR @LastPrice1 = 0)
 		) AS bi 
 	where 
 		bi.Type = 2 AND bi.MatGUID = @MatGUID
+	ORDER BY 
+		bi.Date DeSC
 
 
 select 
