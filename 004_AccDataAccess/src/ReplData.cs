@@ -58,7 +58,10 @@ namespace AccDataAccess
 
                     // Try Getting Branch Infos
                     if (!GetBranchInfoFromRemoteData(subID))
+                    {
+                        m_publisherConn.Close();
                         return false;
+                    }
                 }
                 catch (Exception e)
                 {
@@ -1096,11 +1099,13 @@ select
             catch (SqlException sqlEx)
             {
                 // A duplicate-key error, or one that names this index, means the row already
-                // exists locally. The transaction is flagged published on the server and the local
+                // exists locally. The transaction is recorded for this branch on the server and the local
                 // transaction is committed anyway, so the pull moves past it.
                 if (sqlEx.Message.Contains("IX_Readers_CardNum_Datetime") || sqlEx.Message.Contains("Cannot insert duplicate key"))
                 {
-                    remoteCmd.CommandText = "update Repl2_Trans set published = 1 where guid = @TransGuid";
+                    remoteCmd.CommandText = @"INSERT INTO Repl2_BranchTrans select newid(), @BranchGUID, @TransGUID, GetDate()";
+                    remoteCmd.Parameters.Clear();
+                    remoteCmd.Parameters.Add(new SqlParameter("@BranchGuid", m_SubGUID));
                     remoteCmd.Parameters.Add(new SqlParameter("@TransGuid", artRow["GUID"]));
                     remoteCmd.ExecuteNonQuery();
                     trans.Commit();
@@ -1403,8 +1408,8 @@ select newid(), @BranchGUID, transGuid, GetDate() FROM @T
                 // flag is set and the remote transaction is committed.
                 if (sqlEx.Message.Contains("IX_Readers_CardNum_Datetime") || sqlEx.Message.Contains("Cannot insert duplicate key"))
                 {
-                    localCmd.CommandText = "update Repl2_Subtrans set published = 1 where guid = @TransGuid";
-                    localCmd.Parameters.Add(new SqlParameter("@TransGuid", artRow["stGUID"]));
+                    localCmd.CommandText = "update Repl2_trans set published = 1 where guid = @TransGuid";
+                    localCmd.Parameters.Add(new SqlParameter("@TransGuid", artRow["tGUID"]));
                     localCmd.ExecuteNonQuery();
                     trans.Commit();
                 }
@@ -1465,6 +1470,7 @@ select newid(), @BranchGUID, transGuid, GetDate() FROM @T
             catch (SqlException)
             {
                 trans.Rollback();
+                throw;
             }
             return true;
         }
@@ -1522,6 +1528,7 @@ select newid(), @BranchGUID, transGuid, GetDate() FROM @T
             catch (SqlException)
             {
                 trans.Rollback();
+                throw;
             }
             return true;
         }
