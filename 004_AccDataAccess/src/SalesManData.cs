@@ -143,9 +143,9 @@ namespace AccDataAccess
             command.Parameters.AddWithValue("@Mobile1", r["Mobile1"]);
             command.Parameters.AddWithValue("@Mobile2", r["Mobile2"]);
             command.Parameters.AddWithValue("@Email", r["Email"]);
-            // The transaction is begun under one name and rolled back under another; keep both in
+            // The transaction is begun and rolled back under the same name; keep both in
             // view when changing either constant.
-            SqlTransaction trans = conn.BeginTransaction(IsolationLevel.ReadCommitted, DbConst.Trans.UpdateInsertDepartment);
+            SqlTransaction trans = conn.BeginTransaction(IsolationLevel.ReadCommitted, AccDbConst.Trans.UpdateInsertSalesMan);
             command.Transaction = trans;
             try
             {
