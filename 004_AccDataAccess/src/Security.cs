@@ -606,10 +606,10 @@ namespace AccDataAccess
 			try
 			{
 				long Flag  = Convert.ToInt64(command.ExecuteScalar());
-				// XOR first toggles the group's bit(s) on the user's Flag. When Check is false the
-				// same update runs a second time below, toggling the bit back. When Check is true
-				// the OR sets it. The net result depends on the bit's state before the call.
-				command.CommandText = "Update Users set Flag = Flag ^"+Flag+" Where Type=1 and guid='"+UserGuid+"'";
+				// The first update clears the group's bit(s) on the user's Flag. When Check is false
+				// the same clearing update runs a second time below, leaving the bits cleared. When
+				// Check is true the OR sets them.
+				command.CommandText = "Update Users set Flag = Flag & ~"+Flag+" Where Type=1 and guid='"+UserGuid+"'";
 				command.ExecuteNonQuery();
 				if(Check)
 				{
@@ -617,7 +617,7 @@ namespace AccDataAccess
 					
 				}
 				// This runs whichever command text is current: the OR update when Check is true,
-				// or the XOR a second time otherwise.
+				// or the clearing update a second time otherwise.
 				command.ExecuteNonQuery();
 			}
 			catch
