@@ -14,6 +14,8 @@ namespace AccDataAccess
             // transaction, so a cast or SQL failure before Commit leaves none of them applied.
             SqlTransaction transaction = cn.BeginTransaction(IsolationLevel.ReadCommitted, AccDbConst.Trans.UpdateInsertStockCompar);
             SqlCommand cmd = new SqlCommand("", cn, transaction);
+            try
+            {
 
             // On an existing GUID only Notes is rewritten; Date and Number keep the values from
             // the first insert.
@@ -21,7 +23,7 @@ namespace AccDataAccess
             cmd.CommandText += "update StockState SET [Notes] = @Notes where guid = @GUID ";
             cmd.CommandText += "else Insert into StockState(GUID, [Notes], [Date], [Number]) select @GUID, @Notes, @Date, @Number";
             cmd.Parameters.Add(new SqlParameter("@GUID", (Guid)header["GUID"]));
-            cmd.Parameters.Add(new SqlParameter("@Notes", (string)header["Notes"]));
+            cmd.Parameters.Add(new SqlParameter("@Notes", header.IsNull("Notes") ? "" : (string)header["Notes"]));
             cmd.Parameters.Add(new SqlParameter("@Date", (DateTime)header["Date"]));
             cmd.Parameters.Add(new SqlParameter("@Number", (int)header["Number"]));
             cmd.ExecuteNonQuery();
@@ -57,6 +59,12 @@ SELECT newid(), @Number, @ParentGUID, @MatGUID, @StockQty, @Qty, @Unit, @Unit2Va
                 cmd.ExecuteNonQuery();
             }
             transaction.Commit();
+            }
+            catch
+            {
+                transaction.Rollback();
+                throw;
+            }
 
         }
 
