@@ -146,10 +146,9 @@ namespace AccDataAccess
             {
                 String ins = e.Message;
 
-                // Rolls back to the savepoint name given here, which is not the name passed to
-                // BeginTransaction above; the failure is reported to the caller only as
+                // Rolls back the whole transaction; the failure is reported to the caller only as
                 // Guid.Empty.
-                sqlTransaction.Rollback(AccDbConst.Trans.UpdateInsertStore); ;
+                sqlTransaction.Rollback(); ;
 				RetGuid = Guid.Empty;
             }
 
