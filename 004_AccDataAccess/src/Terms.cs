@@ -55,16 +55,15 @@ namespace AccDataAccess
 
                 int i = 1;
                 // Detail rows are numbered 1, 2, 3 … in DataTable order; a null OldTerm or NewTerm
-                // makes the cast throw, so the method returns false with the old details already
-                // deleted.
+                // is passed through to the database as NULL.
                 foreach (DataRow r in detail.Rows)
                 {
                     cmd.Parameters.Clear();
                     cmd.CommandText = "Insert into TermsDetail SELECT newID(), @guid, @Number, @OldTerm, @NewTerm";
                     cmd.Parameters.Add(new SqlParameter("@guid", guid));
                     cmd.Parameters.Add(new SqlParameter("@Number", i++));
-                    cmd.Parameters.Add(new SqlParameter("@OldTerm", (string)r["OldTerm"]));
-                    cmd.Parameters.Add(new SqlParameter("@NewTerm", (string)r["NewTerm"]));
+                    cmd.Parameters.Add(new SqlParameter("@OldTerm", r["OldTerm"]));
+                    cmd.Parameters.Add(new SqlParameter("@NewTerm", r["NewTerm"]));
                     cmd.ExecuteNonQuery();
                 }
 
