@@ -32,7 +32,7 @@ namespace AccDataAccess
                     // Every element must be a TypeObj, or the cast throws and the whole reorder is
                     // rolled back.
                     t = (TypeObj)o;
-                    // Production and WO set no command text, so the text stays empty or from the
+                    // WO sets no command text, so the text stays empty or from the
                     // prior loop and the execute fails.
                     switch (type)
                     {
@@ -50,6 +50,9 @@ namespace AccDataAccess
                             break;
                         case ActionTypes.NotesPayable:
                             cmd.CommandText = "update NotePayabletype set Number = @Number where guid = @GUID";
+                            break;
+                        case ActionTypes.Production:
+                            cmd.CommandText = "update ProdType set Number = @Number where guid = @GUID";
                             break;
                     }
                     // Parameters are cleared each pass because one command object is reused for
