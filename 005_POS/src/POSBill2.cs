@@ -218,6 +218,7 @@ namespace POS
         public PosBill2()
         {
             InitializeComponent();
+            initBillTypesRow(m_TypeName);
             ExtraInitializeComponent();
             DoNew();
             duration = true;
