@@ -760,6 +760,7 @@ namespace POS
 			// once the column set is final, so row setup can rely on the columns above being
 			// present.
 			m_ItemGrid.RowHeadersWidth = 60;
+			((System.ComponentModel.ISupportInitialize)(m_ItemGrid)).EndInit();
 			// Rows are filled after the columns because the row initialisation depends on the
 			// final column set. Permission-gated columns may be missing at that point.
 			InitItemGridRows();
