@@ -409,6 +409,13 @@ namespace POS
 				if (GetReplaceItemsCount() > 0)
 				{
 					DataRow replaceBillTypesRow = GetReplaceBillTypesRow();
+					// The normal rows are checked first so a failing normal bill stops before
+					// the replace bill is saved; they are read again below.
+					ReadCardFromInterface(forNew: true, ForPrint: false, m_BillTypeRow, "NormalRows");
+					if (!CheckAfterReadCardFromInterface())
+					{
+						return Guid.Empty;
+					}
 					// Reading the replace rows overwrites dataSet, so this bill must be fully
 					// inserted before the normal rows are read into the same dataSet below.
 					ReadCardFromInterface(forNew: true, ForPrint: false, replaceBillTypesRow, "ReturnRows");
