@@ -727,8 +727,9 @@ namespace POS
                         m_ItemGrid["Price", index].Value = StsticValue.GetPriceFormates(Total);
                         m_ItemGrid["Price", index].Tag = Total;
                         // A non-zero custPrice marks that the customer price was applied. The
-                        // fallback below then runs only when there is no customer.
-                        custPrice = 2;
+                        // fallback below then runs when there is no customer or no customer price.
+                        if (Total != 0)
+                            custPrice = 2;
                     }
                     if (m_Bill_Ext_Struct.m_CustGUID == Guid.Empty ||custPrice == 0 )
                     {
@@ -775,7 +776,7 @@ namespace POS
                             double RowTotalVal = GetTotalValueOfRow(grdRow);
                             if (m_CalcVATAfterItemDiscAndExtraVal)
                             {
-                                RowTotalVal += GetExtraValueOfRow(grdRow) - GetDiscValueOfRow(grdRow);
+                                RowTotalVal = Math.Abs(RowTotalVal) + GetExtraValueOfRow(grdRow) - GetDiscValueOfRow(grdRow);
                             }
                             double RowVAT = RowTotalVal * RowVATRatio;
                             grdRow.Cells["VAT"].Tag = RowVAT;
