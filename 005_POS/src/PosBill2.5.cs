@@ -286,10 +286,16 @@ namespace POS
             SearchEngine.SearchResults rows = new SearchEngine(tableName, columnsList, obligColumnsList, "").Search(val);
 			if(rows != null && rows.Count > 0)
 			{		
-				// Every selected result is placed on consecutive rows starting at eRowIndex, e.g.
-				// three results at row 4 fill rows 4, 5 and 6.
+				// Every selected result not merged into an existing row is placed on consecutive
+				// rows starting at eRowIndex, e.g. three results at row 4 fill rows 4, 5 and 6.
+				int nRow=eRowIndex;
 				for(int i=0;i<rows.Count ;i++)
-					AddMaterial( rows[i].m_DataRow, eRowIndex+i, rows[i].m_Guid, rows[i].m_Code, rows[i].m_Name, rows[i].m_LatinName) ;
+				{
+					int nPrevNewRow=m_NewRow;
+					AddMaterial( rows[i].m_DataRow, nRow, rows[i].m_Guid, rows[i].m_Code, rows[i].m_Name, rows[i].m_LatinName) ;
+					if(m_NewRow != nPrevNewRow)
+						++nRow;
+				}
 				return true ;
 			}
 			else
