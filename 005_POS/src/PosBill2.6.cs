@@ -241,8 +241,8 @@ namespace POS
 						cell.Value = (sender as DataGridView)[cell.ColumnIndex, cell.RowIndex - 1].Value;
                         m_throwDataEnrolling = true;
                         // The copied Tag is used as ItemRowInfo to pick the default unit for this
-                        // row.
-                        m_ItemGrid_FillDefaultUnity(((ItemRowInfo)(cell.Tag)).MatGUID, cell.RowIndex);
+                        // row; with no item above, the unit and price cells are cleared.
+                        m_ItemGrid_FillDefaultUnity(cell.Tag == null ? Guid.Empty : ((ItemRowInfo)(cell.Tag)).MatGUID, cell.RowIndex);
 
 					}
 					else
