@@ -50,6 +50,13 @@ namespace POS
                     // Loaded only after logon succeeds, because it is keyed by the current user's
                     // GUID.
                     POS.PosBill2.s_POSConfigTbl = AccDataAccess.POS.GetPostConfigOfUser(DataAccess.BaseClass.GetCurrentUserInfo().m_Guid);
+                    if (AccDataAccess.ReplData.IsReplicationSateSub())
+                    {
+                        DataAccess.BaseClass.CurrentBranchGUID = AccDataAccess.ReplData.GetCurSubGUID();
+                        initPathis();
+                        ShowDockingReplBrowser();
+                    }
+                    FillSearchEnginCardsClass();
                     // Application.Run blocks until the bill form closes, and the program then
                     // ends.
                     Application.Run(new PosBill2("SalesBillType", true));
