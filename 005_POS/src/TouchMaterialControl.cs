@@ -47,7 +47,7 @@ namespace POS
         public int FillCatagorys(Guid newParentCatagory)
         {
             m_CatagoryPanel.SuspendLayout();
-            m_CatagoryPanel.Controls.Clear();
+            ClearAndDispose(m_CatagoryPanel);
 
             if (HeadCatagory != newParentCatagory)
             {
@@ -117,7 +117,7 @@ namespace POS
         {
             m_ProductPanel.SuspendLayout();
             
-            m_ProductPanel.Controls.Clear();
+            ClearAndDispose(m_ProductPanel);
 
             // Products of one group only, ordered by Code.
             DataRow[] products = productTable.Select("GroupGUID='" + catagoryGUID.ToString() + "'", "Code");
@@ -160,9 +160,13 @@ namespace POS
                     // With no picture, the Code is drawn at 200pt on a 1000x1000 bitmap and scaled
                     // to 100x100, a tenth each way, so it reads at about 20pt. Code must not be
                     // DBNull.
-                    Image imfa = new Bitmap(1000, 1000);
-                    Graphics.FromImage(imfa).DrawString((string)row["Code"], new Font(productBtn.Font.FontFamily, 200), Brushes.Black, new PointF(200, 200));
-                    productBtn.Image = resizeImage(imfa, new Size(100, 100));
+                    using (Image imfa = new Bitmap(1000, 1000))
+                    {
+                        using (Graphics g = Graphics.FromImage(imfa))
+                        using (Font codeFont = new Font(productBtn.Font.FontFamily, 200))
+                            g.DrawString((string)row["Code"], codeFont, Brushes.Black, new PointF(200, 200));
+                        productBtn.Image = resizeImage(imfa, new Size(100, 100));
+                    }
                     productBtn.Font = new Font(productBtn.Font.FontFamily.Name, 13);
                 }
             }
@@ -178,6 +182,27 @@ namespace POS
         public static Image resizeImage(Image imgToResize, Size size)
         {
             return (Image)(new Bitmap(imgToResize, size));
+        }
+
+        private static void ClearAndDispose(Control parent)
+        {
+            Control[] old = new Control[parent.Controls.Count];
+            parent.Controls.CopyTo(old, 0);
+            Font[] fonts = new Font[old.Length];
+            for (int i = 0; i < old.Length; i++)
+                if (!ReferenceEquals(old[i].Font, parent.Font))
+                    fonts[i] = old[i].Font;
+            parent.Controls.Clear();
+            for (int i = 0; i < old.Length; i++)
+            {
+                ButtonBase btn = old[i] as ButtonBase;
+                Image img = btn != null ? btn.Image : null;
+                old[i].Dispose();
+                if (img != null)
+                    img.Dispose();
+                if (fonts[i] != null)
+                    fonts[i].Dispose();
+            }
         }
         /// <summary>
         /// Passes the product's row to subscribers; with none attached nothing happens.
