@@ -128,7 +128,7 @@ namespace Business
             }
             // The template grid holds dayCount days of 24 hours split into 12 parts each, so a
             // 7-day weekly system gets 7 * 24 * 12 = 2016 cells. Cells are copied out of it later
-            // using this grid's own Col * PartCount, so the two layouts must agree per hour.
+            // with this grid's positions scaled from PartCount to 12 parts an hour.
             temp_data.InitCells(dayCount * _HourOfDays * _ColOfPart, _ColOfPart);
             Guid AttSysGUID = (Guid)r["AttendanceSysGUID"];
             int continueToOut = (int)r["ContinueToOut"];
@@ -236,7 +236,7 @@ namespace Business
                 {
                     cellIndex = ((row + (eleOfdayCount - 1)) % dayCount + 1);
                 }
-                int newCellIndex = ((cellIndex - 1) * totalByMin) + col;
+                int newCellIndex = ((cellIndex - 1) * _HourOfDays * _ColOfPart) + col * _ColOfPart / PartCount;
                 // Cells that fall before StartDate after the DayStart shift give a negative index
                 // and are skipped.
                 int indexForFirstData = index - diffInHours;
@@ -319,6 +319,11 @@ namespace Business
                 {
                     Guid memberGUID = (Guid)((System.Data.DataRow)item)["EmployeeGUID"];
                     long actual_WorkState = TimeState.GetFlag(index);
+                    if (index > 0)
+                    {
+                        StartDate = m_OrginalStartDate;
+                        EndDate = m_OrginalEndDate;
+                    }
                     bool loaded = this.LoadActualAttendanceFromMonthCardOfEmployee(memberGUID, actual_WorkState);
                     if (!loaded)
                     {
@@ -812,7 +817,7 @@ namespace Business
 						else
 						{
 							index++;
-							if (index >= rt.Rows.Count)
+							if (index >= rt.Rows.Count && !hasIn)
 							{
 								finished = true;
 							}
@@ -1518,12 +1523,11 @@ namespace Business
 				}
 				if (stateEnd > EndDate)
 				{
-					// Clipped to midnight of EndDate. The loop runs while dt < stateEnd, so the
-					// day of stateEnd itself is not expanded.
+					// Clipped to midnight of EndDate. The loop runs through the day of stateEnd.
 					stateEnd = new System.DateTime(EndDate.Year, EndDate.Month, EndDate.Day, 0, 0, 0, 0);
 				}
 				System.DateTime dt = stateStart;
-				while (dt < stateEnd)
+				while (dt.Date <= stateEnd.Date)
 				{
 					if ((bool)state["InSpecificDays"])
 					{
@@ -1664,7 +1668,7 @@ namespace Business
 					stateEnd = new System.DateTime(EndDate.Year, EndDate.Month, EndDate.Day, 0, 0, 0, 0);
 				}
 				System.DateTime dt = stateStart;
-				while (dt < stateEnd)
+				while (dt.Date <= stateEnd.Date)
 				{
 					if ((bool)state["InSpecificDays"])
 					{
@@ -1835,7 +1839,7 @@ namespace Business
 				int cellsPerRow = Col * PartCount;
 				int firstRow = inCell / cellsPerRow;
 				int lastRow = outCell / cellsPerRow;
-				for (int k = firstRow; k < lastRow; k++)
+				for (int k = firstRow; k <= lastRow && k < data.m_Row.Length; k++)
 				{
 					if (data.m_Row[k].m_Notes != "")
 					{
@@ -2969,7 +2973,7 @@ namespace Business
 									}
 								}
 							}
-							if (cellCounter == cellsPerRow || m == cellCount - 1)
+							if (cellCounter == cellsPerRow - 1 || m == cellCount - 1)
 							{
 								if (firstFound && firstEnd == -1)
 								{
@@ -3063,7 +3067,7 @@ namespace Business
 										param.Result_Cells.Add(blockCells[added]);
 									}
 								}
-								cellCounter = 0;
+								cellCounter = -1;
 								firstFound = false;
 								secondFound = false;
 								firstStart = -1;
@@ -3112,6 +3116,8 @@ namespace Business
 									{
 										if (condParam.GUID == param.m_CondParam)
 										{
+											if (condParam.RowResult_Value == null || condParam.RowResult_Value.Length <= rowIndex)
+												break;
 											if (condParam.RowResult_Value[rowIndex] == 0.0)
 											{
 												for (int removed = 0; removed < count; removed++)
@@ -3210,7 +3216,7 @@ namespace Business
 									}
 								}
 							}
-							if (cellCounter == cellsPerRow || m == cellCount - 1)
+							if (cellCounter == cellsPerRow - 1 || m == cellCount - 1)
 							{
 								if (firstFound && firstEnd == -1)
 								{
@@ -3267,6 +3273,8 @@ namespace Business
 										{
 											if (condParam.GUID == param.m_CondParam)
 											{
+												if (condParam.RowResult_Value == null || condParam.RowResult_Value.Length <= rowIndex)
+													break;
 												if (condParam.RowResult_Value[rowIndex] == 0.0)
 												{
 													param.Result_Cells.Clear();
@@ -3330,7 +3338,7 @@ namespace Business
 									}
 									param.Result_Value = matchedDays;
 								}
-								cellCounter = 0;
+								cellCounter = -1;
 								rowIndex++;
 								firstFound = false;
 								secondFound = false;
