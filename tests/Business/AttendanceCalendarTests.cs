@@ -142,6 +142,20 @@ namespace Tests
         }
 
         [Fact]
+        public void RepeatedStateRunsThroughItsLastDay()
+        {
+            BaseAttResultSheet sheet = MonthSheet();
+            DataTable states = Table("StartDate:DateTime", "EndDate:DateTime", "StartTime:DateTime", "EndTime:DateTime",
+                "Type:Int32", "InSpecificDays:Boolean", "Flag:Int64", "TimestateName:String");
+            states.Rows.Add(new DateTime(2024, 6, 3), new DateTime(2024, 6, 5), June1.AddHours(8), June1.AddHours(10), 2, false, 32L, "Course");
+            DataTable at = Intervals();
+            sheet.LoadRepeatedManualStateOfEmployee(Guid.Empty, states, ref at, sheet.StartDate, sheet.EndDate);
+
+            Assert.Equal(3, at.Rows.Count);
+            Assert.Equal((4 * 24 + 8) * 12, at.Rows[2]["InInt"]);
+        }
+
+        [Fact]
         public void ResultIsRoundedToTheChosenStep()
         {
             BaseAttResultSheet sheet = new BaseAttResultSheet();

@@ -166,6 +166,38 @@ namespace Tests
         }
 
         [Fact]
+        public void RepeatedStateRunsThroughItsLastDay()
+        {
+            using (AttendanceResultSheet s = new AttendanceResultSheet())
+            {
+                s.StartDate = new DateTime(2024, 3, 1);
+                s.EndDate = new DateTime(2024, 3, 30);
+                s.LoadOptionsFromMonthCard(Guid.Empty);
+                DataTable states = new DataTable();
+                foreach (string c in new[] { "StartDate", "EndDate", "StartTime", "EndTime" })
+                    states.Columns.Add(c, typeof(DateTime));
+                states.Columns.Add("Type", typeof(int));
+                states.Columns.Add("InSpecificDays", typeof(bool));
+                states.Columns.Add("Flag", typeof(long));
+                states.Columns.Add("TimestateName", typeof(string));
+                states.Rows.Add(new DateTime(2024, 3, 4), new DateTime(2024, 3, 6), new DateTime(1900, 1, 1, 8, 0, 0), new DateTime(1900, 1, 1, 10, 0, 0), 2, false, 32L, "Course");
+                DataTable at = new DataTable();
+                at.Columns.Add("InDateTime", typeof(DateTime));
+                at.Columns.Add("OutDateTime", typeof(DateTime));
+                at.Columns.Add("InInt", typeof(int));
+                at.Columns.Add("OutInt", typeof(int));
+                at.Columns.Add("Flag", typeof(long));
+                at.Columns.Add("FindIn", typeof(bool));
+                at.Columns.Add("FindOut", typeof(bool));
+                at.Columns.Add("Name", typeof(string));
+                at.Columns.Add("Type", typeof(int));
+                s.LoadRepeatedManualStateOfEmployee(Guid.Empty, states, ref at, s.StartDate, s.EndDate);
+                Assert.Equal(3, at.Rows.Count);
+                Assert.Equal((5 * 24 + 8) * 12, at.Rows[2]["InInt"]);
+            }
+        }
+
+        [Fact]
         public void CalendarDrawsEachCellInItsStateColourAndFindsTheCellUnderTheMouse()
         {
             using (Sheet s = new Sheet())

@@ -250,6 +250,26 @@ namespace Tests
         }
 
         [Fact]
+        public void SearchEditClearedByGuidForgetsTheOldCodeAndName()
+        {
+            searhcEdit edit = new searhcEdit();
+            edit.setData(Guid.NewGuid(), "C1", "Main store");
+            edit.GUID = Guid.Empty;
+            Assert.Equal("", edit.CodeVal);
+            Assert.Equal("", edit.NameVal);
+        }
+
+        [Fact]
+        public void ReportMadeInAContainerWaitsForItsTemplate()
+        {
+            using (System.ComponentModel.Container c = new System.ComponentModel.Container())
+            {
+                ReportPreview report = new ReportPreview(c);
+                Assert.Same(report, c.Components[0]);
+            }
+        }
+
+        [Fact]
         public void SearchQueriesTheFieldsWithTheTextAsAParameter()
         {
             SearchEngine se = new SearchEngine("vwNVMaterial", "Code; Name ;PR6U1", "", "Name");
