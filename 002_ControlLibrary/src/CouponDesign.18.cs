@@ -39,8 +39,9 @@ namespace ControlLibrary
                     }
                 }
                 // Index 0 never moves and is the anchor for the stack. With fewer than two entries
-                // nothing moves, and selectedlast keeps whatever value it had before. Example:
+                // nothing moves, and selectedlast stays on the anchor. Example:
                 // predecessor at (10, 40) with Height 25 puts the next element at (10, 65).
+                selectedlast = selectedfirst;
                 for (int i = 1; i < selectedlable.Count; i++)
                 {
                     // The four type blocks are tested in order, and each ends in continue, so only
