@@ -225,8 +225,6 @@ namespace ControlLibrary
                         ((System.Windows.Forms.PictureBox)(selectedpic[x1])).Width = ((System.Windows.Forms.PictureBox)(selectedpic[x1])).Width + (e.X - PrevX);
                         ((System.Windows.Forms.PictureBox)(selectedpic[x1])).Height = ((System.Windows.Forms.PictureBox)(selectedpic[x1])).Height + (e.Y - PrevY);
                         ob.DrawRectangle(Pens.Black, ((System.Windows.Forms.PictureBox)(selectedpic[x1])).Location.X - 1, ((System.Windows.Forms.PictureBox)(selectedpic[x1])).Location.Y - 1, ((System.Windows.Forms.PictureBox)(selectedpic[x1])).Width + 1, ((System.Windows.Forms.PictureBox)(selectedpic[x1])).Height + 1);
-                        PrevX = e.X;
-                        PrevY = e.Y;
                     }
                     for (int x2 = 0; x2 < selectedlable.Count; x2++)
                     {
@@ -236,8 +234,6 @@ namespace ControlLibrary
                             ((System.Windows.Forms.Label)(selectedlable[x2])).Width = ((System.Windows.Forms.Label)(selectedlable[x2])).Width + (e.X - PrevX);
                             ((System.Windows.Forms.Label)(selectedlable[x2])).Height = ((System.Windows.Forms.Label)(selectedlable[x2])).Height + (e.Y - PrevY);
                             ob.DrawRectangle(Pens.Black, ((System.Windows.Forms.Label)(selectedlable[x2])).Location.X - 1, ((System.Windows.Forms.Label)(selectedlable[x2])).Location.Y - 1, ((System.Windows.Forms.Label)(selectedlable[x2])).Width + 1, ((System.Windows.Forms.Label)(selectedlable[x2])).Height + 1);
-                            PrevX = e.X;
-                            PrevY = e.Y;
                         }
                         else
                         {
@@ -245,8 +241,6 @@ namespace ControlLibrary
                             ((System.Windows.Forms.DataGridView)(selectedlable[x2])).Width = ((System.Windows.Forms.DataGridView)(selectedlable[x2])).Width + (e.X - PrevX);
                             ((System.Windows.Forms.DataGridView)(selectedlable[x2])).Height = ((System.Windows.Forms.DataGridView)(selectedlable[x2])).Height + (e.Y - PrevY);
                             ob.DrawRectangle(Pens.Black, ((System.Windows.Forms.DataGridView)(selectedlable[x2])).Location.X - 1, ((System.Windows.Forms.DataGridView)(selectedlable[x2])).Location.Y - 1, ((System.Windows.Forms.DataGridView)(selectedlable[x2])).Width + 1, ((System.Windows.Forms.DataGridView)(selectedlable[x2])).Height + 1);
-                            PrevX = e.X;
-                            PrevY = e.Y;
                         }
                     }
                     PrevX = e.X;
