@@ -56,6 +56,7 @@ namespace ControlLibrary
 
         private void PropColButton_Click(object sender, System.EventArgs e)
         {
+            if (ColDetailListView.SelectedItems.Count <= 0) return;
             Col_properties_Click f = new Col_properties_Click((CouponDataRow)ColDetailListView.SelectedItems[0].Tag);
             if (f.ShowDialog() == DialogResult.OK)
             {
