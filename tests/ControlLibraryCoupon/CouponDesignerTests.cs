@@ -93,6 +93,43 @@ namespace Tests
         }
 
         [Fact]
+        public void DroppingATableRecordsTheTablePickedInTheList()
+        {
+            disghnclass des = new disghnclass();
+            des.Avgrid = new System.Collections.ArrayList { new datasubtable { Name = "Items" }, new datasubtable { Name = "Payments" } };
+            using (CouponDesign form = new CouponDesign(des))
+            {
+                ListView tables = (ListView)typeof(CouponDesign).GetField("listView2", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(form);
+                // A ListView keeps its selection only once it has a window.
+                IntPtr handle = tables.Handle;
+                tables.Items[1].Selected = true;
+                typeof(CouponDesign).GetField("drug1", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(form, true);
+                Call(form, "panel4_DragDrop", form, new DragEventArgs(null, 0, 300, 300, DragDropEffects.All, DragDropEffects.All));
+                System.Collections.ArrayList added = (System.Collections.ArrayList)typeof(CouponDesign).GetField("Text_al", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(form);
+                Assert.Equal("Payments", ((CouponObjectData)added[added.Count - 1]).CouD.StrValue);
+            }
+        }
+
+        [Fact]
+        public void CornerDragResizesEverySelectedLabel()
+        {
+            disghnclass des = new disghnclass();
+            des.Obdesign.AddNode(new CouponObjectData(null, new CouponDataRow { Type = 1, X = 10, Y = 20, W = 60, H = 15, StrValue = "A", FontName = "Tahoma", FontSiza = 8 }));
+            des.Obdesign.AddNode(new CouponObjectData(null, new CouponDataRow { Type = 1, X = 10, Y = 50, W = 40, H = 15, StrValue = "B", FontName = "Tahoma", FontSiza = 8 }));
+            using (CouponDesign form = new CouponDesign(des))
+            {
+                Panel area = (Panel)typeof(CouponDesign).GetField("DesAreaPanel", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(form);
+                Label a = area.Controls.OfType<Label>().Single(l => l.Text == "A"), b = area.Controls.OfType<Label>().Single(l => l.Text == "B");
+                ((System.Collections.ArrayList)typeof(CouponDesign).GetField("selectedlable", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(form)).AddRange(new[] { a, b });
+                typeof(CouponDesign).GetField("mousedown", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(form, true);
+                form.Cursor = Cursors.SizeNWSE;
+                Call(form, "Text_MouseMove", a, new MouseEventArgs(MouseButtons.Left, 1, 10, 5, 0));
+                Assert.Equal(new Size(70, 20), a.Size);
+                Assert.Equal(new Size(50, 20), b.Size);
+            }
+        }
+
+        [Fact]
         public void OkOnAReopenedDesignWritesTheLabelsBackIntoIt()
         {
             disghnclass des = new disghnclass();
