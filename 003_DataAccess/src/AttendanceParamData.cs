@@ -2495,7 +2495,7 @@ where
                     // GetOperators reads them back in the same order by Number.
                     foreach ( OperatorParam op in ops ) {
                         i++;
-                        cmd.CommandText = "INSERT INTO AttParamCalculated(GUID, ParentGUID, Operator, AttParamGUID, Value, Number) VALUES(newid(),'" + AttParamCalcTemplateGUID.ToString() + "'," + ((int)op.m_op).ToString() + ",'" + op.guidNode.ToString() + "'," + op.customeVal.ToString() + "," + i.ToString() + ")";
+                        cmd.CommandText = "INSERT INTO AttParamCalculated(GUID, ParentGUID, Operator, AttParamGUID, Value, Number) VALUES(newid(),'" + AttParamCalcTemplateGUID.ToString() + "'," + ((int)op.m_op).ToString() + ",'" + op.guidNode.ToString() + "'," + op.customeVal.ToString(System.Globalization.CultureInfo.InvariantCulture) + "," + i.ToString() + ")";
                         cmd.ExecuteNonQuery();
                     }
 
@@ -2552,7 +2552,7 @@ where
                     int i = 0;
                     foreach ( OperatorParam op in ops ) {
                         i++;
-                        cmd.CommandText = "INSERT INTO AttParamCalculated(GUID, ParentGUID, Operator, AttParamGUID, Value, Number) VALUES(newid(),'" + AttParamCalcTemplateGUID.ToString() + "'," + ((int)op.m_op).ToString() + ",'" + op.guidNode.ToString() + "'," + op.customeVal.ToString() + "," + i.ToString() + ")";
+                        cmd.CommandText = "INSERT INTO AttParamCalculated(GUID, ParentGUID, Operator, AttParamGUID, Value, Number) VALUES(newid(),'" + AttParamCalcTemplateGUID.ToString() + "'," + ((int)op.m_op).ToString() + ",'" + op.guidNode.ToString() + "'," + op.customeVal.ToString(System.Globalization.CultureInfo.InvariantCulture) + "," + i.ToString() + ")";
                         cmd.ExecuteNonQuery();
                     }
 
@@ -3163,7 +3163,7 @@ where
                         int i = 0;
                         foreach ( OperatorParam op in ops ) {
                             i++;
-                            cmd.CommandText = "INSERT INTO AttParamCalculated(GUID, ParentGUID, Operator, AttParamGUID, Value, Number) VALUES(newid(),'" + AttParamCalcTemplateGUID.ToString() + "'," + ((int)op.m_op).ToString() + ",'" + op.guidNode.ToString() + "'," + op.customeVal.ToString() + "," + i.ToString() + ")";
+                            cmd.CommandText = "INSERT INTO AttParamCalculated(GUID, ParentGUID, Operator, AttParamGUID, Value, Number) VALUES(newid(),'" + AttParamCalcTemplateGUID.ToString() + "'," + ((int)op.m_op).ToString() + ",'" + op.guidNode.ToString() + "'," + op.customeVal.ToString(System.Globalization.CultureInfo.InvariantCulture) + "," + i.ToString() + ")";
                             cmd.ExecuteNonQuery();
                         }
                     }
@@ -3241,7 +3241,7 @@ where
                     int i = 0;
                     foreach ( OperatorParam op in ops ) {
                         i++;
-                        cmd.CommandText = "INSERT INTO AttParamCalculated(GUID, ParentGUID, Operator, AttParamGUID, Value, Number) VALUES(newid(),'" + DataAccess.BaseClass.GetOracleString(AttParamCalcTemplateGUID) + "'," + ((int)op.m_op).ToString() + ",'" + op.guidNode.ToString() + "'," + op.customeVal.ToString() + "," + i.ToString() + ")";
+                        cmd.CommandText = "INSERT INTO AttParamCalculated(GUID, ParentGUID, Operator, AttParamGUID, Value, Number) VALUES(newid(),'" + DataAccess.BaseClass.GetOracleString(AttParamCalcTemplateGUID) + "'," + ((int)op.m_op).ToString() + ",'" + op.guidNode.ToString() + "'," + op.customeVal.ToString(System.Globalization.CultureInfo.InvariantCulture) + "," + i.ToString() + ")";
                         cmd.ExecuteNonQuery();
                     }
 
