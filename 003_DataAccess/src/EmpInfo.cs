@@ -360,9 +360,9 @@ namespace DataAccess
                     double x = 0;
                     if (!row.IsNull(4))
                         x = (double)row[4];
-                    // The amount is written unquoted using the current culture. A culture with a
-                    // decimal comma would split it into two values.
-                    cmd8.CommandText += "Insert into Reward values ('" + SqlText(row[0]) + "','" + SqlText(row[1]) + "','" + SqlText(row[2]) + "','" + dat + "'," + x.ToString()+ ",'" + SqlText(row[5]) + "','" + SqlText(row[6]) + "')" + "\n";
+                    // The amount is written unquoted in the invariant culture, so the decimal
+                    // separator is always a point.
+                    cmd8.CommandText += "Insert into Reward values ('" + SqlText(row[0]) + "','" + SqlText(row[1]) + "','" + SqlText(row[2]) + "','" + dat + "'," + x.ToString(System.Globalization.CultureInfo.InvariantCulture)+ ",'" + SqlText(row[5]) + "','" + SqlText(row[6]) + "')" + "\n";
                 }
                 cmd8.CommandText = "delete from Reward where empguid='" + empGUID.ToString() + "'\n" + cmd8.CommandText;
 
@@ -383,7 +383,7 @@ namespace DataAccess
                     double x = 0;
                     if (!row.IsNull(4))
                         x = (double)row[4];
-                    cmd9.CommandText += "Insert into Penalty values ('" + SqlText(row[0]) + "','" + SqlText(row[1]) + "','" + SqlText(row[2]) + "','" + dat + "','" + x.ToString() + "','" + SqlText(row[5]) + "','" + SqlText(row[6]) + "')" + "\n";
+                    cmd9.CommandText += "Insert into Penalty values ('" + SqlText(row[0]) + "','" + SqlText(row[1]) + "','" + SqlText(row[2]) + "','" + dat + "','" + x.ToString(System.Globalization.CultureInfo.InvariantCulture) + "','" + SqlText(row[5]) + "','" + SqlText(row[6]) + "')" + "\n";
                 }
                 cmd9.CommandText = "delete from Penalty where empguid='" + empGUID.ToString() + "'\n" + cmd9.CommandText;
                 #endregion
