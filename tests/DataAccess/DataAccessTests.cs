@@ -70,6 +70,20 @@ namespace Tests
         }
 
         [Fact]
+        public void ASecondConnectionStringIsUsedAfterAFailedConnect()
+        {
+            string first = "Data Source=127.0.0.1,1;Initial Catalog=First;Connect Timeout=1";
+            string second = "Data Source=127.0.0.1,1;Initial Catalog=Second;Connect Timeout=1";
+            try
+            {
+                Assert.ThrowsAny<Exception>(() => BaseClass.SetConnectionString(first));
+                Assert.ThrowsAny<Exception>(() => BaseClass.SetConnectionString(second));
+                Assert.Equal("Second", BaseClass.GetConnection().Database);
+            }
+            finally { BaseClass.CloseConnection(); }
+        }
+
+        [Fact]
         public void ReportOptionsRoundTripThroughOneLineOfXml()
         {
             ReportEnvironment.AllRepOpt op = new ReportEnvironment.AllRepOpt();
