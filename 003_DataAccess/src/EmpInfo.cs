@@ -195,12 +195,12 @@ namespace DataAccess
                         // Dates are written in month-day-year order, so the server must read
                         // literals as month first; a different server date setting would swap the
                         // day and month.
-                        x = d.ToString("MM-dd-yyyy");
+                        x = d.ToString("MM-dd-yyyy", System.Globalization.CultureInfo.InvariantCulture);
                     }
                     else
                     {
                         DateTime d = DateTime.Parse(x);
-                        x = d.ToString("MM-dd-yyyy");
+                        x = d.ToString("MM-dd-yyyy", System.Globalization.CultureInfo.InvariantCulture);
                     }
                     // Parameter names are numbered from the current parameter count, giving @p0,
                     // @p1 and so on, so each row's value gets its own parameter within the single
@@ -229,7 +229,7 @@ namespace DataAccess
                     else
                     {
                         DateTime d = DateTime.Parse(dat);
-                        dat = d.ToString("MM-dd-yyyy");
+                        dat = d.ToString("MM-dd-yyyy", System.Globalization.CultureInfo.InvariantCulture);
                     }
                     cmd3.CommandText += "Insert into Eduachieve values ('" + SqlText(row[0]) + "','" + SqlText(row[1]) + "','" + SqlText(row[2]) + "','" + SqlText(row[3]) + "','" + SqlText(row[4]) + "','" + dat + "','" + SqlText(row[6]) + "')" + "\n";
                 }
@@ -250,7 +250,7 @@ namespace DataAccess
                     try
                     {
                         dInt = DateTime.Parse(dat);
-                        dat = dInt.ToString("MM-dd-yyyy");
+                        dat = dInt.ToString("MM-dd-yyyy", System.Globalization.CultureInfo.InvariantCulture);
                     }
                     catch
                     {
@@ -260,7 +260,7 @@ namespace DataAccess
                     {
                         dE = row[3].ToString();
                         dInt = DateTime.Parse(dE);
-                        dE = dInt.ToString("MM-dd-yyyy");
+                        dE = dInt.ToString("MM-dd-yyyy", System.Globalization.CultureInfo.InvariantCulture);
                     }
                     catch
                     {
@@ -283,12 +283,12 @@ namespace DataAccess
                     if (dat == "")
                     {
                         DateTime d = System.DateTime.Now;
-                        dat = d.ToString("MM-dd-yyyy");
+                        dat = d.ToString("MM-dd-yyyy", System.Globalization.CultureInfo.InvariantCulture);
                     }
                     else
                     {
                         DateTime d = DateTime.Parse(dat);
-                        dat = d.ToString("MM-dd-yyyy");
+                        dat = d.ToString("MM-dd-yyyy", System.Globalization.CultureInfo.InvariantCulture);
                     }
                     string p = "@p" + cmd5.Parameters.Count;
                     cmd5.Parameters.AddWithValue(p, row[2]);
@@ -308,12 +308,12 @@ namespace DataAccess
                     if (dat == "")
                     {
                         DateTime d = System.DateTime.Now;
-                        dat = d.ToString("MM-dd-yyyy");
+                        dat = d.ToString("MM-dd-yyyy", System.Globalization.CultureInfo.InvariantCulture);
                     }
                     else
                     {
                         DateTime d = DateTime.Parse(dat);
-                        dat = d.ToString("MM-dd-yyyy");
+                        dat = d.ToString("MM-dd-yyyy", System.Globalization.CultureInfo.InvariantCulture);
                     }
                     string p = "@p" + cmd6.Parameters.Count;
                     cmd6.Parameters.AddWithValue(p, row[2]);
@@ -336,7 +336,7 @@ namespace DataAccess
                         dat = "1-1-2000";
                     }
                     DateTime d = DateTime.Parse(dat);
-                    dat = d.ToString("MM-dd-yyyy");
+                    dat = d.ToString("MM-dd-yyyy", System.Globalization.CultureInfo.InvariantCulture);
                     cmd7.CommandText += "Insert into WorkChange values ('" + SqlText(row[0]) + "','" + SqlText(row[1]) + "','" + SqlText(row[2]) + "','" + SqlText(row[3]) + "','" + dat + "','" + SqlText(row[5]) + "')" + "\n";
                 }
                 cmd7.CommandText = "delete from WorkChange where empguid='" + empGUID.ToString() + "'\n" + cmd7.CommandText;
@@ -354,7 +354,7 @@ namespace DataAccess
                         dat = "1-1-2000";
                     }
                     DateTime d = DateTime.Parse(dat);
-                    dat = d.ToString("MM-dd-yyyy");
+                    dat = d.ToString("MM-dd-yyyy", System.Globalization.CultureInfo.InvariantCulture);
                     // A null amount is stored as 0. The cast requires the column to hold a double,
                     // so any other numeric type throws.
                     double x = 0;
@@ -379,7 +379,7 @@ namespace DataAccess
                         dat = "1-1-2000";
                     }
                     DateTime d = DateTime.Parse(dat);
-                    dat = d.ToString("MM-dd-yyyy");
+                    dat = d.ToString("MM-dd-yyyy", System.Globalization.CultureInfo.InvariantCulture);
                     double x = 0;
                     if (!row.IsNull(4))
                         x = (double)row[4];
