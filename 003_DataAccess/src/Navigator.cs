@@ -196,7 +196,7 @@ namespace DataAccess
             }
             else
             {
-                return "SELECT " + DataTable + ".GUID, Num FROM (select GUID,Num FROM " + DataTable + " WHERE Num < " + currentRec.m_Number.ToString() + " ORDER BY Num DESC) WHERE ROWNUM =1";
+                return "SELECT GUID, Num FROM (select GUID,Num FROM " + DataTable + " WHERE Num < " + currentRec.m_Number.ToString() + " ORDER BY Num DESC) WHERE ROWNUM =1";
             }
         }
 
@@ -298,7 +298,7 @@ namespace DataAccess
             }
             else
             {
-                return "SELECT " + DataTable + ".GUID, Num FROM (select GUID,Num FROM " + DataTable + " ORDER BY Num DESC) WHERE ROWNUM =1";
+                return "SELECT GUID, Num FROM (select GUID,Num FROM " + DataTable + " ORDER BY Num DESC) WHERE ROWNUM =1";
             }
         }
 
