@@ -84,6 +84,21 @@ namespace Tests
         }
 
         [Fact]
+        public void NavigatorBuildsOracleFirstAndNumStatements()
+        {
+            Navigator nav = new Navigator();
+            BaseClass.SetCurrentDatabaseType(BaseClass.DataBaseType.Oracle);
+            try
+            {
+                Assert.Equal("SELECT GUID, Num FROM (select GUID,Num FROM Employee ORDER BY Num ASC) WHERE ROWNUM =1",
+                    nav.GetSQLStatementForFirstRec("Employee", new Navigator.NavigatorRec(), "", true));
+                Assert.Equal("SELECT GUID, Num FROM (select GUID, Num FROM Employee WHERE Num = 7 ORDER BY Num ASC) WHERE ROWNUM =1",
+                    nav.GetSQLStatementForNum("Employee", 7, null, true));
+            }
+            finally { BaseClass.SetCurrentDatabaseType(BaseClass.DataBaseType.SQLServer); }
+        }
+
+        [Fact]
         public void ReportOptionsRoundTripThroughOneLineOfXml()
         {
             ReportEnvironment.AllRepOpt op = new ReportEnvironment.AllRepOpt();
