@@ -97,8 +97,6 @@ namespace AccDataAccess
             Command.Parameters.Add(DataAccess.DbConst.Param.LatinName, SqlDbType.VarChar).Value = Row[DataAccess.DbConst.Fields.FldLatinName];
             Command.Parameters.Add(DataAccess.DbConst.Param.Code, SqlDbType.VarChar).Value = Row[DataAccess.DbConst.Fields.FldCode];
 
-            // The transaction is begun under DataAccess.DbConst.Trans.UpdateInsertDepartment. The
-            // rollback below uses AccDbConst.Trans.UpdateInsertCostCenter, a separate constant.
             SqlTransaction Trans = Cnn.BeginTransaction(IsolationLevel.ReadCommitted, DbConst.Trans.UpdateInsertDepartment);
             Command.Transaction = Trans;
 
@@ -120,7 +118,7 @@ namespace AccDataAccess
                 // Failures are reported only through the Guid.Empty return value; the exception is
                 // not rethrown.
                 if (Trans.Connection != null)
-                    Trans.Rollback(AccDbConst.Trans.UpdateInsertCostCenter);
+                    Trans.Rollback();
                 return Guid.Empty;
             }
         }
