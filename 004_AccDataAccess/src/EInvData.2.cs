@@ -124,13 +124,13 @@ select
                     cmd.Parameters.Add(new SqlParameter("@DocGUID", DocGUID));
                     cmd.Parameters.Add(new SqlParameter("@SubmissionGUID", SubmissionGUID));
 
-                    cmd.Parameters.Add(new SqlParameter("@DocType", DocType));
-                    cmd.Parameters.Add(new SqlParameter("@UUID", UUID));
+                    cmd.Parameters.Add(new SqlParameter("@DocType", (object)DocType ?? DBNull.Value));
+                    cmd.Parameters.Add(new SqlParameter("@UUID", (object)UUID ?? DBNull.Value));
                     cmd.Parameters.Add(new SqlParameter("@SendDate", SendDate));
                     cmd.Parameters.Add(new SqlParameter("@DocState", DocState));
-                    cmd.Parameters.Add(new SqlParameter("@InternalNumber", InternalNumber));
+                    cmd.Parameters.Add(new SqlParameter("@InternalNumber", (object)InternalNumber ?? DBNull.Value));
 
-                    cmd.Parameters.Add(new SqlParameter("@BranchID", BranchID));
+                    cmd.Parameters.Add(new SqlParameter("@BranchID", (object)BranchID ?? DBNull.Value));
 
                     cmd.ExecuteNonQuery();
                 }
