@@ -46,8 +46,9 @@ FROM (SELECT * FROM fnRated_Ext_Bi(@CurGUID)) AS bi
 			}
 
 			// The leading space-free "where" relies on the query text above ending in a newline.
-			// Only rows flagged btAffectLastPrice count, and only on or before @todate.
-			cmd.CommandText += "where btAffectLastPrice = 1 AND buDate <= @todate AND biMatGUID = @matguid  ";
+			// Only rows flagged btAffectLastPrice with a positive biQty count, and only on or before
+			// @todate.
+			cmd.CommandText += "where btAffectLastPrice = 1 AND buDate <= @todate AND biMatGUID = @matguid AND bi.biQty > 0 ";
 			// Newest bill first, so "top 1" is the latest price.
 			cmd.CommandText += "ORDER BY buDate DeSC";
 
@@ -203,8 +204,8 @@ select @LastPrice as LastPrice
 		}
 
 		/// <summary>
-		/// Older card variant. It has no date filter and no biQty &gt; 0 guard, and it fills all
-		/// three unit prices from one latest bill.
+		/// Older card variant. It has no date filter, and it fills all three unit prices from one
+		/// latest bill.
 		/// </summary>
 		public static bool GetLastPriceOfMaterialForMatCardOld(Guid matGUID, Guid bCurrGUID, out double Unit1LastPrice, out double Unit2LastPrice, out double Unit3LastPrice) {
 			// The out values are set before the permission check, so they are 0 on denial.
@@ -222,7 +223,7 @@ select @LastPrice as LastPrice
                 FROM 
                     (SELECT * FROM fnRated_Ext_Bi(@CurGUID)) AS bi 
                 ";
-			cmd.CommandText += " where btAffectLastPrice = 1 AND biMatGUID = @matguid ";
+			cmd.CommandText += " where btAffectLastPrice = 1 AND biMatGUID = @matguid AND bi.biQty > 0 ";
 			cmd.CommandText += " ORDER BY buDate Desc";
 			cmd.Parameters.Add(new SqlParameter("@CurGUID", bCurrGUID));
 			cmd.Parameters.Add(new SqlParameter("@matguid", matGUID));
