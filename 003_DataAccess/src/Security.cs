@@ -576,8 +576,8 @@ else
         }
 
         /// <summary>
-        /// Changes a user's Flag for one group. XOR flips the group's bits, and when Check is set,
-        /// the OR that follows makes sure those bits are on.
+        /// Changes a user's Flag for one group. The group's bits are cleared, and when Check is
+        /// set, the OR that follows turns them on.
         /// </summary>
         public static void SaveUserFlag(Guid UserGuid, Guid GroupGuid, bool Check)
         {
@@ -590,7 +590,7 @@ else
             {
                 flag = Convert.ToInt64(cmdA.ExecuteScalar());
                 // deleting old Flag 
-                cmdA.CommandText = @"Update Users set Flag = Flag ^" + flag + @" Where Type=1 and guid='" + UserGuid.ToString() + @"'";
+                cmdA.CommandText = @"Update Users set Flag = Flag & ~" + flag + @" Where Type=1 and guid='" + UserGuid.ToString() + @"'";
                 cmdA.ExecuteNonQuery();
 
                 // adding of group flag    
