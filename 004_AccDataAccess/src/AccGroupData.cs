@@ -630,7 +630,7 @@ from
 				SqlDataReader r = cmd.ExecuteReader();
 				if (r.Read() )
 				{
-					gEmp = r.GetGuid(0);
+					gEmp = r.IsDBNull(0) ? Guid.Empty : r.GetGuid(0);
 				}
 				r.Close();	
 			}
