@@ -246,7 +246,7 @@ namespace AccDataAccess
 				SqlDataReader dr = cmd.ExecuteReader();
 				if (dr.Read())
 				{
-					gEmp = dr.GetGuid(0);
+					gEmp = dr.IsDBNull(0) ? Guid.Empty : dr.GetGuid(0);
 				}
 				dr.Close();
 			}
