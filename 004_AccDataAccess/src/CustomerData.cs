@@ -302,7 +302,7 @@ namespace AccDataAccess
                 SqlDataReader reader = cmd.ExecuteReader();
                 if (reader.Read())
                 {
-                    gEmp = reader.GetGuid(0);
+                    gEmp = reader.IsDBNull(0) ? Guid.Empty : reader.GetGuid(0);
                 }
                 reader.Close();
             }
