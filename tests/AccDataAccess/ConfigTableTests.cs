@@ -61,5 +61,11 @@ namespace Tests
             Assert.Equal(0, UserConfig.GetIntOption(tbl, "Empty"));
             Assert.Equal(0, UserConfig.GetIntOption(tbl, "Missing"));
         }
+
+        [Fact]
+        public void OnlyABillParentHasATypeNameToLookUp()
+        {
+            Assert.Equal("", BondData.GetParentTypeNameOfEntry(new BondData.ParentInfo { m_Type = 1 }));
+        }
     }
 }
