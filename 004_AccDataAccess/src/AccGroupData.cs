@@ -469,7 +469,8 @@ from
 				string errMsg = exp.Message;
 				// Rolling back by the transaction name undoes everything since BeginTransaction,
 				// because no savepoint with that name is created.
-				trans.Rollback(AccDbConst.Trans.UpdateInsertAccGroup);
+				if (trans.Connection != null)
+					trans.Rollback(AccDbConst.Trans.UpdateInsertAccGroup);
 				newGuid = Guid.Empty;
 			}
 
