@@ -150,7 +150,8 @@ namespace AccDataAccess
 			catch(Exception ex)
 			{
 				string s = ex.Message;
-				trans.Rollback(AccDbConst.Trans.UpdateInsertBillType);
+				if (trans.Connection != null)
+					trans.Rollback(AccDbConst.Trans.UpdateInsertBillType);
 				return Guid.Empty;
 			}
 		}
