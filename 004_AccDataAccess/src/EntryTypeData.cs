@@ -66,7 +66,8 @@ namespace AccDataAccess
             {
                 string x = e.Message;
                 
-                trans.Rollback(DbConst.Trans.UpdateInsertDepartment);
+                if (trans.Connection != null)
+                    trans.Rollback(DbConst.Trans.UpdateInsertDepartment);
                 ret = Guid.Empty;
 
             }
