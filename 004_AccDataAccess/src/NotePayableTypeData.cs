@@ -82,7 +82,8 @@ namespace AccDataAccess
 			catch (Exception ex)
 			{
 				ex.Message.ToString();
-				T.Rollback(AccDbConst.Trans.UpdateInsertNotePayableType);
+				if (T.Connection != null)
+					T.Rollback(AccDbConst.Trans.UpdateInsertNotePayableType);
 				result = Guid.Empty;
 			}
 			return result;
