@@ -125,7 +125,8 @@ namespace AccDataAccess
                 string msg = ex.Message;
                 // The rollback undoes the whole transaction started above. Whatever happens
                 // here stays inside this catch.
-                trans.Rollback();
+                if (trans.Connection != null)
+                    trans.Rollback();
                 m_GUID = Guid.Empty;
 
             }
@@ -164,7 +165,8 @@ namespace AccDataAccess
             catch (Exception ex)
             {
                 string msg = ex.Message;
-                trans.Rollback();
+                if (trans.Connection != null)
+                    trans.Rollback();
                 m_GUID = Guid.Empty;
 
             }
