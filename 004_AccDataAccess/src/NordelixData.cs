@@ -86,7 +86,8 @@ namespace AccDataAccess
             {
                 string Str;
                 Str = ex.Message;
-                objTr.Rollback();
+                if (objTr.Connection != null)
+                    objTr.Rollback();
                 g = (Guid.Empty);
             }
             return g;
@@ -432,7 +433,8 @@ else
             {
                 string Str;
                 Str = ex.Message;
-                objTr.Rollback();
+                if (objTr.Connection != null)
+                    objTr.Rollback();
                 g = (Guid.Empty);
             }
             return g;
