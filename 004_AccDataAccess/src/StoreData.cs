@@ -138,8 +138,8 @@ namespace AccDataAccess
                 sqlTransaction.Commit();
 
 				// The returned key is the one already in the row, so the caller must fill FldGUID
-				// before saving; a DBNull there makes this cast throw inside the try and lands in
-				// the rollback path.
+				// before saving; a DBNull there makes this cast throw after the commit, and the
+				// catch then returns Guid.Empty without a rollback.
 				RetGuid = (Guid)row[DbConst.Fields.FldGUID];
             }
             catch (Exception e)
@@ -148,7 +148,8 @@ namespace AccDataAccess
 
                 // Rolls back the whole transaction; the failure is reported to the caller only as
                 // Guid.Empty.
-                sqlTransaction.Rollback(); ;
+                if (sqlTransaction.Connection != null)
+                    sqlTransaction.Rollback(); ;
 				RetGuid = Guid.Empty;
             }
 
