@@ -111,7 +111,8 @@ namespace AccDataAccess
             catch (Exception e)
             {
                 string s = e.Message;
-                trans.Rollback(AccDbConst.Trans.UpdateInsertSalesMan);
+                if (trans.Connection != null)
+                    trans.Rollback(AccDbConst.Trans.UpdateInsertSalesMan);
                 guid = System.Guid.Empty;
             }
             return guid;
@@ -157,7 +158,8 @@ namespace AccDataAccess
             catch (Exception e)
             {
                 string s = e.Message;
-                trans.Rollback(AccDbConst.Trans.UpdateInsertSalesMan);
+                if (trans.Connection != null)
+                    trans.Rollback(AccDbConst.Trans.UpdateInsertSalesMan);
                 guid = System.Guid.Empty;
             }
             return guid;
