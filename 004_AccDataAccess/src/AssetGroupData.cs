@@ -116,7 +116,8 @@ namespace AccDataAccess
             {
                 String errorMsg = ex.Message;
                 // Rolls back by the same name the transaction was begun with.
-                trans.Rollback(AccDbConst.Trans.UpdateInsertAssetGroup);
+                if (trans.Connection != null)
+                    trans.Rollback(AccDbConst.Trans.UpdateInsertAssetGroup);
                 returnGUID = Guid.Empty;
             }
 
@@ -158,7 +159,8 @@ namespace AccDataAccess
             catch (Exception ex)
             {
                 String errorMsg = ex.Message;
-                trans.Rollback(AccDbConst.Trans.UpdateInsertAssetGroup);
+                if (trans.Connection != null)
+                    trans.Rollback(AccDbConst.Trans.UpdateInsertAssetGroup);
                 returnGUID = Guid.Empty;
             }
 
