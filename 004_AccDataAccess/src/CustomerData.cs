@@ -176,7 +176,8 @@ namespace AccDataAccess
             {
                 string x = e.Message;
                 
-                trans.Rollback(AccDbConst.Trans.UpdateInsertCustomer);
+                if (trans.Connection != null)
+                    trans.Rollback(AccDbConst.Trans.UpdateInsertCustomer);
                 ret = Guid.Empty;
 
             }
