@@ -76,7 +76,8 @@ namespace AccDataAccess
             catch (Exception ex)
             {
                 string err = ex.Message;
-                tr.Rollback(AccDbConst.Trans.UpdateInsertBillType);
+                if (tr.Connection != null)
+                    tr.Rollback(AccDbConst.Trans.UpdateInsertBillType);
                 result = Guid.Empty;
             }
 
