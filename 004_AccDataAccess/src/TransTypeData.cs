@@ -79,7 +79,8 @@ namespace AccDataAccess
 			catch (Exception ex)
 			{
 				string s = ex.Message;
-				p_Trans.Rollback(AccDbConst.Trans.UpdateInsertBillType);
+				if (p_Trans.Connection != null)
+					p_Trans.Rollback(AccDbConst.Trans.UpdateInsertBillType);
 				result = Guid.Empty;
 			}
 			return result;
