@@ -117,7 +117,8 @@ namespace DataAccess
 				{
 					// The exception is swallowed; Guid.Empty is the only failure signal.
 					string Message = ex.Message;
-					transaction.Rollback(DbConst.Trans.UpdateInsertBank);
+					if (transaction.Connection != null)
+						transaction.Rollback(DbConst.Trans.UpdateInsertBank);
 					gResult = System.Guid.Empty; 
 				}
 				return gResult;
