@@ -189,7 +189,8 @@ namespace DataAccess
 					// The exception is caught and swallowed; callers learn of a failure only
 					// through Guid.Empty.
 					string Message = ex.Message;
-					transaction.Rollback(DbConst.Trans.UpdateInsertClass);
+					if (transaction.Connection != null)
+						transaction.Rollback(DbConst.Trans.UpdateInsertClass);
 					gResult = System.Guid.Empty; 
 				}
 				return gResult;
