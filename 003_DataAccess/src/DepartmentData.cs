@@ -157,7 +157,8 @@ namespace DataAccess
                 catch (Exception ex)
                 {
                     ex.Message.ToString();
-                    trans.Rollback(DbConst.Trans.UpdateInsertDepartment);
+                    if (trans.Connection != null)
+                        trans.Rollback(DbConst.Trans.UpdateInsertDepartment);
                     return Guid.Empty;
                 }
             }
