@@ -298,6 +298,7 @@ namespace DataAccess
                 try
                 {
                     cmd.ExecuteNonQuery();
+                    ret = true;
                 }
                 catch (OracleException )
                 {
@@ -335,6 +336,7 @@ namespace DataAccess
                 try
                 {
                     cmd.ExecuteNonQuery();
+                    ret = true;
                 }
                 catch (SqlException)
                 {
@@ -362,6 +364,7 @@ namespace DataAccess
                 try
                 {
                     cmd.ExecuteNonQuery();
+                    ret = true;
                 }
                 catch (OracleException)
                 {
@@ -829,6 +832,7 @@ namespace DataAccess
 				try
 				{
 					OracleDataReader odr = Cmd.ExecuteReader();
+					using (odr)
 					while (odr.Read())
 					{
 						UserNode n = new UserNode ();
@@ -871,6 +875,7 @@ namespace DataAccess
 				try
 				{
 					SqlDataReader odr = Cmd.ExecuteReader();
+					using (odr)
 					while (odr.Read())
 					{
 						UserNode n = new UserNode ();
@@ -912,6 +917,7 @@ namespace DataAccess
 				try
 				{
 					OracleDataReader odr = Cmd.ExecuteReader();
+					using (odr)
 					while (odr.Read())
 					{
 						UserNode n = new UserNode ();
