@@ -214,7 +214,8 @@ namespace DataAccess
 
         public static bool UpdateShiftSchedule(int EmpID, DateTime date, int ShiftID)
         {
-            SqlCommand myCommand = new SqlCommand("Delete ShiftSchedule WHERE EmpID = " + EmpID.ToString() + " AND Date ='" + date.ToString("MM-dd-yyyy") + "'", (SqlConnection)GetConnection());
+            SqlCommand myCommand = new SqlCommand("Delete ShiftSchedule WHERE EmpID = " + EmpID.ToString() + " AND Date = @Date", (SqlConnection)GetConnection());
+            myCommand.Parameters.Add(new SqlParameter("@Date", SqlDbType.DateTime)).Value = date.Date;
 
             try
             {
@@ -231,7 +232,7 @@ namespace DataAccess
 
                 myCommand.CommandText = "INSERT into ShiftSchedule (EmpID, Date, ShiftID) SELECT ";
                 myCommand.CommandText += EmpID.ToString() + ", ";
-                myCommand.CommandText += "'" + date.ToString("MM-dd-yyyy") + "', ";
+                myCommand.CommandText += "@Date, ";
                 myCommand.CommandText += ShiftID.ToString();
                 myCommand.ExecuteNonQuery();
 
@@ -245,7 +246,8 @@ namespace DataAccess
         }
         public static bool DeleteShiftSchedule(int EmpID, DateTime date)
         {
-            SqlCommand myCommand = new SqlCommand("Delete ShiftSchedule WHERE EmpID = " + EmpID.ToString() + " AND Date ='" + date.ToString("MM-dd-yyyy") + "'", (SqlConnection)GetConnection());
+            SqlCommand myCommand = new SqlCommand("Delete ShiftSchedule WHERE EmpID = " + EmpID.ToString() + " AND Date = @Date", (SqlConnection)GetConnection());
+            myCommand.Parameters.Add(new SqlParameter("@Date", SqlDbType.DateTime)).Value = date.Date;
 
             try
             {
