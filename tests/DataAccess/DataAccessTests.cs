@@ -161,5 +161,24 @@ namespace Tests
             Assert.Equal(14, info.defTimeStates.Count);
             Assert.Equal(DayHourlyDaily.Hourly, info.defTimeStates[5].HourlyDaily);
         }
+
+        [Fact]
+        public void SmtpTestGivesFalseWhenTheServerClosesWithoutAGreeting()
+        {
+            System.Net.Sockets.TcpListener listener = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+            listener.Start();
+            try
+            {
+                int port = ((System.Net.IPEndPoint)listener.LocalEndpoint).Port;
+                listener.AcceptSocketAsync().ContinueWith(t => t.Result.Close());
+                System.Threading.Tasks.Task<bool> test = System.Threading.Tasks.Task.Run(() => SmtpHelper.TestConnection("127.0.0.1", port));
+                Assert.True(test.Wait(10000));
+                Assert.False(test.Result);
+            }
+            finally
+            {
+                listener.Stop();
+            }
+        }
     }
 }
