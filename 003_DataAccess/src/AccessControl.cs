@@ -357,8 +357,7 @@ namespace DataAccess
 
 						System.Globalization.CultureInfo oldCI = null;
 						// The culture is switched only while the insert text is built, and is
-						// restored before the query runs. The dates go out as MM-dd-yyyy literals,
-						// so the server must read them month-first.
+						// restored before the query runs. The dates go out as parameters.
 						System.Globalization.CultureInfo newCI = new System.Globalization.CultureInfo("ar-SY");
 
 						oldCI = System.Threading.Thread.CurrentThread.CurrentCulture;
@@ -366,7 +365,9 @@ namespace DataAccess
 
 						cmdValues.Parameters.Clear();
 						cmdValues.Parameters.AddWithValue("@HolidayName", (string) row["HolidayName"]);
-						cmdValues.CommandText = "INSERT INTO AccControlHoliday(GUID, Number, HolidayName, StartDate, EndDate) SELECT NewID(), " + ((int) row["Number"]).ToString() + ", @HolidayName, '" +  ((DateTime) row["StartDate"]).ToString("MM-dd-yyyy") + "', '" +  ((DateTime) row["EndDate"]).ToString("MM-dd-yyyy") + "'";
+						cmdValues.Parameters.AddWithValue("@StartDate", ((DateTime) row["StartDate"]).Date);
+						cmdValues.Parameters.AddWithValue("@EndDate", ((DateTime) row["EndDate"]).Date);
+						cmdValues.CommandText = "INSERT INTO AccControlHoliday(GUID, Number, HolidayName, StartDate, EndDate) SELECT NewID(), " + ((int) row["Number"]).ToString() + ", @HolidayName, @StartDate, @EndDate";
 					
 						System.Threading.Thread.CurrentThread.CurrentCulture = oldCI;
 
