@@ -116,8 +116,7 @@ namespace DataAccess
 		}
 		/// <summary>
 		/// Inserts a holiday row with type 4, state 1, no employee and no approver, entered by the
-		/// current user. Dates are written as month-day-year text, so the server's date setting
-		/// must read them in that order.
+		/// current user. The dates go to the server as parameters.
 		/// </summary>
 		public static string InsertOfficialTimeState(int Number, Guid TimeStateGUID ,DateTime StartDate, DateTime EndDate, string Notes)
 		{
@@ -125,10 +124,13 @@ namespace DataAccess
 			{
 				DataSet ds = new DataSet("InsertOfficialTimeState");
 				Guid EmpTimeStateGUID = System.Guid.NewGuid();
-				SqlCommand myCommand = new SqlCommand("INSERT INTO [EmpTimeState](GUID, Number, Type, EmpGUID, TimeStateGUID, StartDate, EndDate, StartTime, EndTime, InSpecificDays, InDays, EnteredUserGUID, ApprovedUserGUID, Flag, Notes, State, ForAllEmp, ForDepGUID, ForAttSysGUID, ForCalcTemplateGUID, ForClass1, ForClass2, CreationDate) VALUES('"+EmpTimeStateGUID.ToString()+"','"+Number.ToString()+"','4',0x00,'"+TimeStateGUID.ToString()+"','"+StartDate.ToString("MM-dd-yyyy 00:00:00.000")+"','"+EndDate.ToString("MM-dd-yyyy 23:59:59:000")+"','1900-1-1 "+DateTime.Now.ToString("hh:mm:ss")+"','1900-1-1 "+DateTime.Now.ToString("hh:mm:ss")+"','0','0','"+GetCurrentUserInfo().m_Guid.ToString()+"',0x00,'0',@Notes,'1',null,null,null,null,null,null,'"+DateTime.Now.ToString("MM-dd-yyyy HH:mm:ss")+"')", (SqlConnection)GetConnection());
+				SqlCommand myCommand = new SqlCommand("INSERT INTO [EmpTimeState](GUID, Number, Type, EmpGUID, TimeStateGUID, StartDate, EndDate, StartTime, EndTime, InSpecificDays, InDays, EnteredUserGUID, ApprovedUserGUID, Flag, Notes, State, ForAllEmp, ForDepGUID, ForAttSysGUID, ForCalcTemplateGUID, ForClass1, ForClass2, CreationDate) VALUES('"+EmpTimeStateGUID.ToString()+"','"+Number.ToString()+"','4',0x00,'"+TimeStateGUID.ToString()+"',@StartDate,@EndDate,'1900-1-1 "+DateTime.Now.ToString("hh:mm:ss")+"','1900-1-1 "+DateTime.Now.ToString("hh:mm:ss")+"','0','0','"+GetCurrentUserInfo().m_Guid.ToString()+"',0x00,'0',@Notes,'1',null,null,null,null,null,null,@CreationDate)", (SqlConnection)GetConnection());
 				myCommand.CommandType = CommandType.Text;
 				// A null note is stored as an empty string.
 				myCommand.Parameters.AddWithValue("@Notes", Notes == null ? "" : Notes);
+				myCommand.Parameters.AddWithValue("@StartDate", StartDate.Date);
+				myCommand.Parameters.AddWithValue("@EndDate", EndDate.Date.AddSeconds(86399));
+				myCommand.Parameters.AddWithValue("@CreationDate", DateTime.Now);
 				SqlDataAdapter daMain = new SqlDataAdapter();
 				daMain.SelectCommand = myCommand;
 				daMain.Fill(ds,"InsertOfficialTimeState");
