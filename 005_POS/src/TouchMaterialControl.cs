@@ -152,8 +152,9 @@ namespace POS
                 DataRow[] picRows = MatPicture.Select("matGUID='" + matGUID.ToString() + "'", "");
                 if (picRows.Length > 0)
                 {
-                    MemoryStream picStream = new MemoryStream((byte[])picRows[0]["PictureBinary"]);
-                    productBtn.Image = resizeImage(Image.FromStream(picStream), new Size(100, 100));
+                    using (MemoryStream picStream = new MemoryStream((byte[])picRows[0]["PictureBinary"]))
+                    using (Image pic = Image.FromStream(picStream))
+                        productBtn.Image = resizeImage(pic, new Size(100, 100));
                 }
                 else
                 {
