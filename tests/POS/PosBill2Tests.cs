@@ -167,6 +167,20 @@ namespace Tests
         }
 
         [Fact]
+        public void F4OnTheItemCellCopiesAnEmptyLineAboveAndClearsTheUnitCells()
+        {
+            PosBill2 bill = NewBill();
+            AddLine(bill, 1, Guid.NewGuid(), 1, 10, 0.15);
+            DataGridView g = Grid(bill);
+            g.CurrentCell = g["BarCodeCol", 1];
+
+            Call(bill, "m_DetailGrid_KeyDown", g, new KeyEventArgs(Keys.F4));
+
+            Assert.Null(g["BarCodeCol", 1].Tag);
+            Assert.Null(g["VATRatio", 1].Tag);
+        }
+
+        [Fact]
         public void IdenticalLinesAreMergedAtTheEndOfTheBill()
         {
             PosBill2 bill = NewBill();
