@@ -12,7 +12,7 @@ namespace Tests
 {
     /// <summary>
     /// The sales screen without a database: PosBill2's own constructor runs (its fields and the
-    /// designer layout) up to its first database read, the POS options; the bill type row and the
+    /// designer layout) up to its first database read, the bill type lookup; the bill type row and the
     /// grid columns that initItemGrid would read from the bill type's fields are then given in
     /// memory, with the names initItemGrid gives them.
     /// </summary>
