@@ -322,7 +322,7 @@ namespace DataAccess
 				{ 
 					// Numbers and GUIDs are concatenated into the text. Only Notes and Date travel
 					// as parameters.
-					C.CommandText="insert into Loan(guid,number,EmpGUID,TypeGUID,Value, StartMonth, MonthPayment,CalcType,ParamGUID,closed,Mergelastpayment, Notes, Date) values ('"+LoanN.GUID.ToString()+"',"+LoanN.Number.ToString()+",'"+LoanN.EmpGUID.ToString()+"','"+LoanN.TypeGUID.ToString()+"',"+LoanN.Value.ToString()+",'"+LoanN.StartMonth.ToString()+"',"+LoanN.MonthPayment.ToString()+","+LoanN.CalcType.ToString()+",'"+LoanN.ParamGUID.ToString()+"',"+LoanN.closed.ToString()+","+LoanN.Mergelastpayment.ToString()+",@Notes,@Date )";
+					C.CommandText="insert into Loan(guid,number,EmpGUID,TypeGUID,Value, StartMonth, MonthPayment,CalcType,ParamGUID,closed,Mergelastpayment, Notes, Date) values ('"+LoanN.GUID.ToString()+"',"+LoanN.Number.ToString()+",'"+LoanN.EmpGUID.ToString()+"','"+LoanN.TypeGUID.ToString()+"',"+LoanN.Value.ToString(System.Globalization.CultureInfo.InvariantCulture)+",'"+LoanN.StartMonth.ToString()+"',"+LoanN.MonthPayment.ToString(System.Globalization.CultureInfo.InvariantCulture)+","+LoanN.CalcType.ToString()+",'"+LoanN.ParamGUID.ToString()+"',"+LoanN.closed.ToString(System.Globalization.CultureInfo.InvariantCulture)+","+LoanN.Mergelastpayment.ToString(System.Globalization.CultureInfo.InvariantCulture)+",@Notes,@Date )";
 					C.Parameters.AddWithValue("@Notes",LoanN.Notes ?? "");
 					C.Parameters.AddWithValue("@Date",LoanN.Date);
 					C.ExecuteNonQuery();
@@ -393,7 +393,7 @@ namespace DataAccess
 					// The date is sent as month-day-year text, so the server must read that order
 					// for the value to land on the right day.
 					string day=paymentN.Date.ToString("MM-dd-yyyy");
-					C.CommandText="insert into loanpayment(guid,number,LoanGUID,Date,MonthGUID,value,Notes) values ('"+paymentN.GUID.ToString()+"',"+paymentN.Number.ToString()+",'"+paymentN.LoanGUID.ToString()+"','"+day+"','"+paymentN.MonthGuid.ToString()+"',"+paymentN.Value.ToString()+",@Notes)";
+					C.CommandText="insert into loanpayment(guid,number,LoanGUID,Date,MonthGUID,value,Notes) values ('"+paymentN.GUID.ToString()+"',"+paymentN.Number.ToString()+",'"+paymentN.LoanGUID.ToString()+"','"+day+"','"+paymentN.MonthGuid.ToString()+"',"+paymentN.Value.ToString(System.Globalization.CultureInfo.InvariantCulture)+",@Notes)";
 					C.Parameters.AddWithValue("@Notes",paymentN.Notes ?? "");
 					C.ExecuteNonQuery();
 				}
@@ -414,7 +414,7 @@ namespace DataAccess
 				try 
 				{ 
 					string day=paymentN.Date.ToString("MM-dd-yyyy");
-					O.CommandText="insert into loanpayment(guid,num,LoanGUID,Date,MonthGUID,value,Notes) values ('"+paymentN.GUID.ToString()+"',"+paymentN.Number.ToString()+",'"+paymentN.LoanGUID.ToString()+"','"+day+"','"+paymentN.MonthGuid.ToString()+"',"+paymentN.Value.ToString()+",:Notes)";
+					O.CommandText="insert into loanpayment(guid,num,LoanGUID,Date,MonthGUID,value,Notes) values ('"+paymentN.GUID.ToString()+"',"+paymentN.Number.ToString()+",'"+paymentN.LoanGUID.ToString()+"','"+day+"','"+paymentN.MonthGuid.ToString()+"',"+paymentN.Value.ToString(System.Globalization.CultureInfo.InvariantCulture)+",:Notes)";
 					O.Parameters.AddWithValue("Notes",paymentN.Notes ?? "");
 					O.ExecuteNonQuery();
 				}
@@ -443,7 +443,7 @@ namespace DataAccess
 				try 
 				{
 					string day=paymentN.Date.ToString("MM-dd-yyyy");
-					C.CommandText="insert into loanValue(guid,number,LoanGUID,Date,value,Notes) values ('"+paymentN.GUID.ToString()+"',"+paymentN.Number.ToString()+",'"+paymentN.LoanGUID.ToString()+"','"+day+"',"+paymentN.Value.ToString()+",@Notes)";
+					C.CommandText="insert into loanValue(guid,number,LoanGUID,Date,value,Notes) values ('"+paymentN.GUID.ToString()+"',"+paymentN.Number.ToString()+",'"+paymentN.LoanGUID.ToString()+"','"+day+"',"+paymentN.Value.ToString(System.Globalization.CultureInfo.InvariantCulture)+",@Notes)";
 					C.Parameters.AddWithValue("@Notes",paymentN.Notes ?? "");
 					C.ExecuteNonQuery();
 				}
@@ -487,7 +487,7 @@ namespace DataAccess
 				C.CommandType=CommandType.Text;
 				try 
 				{ 
-					C.CommandText="insert into Loaninstallment(guid,number,LoanGUID,MonthGUID,value,Notes) values ('"+installmentN.GUID.ToString()+"',"+installmentN.Number.ToString()+",'"+installmentN.LoanGUID.ToString()+"','"+installmentN.MonthGUID.ToString()+"',"+installmentN.Value.ToString()+",@Notes)";
+					C.CommandText="insert into Loaninstallment(guid,number,LoanGUID,MonthGUID,value,Notes) values ('"+installmentN.GUID.ToString()+"',"+installmentN.Number.ToString()+",'"+installmentN.LoanGUID.ToString()+"','"+installmentN.MonthGUID.ToString()+"',"+installmentN.Value.ToString(System.Globalization.CultureInfo.InvariantCulture)+",@Notes)";
 					C.Parameters.AddWithValue("@Notes",installmentN.Notes ?? "");
 					C.ExecuteNonQuery();
 				}
@@ -1418,7 +1418,7 @@ namespace DataAccess
 			C.Connection=(SqlConnection)GetConnection();
 			C.CommandType=CommandType.Text;
 
-			C.CommandText="update loan  set empguid ='"+ln.EmpGUID.ToString()+"',typeguid ='"+ln.TypeGUID.ToString()+"',value ="+ln.Value.ToString()+",startmonth ='"+ln.StartMonth.ToString()+"',MonthPayment ="+ln.MonthPayment.ToString() +",CalcType ="+ln.CalcType.ToString()+",ParamGUID ='"+ln.ParamGUID.ToString()+"',Closed ="+ln.closed.ToString()+",Mergelastpayment ="+ln.Mergelastpayment.ToString()+",Notes =@Notes,Date = @Date where guid ='"+ln.GUID.ToString() +"'";
+			C.CommandText="update loan  set empguid ='"+ln.EmpGUID.ToString()+"',typeguid ='"+ln.TypeGUID.ToString()+"',value ="+ln.Value.ToString(System.Globalization.CultureInfo.InvariantCulture)+",startmonth ='"+ln.StartMonth.ToString()+"',MonthPayment ="+ln.MonthPayment.ToString(System.Globalization.CultureInfo.InvariantCulture) +",CalcType ="+ln.CalcType.ToString()+",ParamGUID ='"+ln.ParamGUID.ToString()+"',Closed ="+ln.closed.ToString(System.Globalization.CultureInfo.InvariantCulture)+",Mergelastpayment ="+ln.Mergelastpayment.ToString(System.Globalization.CultureInfo.InvariantCulture)+",Notes =@Notes,Date = @Date where guid ='"+ln.GUID.ToString() +"'";
 			C.Parameters.AddWithValue("@Notes",ln.Notes ?? "");
 			C.Parameters.AddWithValue("@Date",ln.Date);
 			
