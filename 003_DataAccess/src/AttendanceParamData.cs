@@ -2510,7 +2510,7 @@ where
                     // FromValue instead.
                     foreach ( ParamLevelNode node1 in PLNC ) {
                         i++;
-                        cmd.CommandText = "INSERT INTO paramvaluelevels(GUID, ParentGUID, FromValue, ToValue, Value) VALUES(newid(),'" + AttParamCalcTemplateGUID.ToString() + "'," + node1.FromValue.ToString() + "," + node1.ToValue.ToString() + "," + node1.Value.ToString() + ")";
+                        cmd.CommandText = "INSERT INTO paramvaluelevels(GUID, ParentGUID, FromValue, ToValue, Value) VALUES(newid(),'" + AttParamCalcTemplateGUID.ToString() + "'," + node1.FromValue.ToString(System.Globalization.CultureInfo.InvariantCulture) + "," + node1.ToValue.ToString(System.Globalization.CultureInfo.InvariantCulture) + "," + node1.Value.ToString(System.Globalization.CultureInfo.InvariantCulture) + ")";
                         cmd.ExecuteNonQuery();
                     }
                 }
@@ -2559,7 +2559,7 @@ where
                     i = 0;
                     foreach ( ParamLevelNode node1 in PLNC ) {
                         i++;
-                        cmd.CommandText = "INSERT INTO paramvaluelevels(GUID, ParentGUID, FromValue, ToValue, Value) VALUES(sys_Guid(),'" + BaseClass.GetOracleString(AttParamCalcTemplateGUID) + "'," + node1.FromValue.ToString() + "," + node1.ToValue.ToString() + "," + node1.Value.ToString() + ")";
+                        cmd.CommandText = "INSERT INTO paramvaluelevels(GUID, ParentGUID, FromValue, ToValue, Value) VALUES(sys_Guid(),'" + BaseClass.GetOracleString(AttParamCalcTemplateGUID) + "'," + node1.FromValue.ToString(System.Globalization.CultureInfo.InvariantCulture) + "," + node1.ToValue.ToString(System.Globalization.CultureInfo.InvariantCulture) + "," + node1.Value.ToString(System.Globalization.CultureInfo.InvariantCulture) + ")";
                         cmd.ExecuteNonQuery();
                     }
                 }
@@ -2649,7 +2649,7 @@ where
                     if ( cdr.image != null ) {
                         cmd.CommandText = "insert into CouponDesigndetail(guid,parentGUID,number,type,fontname,fontsize,x,y,w,h,valuetype,strvalue,GUIDvalue,FieldName,ValueFormat,TextAlign,bordertop,borderbottom,borderleft,borderright,bordercolor,borderwidth, BackColor,Image)";
                         cmd.CommandText += " values ('" + cdr.GUID.ToString() + "'" + ",'" + cdr.Parent_GUID.ToString() + "'," + cdr.Number.ToString() + "," + cdr.Type.ToString() + ",@FontName," +
-                        cdr.FontSiza.ToString() + "," + cdr.X.ToString() + "," + cdr.Y.ToString() + "," + cdr.W.ToString() + "," + cdr.H.ToString() + "," + cdr.ValueType.ToString() + ",@StrValue,'" + cdr.GUID_Value.ToString() + "',@FieldName,@ValueFormat," + cdr.TextAlign + "," + cdr.BorderTop + "," + cdr.BorderBottom + "," + cdr.BorderLeft + "," + cdr.BorderRight + "," + cdr.BorderColor + "," + cdr.BorderWidth + ","+cdr.BackColor+",@temp)";
+                        cdr.FontSiza.ToString(System.Globalization.CultureInfo.InvariantCulture) + "," + cdr.X.ToString() + "," + cdr.Y.ToString() + "," + cdr.W.ToString() + "," + cdr.H.ToString() + "," + cdr.ValueType.ToString() + ",@StrValue,'" + cdr.GUID_Value.ToString() + "',@FieldName,@ValueFormat," + cdr.TextAlign + "," + cdr.BorderTop + "," + cdr.BorderBottom + "," + cdr.BorderLeft + "," + cdr.BorderRight + "," + cdr.BorderColor + "," + cdr.BorderWidth + ","+cdr.BackColor+",@temp)";
                         AddDesignTextParams ( cmd, cdr );
 
                         p = new SqlParameter("@temp",cdr.image);
@@ -2662,7 +2662,7 @@ where
                     else {
                         cmd.CommandText = "insert into CouponDesigndetail(guid,parentGUID,number,type,fontname,fontsize,x,y,w,h,valuetype,strvalue,GUIDvalue,FieldName,ValueFormat,TextAlign,bordertop,borderbottom,borderleft,borderright,bordercolor,borderwidth, BackColor)";
                         cmd.CommandText += " values ('" + cdr.GUID.ToString() + "'" + ",'" + cdr.Parent_GUID.ToString() + "'," + cdr.Number.ToString() + "," + cdr.Type.ToString() + ",@FontName," +
-                        cdr.FontSiza.ToString() + "," + cdr.X.ToString() + "," + cdr.Y.ToString() + "," + cdr.W.ToString() + "," + cdr.H.ToString() + "," + cdr.ValueType.ToString()
+                        cdr.FontSiza.ToString(System.Globalization.CultureInfo.InvariantCulture) + "," + cdr.X.ToString() + "," + cdr.Y.ToString() + "," + cdr.W.ToString() + "," + cdr.H.ToString() + "," + cdr.ValueType.ToString()
                         + ",@StrValue,'" + cdr.GUID_Value.ToString() + "',@FieldName,@ValueFormat," + cdr.TextAlign + "," + cdr.BorderTop + "," +
                         cdr.BorderBottom + "," + cdr.BorderLeft + "," + cdr.BorderRight + "," + cdr.BorderColor + "," + cdr.BorderWidth + "," + cdr.BackColor + ")";
                         AddDesignTextParams ( cmd, cdr );
@@ -2677,7 +2677,7 @@ where
                     if ( cdr.image != null ) {
                         cmd.CommandText = "insert into CouponDesigndetail(guid,parentGUID,number,type,fontname,fontsize,x,y,w,h,valuetype,strvalue,GUIDvalue,FieldName,ValueFormat,TextAlign,bordertop,borderbottom,borderleft,borderright,bordercolor,borderwidth, BackColor, Image)";
                         cmd.CommandText += " values ('" + Guid.NewGuid().ToString() + "'" + ",'" + cdr.Parent_GUID.ToString() + "'," + cdr.Number.ToString() + "," + cdr.Type.ToString() + ",@FontName," +
-                        cdr.FontSiza.ToString() + "," + cdr.X.ToString() + "," + cdr.Y.ToString() + "," + cdr.W.ToString() + "," + cdr.H.ToString() + "," + cdr.ValueType.ToString() + ",@StrValue,'" + cdr.GUID_Value.ToString() + "',@FieldName,@ValueFormat," + cdr.TextAlign + "," + cdr.BorderTop + "," + cdr.BorderBottom + "," + cdr.BorderLeft + "," + cdr.BorderRight + "," + cdr.BorderColor + "," + cdr.BorderWidth + "," + cdr.BackColor + ",@temp)";
+                        cdr.FontSiza.ToString(System.Globalization.CultureInfo.InvariantCulture) + "," + cdr.X.ToString() + "," + cdr.Y.ToString() + "," + cdr.W.ToString() + "," + cdr.H.ToString() + "," + cdr.ValueType.ToString() + ",@StrValue,'" + cdr.GUID_Value.ToString() + "',@FieldName,@ValueFormat," + cdr.TextAlign + "," + cdr.BorderTop + "," + cdr.BorderBottom + "," + cdr.BorderLeft + "," + cdr.BorderRight + "," + cdr.BorderColor + "," + cdr.BorderWidth + "," + cdr.BackColor + ",@temp)";
 
                         p = new SqlParameter("@temp", cdr.image);
                         p.Value = cdr.image;
@@ -2689,7 +2689,7 @@ where
                     else {
                         cmd.CommandText = "insert into CouponDesigndetail(guid,parentGUID,number,type,fontname,fontsize,x,y,w,h,valuetype,strvalue,GUIDvalue,FieldName,ValueFormat,TextAlign,bordertop,borderbottom,borderleft,borderright,bordercolor,borderwidth, BackColor)";
                         cmd.CommandText += " values ('" + Guid.NewGuid().ToString() + "'" + ",'" + cdr.Parent_GUID.ToString() + "'," + cdr.Number.ToString() + "," + cdr.Type.ToString() + ",@FontName," +
-                        cdr.FontSiza.ToString() + "," + cdr.X.ToString() + "," + cdr.Y.ToString() + "," + cdr.W.ToString() + "," + cdr.H.ToString() + "," + cdr.ValueType.ToString()
+                        cdr.FontSiza.ToString(System.Globalization.CultureInfo.InvariantCulture) + "," + cdr.X.ToString() + "," + cdr.Y.ToString() + "," + cdr.W.ToString() + "," + cdr.H.ToString() + "," + cdr.ValueType.ToString()
                         + ",@StrValue,'" + cdr.GUID_Value.ToString() + "',@FieldName,@ValueFormat," + cdr.TextAlign + "," + cdr.BorderTop + "," +
                         cdr.BorderBottom + "," + cdr.BorderLeft + "," + cdr.BorderRight + "," + cdr.BorderColor + "," + cdr.BorderWidth + "," + cdr.BackColor + ")";
                         cmd.ExecuteNonQuery();
@@ -2852,7 +2852,7 @@ where
                 cmd.CommandType = CommandType.Text;
 
                 cmd.CommandText = "insert into coupondesigncoldetail(guid,parentGUID,number,type,fontname,fontsize,x,y,w,h,valuetype,strvalue,GUIDvalue,FieldName,ValueFormat,TextAlign,bordertop,borderbottom,borderleft,borderright,bordercolor,borderwidth) values ('" +
-                    cdr.GUID.ToString() + "'" + ",'" + cdr.Parent_GUID.ToString() + "'," + cdr.Number.ToString() + "," + cdr.Type.ToString() + ",@FontName," + cdr.FontSiza.ToString() + "," +
+                    cdr.GUID.ToString() + "'" + ",'" + cdr.Parent_GUID.ToString() + "'," + cdr.Number.ToString() + "," + cdr.Type.ToString() + ",@FontName," + cdr.FontSiza.ToString(System.Globalization.CultureInfo.InvariantCulture) + "," +
                     cdr.X.ToString() + "," + cdr.Y.ToString() + "," + cdr.W.ToString() + "," + cdr.H.ToString() + "," + cdr.ValueType.ToString() + ",@StrValue,'" + cdr.GUID_Value.ToString() + "',@FieldName,@ValueFormat," + cdr.TextAlign + "," + cdr.BorderTop + "," +
                     cdr.BorderBottom + "," + cdr.BorderLeft + "," + cdr.BorderRight + "," + cdr.BorderColor + "," + cdr.BorderWidth + ")";
                 AddDesignTextParams ( cmd, cdr );
@@ -3184,7 +3184,7 @@ where
                     int j = 0;
                     foreach ( ParamLevelNode node1 in PLNC ) {
                         j++;
-                        cmd.CommandText = "INSERT INTO paramvaluelevels(GUID, ParentGUID, FromValue, ToValue, Value) VALUES(newid(),'" + AttParamCalcTemplateGUID.ToString() + "'," + node1.FromValue.ToString() + "," + node1.ToValue.ToString() + "," + node1.Value.ToString() + ")";
+                        cmd.CommandText = "INSERT INTO paramvaluelevels(GUID, ParentGUID, FromValue, ToValue, Value) VALUES(newid(),'" + AttParamCalcTemplateGUID.ToString() + "'," + node1.FromValue.ToString(System.Globalization.CultureInfo.InvariantCulture) + "," + node1.ToValue.ToString(System.Globalization.CultureInfo.InvariantCulture) + "," + node1.Value.ToString(System.Globalization.CultureInfo.InvariantCulture) + ")";
                         cmd.ExecuteNonQuery();
                     }
                 }
@@ -3251,7 +3251,7 @@ where
                     i = 0;
                     foreach ( ParamLevelNode node1 in PLNC ) {
                         i++;
-                        cmd.CommandText = "INSERT INTO paramvaluelevels(GUID, ParentGUID, FromValue, ToValue, Value) VALUES(newid(),'" + DataAccess.BaseClass.GetOracleString(AttParamCalcTemplateGUID) + "'," + node1.FromValue.ToString() + "," + node1.ToValue.ToString() + "," + node1.Value.ToString() + ")";
+                        cmd.CommandText = "INSERT INTO paramvaluelevels(GUID, ParentGUID, FromValue, ToValue, Value) VALUES(newid(),'" + DataAccess.BaseClass.GetOracleString(AttParamCalcTemplateGUID) + "'," + node1.FromValue.ToString(System.Globalization.CultureInfo.InvariantCulture) + "," + node1.ToValue.ToString(System.Globalization.CultureInfo.InvariantCulture) + "," + node1.Value.ToString(System.Globalization.CultureInfo.InvariantCulture) + ")";
                         cmd.ExecuteNonQuery();
                     }
                 }
