@@ -310,8 +310,7 @@ namespace POS
             dimensions.Rows.Add(dimensionRow6);
 
             ////////
-            DataGridView temp = m_ItemGrid;
-            foreach (DataGridViewColumn col in temp.Columns)
+            foreach (DataGridViewColumn col in m_ItemGrid.Columns)
             {
                 DataRow dimensionRow2 = dimensions.NewRow();
 
@@ -320,7 +319,7 @@ namespace POS
                 dimensionRow2["Type"] = m_BillTypeRow["GUID"];
                 // The key is the grid name plus the column name. SetDimensions looks the width up
                 // with the same string.
-                dimensionRow2["obj"] = temp.Name + "." + col.Name;
+                dimensionRow2["obj"] = m_ItemGrid.Name + "." + col.Name;
                 dimensionRow2["prop"] = "width";
                 dimensionRow2["Value"] = (double)col.Width;
                 dimensions.Rows.Add(dimensionRow2);
@@ -719,13 +718,12 @@ namespace POS
                 && !res[0].IsNull("Value"))
                 this.TouchPanel.Width = (int)(double)res[0]["Value"];
 
-            DataGridView temp = m_ItemGrid;
-            foreach (DataGridViewColumn col in temp.Columns)
+            foreach (DataGridViewColumn col in m_ItemGrid.Columns)
             {
                 // Column keys are the grid name plus the column name, matching the "obj" values
                 // SaveDimensions writes. A renamed column therefore loses its stored width and
                 // keeps its designer width.
-                DataRow[] res2 = dimensions.Select("obj = '" + temp.Name + "." + col.Name + "' and  prop = 'width'");
+                DataRow[] res2 = dimensions.Select("obj = '" + m_ItemGrid.Name + "." + col.Name + "' and  prop = 'width'");
                 if (res2.Length > 0
                     && !res2[0].IsNull("Value"))
                     col.Width = (int)(double)res2[0]["Value"];

@@ -266,7 +266,7 @@ namespace POS
         /// </summary>
         private int CurrentItemRowIndex()
         {
-            if (m_ItemGrid.CurrentCell == null || ((DataGridView)m_ItemGrid)[0, m_ItemGrid.CurrentCell.RowIndex].Tag == null)
+            if (m_ItemGrid.CurrentCell == null || m_ItemGrid[0, m_ItemGrid.CurrentCell.RowIndex].Tag == null)
                 return -1;
             return m_ItemGrid.CurrentCell.RowIndex;
         }
@@ -409,7 +409,7 @@ namespace POS
             if (m_ItemGrid.Columns.Contains("DiscRatio") == false)
                 return false;
             val = val / 100;
-            if (m_ItemGrid.CurrentCell != null && ((DataGridView)m_ItemGrid)[0, eRowIndex].Tag != null)
+            if (m_ItemGrid.CurrentCell != null && m_ItemGrid[0, eRowIndex].Tag != null)
             {
                 var c = m_ItemGrid.Rows[eRowIndex].Cells["DiscRatio"];
                 c.Value = StsticValue.GetPriceFormates(val * 100) + " %";

@@ -28,7 +28,7 @@ namespace POS
                     valDou = 0;
                 // This only acts when column 0 of the current row carries a Tag. It edits the
                 // current row, not eRowIndex.
-                if(m_ItemGrid.CurrentCell != null && ((DataGridView)m_ItemGrid)[0, m_ItemGrid.CurrentCell.RowIndex].Tag != null)
+                if(m_ItemGrid.CurrentCell != null && m_ItemGrid[0, m_ItemGrid.CurrentCell.RowIndex].Tag != null)
                 {
                     var c = (m_ItemGrid.Rows[m_ItemGrid.CurrentCell.RowIndex]).Cells["ExtraValue"];
                     c.Value = StsticValue.GetPriceFormates(valDou);
@@ -64,7 +64,7 @@ namespace POS
                 // The ratio Tag holds a fraction while the cell shows a percent. For example, an
                 // input of 15 is stored as 0.15 and shown as "15 %".
                 valDou = valDou / 100;
-                if (m_ItemGrid.CurrentCell != null && ((DataGridView)m_ItemGrid)[0, m_ItemGrid.CurrentCell.RowIndex].Tag != null)
+                if (m_ItemGrid.CurrentCell != null && m_ItemGrid[0, m_ItemGrid.CurrentCell.RowIndex].Tag != null)
                 {
                     var c = m_ItemGrid.Rows[m_ItemGrid.CurrentCell.RowIndex].Cells["ExtraRatio"];
                     c.Value = StsticValue.GetPriceFormates(valDou * 100) + " %";
@@ -86,7 +86,7 @@ namespace POS
                 return false;
             try
             {
-                if (m_ItemGrid.CurrentCell != null && ((DataGridView)m_ItemGrid)[0, m_ItemGrid.CurrentCell.RowIndex].Tag != null)
+                if (m_ItemGrid.CurrentCell != null && m_ItemGrid[0, m_ItemGrid.CurrentCell.RowIndex].Tag != null)
                 {
                     var c = (m_ItemGrid.Rows[m_ItemGrid.CurrentCell.RowIndex]).Cells["ExtraValue"];
                     c.Value = StsticValue.GetPriceFormates(val);
@@ -107,7 +107,7 @@ namespace POS
             {
                 val = val / 100;
                 // This writes to eRowIndex, but it still needs some current cell to exist.
-                if (m_ItemGrid.CurrentCell != null && ((DataGridView)m_ItemGrid)[0, eRowIndex].Tag != null)
+                if (m_ItemGrid.CurrentCell != null && m_ItemGrid[0, eRowIndex].Tag != null)
                 {
                     var c =  (m_ItemGrid.Rows[eRowIndex]).Cells["ExtraRatio"];
                     c.Value = StsticValue.GetPriceFormates(val * 100) + " %";
@@ -266,8 +266,8 @@ namespace POS
 			{
 				int currentCell = (sender as DataGridView).CurrentCell.ColumnIndex;
 				int currentIndex = (sender as DataGridView).CurrentCell.RowIndex;
-				DataGridViewRow row = ((DataGridView)this.m_ItemGrid).Rows[currentIndex];
-				ItemRowInfo iRow=(ItemRowInfo)((DataGridView)this.m_ItemGrid).Rows[currentIndex].Cells["BarcodeCol"].Tag;
+				DataGridViewRow row = this.m_ItemGrid.Rows[currentIndex];
+				ItemRowInfo iRow=(ItemRowInfo)this.m_ItemGrid.Rows[currentIndex].Cells["BarcodeCol"].Tag;
 				if (iRow != null && iRow.MatGUID != Guid.Empty && row.Cells["Qty"].Value != null && (object)DBNull.Value != row.Cells["Qty"].Value && "" != (string)row.Cells["Qty"].Value)
 				{
 					// The serial count is the quantity times the unit factor, truncated to an int.
@@ -297,8 +297,8 @@ namespace POS
             {
                 int currentCell = (sender as DataGridView).CurrentCell.ColumnIndex;
                 int currentIndex = (sender as DataGridView).CurrentCell.RowIndex;
-                DataGridViewRow row = ((DataGridView)this.m_ItemGrid).Rows[currentIndex];
-                ItemRowInfo iRow = (ItemRowInfo)((DataGridView)this.m_ItemGrid).Rows[currentIndex].Cells["BarcodeCol"].Tag;
+                DataGridViewRow row = this.m_ItemGrid.Rows[currentIndex];
+                ItemRowInfo iRow = (ItemRowInfo)this.m_ItemGrid.Rows[currentIndex].Cells["BarcodeCol"].Tag;
                 if (iRow != null && iRow.MatGUID != Guid.Empty && row.Cells["Qty"].Value != null && (object)DBNull.Value != row.Cells["Qty"].Value && "" != (string)row.Cells["Qty"].Value)
                 {
                     OpenFileDialog f = new OpenFileDialog();

@@ -14,13 +14,13 @@ namespace POS
 		private void setUnity(int rowindex, int newUnit)
 		{
 			// Without a Unity column nothing changes, not even the price.
-			if (!((DataGridView)this.m_ItemGrid).Columns.Contains("Unity"))
+			if (!this.m_ItemGrid.Columns.Contains("Unity"))
 			{
 				return;
 			}
-			DataGridViewRow dataGridViewRow = ((DataGridView)this.m_ItemGrid).Rows[rowindex];
+			DataGridViewRow dataGridViewRow = this.m_ItemGrid.Rows[rowindex];
 			DataGridViewCell dataGridViewCell = dataGridViewRow.Cells["BarCodeCol"];
-			DataGridViewCell dataGridViewCell2 = ((DataGridView)this.m_ItemGrid)["Unity",rowindex];
+			DataGridViewCell dataGridViewCell2 = this.m_ItemGrid["Unity",rowindex];
 			// A row with no material gets its unit cleared and returns before any price is set.
 			if (dataGridViewCell.Tag == null || ((WindowsInterface.ItemRowInfo)dataGridViewCell.Tag).MatGUID == System.Guid.Empty)
 			{
@@ -96,7 +96,7 @@ namespace POS
 		/// </summary>
 		private double GetDoublePriceOfMaterial(int rowIndex, WindowsInterface.BillTypeCard.PriceType priceType)
 		{
-			WindowsInterface.ItemRowInfo itemRowInfo = (WindowsInterface.ItemRowInfo)((DataGridView)this.m_ItemGrid).Rows[rowIndex].Cells["BarcodeCol"].Tag;
+			WindowsInterface.ItemRowInfo itemRowInfo = (WindowsInterface.ItemRowInfo)this.m_ItemGrid.Rows[rowIndex].Cells["BarcodeCol"].Tag;
 			System.Guid matGUID = itemRowInfo.MatGUID;
 			// If the price type carries any customer-price flag bits, it is replaced by the
 			// customer's own DefPrice. With no customer on the bill, those bits are cleared so the
@@ -124,7 +124,7 @@ namespace POS
 			{
 				// The date is cut to midnight of today, so exchange rates are looked up by day
 				// rather than by the current time.
-				result = this.GetPriceOfMaterialCard(rowIndex,matGUID,(int)itemRowInfo.unity,priceType,this.m_CurrncyGUID,this.m_CurrencyValue,new System.DateTime(System.DateTime.Now.Year,System.DateTime.Now.Month,System.DateTime.Now.Day));
+				result = this.GetPriceOfMaterialCard(rowIndex,matGUID,itemRowInfo.unity,priceType,this.m_CurrncyGUID,this.m_CurrencyValue,new System.DateTime(System.DateTime.Now.Year,System.DateTime.Now.Month,System.DateTime.Now.Day));
 			}
 			if (priceType == WindowsInterface.BillTypeCard.PriceType.LastPrice)
 			{
@@ -133,7 +133,7 @@ namespace POS
 			if (priceType == WindowsInterface.BillTypeCard.PriceType.CustPrice)
 			{
 				double num = 0.0;
-				result = AccDataAccess.PricingData.GetCustLastPriceOfMaterial(matGUID,(int)itemRowInfo.unity,this.m_Bill_Ext_Struct.m_CustGUID,System.DateTime.Now,this.m_CurrncyGUID,out num);
+				result = AccDataAccess.PricingData.GetCustLastPriceOfMaterial(matGUID,itemRowInfo.unity,this.m_Bill_Ext_Struct.m_CustGUID,System.DateTime.Now,this.m_CurrncyGUID,out num);
 				// For bill type 3 with this option enabled, the customer's last discount (num) is
 				// subtracted from the customer's last price.
 				if ((int)this.m_BillTypeRow["BillType"] == 3 && DataAccess.OptionsData.GetBool_FromCash("Bill_GetCustPriceWithDiscInReturnBill"))
@@ -145,30 +145,30 @@ namespace POS
 		}
 		private double GetProfitOfMaterial(int rowIndex)
 		{
-			WindowsInterface.ItemRowInfo itemRowInfo = (WindowsInterface.ItemRowInfo)((DataGridView)this.m_ItemGrid).Rows[rowIndex].Cells["BarcodeCol"].Tag;
+			WindowsInterface.ItemRowInfo itemRowInfo = (WindowsInterface.ItemRowInfo)this.m_ItemGrid.Rows[rowIndex].Cells["BarcodeCol"].Tag;
 			System.Guid matGUID = itemRowInfo.MatGUID;
 			// This value is built and discarded. Cost uses the current time.
 			new System.DateTime(System.DateTime.Now.Year,System.DateTime.Now.Month,System.DateTime.Now.Day);
-			double costPriceOfMaterial = AccDataAccess.PricingData.GetCostPriceOfMaterial(matGUID,(int)itemRowInfo.unity,System.DateTime.Now,this.m_CurrncyGUID);
+			double costPriceOfMaterial = AccDataAccess.PricingData.GetCostPriceOfMaterial(matGUID,itemRowInfo.unity,System.DateTime.Now,this.m_CurrncyGUID);
 			double num = 0.0;
 			double num2 = 0.0;
-			bool flag = ((DataGridView)this.m_ItemGrid)["Price",rowIndex].Value == null || (string)((DataGridView)this.m_ItemGrid)["Price",rowIndex].Value == "" || DataAccess.StsticValue.GetDoubleFromFormated((string)((DataGridView)this.m_ItemGrid)["Price",rowIndex].Value) == 0.0;
+			bool flag = this.m_ItemGrid["Price",rowIndex].Value == null || (string)this.m_ItemGrid["Price",rowIndex].Value == "" || DataAccess.StsticValue.GetDoubleFromFormated((string)this.m_ItemGrid["Price",rowIndex].Value) == 0.0;
 			if (flag)
 			{
 				num = 0.0;
 			}
 			else
 			{
-				num = this.GetPriceValueOfRow(((DataGridView)this.m_ItemGrid).Rows[rowIndex]);
+				num = this.GetPriceValueOfRow(this.m_ItemGrid.Rows[rowIndex]);
 			}
-			bool flag2 = ((DataGridView)this.m_ItemGrid)["Qty",rowIndex].Value == null || (string)((DataGridView)this.m_ItemGrid)["Qty",rowIndex].Value == "" || DataAccess.StsticValue.GetDoubleFromFormated((string)((DataGridView)this.m_ItemGrid)["Qty",rowIndex].Value) == 0.0;
+			bool flag2 = this.m_ItemGrid["Qty",rowIndex].Value == null || (string)this.m_ItemGrid["Qty",rowIndex].Value == "" || DataAccess.StsticValue.GetDoubleFromFormated((string)this.m_ItemGrid["Qty",rowIndex].Value) == 0.0;
 			if (flag2)
 			{
 				num2 = 0.0;
 			}
 			else
 			{
-				num2 = this.GetQtyValueOfRow(((DataGridView)this.m_ItemGrid).Rows[rowIndex]);
+				num2 = this.GetQtyValueOfRow(this.m_ItemGrid.Rows[rowIndex]);
 			}
 			// Line profit is (unit price minus cost price) times quantity, both in the row's unit.
 			// For example, price 12, cost 9 and qty 4 give 12. An empty or zero price counts as 0,
@@ -182,18 +182,18 @@ namespace POS
 			// restriped and renumbered from 1.
 			for (int i = 0; i < rowsCount; i++)
 			{
-				((DataGridView)this.m_ItemGrid).Rows.Insert(index,1);
-				for (int j = 0; j < ((DataGridView)this.m_ItemGrid).Rows.Count; j++)
+				this.m_ItemGrid.Rows.Insert(index,1);
+				for (int j = 0; j < this.m_ItemGrid.Rows.Count; j++)
 				{
 					if (j % 2 == 0)
 					{
-						((DataGridView)this.m_ItemGrid).Rows[j].DefaultCellStyle.BackColor = Color.White;
+						this.m_ItemGrid.Rows[j].DefaultCellStyle.BackColor = Color.White;
 					}
 					else
 					{
-						((DataGridView)this.m_ItemGrid).Rows[j].DefaultCellStyle.BackColor = Color.FromArgb(100,255,250);
+						this.m_ItemGrid.Rows[j].DefaultCellStyle.BackColor = Color.FromArgb(100,255,250);
 					}
-					((DataGridView)this.m_ItemGrid).Rows[j].HeaderCell.Value = (j + 1).ToString();
+					this.m_ItemGrid.Rows[j].HeaderCell.Value = (j + 1).ToString();
 				}
 			}
 		}
@@ -286,7 +286,7 @@ namespace POS
 			// example, 115 with ratio 0.15 becomes 100. A ratio of 0 leaves the price unchanged.
 			if (this.m_bDefPriceContainVAT)
 			{
-				double vATRatioValueOfRow = this.GetVATRatioValueOfRow(((DataGridView)this.m_ItemGrid).Rows[rowIndex]);
+				double vATRatioValueOfRow = this.GetVATRatioValueOfRow(this.m_ItemGrid.Rows[rowIndex]);
 				if (vATRatioValueOfRow != 0.0)
 				{
 					num /= 1.0 + vATRatioValueOfRow;
@@ -494,7 +494,7 @@ namespace POS
 		{
 			System.Data.DataTable tableSchema = DataAccess.DbTools.GetTableSchema("BillItem");
 			int num = 0;
-			foreach (DataGridViewRow dataGridViewRow in ((IEnumerable)((DataGridView)this.m_ItemGrid).Rows))
+			foreach (DataGridViewRow dataGridViewRow in ((IEnumerable)this.m_ItemGrid.Rows))
 			{
 				if (dataGridViewRow.Cells["BarCodeCol"].Tag != null && !(((WindowsInterface.ItemRowInfo)dataGridViewRow.Cells["BarCodeCol"].Tag).MatGUID == System.Guid.Empty))
 				{
@@ -527,7 +527,7 @@ namespace POS
 					}
 					dataRow["Price"] = this.GetPriceValueOfRow(dataGridViewRow);
 					dataRow["BonusQnt"] = 0;
-					if (((DataGridView)this.m_ItemGrid).Columns.Contains("noteCol"))
+					if (this.m_ItemGrid.Columns.Contains("noteCol"))
 					{
 						dataRow["noteCol"] = ((dataGridViewRow.Cells["noteCol"].Value == null) ? "" : dataGridViewRow.Cells["noteCol"].Value);
 					}
@@ -560,46 +560,46 @@ namespace POS
 		/// </summary>
 		private void setUnitName(DataGridViewRow row, WindowsInterface.ItemRowInfo uInfo)
 		{
-			if (((DataGridView)this.m_ItemGrid).Columns.Contains("Unity"))
+			if (this.m_ItemGrid.Columns.Contains("Unity"))
 			{
 				row.Cells["Unity"].Value = uInfo.UnityName;
 			}
-			if (((DataGridView)this.m_ItemGrid).Columns.Contains("Unit2"))
+			if (this.m_ItemGrid.Columns.Contains("Unit2"))
 			{
 				row.Cells["Unit2"].Value = "";
 			}
-			if (((DataGridView)this.m_ItemGrid).Columns.Contains("Unit2Factor"))
+			if (this.m_ItemGrid.Columns.Contains("Unit2Factor"))
 			{
 				row.Cells["Unit2Factor"].Value = null;
 			}
 			// A unit 2 or 3 counts as defined only when its factor is above 0. Otherwise its name
 			// and factor cells stay blank.
-			if (((DataGridView)this.m_ItemGrid).Columns.Contains("Unit2") && uInfo.Unit2Fact > 0.0)
+			if (this.m_ItemGrid.Columns.Contains("Unit2") && uInfo.Unit2Fact > 0.0)
 			{
 				row.Cells["Unit2"].Value = uInfo.Unit2Name;
 			}
-			if (((DataGridView)this.m_ItemGrid).Columns.Contains("Unit2Factor") && uInfo.Unit2Fact > 0.0)
+			if (this.m_ItemGrid.Columns.Contains("Unit2Factor") && uInfo.Unit2Fact > 0.0)
 			{
 				row.Cells["Unit2Factor"].Value = uInfo.Unit2Fact;
 			}
-			if (((DataGridView)this.m_ItemGrid).Columns.Contains("Unit3"))
+			if (this.m_ItemGrid.Columns.Contains("Unit3"))
 			{
 				row.Cells["Unit3"].Value = "";
 			}
-			if (((DataGridView)this.m_ItemGrid).Columns.Contains("Unit3Factor"))
+			if (this.m_ItemGrid.Columns.Contains("Unit3Factor"))
 			{
 				row.Cells["Unit3Factor"].Value = null;
 			}
-			if (((DataGridView)this.m_ItemGrid).Columns.Contains("Unit3") && uInfo.Unit3Fact > 0.0)
+			if (this.m_ItemGrid.Columns.Contains("Unit3") && uInfo.Unit3Fact > 0.0)
 			{
 				row.Cells["Unit3"].Value = uInfo.Unit3Name;
 			}
-			if (((DataGridView)this.m_ItemGrid).Columns.Contains("Unit3Factor") && uInfo.Unit3Fact > 0.0)
+			if (this.m_ItemGrid.Columns.Contains("Unit3Factor") && uInfo.Unit3Fact > 0.0)
 			{
 				row.Cells["Unit3Factor"].Value = uInfo.Unit3Fact;
 			}
 			// Qty2 and Qty3 can be edited only when the matching unit is defined.
-			if (((DataGridView)this.m_ItemGrid).Columns.Contains("Qty2"))
+			if (this.m_ItemGrid.Columns.Contains("Qty2"))
 			{
 				if (uInfo.Unit2Fact > 0.0)
 				{
@@ -610,7 +610,7 @@ namespace POS
 					row.Cells["Qty2"].ReadOnly = true;
 				}
 			}
-			if (((DataGridView)this.m_ItemGrid).Columns.Contains("Qty3"))
+			if (this.m_ItemGrid.Columns.Contains("Qty3"))
 			{
 				if (uInfo.Unit3Fact > 0.0)
 				{
@@ -621,21 +621,21 @@ namespace POS
 					row.Cells["Qty3"].ReadOnly = true;
 				}
 			}
-			if (((DataGridView)this.m_ItemGrid).Columns.Contains("VATRatio"))
+			if (this.m_ItemGrid.Columns.Contains("VATRatio"))
 			{
 				row.Cells["VATRatio"].Tag = uInfo.VATRatio;
 				// The Tag holds the ratio as a fraction, and the text shows it as a percent. For
 				// example, 0.15 is shown as "15 %".
 				row.Cells["VATRatio"].Value = DataAccess.StsticValue.GetPriceFormates(uInfo.VATRatio * 100.0) + " %";
 			}
-			if (((DataGridView)this.m_ItemGrid).Columns.Contains("DiscRatio"))
+			if (this.m_ItemGrid.Columns.Contains("DiscRatio"))
 			{
 				row.Cells["DiscRatio"].Tag = uInfo.DiscRatio;
 				row.Cells["DiscRatio"].Value = DataAccess.StsticValue.GetPriceFormates(uInfo.DiscRatio * 100.0) + " %";
 				// The discount value is recalculated from the new ratio straight away.
 				this.UpdateDiscValueOfDiscRatioOfRow(row);
 			}
-			if (((DataGridView)this.m_ItemGrid).Columns.Contains("PR1"))
+			if (this.m_ItemGrid.Columns.Contains("PR1"))
 			{
 				// Prices of zero or below are left blank rather than shown as 0.
 				row.Cells["PR1"].Value = null;
@@ -644,7 +644,7 @@ namespace POS
 					row.Cells["PR1"].Value = uInfo.PR1;
 				}
 			}
-			if (((DataGridView)this.m_ItemGrid).Columns.Contains("PR2"))
+			if (this.m_ItemGrid.Columns.Contains("PR2"))
 			{
 				row.Cells["PR2"].Value = null;
 				if (uInfo.PR2 > 0.0)
@@ -652,7 +652,7 @@ namespace POS
 					row.Cells["PR2"].Value = uInfo.PR2;
 				}
 			}
-			if (((DataGridView)this.m_ItemGrid).Columns.Contains("PR3"))
+			if (this.m_ItemGrid.Columns.Contains("PR3"))
 			{
 				row.Cells["PR3"].Value = null;
 				if (uInfo.PR3 > 0.0)
@@ -660,7 +660,7 @@ namespace POS
 					row.Cells["PR3"].Value = uInfo.PR3;
 				}
 			}
-			if (((DataGridView)this.m_ItemGrid).Columns.Contains("PR4"))
+			if (this.m_ItemGrid.Columns.Contains("PR4"))
 			{
 				row.Cells["PR4"].Value = null;
 				if (uInfo.PR4 > 0.0)
@@ -668,7 +668,7 @@ namespace POS
 					row.Cells["PR4"].Value = uInfo.PR4;
 				}
 			}
-			if (((DataGridView)this.m_ItemGrid).Columns.Contains("PR5"))
+			if (this.m_ItemGrid.Columns.Contains("PR5"))
 			{
 				row.Cells["PR5"].Value = null;
 				if (uInfo.PR5 > 0.0)
@@ -676,7 +676,7 @@ namespace POS
 					row.Cells["PR5"].Value = uInfo.PR5;
 				}
 			}
-			if (((DataGridView)this.m_ItemGrid).Columns.Contains("PR6"))
+			if (this.m_ItemGrid.Columns.Contains("PR6"))
 			{
 				row.Cells["PR6"].Value = null;
 				if (uInfo.PR6 > 0.0)
@@ -698,7 +698,7 @@ namespace POS
 			{
 				// Rows are written from index downwards, one per copied item, so the grid must
 				// already hold that many rows from index on.
-				DataGridViewRow dataGridViewRow = ((DataGridView)this.m_ItemGrid).Rows[index];
+				DataGridViewRow dataGridViewRow = this.m_ItemGrid.Rows[index];
 				WindowsInterface.ItemRowInfo tag = new WindowsInterface.ItemRowInfo
 				{
 					MatGUID = (System.Guid)dataRow["MatGUID"]
@@ -765,7 +765,7 @@ namespace POS
 				double num2 = (dataRow["Price"] == System.DBNull.Value || (double)dataRow["Price"] == 0.0) ? 0.0 : ((double)dataRow["Price"]);
 				dataGridViewRow.Cells["Price"].Value = DataAccess.StsticValue.GetPriceFormates(num2);
 				dataGridViewRow.Cells["Price"].Tag = num2;
-				if (((DataGridView)this.m_ItemGrid).Columns.Contains("TotalPrice"))
+				if (this.m_ItemGrid.Columns.Contains("TotalPrice"))
 				{
 					if (tag != null)
 					{
@@ -778,7 +778,7 @@ namespace POS
 						dataGridViewRow.Cells["TotalPrice"].Tag = (double)dataRow["Qty"] * (double)dataRow["Price"];
 					}
 				}
-				if (((DataGridView)this.m_ItemGrid).Columns.Contains("noteCol"))
+				if (this.m_ItemGrid.Columns.Contains("noteCol"))
 				{
 					dataGridViewRow.Cells["noteCol"].Value = ((dataRow["noteCol"] == null) ? "" : ((string)dataRow["noteCol"]));
 				}
