@@ -211,54 +211,54 @@ namespace ControlLibrary
         /// </summary>
         public void PicDrag(object sender, DragEventArgs e)
         {
-            int num;
-            int num2;
+            int x;
+            int y;
             if (this.PicBox.BorderStyle == BorderStyle.FixedSingle)
             {
                 if (DataAccess.BaseClass.m_RToL)
                 {
-                    num = e.X - (((this.DesAreaPanel.Location.X + base.Location.X) + this.PrevX) + 0x17);
-                    num2 = e.Y - (((this.DesAreaPanel.Location.Y + base.Location.Y) + this.PrevY) + 0x4c);
+                    x = e.X - (((this.DesAreaPanel.Location.X + base.Location.X) + this.PrevX) + 0x17);
+                    y = e.Y - (((this.DesAreaPanel.Location.Y + base.Location.Y) + this.PrevY) + 0x4c);
                 }
                 else
                 {
-                    num = e.X - (((this.DesAreaPanel.Location.X + base.Location.X) + this.PrevX) + 6);
-                    num2 = e.Y - (((this.DesAreaPanel.Location.Y + base.Location.Y) + this.PrevY) + 0x4c);
+                    x = e.X - (((this.DesAreaPanel.Location.X + base.Location.X) + this.PrevX) + 6);
+                    y = e.Y - (((this.DesAreaPanel.Location.Y + base.Location.Y) + this.PrevY) + 0x4c);
                 }
             }
             else if (DataAccess.BaseClass.m_RToL)
             {
-                num = e.X - (((this.DesAreaPanel.Location.X + base.Location.X) + this.PrevX) + 0x16);
-                num2 = e.Y - (((this.DesAreaPanel.Location.Y + base.Location.Y) + this.PrevY) + 0x4b);
+                x = e.X - (((this.DesAreaPanel.Location.X + base.Location.X) + this.PrevX) + 0x16);
+                y = e.Y - (((this.DesAreaPanel.Location.Y + base.Location.Y) + this.PrevY) + 0x4b);
             }
             else
             {
-                num = e.X - (((this.DesAreaPanel.Location.X + base.Location.X) + this.PrevX) + 5);
-                num2 = e.Y - (((this.DesAreaPanel.Location.Y + base.Location.Y) + this.PrevY) + 0x4b);
+                x = e.X - (((this.DesAreaPanel.Location.X + base.Location.X) + this.PrevX) + 5);
+                y = e.Y - (((this.DesAreaPanel.Location.Y + base.Location.Y) + this.PrevY) + 0x4b);
             }
             // A negative result snaps to 3. A value of 0..2 is left as it is.
-            if (num < 0)
+            if (x < 0)
             {
-                num = 3;
+                x = 3;
             }
-            if (num2 < 0)
+            if (y < 0)
             {
-                num2 = 3;
+                y = 3;
             }
             // Keeps the picture inside the panel. Worked example: panel width 400, picture width
             // 100, computed X 350 > 300, so X becomes 297.
-            if (num > (this.DesAreaPanel.Size.Width - this.PicBox.Size.Width))
+            if (x > (this.DesAreaPanel.Size.Width - this.PicBox.Size.Width))
             {
-                num = ((this.DesAreaPanel.Size.Width - this.PicBox.Size.Width) - 3);
+                x = ((this.DesAreaPanel.Size.Width - this.PicBox.Size.Width) - 3);
             }
-            if (num2 > (this.DesAreaPanel.Size.Height - this.PicBox.Size.Height))
+            if (y > (this.DesAreaPanel.Size.Height - this.PicBox.Size.Height))
             {
-                num2 = ((this.DesAreaPanel.Size.Height - this.PicBox.Size.Height) - 3);
+                y = ((this.DesAreaPanel.Size.Height - this.PicBox.Size.Height) - 3);
             }
-            this.PicBox.Location = new Point(num, num2);
+            this.PicBox.Location = new Point(x, y);
             // CouponD mirrors the control position so the stored design matches what is on screen.
-            this.CouponD.X = num;
-            this.CouponD.Y = num2;
+            this.CouponD.X = x;
+            this.CouponD.Y = y;
         }
 
 

@@ -14,13 +14,13 @@ namespace ControlLibrary
         {
             // Hover feedback is given only over pictures already in the selection, matched by
             // reference.
-            bool lel = false;
+            bool inSelection = false;
 
             for (int x1 = 0; x1 < selectedpic.Count; x1++)
             {
                 if (sender == selectedpic[x1])
                 {
-                    lel = true;
+                    inSelection = true;
                     break;
                 }
             }
@@ -29,7 +29,7 @@ namespace ControlLibrary
             {
 
                 // With the button up only the cursor changes; nothing is moved or redrawn.
-                if (lel && mouseselect)
+                if (inSelection && mouseselect)
                 {
                     // More than 5 pixels inside every edge shows the move cursor; for a picture
                     // 100 wide, e.X from 6 to 94 qualifies. Resize cursors appear only at exact

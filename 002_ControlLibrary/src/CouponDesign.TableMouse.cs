@@ -421,19 +421,19 @@ namespace ControlLibrary
                     {
                         // A plain click on an item that is already selected keeps the whole
                         // selection and only sets mousedown.
-                        bool thismpLabel = false;
+                        bool alreadySelected = false;
                         for (int item = 0; item < selectedlable.Count; item++)
                         {
                             if (sender == selectedlable[item])
                             {
-                                thismpLabel = true;
+                                alreadySelected = true;
                                 mousedown = true;
                                 break;
                             }
                         }
                         // A plain click on an unselected item erases every current outline and
                         // leaves the sender as the only selected item.
-                        if (!thismpLabel)
+                        if (!alreadySelected)
                         {
                             for (int item = 0; item < selectedlable.Count; item++)
                             {
@@ -526,17 +526,17 @@ namespace ControlLibrary
                     }
                     else
                     {
-                        bool thismpLabel = false;
+                        bool alreadySelected = false;
                         for (int item = 0; item < selectedlable.Count; item++)
                         {
                             if (sender == selectedlable[item])
                             {
-                                thismpLabel = true;
+                                alreadySelected = true;
                                 mousedown = true;
                                 break;
                             }
                         }
-                        if (!thismpLabel)
+                        if (!alreadySelected)
                         {
                             for (int item = 0; item < selectedlable.Count; item++)
                             {

@@ -13,21 +13,21 @@ namespace ControlLibrary
         /// </summary>
         private void table_MouseMove(object sender, MouseEventArgs e)
         {
-            bool flag = false;
+            bool inSelection = false;
             // Records whether the sender is part of the selection; only then does hovering change
             // the cursor.
             for (int index = 0; index < selectedlable.Count; ++index)
             {
                 if (sender == selectedlable[index])
                 {
-                    flag = true;
+                    inSelection = true;
                     break;
                 }
             }
 
             if (!mousedown)
             {
-                if (flag && mouseselect)
+                if (inSelection && mouseselect)
                 {
                     // The hand shows only more than 5 pixels inside every edge. Resize cursors are
                     // set only when X is 1, -1 or Width - 1, or Y is 1, -1 or Height - 1. At other
@@ -250,9 +250,9 @@ namespace ControlLibrary
                         if (selectedlable[index] is DataGridView)
                         {
                             ob.DrawRectangle(new Pen(DesAreaPanel.BackColor), ((DataGridView)selectedlable[index]).Location.X - 1, ((DataGridView)selectedlable[index]).Location.Y - 1, ((DataGridView)selectedlable[index]).Width + 1, ((DataGridView)selectedlable[index]).Height + 1);
-                            int num5 = e.X - PrevX + ((DataGridView)selectedlable[index]).Location.X;
-                            int num6 = e.Y - PrevY + ((DataGridView)selectedlable[index]).Location.Y;
-                            ((DataGridView)selectedlable[index]).Location = new Point(num5, num6);
+                            int newX = e.X - PrevX + ((DataGridView)selectedlable[index]).Location.X;
+                            int newY = e.Y - PrevY + ((DataGridView)selectedlable[index]).Location.Y;
+                            ((DataGridView)selectedlable[index]).Location = new Point(newX, newY);
                             ob.DrawRectangle(Pens.Black, ((DataGridView)selectedlable[index]).Location.X - 1, ((DataGridView)selectedlable[index]).Location.Y - 1, ((DataGridView)selectedlable[index]).Width + 1, ((DataGridView)selectedlable[index]).Height + 1);
                             // The boxes describe the sender, not the item just moved, and they are
                             // refreshed once per selected item.
@@ -266,9 +266,9 @@ namespace ControlLibrary
                         if (selectedlable[index] is Label)
                         {
                             ob.DrawRectangle(new Pen(DesAreaPanel.BackColor), ((Label)selectedlable[index]).Location.X - 1, ((Label)selectedlable[index]).Location.Y - 1, ((Label)selectedlable[index]).Width + 1, ((Label)selectedlable[index]).Height + 1);
-                            int num5 = e.X - PrevX + ((Label)selectedlable[index]).Location.X;
-                            int num6 = e.Y - PrevY + ((Label)selectedlable[index]).Location.Y;
-                            ((Label)selectedlable[index]).Location = new Point(num5, num6);
+                            int newX = e.X - PrevX + ((Label)selectedlable[index]).Location.X;
+                            int newY = e.Y - PrevY + ((Label)selectedlable[index]).Location.Y;
+                            ((Label)selectedlable[index]).Location = new Point(newX, newY);
                             ob.DrawRectangle(Pens.Black, ((Label)selectedlable[index]).Location.X - 1, ((Label)selectedlable[index]).Location.Y - 1, ((Label)selectedlable[index]).Width + 1, ((Label)selectedlable[index]).Height + 1);
                             CouponD = GetDataFromObject(sender);
                             X.Text = CouponD.X.ToString();
@@ -281,9 +281,9 @@ namespace ControlLibrary
                     for (int index = 0; index < selectedpic.Count; ++index)
                     {
                         ob.DrawRectangle(new Pen(DesAreaPanel.BackColor), ((PictureBox)selectedpic[index]).Location.X - 1, ((PictureBox)selectedpic[index]).Location.Y - 1, ((PictureBox)selectedpic[index]).Width + 1, ((PictureBox)selectedpic[index]).Height + 1);
-                        int num5 = e.X - PrevX + ((PictureBox)selectedpic[index]).Location.X;
-                        int num6 = e.Y - PrevY + ((PictureBox)selectedpic[index]).Location.Y;
-                        ((PictureBox)selectedpic[index]).Location = new Point(num5, num6);
+                        int newX = e.X - PrevX + ((PictureBox)selectedpic[index]).Location.X;
+                        int newY = e.Y - PrevY + ((PictureBox)selectedpic[index]).Location.Y;
+                        ((PictureBox)selectedpic[index]).Location = new Point(newX, newY);
                         ob.DrawRectangle(Pens.Black, ((PictureBox)selectedpic[index]).Location.X - 1, ((PictureBox)selectedpic[index]).Location.Y - 1, ((PictureBox)selectedpic[index]).Width + 1, ((PictureBox)selectedpic[index]).Height + 1);
                     }
                 }
@@ -296,18 +296,18 @@ namespace ControlLibrary
         /// </summary>
         public DataAccess.CouponDataRow getcolnamefromcolheader(ColumnHeader colh)
         {
-            // num counts along with the foreach, so columns[num] is the same entry as column.
-            int num = 0;
+            // index counts along with the foreach, so columns[index] is the same entry as column.
+            int index = 0;
             foreach (ColHeaderAndColdetails column in columns)
             {
                 if (column.ch == colh)
                 {
-                    ((ColHeaderAndColdetails)columns[num]).cn.W = colh.Width;
+                    ((ColHeaderAndColdetails)columns[index]).cn.W = colh.Width;
                     column.cn.W = colh.Width;
                     return column.cn;
                 }
 
-                num++;
+                index++;
             }
 
             return null;

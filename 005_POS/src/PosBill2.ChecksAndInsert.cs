@@ -147,12 +147,12 @@ namespace POS
 			// previous values.
 			if ((bool)m_BillTypeRow["bIsOutput"])
 			{
-				bool flag = OptionsData.GetBool_FromCash("Bill_BlockOutByNegative");
-				if (!flag && !AccDataAccess.Permission.GetCurUserPermission_FromCash(39))
+				bool blockNegative = OptionsData.GetBool_FromCash("Bill_BlockOutByNegative");
+				if (!blockNegative && !AccDataAccess.Permission.GetCurUserPermission_FromCash(39))
 				{
-					flag = true;
+					blockNegative = true;
 				}
-				if (flag)
+				if (blockNegative)
 				{
 					foreach (DataGridViewRow item in m_ItemGrid.Rows)
 					{

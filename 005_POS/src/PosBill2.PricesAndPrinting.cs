@@ -33,12 +33,12 @@ namespace POS
 			{
 				System.Data.DataRow dataRow = rec.Tables[0].Rows[0];
 				WindowsInterface.ItemRowInfo itemRowInfo = (WindowsInterface.ItemRowInfo)dataGridViewCell.Tag;
-				string text = (string)dataRow["Unit1"];
-				string text2 = (string)dataRow["Unit2"];
-				string text3 = (string)dataRow["Unit3"];
-				itemRowInfo.Unit1Name = text;
-				itemRowInfo.Unit2Name = text2;
-				itemRowInfo.Unit3Name = text3;
+				string unit1Name = (string)dataRow["Unit1"];
+				string unit2Name = (string)dataRow["Unit2"];
+				string unit3Name = (string)dataRow["Unit3"];
+				itemRowInfo.Unit1Name = unit1Name;
+				itemRowInfo.Unit2Name = unit2Name;
+				itemRowInfo.Unit3Name = unit3Name;
 				itemRowInfo.Unit2Fact = (double)dataRow["Unit2Val"];
 				itemRowInfo.Unit3Fact = (double)dataRow["Unit3Val"];
 				// Other unit numbers are stored as they are, but they leave the name, factor and
@@ -132,13 +132,13 @@ namespace POS
 			}
 			if (priceType == WindowsInterface.BillTypeCard.PriceType.CustPrice)
 			{
-				double num = 0.0;
-				result = AccDataAccess.PricingData.GetCustLastPriceOfMaterial(matGUID,itemRowInfo.unity,this.m_Bill_Ext_Struct.m_CustGUID,System.DateTime.Now,this.m_CurrncyGUID,out num);
-				// For bill type 3 with this option enabled, the customer's last discount (num) is
+				double lastDisc = 0.0;
+				result = AccDataAccess.PricingData.GetCustLastPriceOfMaterial(matGUID,itemRowInfo.unity,this.m_Bill_Ext_Struct.m_CustGUID,System.DateTime.Now,this.m_CurrncyGUID,out lastDisc);
+				// For bill type 3 with this option enabled, the customer's last discount (lastDisc) is
 				// subtracted from the customer's last price.
 				if ((int)this.m_BillTypeRow["BillType"] == 3 && DataAccess.OptionsData.GetBool_FromCash("Bill_GetCustPriceWithDiscInReturnBill"))
 				{
-					result -= num;
+					result -= lastDisc;
 				}
 			}
 			return result;
@@ -150,30 +150,30 @@ namespace POS
 			// This value is built and discarded. Cost uses the current time.
 			new System.DateTime(System.DateTime.Now.Year,System.DateTime.Now.Month,System.DateTime.Now.Day);
 			double costPriceOfMaterial = AccDataAccess.PricingData.GetCostPriceOfMaterial(matGUID,itemRowInfo.unity,System.DateTime.Now,this.m_CurrncyGUID);
-			double num = 0.0;
-			double num2 = 0.0;
-			bool flag = this.m_ItemGrid["Price",rowIndex].Value == null || (string)this.m_ItemGrid["Price",rowIndex].Value == "" || DataAccess.StsticValue.GetDoubleFromFormated((string)this.m_ItemGrid["Price",rowIndex].Value) == 0.0;
-			if (flag)
+			double price = 0.0;
+			double qty = 0.0;
+			bool noPrice = this.m_ItemGrid["Price",rowIndex].Value == null || (string)this.m_ItemGrid["Price",rowIndex].Value == "" || DataAccess.StsticValue.GetDoubleFromFormated((string)this.m_ItemGrid["Price",rowIndex].Value) == 0.0;
+			if (noPrice)
 			{
-				num = 0.0;
+				price = 0.0;
 			}
 			else
 			{
-				num = this.GetPriceValueOfRow(this.m_ItemGrid.Rows[rowIndex]);
+				price = this.GetPriceValueOfRow(this.m_ItemGrid.Rows[rowIndex]);
 			}
-			bool flag2 = this.m_ItemGrid["Qty",rowIndex].Value == null || (string)this.m_ItemGrid["Qty",rowIndex].Value == "" || DataAccess.StsticValue.GetDoubleFromFormated((string)this.m_ItemGrid["Qty",rowIndex].Value) == 0.0;
-			if (flag2)
+			bool noQty = this.m_ItemGrid["Qty",rowIndex].Value == null || (string)this.m_ItemGrid["Qty",rowIndex].Value == "" || DataAccess.StsticValue.GetDoubleFromFormated((string)this.m_ItemGrid["Qty",rowIndex].Value) == 0.0;
+			if (noQty)
 			{
-				num2 = 0.0;
+				qty = 0.0;
 			}
 			else
 			{
-				num2 = this.GetQtyValueOfRow(this.m_ItemGrid.Rows[rowIndex]);
+				qty = this.GetQtyValueOfRow(this.m_ItemGrid.Rows[rowIndex]);
 			}
 			// Line profit is (unit price minus cost price) times quantity, both in the row's unit.
 			// For example, price 12, cost 9 and qty 4 give 12. An empty or zero price counts as 0,
 			// so the result is -cost × qty. An empty qty gives 0.
-			return (num - costPriceOfMaterial) * num2;
+			return (price - costPriceOfMaterial) * qty;
 		}
 		private void InsertRowsAbovePos(int index, int rowsCount)
 		{
@@ -209,29 +209,29 @@ namespace POS
 				return 0.0;
 			}
 			System.Data.DataRow dataRow = rec.Tables[0].Rows[0];
-			double num = 0.0;
+			double price = 0.0;
 			switch (unit)
 			{
 			case 1:
 				switch (PriceType)
 				{
 				case WindowsInterface.BillTypeCard.PriceType.Price1:
-					num = (double)dataRow["PR1U1"];
+					price = (double)dataRow["PR1U1"];
 					break;
 				case WindowsInterface.BillTypeCard.PriceType.Price2:
-					num = (double)dataRow["PR2U1"];
+					price = (double)dataRow["PR2U1"];
 					break;
 				case WindowsInterface.BillTypeCard.PriceType.Price3:
-					num = (double)dataRow["PR3U1"];
+					price = (double)dataRow["PR3U1"];
 					break;
 				case WindowsInterface.BillTypeCard.PriceType.Price4:
-					num = (double)dataRow["PR4U1"];
+					price = (double)dataRow["PR4U1"];
 					break;
 				case WindowsInterface.BillTypeCard.PriceType.Price5:
-					num = (double)dataRow["PR5U1"];
+					price = (double)dataRow["PR5U1"];
 					break;
 				case WindowsInterface.BillTypeCard.PriceType.Price6:
-					num = (double)dataRow["PR6U1"];
+					price = (double)dataRow["PR6U1"];
 					break;
 				}
 				break;
@@ -239,22 +239,22 @@ namespace POS
 				switch (PriceType)
 				{
 				case WindowsInterface.BillTypeCard.PriceType.Price1:
-					num = (double)dataRow["PR1U2"];
+					price = (double)dataRow["PR1U2"];
 					break;
 				case WindowsInterface.BillTypeCard.PriceType.Price2:
-					num = (double)dataRow["PR2U2"];
+					price = (double)dataRow["PR2U2"];
 					break;
 				case WindowsInterface.BillTypeCard.PriceType.Price3:
-					num = (double)dataRow["PR3U2"];
+					price = (double)dataRow["PR3U2"];
 					break;
 				case WindowsInterface.BillTypeCard.PriceType.Price4:
-					num = (double)dataRow["PR4U2"];
+					price = (double)dataRow["PR4U2"];
 					break;
 				case WindowsInterface.BillTypeCard.PriceType.Price5:
-					num = (double)dataRow["PR5U2"];
+					price = (double)dataRow["PR5U2"];
 					break;
 				case WindowsInterface.BillTypeCard.PriceType.Price6:
-					num = (double)dataRow["PR6U2"];
+					price = (double)dataRow["PR6U2"];
 					break;
 				}
 				break;
@@ -262,22 +262,22 @@ namespace POS
 				switch (PriceType)
 				{
 				case WindowsInterface.BillTypeCard.PriceType.Price1:
-					num = (double)dataRow["PR1U3"];
+					price = (double)dataRow["PR1U3"];
 					break;
 				case WindowsInterface.BillTypeCard.PriceType.Price2:
-					num = (double)dataRow["PR2U3"];
+					price = (double)dataRow["PR2U3"];
 					break;
 				case WindowsInterface.BillTypeCard.PriceType.Price3:
-					num = (double)dataRow["PR3U3"];
+					price = (double)dataRow["PR3U3"];
 					break;
 				case WindowsInterface.BillTypeCard.PriceType.Price4:
-					num = (double)dataRow["PR4U3"];
+					price = (double)dataRow["PR4U3"];
 					break;
 				case WindowsInterface.BillTypeCard.PriceType.Price5:
-					num = (double)dataRow["PR5U3"];
+					price = (double)dataRow["PR5U3"];
 					break;
 				case WindowsInterface.BillTypeCard.PriceType.Price6:
-					num = (double)dataRow["PR6U3"];
+					price = (double)dataRow["PR6U3"];
 					break;
 				}
 				break;
@@ -289,19 +289,19 @@ namespace POS
 				double vATRatioValueOfRow = this.GetVATRatioValueOfRow(this.m_ItemGrid.Rows[rowIndex]);
 				if (vATRatioValueOfRow != 0.0)
 				{
-					num /= 1.0 + vATRatioValueOfRow;
+					price /= 1.0 + vATRatioValueOfRow;
 				}
 			}
 			System.Guid guid = (System.Guid)dataRow["CurrencyGUID"];
 			if (guid != billCurGUID)
 			{
-				double num2 = (double)DataAccess.CurrencyDB.Currency_GetExchangeRateOfCurrencyOfDate(guid,bDate)["Rate"];
+				double rate = (double)DataAccess.CurrencyDB.Currency_GetExchangeRateOfCurrencyOfDate(guid,bDate)["Rate"];
 				// Converts from the card currency through the rate on bDate, then divides by the
 				// bill currency value. For example, a card price of 10 with rate 3.75 and bill
 				// value 1 gives 37.5. The bill value must not be zero.
-				num = num * num2 / billCurVal;
+				price = price * rate / billCurVal;
 			}
-			return num;
+			return price;
 		}
 		private void PrintBtn_Click(object sender, System.EventArgs e)
 		{
@@ -465,8 +465,8 @@ namespace POS
 		private System.Data.DataRow GetDefStyleOfBilltype(System.Guid BillTypeGUID)
 		{
 			System.Data.DataTable billPrintStylesListType = AccDataAccess.BillData.GetBillPrintStylesListType(BillTypeGUID,0);
-			int num = 0;
-			// Finds the first row flagged IsDefault = 1. If no row is flagged, num runs past the
+			int styleIndex = 0;
+			// Finds the first row flagged IsDefault = 1. If no row is flagged, styleIndex runs past the
 			// end and is reset to 0, so the first style is used. An empty list returns null.
 			foreach (System.Data.DataRow dataRow in billPrintStylesListType.Rows)
 			{
@@ -474,15 +474,15 @@ namespace POS
 				{
 					break;
 				}
-				num++;
+				styleIndex++;
 			}
-			if (num >= billPrintStylesListType.Rows.Count)
+			if (styleIndex >= billPrintStylesListType.Rows.Count)
 			{
-				num = 0;
+				styleIndex = 0;
 			}
 			if (billPrintStylesListType != null && billPrintStylesListType.Rows.Count > 0)
 			{
-				return billPrintStylesListType.Rows[num];
+				return billPrintStylesListType.Rows[styleIndex];
 			}
 			return null;
 		}
@@ -493,7 +493,7 @@ namespace POS
 		private System.Data.DataTable getCopyItems()
 		{
 			System.Data.DataTable tableSchema = DataAccess.DbTools.GetTableSchema("BillItem");
-			int num = 0;
+			int number = 0;
 			foreach (DataGridViewRow dataGridViewRow in ((IEnumerable)this.m_ItemGrid.Rows))
 			{
 				if (dataGridViewRow.Cells["BarCodeCol"].Tag != null && !(((WindowsInterface.ItemRowInfo)dataGridViewRow.Cells["BarCodeCol"].Tag).MatGUID == System.Guid.Empty))
@@ -509,7 +509,7 @@ namespace POS
 					}
 					System.Data.DataRow dataRow = tableSchema.NewRow();
 					WindowsInterface.ItemRowInfo itemRowInfo = (WindowsInterface.ItemRowInfo)dataGridViewRow.Cells["BarcodeCol"].Tag;
-					dataRow["Number"] = num;
+					dataRow["Number"] = number;
 					double qtyValueOfRow = this.GetQtyValueOfRow(dataGridViewRow);
 					// Qty is stored in the base unit, i.e. the row qty times the unit factor. For
 					// example, 2 boxes with a factor of 12 store 24. pastBillItems divides by the
@@ -548,7 +548,7 @@ namespace POS
 					dataRow["MatGUID"] = ((WindowsInterface.ItemRowInfo)dataGridViewRow.Cells["BarCodeCol"].Tag).MatGUID;
 					dataRow["CostGUID"] = System.Guid.Empty;
 					tableSchema.Rows.Add(dataRow);
-					num++;
+					number++;
 				}
 			}
 			tableSchema.TableName = "BillItem";
@@ -712,38 +712,38 @@ namespace POS
 					// Unit is stored as a double in the BillItem table, so it is cast through
 					// double to int. Unit values outside 1–3 keep the unit names and factors but
 					// set no current unit.
-					int num = (int)((double)dataRow["Unit"]);
+					int unit = (int)((double)dataRow["Unit"]);
 					System.Data.DataSet rec = DataAccess.DbTools.GetRec(AccDataAccess.AccDbConst.Tables.Material,(System.Guid)dataRow["MatGUID"]);
 					if (rec != null && rec.Tables.Count > 0 && rec.Tables[0].Rows.Count > 0)
 					{
-						System.Data.DataRow dataRow2 = rec.Tables[0].Rows[0];
-						tag.Unit1Name = (string)dataRow2["Unit1"];
-						tag.Unit2Name = (string)dataRow2["Unit2"];
-						tag.Unit3Name = (string)dataRow2["Unit3"];
-						tag.Unit2Fact = (double)dataRow2["Unit2Val"];
-						tag.Unit3Fact = (double)dataRow2["Unit3Val"];
-						tag.SNFlag = (bool)dataRow2["SNFlag"];
-						tag.ForceInSN = (bool)dataRow2["ForceInSN"];
-						tag.ForceOutSN = (bool)dataRow2["ForceOutSN"];
-						switch (num)
+						System.Data.DataRow matRow = rec.Tables[0].Rows[0];
+						tag.Unit1Name = (string)matRow["Unit1"];
+						tag.Unit2Name = (string)matRow["Unit2"];
+						tag.Unit3Name = (string)matRow["Unit3"];
+						tag.Unit2Fact = (double)matRow["Unit2Val"];
+						tag.Unit3Fact = (double)matRow["Unit3Val"];
+						tag.SNFlag = (bool)matRow["SNFlag"];
+						tag.ForceInSN = (bool)matRow["ForceInSN"];
+						tag.ForceOutSN = (bool)matRow["ForceOutSN"];
+						switch (unit)
 						{
 						case 1:
-							tag.unity = num;
-							tag.UnityName = (string)dataRow2["Unit1"];
+							tag.unity = unit;
+							tag.UnityName = (string)matRow["Unit1"];
 							tag.UnityFact = 1.0;
-							tag.UnityBarcode = (string)dataRow2["BarCode"];
+							tag.UnityBarcode = (string)matRow["BarCode"];
 							break;
 						case 2:
-							tag.unity = num;
-							tag.UnityName = (string)dataRow2["Unit2"];
-							tag.UnityFact = (double)dataRow2["Unit2Val"];
-							tag.UnityBarcode = (string)dataRow2["BarCode2"];
+							tag.unity = unit;
+							tag.UnityName = (string)matRow["Unit2"];
+							tag.UnityFact = (double)matRow["Unit2Val"];
+							tag.UnityBarcode = (string)matRow["BarCode2"];
 							break;
 						case 3:
-							tag.unity = num;
-							tag.UnityName = (string)dataRow2["Unit3"];
-							tag.UnityFact = (double)dataRow2["Unit3Val"];
-							tag.UnityBarcode = (string)dataRow2["BarCode3"];
+							tag.unity = unit;
+							tag.UnityName = (string)matRow["Unit3"];
+							tag.UnityFact = (double)matRow["Unit3Val"];
+							tag.UnityBarcode = (string)matRow["BarCode3"];
 							break;
 						}
 						this.setUnitName(dataGridViewRow,tag);
@@ -762,15 +762,15 @@ namespace POS
 					dataGridViewRow.Cells["Qty"].Tag = (double)dataRow["Qty"];
 				}
 				// A missing or zero price is written as 0.
-				double num2 = (dataRow["Price"] == System.DBNull.Value || (double)dataRow["Price"] == 0.0) ? 0.0 : ((double)dataRow["Price"]);
-				dataGridViewRow.Cells["Price"].Value = DataAccess.StsticValue.GetPriceFormates(num2);
-				dataGridViewRow.Cells["Price"].Tag = num2;
+				double price = (dataRow["Price"] == System.DBNull.Value || (double)dataRow["Price"] == 0.0) ? 0.0 : ((double)dataRow["Price"]);
+				dataGridViewRow.Cells["Price"].Value = DataAccess.StsticValue.GetPriceFormates(price);
+				dataGridViewRow.Cells["Price"].Tag = price;
 				if (this.m_ItemGrid.Columns.Contains("TotalPrice"))
 				{
 					if (tag != null)
 					{
-						dataGridViewRow.Cells["TotalPrice"].Value = DataAccess.StsticValue.GetPriceFormates((double)dataRow["Qty"] / tag.UnityFact * num2);
-						dataGridViewRow.Cells["TotalPrice"].Tag = (double)dataRow["Qty"] / tag.UnityFact * num2;
+						dataGridViewRow.Cells["TotalPrice"].Value = DataAccess.StsticValue.GetPriceFormates((double)dataRow["Qty"] / tag.UnityFact * price);
+						dataGridViewRow.Cells["TotalPrice"].Tag = (double)dataRow["Qty"] / tag.UnityFact * price;
 					}
 					else
 					{
