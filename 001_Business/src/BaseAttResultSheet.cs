@@ -1453,7 +1453,7 @@ namespace Business
 					// Ends at StartHour of the day after stateEnd, matching the working-day
 					// boundary. For example, StartHour 6 and stateEnd the 10th give 06:00 on the
 					// 11th.
-					toTime = toTime.AddHours((double)this.StartHour);
+					toTime = toTime.AddHours(this.StartHour);
 				}
 				if ((int)state["Type"] == 1)
 				{
@@ -1543,7 +1543,7 @@ namespace Business
 						fromTime = new System.DateTime(dt.Year, dt.Month, dt.Day, this.StartHour, 0, 0, 0);
 						toTime = new System.DateTime(dt.Year, dt.Month, dt.Day, 23, 59, 59, 0);
 						toTime = toTime.AddSeconds(1.0);
-						toTime = toTime.AddHours((double)this.StartHour);
+						toTime = toTime.AddHours(this.StartHour);
 					}
 					else
 					{
@@ -1602,7 +1602,7 @@ namespace Business
 					fromTime = new System.DateTime(stateStart.Year, stateStart.Month, stateStart.Day, this.StartHour, 0, 0, 0);
 					toTime = new System.DateTime(stateEnd.Year, stateEnd.Month, stateEnd.Day, 23, 59, 59, 0);
 					toTime = toTime.AddSeconds(1.0);
-					toTime = toTime.AddHours((double)this.StartHour);
+					toTime = toTime.AddHours(this.StartHour);
 				}
 				if ((int)state["Type"] == 1)
 				{
@@ -1684,7 +1684,7 @@ namespace Business
 						fromTime = new System.DateTime(dt.Year, dt.Month, dt.Day, this.StartHour, 0, 0, 0);
 						toTime = new System.DateTime(dt.Year, dt.Month, dt.Day, 23, 59, 59, 0);
 						toTime = toTime.AddSeconds(1.0);
-						toTime = toTime.AddHours((double)this.StartHour);
+						toTime = toTime.AddHours(this.StartHour);
 					}
 					else
 					{

@@ -128,7 +128,7 @@ namespace POS
 			}
 			if (priceType == WindowsInterface.BillTypeCard.PriceType.LastPrice)
 			{
-				result = AccDataAccess.PricingData.GetLastPriceOfMaterial(matGUID,itemRowInfo.unity,new System.DateTime?(System.DateTime.Now),this.m_CurrncyGUID,true);
+				result = AccDataAccess.PricingData.GetLastPriceOfMaterial(matGUID,itemRowInfo.unity,System.DateTime.Now,this.m_CurrncyGUID,true);
 			}
 			if (priceType == WindowsInterface.BillTypeCard.PriceType.CustPrice)
 			{
@@ -494,7 +494,7 @@ namespace POS
 		{
 			System.Data.DataTable tableSchema = DataAccess.DbTools.GetTableSchema("BillItem");
 			int number = 0;
-			foreach (DataGridViewRow dataGridViewRow in ((IEnumerable)this.m_ItemGrid.Rows))
+			foreach (DataGridViewRow dataGridViewRow in this.m_ItemGrid.Rows)
 			{
 				if (dataGridViewRow.Cells["BarCodeCol"].Tag != null && !(((WindowsInterface.ItemRowInfo)dataGridViewRow.Cells["BarCodeCol"].Tag).MatGUID == System.Guid.Empty))
 				{
