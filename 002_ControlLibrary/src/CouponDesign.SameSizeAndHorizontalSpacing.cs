@@ -186,13 +186,13 @@ namespace ControlLibrary
         /// </summary>
         private void decreasehorizanalspacing_Click(object sender, EventArgs e)
         {
-            // soso is the shift for the next moved item and grows by 10 after each move, so moved
+            // shift is the offset for the next moved item and grows by 10 after each move, so moved
             // items shift by 10, 20, 30 and so on in list order. Take a reference at X=0 and two
             // others at X=100 and X=200, listed in that order: they end at 90 and 180, so each gap
             // between left edges shrinks by 10. This holds only when list order matches
             // left-to-right order. Pictures continue the same count after labels and grids. No
             // lower bound is applied, so X can go below zero.
-            int soso = 10;
+            int shift = 10;
             for (int i = 0; i < selectedlable.Count; i++)
             {
                 if (selectedfirst == null)
@@ -200,7 +200,7 @@ namespace ControlLibrary
                     try
                     {
                         // This is an identity check. With no reference item, selectedlable[0]
-                        // stays in place and does not advance soso. The check runs before any
+                        // stays in place and does not advance shift. The check runs before any
                         // cast, so the catch makes the same skip decision.
                         if (selectedlable[i] != selectedlable[0])
                         {
@@ -208,12 +208,12 @@ namespace ControlLibrary
                             // rather than changing X in place. Y is kept as it was.
                             ob.DrawRectangle(new System.Drawing.Pen(this.DesAreaPanel.BackColor), ((System.Windows.Forms.Label)(selectedlable[i])).Location.X - 1, ((System.Windows.Forms.Label)(selectedlable[i])).Location.Y - 1,
                                 ((System.Windows.Forms.Label)(selectedlable[i])).Width + 1, ((System.Windows.Forms.Label)(selectedlable[i])).Height + 1);
-                            ((System.Windows.Forms.Label)selectedlable[i]).Location = new System.Drawing.Point(((System.Windows.Forms.Label)selectedlable[i]).Location.X - soso, ((System.Windows.Forms.Label)selectedlable[i]).Location.Y);
+                            ((System.Windows.Forms.Label)selectedlable[i]).Location = new System.Drawing.Point(((System.Windows.Forms.Label)selectedlable[i]).Location.X - shift, ((System.Windows.Forms.Label)selectedlable[i]).Location.Y);
                             ob.DrawRectangle(System.Drawing.Pens.Black, ((System.Windows.Forms.Label)(selectedlable[i])).Location.X - 1, ((System.Windows.Forms.Label)(selectedlable[i])).Location.Y - 1, ((System.Windows.Forms.Label)(selectedlable[i])).Width + 1,
                                 ((System.Windows.Forms.Label)(selectedlable[i])).Height + 1);
                             // Only a moved item advances the step. The skipped reference leaves
-                            // soso unchanged, so the item after it gets the next step.
-                            soso += 10;
+                            // shift unchanged, so the item after it gets the next step.
+                            shift += 10;
                         }
                     }
                     catch
@@ -226,10 +226,10 @@ namespace ControlLibrary
                         {
                             ob.DrawRectangle(new System.Drawing.Pen(this.DesAreaPanel.BackColor), ((System.Windows.Forms.DataGridView)(selectedlable[i])).Location.X - 1, ((System.Windows.Forms.DataGridView)(selectedlable[i])).Location.Y - 1,
                                 ((System.Windows.Forms.DataGridView)(selectedlable[i])).Width + 1, ((System.Windows.Forms.DataGridView)(selectedlable[i])).Height + 1);
-                            ((System.Windows.Forms.DataGridView)selectedlable[i]).Location = new System.Drawing.Point(((System.Windows.Forms.DataGridView)selectedlable[i]).Location.X - soso, ((System.Windows.Forms.DataGridView)selectedlable[i]).Location.Y);
+                            ((System.Windows.Forms.DataGridView)selectedlable[i]).Location = new System.Drawing.Point(((System.Windows.Forms.DataGridView)selectedlable[i]).Location.X - shift, ((System.Windows.Forms.DataGridView)selectedlable[i]).Location.Y);
                             ob.DrawRectangle(System.Drawing.Pens.Black, ((System.Windows.Forms.DataGridView)(selectedlable[i])).Location.X - 1, ((System.Windows.Forms.DataGridView)(selectedlable[i])).Location.Y - 1, ((System.Windows.Forms.DataGridView)(selectedlable[i])).Width + 1,
                                 ((System.Windows.Forms.DataGridView)(selectedlable[i])).Height + 1);
-                            soso += 10;
+                            shift += 10;
                         }
                     }
                 }
@@ -244,10 +244,10 @@ namespace ControlLibrary
                         {
                             ob.DrawRectangle(new System.Drawing.Pen(this.DesAreaPanel.BackColor), ((System.Windows.Forms.Label)(selectedlable[i])).Location.X - 1, ((System.Windows.Forms.Label)(selectedlable[i])).Location.Y - 1,
                                 ((System.Windows.Forms.Label)(selectedlable[i])).Width + 1, ((System.Windows.Forms.Label)(selectedlable[i])).Height + 1);
-                            ((System.Windows.Forms.Label)selectedlable[i]).Location = new System.Drawing.Point(((System.Windows.Forms.Label)selectedlable[i]).Location.X - soso, ((System.Windows.Forms.Label)selectedlable[i]).Location.Y);
+                            ((System.Windows.Forms.Label)selectedlable[i]).Location = new System.Drawing.Point(((System.Windows.Forms.Label)selectedlable[i]).Location.X - shift, ((System.Windows.Forms.Label)selectedlable[i]).Location.Y);
                             ob.DrawRectangle(System.Drawing.Pens.Black, ((System.Windows.Forms.Label)(selectedlable[i])).Location.X - 1, ((System.Windows.Forms.Label)(selectedlable[i])).Location.Y - 1, ((System.Windows.Forms.Label)(selectedlable[i])).Width + 1,
                                 ((System.Windows.Forms.Label)(selectedlable[i])).Height + 1);
-                            soso += 10;
+                            shift += 10;
                         }
                     }
                     catch
@@ -256,10 +256,10 @@ namespace ControlLibrary
                         {
                             ob.DrawRectangle(new System.Drawing.Pen(this.DesAreaPanel.BackColor), ((System.Windows.Forms.DataGridView)(selectedlable[i])).Location.X - 1, ((System.Windows.Forms.DataGridView)(selectedlable[i])).Location.Y - 1,
                                 ((System.Windows.Forms.DataGridView)(selectedlable[i])).Width + 1, ((System.Windows.Forms.DataGridView)(selectedlable[i])).Height + 1);
-                            ((System.Windows.Forms.DataGridView)selectedlable[i]).Location = new System.Drawing.Point(((System.Windows.Forms.DataGridView)selectedlable[i]).Location.X - soso, ((System.Windows.Forms.DataGridView)selectedlable[i]).Location.Y);
+                            ((System.Windows.Forms.DataGridView)selectedlable[i]).Location = new System.Drawing.Point(((System.Windows.Forms.DataGridView)selectedlable[i]).Location.X - shift, ((System.Windows.Forms.DataGridView)selectedlable[i]).Location.Y);
                             ob.DrawRectangle(System.Drawing.Pens.Black, ((System.Windows.Forms.DataGridView)(selectedlable[i])).Location.X - 1, ((System.Windows.Forms.DataGridView)(selectedlable[i])).Location.Y - 1, ((System.Windows.Forms.DataGridView)(selectedlable[i])).Width + 1,
                                 ((System.Windows.Forms.DataGridView)(selectedlable[i])).Height + 1);
-                            soso += 10;
+                            shift += 10;
                         }
                     }
                 }
@@ -272,10 +272,10 @@ namespace ControlLibrary
                 {
                     ob.DrawRectangle(new System.Drawing.Pen(this.DesAreaPanel.BackColor), ((System.Windows.Forms.PictureBox)(selectedpic[i])).Location.X - 1, ((System.Windows.Forms.PictureBox)(selectedpic[i])).Location.Y - 1,
                         ((System.Windows.Forms.PictureBox)(selectedpic[i])).Width + 1, ((System.Windows.Forms.PictureBox)(selectedpic[i])).Height + 1);
-                    ((System.Windows.Forms.PictureBox)selectedpic[i]).Location = new System.Drawing.Point(((System.Windows.Forms.PictureBox)selectedpic[i]).Location.X - soso, ((System.Windows.Forms.PictureBox)selectedpic[i]).Location.Y);
+                    ((System.Windows.Forms.PictureBox)selectedpic[i]).Location = new System.Drawing.Point(((System.Windows.Forms.PictureBox)selectedpic[i]).Location.X - shift, ((System.Windows.Forms.PictureBox)selectedpic[i]).Location.Y);
                     ob.DrawRectangle(System.Drawing.Pens.Black, ((System.Windows.Forms.PictureBox)(selectedpic[i])).Location.X - 1, ((System.Windows.Forms.PictureBox)(selectedpic[i])).Location.Y - 1, ((System.Windows.Forms.PictureBox)(selectedpic[i])).Width + 1,
                         ((System.Windows.Forms.PictureBox)(selectedpic[i])).Height + 1);
-                    soso += 10;
+                    shift += 10;
                 }
             }
         }
@@ -289,7 +289,7 @@ namespace ControlLibrary
             // This uses the same stepping as the decrease handler, but adds the shift. Items at
             // X=100 and X=200 after a reference at X=0 end at 110 and 220, so each gap grows by
             // 10. No upper bound is applied.
-            int soso = 10;
+            int shift = 10;
             for (int i = 0; i < selectedlable.Count; i++)
             {
                 if (selectedfirst == null)
@@ -300,10 +300,10 @@ namespace ControlLibrary
                         {
                             ob.DrawRectangle(new System.Drawing.Pen(this.DesAreaPanel.BackColor), ((System.Windows.Forms.Label)(selectedlable[i])).Location.X - 1, ((System.Windows.Forms.Label)(selectedlable[i])).Location.Y - 1,
                                 ((System.Windows.Forms.Label)(selectedlable[i])).Width + 1, ((System.Windows.Forms.Label)(selectedlable[i])).Height + 1);
-                            ((System.Windows.Forms.Label)selectedlable[i]).Location = new System.Drawing.Point(((System.Windows.Forms.Label)selectedlable[i]).Location.X + soso, ((System.Windows.Forms.Label)selectedlable[i]).Location.Y);
+                            ((System.Windows.Forms.Label)selectedlable[i]).Location = new System.Drawing.Point(((System.Windows.Forms.Label)selectedlable[i]).Location.X + shift, ((System.Windows.Forms.Label)selectedlable[i]).Location.Y);
                             ob.DrawRectangle(System.Drawing.Pens.Black, ((System.Windows.Forms.Label)(selectedlable[i])).Location.X - 1, ((System.Windows.Forms.Label)(selectedlable[i])).Location.Y - 1, ((System.Windows.Forms.Label)(selectedlable[i])).Width + 1,
                                 ((System.Windows.Forms.Label)(selectedlable[i])).Height + 1);
-                            soso += 10;
+                            shift += 10;
                         }
                     }
                     catch
@@ -312,10 +312,10 @@ namespace ControlLibrary
                         {
                             ob.DrawRectangle(new System.Drawing.Pen(this.DesAreaPanel.BackColor), ((System.Windows.Forms.DataGridView)(selectedlable[i])).Location.X - 1, ((System.Windows.Forms.DataGridView)(selectedlable[i])).Location.Y - 1,
                                 ((System.Windows.Forms.DataGridView)(selectedlable[i])).Width + 1, ((System.Windows.Forms.DataGridView)(selectedlable[i])).Height + 1);
-                            ((System.Windows.Forms.DataGridView)selectedlable[i]).Location = new System.Drawing.Point(((System.Windows.Forms.DataGridView)selectedlable[i]).Location.X + soso, ((System.Windows.Forms.DataGridView)selectedlable[i]).Location.Y);
+                            ((System.Windows.Forms.DataGridView)selectedlable[i]).Location = new System.Drawing.Point(((System.Windows.Forms.DataGridView)selectedlable[i]).Location.X + shift, ((System.Windows.Forms.DataGridView)selectedlable[i]).Location.Y);
                             ob.DrawRectangle(System.Drawing.Pens.Black, ((System.Windows.Forms.DataGridView)(selectedlable[i])).Location.X - 1, ((System.Windows.Forms.DataGridView)(selectedlable[i])).Location.Y - 1, ((System.Windows.Forms.DataGridView)(selectedlable[i])).Width + 1,
                                 ((System.Windows.Forms.DataGridView)(selectedlable[i])).Height + 1);
-                            soso += 10;
+                            shift += 10;
                         }
                     }
                 }
@@ -327,10 +327,10 @@ namespace ControlLibrary
                         {
                             ob.DrawRectangle(new System.Drawing.Pen(this.DesAreaPanel.BackColor), ((System.Windows.Forms.Label)(selectedlable[i])).Location.X - 1, ((System.Windows.Forms.Label)(selectedlable[i])).Location.Y - 1,
                                 ((System.Windows.Forms.Label)(selectedlable[i])).Width + 1, ((System.Windows.Forms.Label)(selectedlable[i])).Height + 1);
-                            ((System.Windows.Forms.Label)selectedlable[i]).Location = new System.Drawing.Point(((System.Windows.Forms.Label)selectedlable[i]).Location.X + soso, ((System.Windows.Forms.Label)selectedlable[i]).Location.Y);
+                            ((System.Windows.Forms.Label)selectedlable[i]).Location = new System.Drawing.Point(((System.Windows.Forms.Label)selectedlable[i]).Location.X + shift, ((System.Windows.Forms.Label)selectedlable[i]).Location.Y);
                             ob.DrawRectangle(System.Drawing.Pens.Black, ((System.Windows.Forms.Label)(selectedlable[i])).Location.X - 1, ((System.Windows.Forms.Label)(selectedlable[i])).Location.Y - 1, ((System.Windows.Forms.Label)(selectedlable[i])).Width + 1,
                                 ((System.Windows.Forms.Label)(selectedlable[i])).Height + 1);
-                            soso += 10;
+                            shift += 10;
                         }
                     }
                     catch
@@ -339,10 +339,10 @@ namespace ControlLibrary
                         {
                             ob.DrawRectangle(new System.Drawing.Pen(this.DesAreaPanel.BackColor), ((System.Windows.Forms.DataGridView)(selectedlable[i])).Location.X - 1, ((System.Windows.Forms.DataGridView)(selectedlable[i])).Location.Y - 1,
                                 ((System.Windows.Forms.DataGridView)(selectedlable[i])).Width + 1, ((System.Windows.Forms.DataGridView)(selectedlable[i])).Height + 1);
-                            ((System.Windows.Forms.DataGridView)selectedlable[i]).Location = new System.Drawing.Point(((DataGridView)selectedlable[i]).Location.X + soso, ((System.Windows.Forms.DataGridView)selectedlable[i]).Location.Y);
+                            ((System.Windows.Forms.DataGridView)selectedlable[i]).Location = new System.Drawing.Point(((DataGridView)selectedlable[i]).Location.X + shift, ((System.Windows.Forms.DataGridView)selectedlable[i]).Location.Y);
                             ob.DrawRectangle(System.Drawing.Pens.Black, ((System.Windows.Forms.DataGridView)(selectedlable[i])).Location.X - 1, ((System.Windows.Forms.DataGridView)(selectedlable[i])).Location.Y - 1, ((System.Windows.Forms.DataGridView)(selectedlable[i])).Width + 1,
                                 ((System.Windows.Forms.DataGridView)(selectedlable[i])).Height + 1);
-                            soso += 10;
+                            shift += 10;
                         }
                     }
                 }
@@ -355,10 +355,10 @@ namespace ControlLibrary
                 {
                     ob.DrawRectangle(new System.Drawing.Pen(this.DesAreaPanel.BackColor), ((System.Windows.Forms.PictureBox)(selectedpic[i])).Location.X - 1, ((System.Windows.Forms.PictureBox)(selectedpic[i])).Location.Y - 1,
                         ((System.Windows.Forms.PictureBox)(selectedpic[i])).Width + 1, ((System.Windows.Forms.PictureBox)(selectedpic[i])).Height + 1);
-                    ((System.Windows.Forms.PictureBox)selectedpic[i]).Location = new System.Drawing.Point(((System.Windows.Forms.PictureBox)selectedpic[i]).Location.X + soso, ((System.Windows.Forms.PictureBox)selectedpic[i]).Location.Y);
+                    ((System.Windows.Forms.PictureBox)selectedpic[i]).Location = new System.Drawing.Point(((System.Windows.Forms.PictureBox)selectedpic[i]).Location.X + shift, ((System.Windows.Forms.PictureBox)selectedpic[i]).Location.Y);
                     ob.DrawRectangle(System.Drawing.Pens.Black, ((System.Windows.Forms.PictureBox)(selectedpic[i])).Location.X - 1, ((System.Windows.Forms.PictureBox)(selectedpic[i])).Location.Y - 1, ((System.Windows.Forms.PictureBox)(selectedpic[i])).Width + 1,
                         ((System.Windows.Forms.PictureBox)(selectedpic[i])).Height + 1);
-                    soso += 10;
+                    shift += 10;
                 }
             }
         }
