@@ -14,7 +14,7 @@ namespace ControlLibrary
         /// labels/grids and pictures line up to two separate edges. Item 0 keeps its own X. Empty
         /// lists move nothing.
         /// </summary>
-        private void button7_Click_1(object sender, EventArgs e)
+        private void AlignLeft_Click(object sender, EventArgs e)
         {
             int hgt = 0;
             for (int i = 0; i < selectedlable.Count; i++)

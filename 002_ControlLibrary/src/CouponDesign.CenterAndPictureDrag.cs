@@ -17,7 +17,7 @@ namespace ControlLibrary
         /// wide moves to 130 - 20 = 110. Both halves use integer division, so odd widths round down
         /// (41 / 2 = 20).
         /// </summary>
-        private void button8_Click(object sender, EventArgs e)
+        private void AlignCenter_Click(object sender, EventArgs e)
         {
             for (int i = 0; i < selectedlable.Count; i++)
             {

@@ -255,7 +255,7 @@ namespace ControlLibrary
 		/// is kept. Example: a reference at X=100 with width 200 ends at 300. An element of width
 		/// 80 moves to X=220 and so also ends at 300.
 		/// </summary>
-		private void button5_Click(object sender, System.EventArgs e)
+		private void AlignRight_Click(object sender, System.EventArgs e)
 		{
 			for (int i = 0; i < this.selectedlable.Count; i++)
 			{

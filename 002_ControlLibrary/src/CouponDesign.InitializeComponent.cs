@@ -329,10 +329,10 @@ namespace ControlLibrary
             this.Text = "Coupon Design";
 
             // Handlers.
-            this.AlignLeft.Click += new EventHandler(this.button7_Click_1);
+            this.AlignLeft.Click += new EventHandler(this.AlignLeft_Click);
             this.AlignLeft.MouseUp += new MouseEventHandler(this.AlignLeft_MouseUp);
-            this.AlignCenter.Click += new EventHandler(this.button8_Click);
-            this.AlignRight.Click += new EventHandler(this.button5_Click);
+            this.AlignCenter.Click += new EventHandler(this.AlignCenter_Click);
+            this.AlignRight.Click += new EventHandler(this.AlignRight_Click);
             this.AlignTops.Click += new EventHandler(this.AlignTops_Click);
             this.AlignMiddles.Click += new EventHandler(this.AlignMiddles_Click);
             this.AlignBottoms.Click += new EventHandler(this.AlignBottoms_Click);
@@ -342,7 +342,7 @@ namespace ControlLibrary
             this.Increasehorizanalspacing.Click += new EventHandler(this.Increasehorizanalspacing_Click);
             this.decreasehorizontalspacing.Click += new EventHandler(this.decreasehorizanalspacing_Click);
             this.removehorizspacing.Click += new EventHandler(this.removehorizspacing_Click);
-            this.Increaseverticalspacing.Click += new EventHandler(this.Increasevirticalspacinganalspacing_Click);
+            this.Increaseverticalspacing.Click += new EventHandler(this.Increaseverticalspacing_Click);
             this.decreasevirticalspacing.Click += new EventHandler(this.decreasevirticalspacing_Click);
             this.removevirticalspacing.Click += new EventHandler(this.removevirticalspacing_Click);
             this.button4.Click += new EventHandler(this.button4_Click);

@@ -6,7 +6,7 @@ namespace ControlLibrary
 
     public partial class CouponDesign : BaseForm
     {
-        private void Increasevirticalspacinganalspacing_Click(object sender, EventArgs e)
+        private void Increaseverticalspacing_Click(object sender, EventArgs e)
         {
             // The first-picked element is moved to index 0 so that the index-0 check below leaves
             // it in place as the anchor. With nothing picked first, whatever is already at index 0
