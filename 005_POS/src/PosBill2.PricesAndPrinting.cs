@@ -136,7 +136,7 @@ namespace POS
 				result = AccDataAccess.PricingData.GetCustLastPriceOfMaterial(matGUID,itemRowInfo.unity,this.m_Bill_Ext_Struct.m_CustGUID,System.DateTime.Now,this.m_CurrncyGUID,out lastDisc);
 				// For bill type 3 with this option enabled, the customer's last discount (lastDisc) is
 				// subtracted from the customer's last price.
-				if ((int)this.m_BillTypeRow["BillType"] == 3 && DataAccess.OptionsData.GetBool_FromCash("Bill_GetCustPriceWithDiscInReturnBill"))
+				if ((int)this.m_BillTypeRow["BillType"] == (int)WindowsInterface.Bill.BillForm.BillType.Returned && DataAccess.OptionsData.GetBool_FromCash("Bill_GetCustPriceWithDiscInReturnBill"))
 				{
 					result -= lastDisc;
 				}

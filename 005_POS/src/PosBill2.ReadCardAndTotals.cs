@@ -719,7 +719,7 @@ namespace POS
 
                         // For BillType 3, and only when the option is on, the customer price has
                         // its last discount subtracted.
-                        if ((int)(m_BillTypeRow["BillType"]) == 3 && DataAccess.OptionsData.GetBool("Bill_GetCustPriceWithDiscInReturnBill") == true)
+                        if ((int)(m_BillTypeRow["BillType"]) == (int)WindowsInterface.Bill.BillForm.BillType.Returned && DataAccess.OptionsData.GetBool("Bill_GetCustPriceWithDiscInReturnBill") == true)
                         {
                             Total = Total - Disc;
                         }
