@@ -308,11 +308,11 @@ namespace POS
 					// check, even when several rows lack a price.
 					if (m_ItemGrid.Columns.Contains("Price") && missingPriceCount == 0 && (item.Cells["Price"].Value == null || (string)item.Cells["Price"].Value == "" || StsticValue.GetDoubleFromFormated((string)item.Cells["Price"].Value) == 0.0))
 					{
-						string text2 = GetString("ThereisawrittenmaterialwithoutPrice");
-						text2 = text2 + "\r\n" + GetString("Material") + ":" + (string)item.Cells["BarCodeCol"].Value;
-						text2 = text2 + "\r\n" + GetString("InLine") + ":" + (lineIndex + 1).ToString();
-						text2 = text2 + "\r\n" + GetString("Doyouwanttocontinue");
-						if (MessageBox.Show(text2, GetString("Application"), MessageBoxButtons.OKCancel, MessageBoxIcon.Question, MessageBoxDefaultButton.Button1, MessageBoxOptions.RightAlign) == DialogResult.Cancel)
+						string noPriceText = GetString("ThereisawrittenmaterialwithoutPrice");
+						noPriceText = noPriceText + "\r\n" + GetString("Material") + ":" + (string)item.Cells["BarCodeCol"].Value;
+						noPriceText = noPriceText + "\r\n" + GetString("InLine") + ":" + (lineIndex + 1).ToString();
+						noPriceText = noPriceText + "\r\n" + GetString("Doyouwanttocontinue");
+						if (MessageBox.Show(noPriceText, GetString("Application"), MessageBoxButtons.OKCancel, MessageBoxIcon.Question, MessageBoxDefaultButton.Button1, MessageBoxOptions.RightAlign) == DialogResult.Cancel)
 						{
 							return false;
 						}
@@ -363,10 +363,10 @@ namespace POS
 						double priceOfMaterialCard = GetPriceOfMaterialCard(item.Index, rowInfo.MatGUID, rowInfo.unity, priceType, m_CurrncyGUID, m_CurrencyValue, DateTime.Now);
 						if (priceOfMaterialCard > netPrice)
 						{
-							string text3 = GetString("PriceIsNotAllowed") + Environment.NewLine;
-							text3 = text3 + "Mimimum Price With discount is: " + priceOfMaterialCard.ToString();
-							text3 = text3 + Environment.NewLine + "Your Price is " + netPrice.ToString();
-							MessageBox.Show(text3, GetString("Application"), MessageBoxButtons.OK, MessageBoxIcon.Asterisk, MessageBoxDefaultButton.Button1, MessageBoxOptions.RightAlign);
+							string minPriceText = GetString("PriceIsNotAllowed") + Environment.NewLine;
+							minPriceText = minPriceText + "Mimimum Price With discount is: " + priceOfMaterialCard.ToString();
+							minPriceText = minPriceText + Environment.NewLine + "Your Price is " + netPrice.ToString();
+							MessageBox.Show(minPriceText, GetString("Application"), MessageBoxButtons.OK, MessageBoxIcon.Asterisk, MessageBoxDefaultButton.Button1, MessageBoxOptions.RightAlign);
 							// lineIndex counts every grid row, including empty ones, so it matches
 							// the grid row to select.
 							m_ItemGrid.Rows[lineIndex].Selected = true;

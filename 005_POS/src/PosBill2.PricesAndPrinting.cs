@@ -19,20 +19,20 @@ namespace POS
 				return;
 			}
 			DataGridViewRow dataGridViewRow = this.m_ItemGrid.Rows[rowindex];
-			DataGridViewCell dataGridViewCell = dataGridViewRow.Cells["BarCodeCol"];
-			DataGridViewCell dataGridViewCell2 = this.m_ItemGrid["Unity",rowindex];
+			DataGridViewCell barcodeCell = dataGridViewRow.Cells["BarCodeCol"];
+			DataGridViewCell unityCell = this.m_ItemGrid["Unity",rowindex];
 			// A row with no material gets its unit cleared and returns before any price is set.
-			if (dataGridViewCell.Tag == null || ((WindowsInterface.ItemRowInfo)dataGridViewCell.Tag).MatGUID == System.Guid.Empty)
+			if (barcodeCell.Tag == null || ((WindowsInterface.ItemRowInfo)barcodeCell.Tag).MatGUID == System.Guid.Empty)
 			{
-				dataGridViewCell2.Value = "";
-				dataGridViewCell2.Tag = null;
+				unityCell.Value = "";
+				unityCell.Tag = null;
 				return;
 			}
-			System.Data.DataSet rec = DataAccess.DbTools.GetRec(AccDataAccess.AccDbConst.Tables.Material, ((WindowsInterface.ItemRowInfo)dataGridViewCell.Tag).MatGUID);
+			System.Data.DataSet rec = DataAccess.DbTools.GetRec(AccDataAccess.AccDbConst.Tables.Material, ((WindowsInterface.ItemRowInfo)barcodeCell.Tag).MatGUID);
 			if (rec != null && rec.Tables.Count > 0 && rec.Tables[0].Rows.Count > 0)
 			{
 				System.Data.DataRow dataRow = rec.Tables[0].Rows[0];
-				WindowsInterface.ItemRowInfo itemRowInfo = (WindowsInterface.ItemRowInfo)dataGridViewCell.Tag;
+				WindowsInterface.ItemRowInfo itemRowInfo = (WindowsInterface.ItemRowInfo)barcodeCell.Tag;
 				string unit1Name = (string)dataRow["Unit1"];
 				string unit2Name = (string)dataRow["Unit2"];
 				string unit3Name = (string)dataRow["Unit3"];
