@@ -5,7 +5,7 @@ namespace ControlLibrary
 {
     public class FloatEditBox : TextBox
     {
-        public delegate void ManualValueChangeHandler(object clock, EventArgs eventArgs);
+        public delegate void ManualValueChangeHandler(object sender, EventArgs eventArgs);
         public event ManualValueChangeHandler ManualValueChanged;
         protected double m_Value;
         /// <summary>

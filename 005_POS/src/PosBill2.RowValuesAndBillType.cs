@@ -91,7 +91,7 @@ namespace POS {
             return (string)m_BillTypeRow["Name"] + " " + ControlLibrary.BaseForm.GetString("Number") + ": 0";
         }
 
-        private void firstPayTextBox_ManualValueChanged(object clock, System.EventArgs eventArgs) {
+        private void firstPayTextBox_ManualValueChanged(object sender, System.EventArgs eventArgs) {
         }
 
         public System.Guid getCurrentBillGUID() {
