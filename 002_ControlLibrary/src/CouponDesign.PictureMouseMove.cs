@@ -320,7 +320,7 @@ namespace ControlLibrary
         /// </summary>
         private void panel4_MouseClick(object sender, MouseEventArgs e)
         {
-            bool at = false;
+            bool tableHit = false;
             foreach (Control ctr in DesAreaPanel.Controls)
             {
                 if (ctr is DataGridView)
@@ -331,13 +331,13 @@ namespace ControlLibrary
                     if (ctr.Bounds.Contains(DesAreaPanel.PointToClient(Control.MousePosition)))
                     {
                         table_Click(ctr, e);
-                        at = true;
+                        tableHit = true;
 
                     }
                 }
             }
             // A click that hit a table keeps the current selection and panels.
-            if (at)
+            if (tableHit)
             {
                 return;
             }
