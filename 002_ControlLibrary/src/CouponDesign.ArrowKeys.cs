@@ -19,7 +19,7 @@ namespace ControlLibrary
         /// </summary>
         private void T_PreviewKeyDown(object sender, PreviewKeyDownEventArgs e)
         {
-            if (e.KeyValue == 37 /* left */)
+            if (e.KeyValue == (int)Keys.Left)
             {
                 for (int i = 0; i < selectedlable.Count; i++)
                 {
@@ -117,7 +117,7 @@ namespace ControlLibrary
                 }
             }
             ////////////////////////////// up 38///////////////////
-            if (e.KeyValue == 38 /* up */)
+            if (e.KeyValue == (int)Keys.Up)
             {
                 // Up mirrors Left on the vertical axis: plain Up moves toward the top margin,
                 // Ctrl+Up shrinks the height.
@@ -193,7 +193,7 @@ namespace ControlLibrary
                 }
             }
             ////////////////////////////// right 39///////////////////
-            if (e.KeyValue == 39 /* right */)
+            if (e.KeyValue == (int)Keys.Right)
             {
                 // Plain Right moves toward the right margin; Ctrl+Right grows the width.
                 for (int i = 0; i < selectedlable.Count; i++)
@@ -276,7 +276,7 @@ namespace ControlLibrary
                 }
             }
             ////////////////////////////// down 40///////////////////
-            if (e.KeyValue == 40 /* down */)
+            if (e.KeyValue == (int)Keys.Down)
             {
                 // For Down the Ctrl test is made once for the whole key press instead of once per
                 // element, so every selected element is either resized or moved.

@@ -415,7 +415,7 @@ namespace ControlLibrary
         private void p_PreviewKeyDown(object sender, PreviewKeyDownEventArgs e)
         {
 
-            if (e.KeyValue == 37)
+            if (e.KeyValue == (int)Keys.Left)
             {
                 if ((ModifierKeys & Keys.Control) == Keys.Control)
                 {
@@ -429,7 +429,7 @@ namespace ControlLibrary
                     this.CouponD.X--;
                 }
             }
-            if (e.KeyValue == 38)
+            if (e.KeyValue == (int)Keys.Up)
             {
                 if ((ModifierKeys & Keys.Control) == Keys.Control)
                 {
@@ -447,7 +447,7 @@ namespace ControlLibrary
                 }
 
             }
-            if (e.KeyValue == 39)
+            if (e.KeyValue == (int)Keys.Right)
             {
                 if ((ModifierKeys & Keys.Control) == Keys.Control)
                 {
@@ -467,7 +467,7 @@ namespace ControlLibrary
 
 
             }
-            if (e.KeyValue == 40)
+            if (e.KeyValue == (int)Keys.Down)
             {
                 if ((ModifierKeys & Keys.Control) == Keys.Control)
                 {

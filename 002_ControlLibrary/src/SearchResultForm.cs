@@ -598,7 +598,7 @@ namespace ControlLibrary
 		{
 			// 40 and 38 are the Down and Up keys; they move the grid selection while typing
 			// continues in the search box.
-			if(e.KeyValue == 40 ||e.KeyValue == 38 )
+			if(e.KeyValue == (int)Keys.Down ||e.KeyValue == (int)Keys.Up )
 			{
 				Api.SendMessage((int)m_gridView.Handle,Api.WM_KEYDOWN,e.KeyValue,0);
 			}
