@@ -267,13 +267,13 @@ namespace POS
                     {
                         double vatRatio = GetVATRatioValueOfRow(dr);
                         double totalRow = GetTotalValueOfRow(dr);
-                        // When this setting is on, VAT is charged on the row total plus extra
+                        // When this setting is on, VAT is charged on the absolute row total plus extra
                         // minus discount. Otherwise it is charged on the bare row total. For
                         // example, a total of 100 with 10 extra, 5 discount and a 0.15 ratio gives
                         // 15.75 instead of 15.
                         if (m_CalcVATAfterItemDiscAndExtraVal)
                         {
-                            totalRow = totalRow + GetExtraValueOfRow(dr) - GetDiscValueOfRow(dr);
+                            totalRow = Math.Abs(totalRow) + GetExtraValueOfRow(dr) - GetDiscValueOfRow(dr);
                         }
 
                         // vatRatio is a fraction, not a percent. A ratio of 0.15 on a total of 200
