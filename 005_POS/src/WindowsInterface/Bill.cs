@@ -347,6 +347,7 @@ namespace WindowsInterface
             this.Name = "Bill";
             this.Text = "الفاتورة";
             this.Load += new EventHandler(this.Bill_Load);
+            ((System.ComponentModel.ISupportInitialize)(this.itemsGrid)).EndInit();
             this.ResumeLayout(false);
         }
     }
