@@ -2303,8 +2303,8 @@ namespace Business
 											// Condition style 1 needs the condition parameter to
 											// hold the required value (1 or 0) on each of the
 											// m_CondDayCount days before this one. Rows too early
-											// to look back that far fail.
-											if (l - back < 0 || ((param.m_CondType != 1 || condParam.RowResult_Value[l - back] != 1.0) && (param.m_CondType != 0 || condParam.RowResult_Value[l - back] != 0.0)))
+											// to look back that far, or a condition parameter not yet worked out, fail.
+											if (l - back < 0 || condParam.RowResult_Value == null || ((param.m_CondType != 1 || condParam.RowResult_Value[l - back] != 1.0) && (param.m_CondType != 0 || condParam.RowResult_Value[l - back] != 0.0)))
 											{
 												allMatch = false;
 												break;
@@ -2450,7 +2450,7 @@ namespace Business
 										bool allMatch = true;
 										for (int back = 1; back <= param.m_CondDayCount; back++)
 										{
-											if (l - back < 0 || ((param.m_CondType != 1 || condParam.RowResult_Value[l - back] != 1.0) && (param.m_CondType != 0 || condParam.RowResult_Value[l - back] != 0.0)))
+											if (l - back < 0 || condParam.RowResult_Value == null || ((param.m_CondType != 1 || condParam.RowResult_Value[l - back] != 1.0) && (param.m_CondType != 0 || condParam.RowResult_Value[l - back] != 0.0)))
 											{
 												allMatch = false;
 												break;

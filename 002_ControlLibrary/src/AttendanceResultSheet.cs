@@ -2258,7 +2258,7 @@ namespace ControlLibrary
 																bool allDays = true;
 																for (int j = 1; j <= param.m_CondDayCount; j++)
 																{
-																	if (i - j >= 0)
+																	if (i - j >= 0 && p2.RowResult_Value != null)
 																		if ((param.m_CondType == 1 && p2.RowResult_Value[i - j] == 1) || (param.m_CondType == 0 && p2.RowResult_Value[i - j] == 0)) ;
 																		else
 																		{
@@ -2400,7 +2400,7 @@ namespace ControlLibrary
 																bool allDays = true;
 																for (int j = 1; j <= param.m_CondDayCount; j++)
 																{
-																	if (i - j >= 0)
+																	if (i - j >= 0 && p22.RowResult_Value != null)
 																		if ((param.m_CondType == 1 && p22.RowResult_Value[i - j] == 1) || (param.m_CondType == 0 && p22.RowResult_Value[i - j] == 0)) ;
 																		else
 																		{
