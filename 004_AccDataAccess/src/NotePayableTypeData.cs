@@ -176,7 +176,7 @@ namespace AccDataAccess
 				SqlDataReader reader = m_cmd.ExecuteReader();
 
 				if (reader.Read())
-					gEmp = reader.GetGuid(0);
+					gEmp = reader.IsDBNull(0) ? Guid.Empty : reader.GetGuid(0);
 				reader.Close();
 			}
 			catch (SqlException Ex)
