@@ -387,6 +387,7 @@ select top 1
 	)
 	as TotalDisc 
 FROM (select * from fnRated_Ext_Bi(@CurGUID)) AS bi where btAffectCustPrice = 1 AND buDate <= @todate AND biMatGUID = @matguid  AND buCustGUID = @custguid 
+and biQty > 0
 ORDER BY buDate DeSC
 ";
 			cmd.Parameters.Add(new SqlParameter("@CurGUID", bCurrGUID));
