@@ -48,7 +48,8 @@ namespace ControlLibrary
         private void DeleteColButton_Click(object sender, System.EventArgs e)
         {
             if (ColDetailListView.SelectedItems.Count <= 0) return;
-            ColDetailListView.Items.RemoveAt(ColDetailListView.SelectedItems[0].Index);
+            indx = ColDetailListView.SelectedItems[0].Index;
+            ColDetailListView.Items.RemoveAt(indx);
             CouponD.Children.RemoveAt(indx);
 
 
