@@ -111,6 +111,25 @@ namespace Tests
         }
 
         [Fact]
+        public void DeletingAColumnRowRemovesTheRowPickedInTheList()
+        {
+            CouponDataRow a = new CouponDataRow { StrValue = "Code" }, b = new CouponDataRow { StrValue = "Name" }, c = new CouponDataRow { StrValue = "Qty" };
+            using (CouponDesign form = new CouponDesign(new disghnclass()))
+            {
+                typeof(CouponDesign).GetField("CouponD", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(form, new CouponDataRow { Children = new System.Collections.ArrayList { a, b, c } });
+                Call(form, "FillColumnListFromSelectedObject");
+                ListView columns = (ListView)typeof(CouponDesign).GetField("ColDetailListView", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(form);
+                // A ListView keeps its selection only once it has a window.
+                IntPtr handle = columns.Handle;
+                columns.Items[1].Selected = true;
+                Call(form, "DeleteColButton_Click", form, EventArgs.Empty);
+                CouponDataRow left = (CouponDataRow)typeof(CouponDesign).GetField("CouponD", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(form);
+                Assert.Equal(new[] { a, c }, left.Children.Cast<CouponDataRow>());
+                Assert.Equal(new[] { "Code", "Qty" }, columns.Items.Cast<ListViewItem>().Select(i => i.Text));
+            }
+        }
+
+        [Fact]
         public void CornerDragResizesEverySelectedLabel()
         {
             disghnclass des = new disghnclass();
