@@ -8,16 +8,19 @@ namespace AccDataAccess
     public class Terms : BaseClass
     {
         /// <summary>
-        /// Upserts the term list, then rewrites its detail rows numbered from 1. There is no
-        /// transaction, so a failure part way leaves earlier steps applied, and any error is
+        /// Upserts the term list, then rewrites its detail rows numbered from 1. One transaction
+        /// spans these steps, so a failure part way rolls them all back, and any error is
         /// reported only as false.
         /// </summary>
         public static bool SaveTerm(Guid guid, string Name, DataTable detail)
         {
             SqlConnection cn = (SqlConnection)GetConnection();
+            SqlTransaction tx = null;
             SqlCommand cmd = new SqlCommand("", cn);
             try
             {
+                tx = cn.BeginTransaction();
+                cmd.Transaction = tx;
                 cmd.CommandText = "select GUID From Terms Where guid = @guid";
                 cmd.Parameters.Add(new SqlParameter("@guid", guid));
                 object o = cmd.ExecuteScalar();
@@ -67,10 +70,15 @@ namespace AccDataAccess
                     cmd.ExecuteNonQuery();
                 }
 
+                tx.Commit();
                 return true;
             }
             catch
             {
+                if (tx != null)
+                {
+                    try { tx.Rollback(); } catch {}
+                }
                 return false;
             }
 
