@@ -135,8 +135,8 @@ namespace AccDataAccess
 
         /// <summary>
         /// Replaces every stored setting of the user: all rows with this UserGUID are deleted, then
-        /// one row per table row is inserted. No transaction is opened here, so a failure partway
-        /// leaves the user with only the rows inserted so far. An empty table leaves the user with
+        /// one row per table row is inserted. One transaction spans these steps, so a failure
+        /// partway leaves the user's rows as they were. An empty table leaves the user with
         /// no settings.
         /// </summary>
         public static void SavePosConfig(Guid userGUID, DataTable posConfigTbl)
@@ -145,6 +145,8 @@ namespace AccDataAccess
             cmd.CommandType = System.Data.CommandType.Text;
             cmd.Parameters.Add(new SqlParameter("@UserGUID", userGUID));
 
+            SqlTransaction tran = cmd.Connection.BeginTransaction();
+            cmd.Transaction = tran;
             try
             {
                 cmd.ExecuteNonQuery();
@@ -162,10 +164,16 @@ namespace AccDataAccess
                     cmd.Parameters.Add(new SqlParameter("@Value",		row["Value"]));
                     cmd.ExecuteNonQuery();
                 }
+                tran.Commit();
             }
             catch(SqlException e)
             {
                 throw e;
+            }
+            finally
+            {
+                if (tran.Connection != null)
+                    tran.Rollback();
             }
         }
 
@@ -181,6 +189,8 @@ namespace AccDataAccess
             cmd.CommandType = System.Data.CommandType.Text;
             cmd.Parameters.Add(new SqlParameter("@Computer", Computer));
 
+            SqlTransaction tran = cmd.Connection.BeginTransaction();
+            cmd.Transaction = tran;
             try
             {
                 cmd.ExecuteNonQuery();
@@ -195,10 +205,16 @@ namespace AccDataAccess
                     cmd.Parameters.Add(new SqlParameter("@Value",	row["Value"]));
                     cmd.ExecuteNonQuery();
                 }
+                tran.Commit();
             }
             catch(SqlException e)
             {
                 throw e;
+            }
+            finally
+            {
+                if (tran.Connection != null)
+                    tran.Rollback();
             }
         }
         /// <summary>
