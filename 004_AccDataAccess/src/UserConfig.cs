@@ -65,8 +65,8 @@ namespace AccDataAccess
 
         /// <summary>
         /// Replaces all of the user's settings: it deletes them first, then inserts one row per
-        /// table row, each with a new GUID. The steps are not in a transaction, so a failed insert
-        /// leaves the earlier rows saved and the rest deleted.
+        /// table row, each with a new GUID. The steps run in one transaction, so a failed insert
+        /// leaves the user's settings as they were.
         /// </summary>
         public static void SaveUserConfig(Guid userGUID, DataTable posConfigTbl)
         {
@@ -75,6 +75,8 @@ namespace AccDataAccess
             cmdsave.CommandType = CommandType.Text;
             cmdsave.Parameters.Add(new SqlParameter("@UserGUID", userGUID));
             
+            SqlTransaction tran = cmdsave.Connection.BeginTransaction();
+            cmdsave.Transaction = tran;
             try
             {
                 cmdsave.ExecuteNonQuery();
@@ -93,10 +95,16 @@ namespace AccDataAccess
                     cmdsave.Parameters.Add(new SqlParameter("@Value", r["Value"]));
                     cmdsave.ExecuteNonQuery();
                 }
+                tran.Commit();
             }
             catch (SqlException e)
             {
                 throw e;
+            }
+            finally
+            {
+                if (tran.Connection != null)
+                    tran.Rollback();
             }
         }
 
@@ -111,6 +119,8 @@ namespace AccDataAccess
             cmdsave.CommandType = CommandType.Text;
             cmdsave.Parameters.Add(new SqlParameter("@Computer", Computer));
             
+            SqlTransaction tran = cmdsave.Connection.BeginTransaction();
+            cmdsave.Transaction = tran;
             try
             {
                 cmdsave.ExecuteNonQuery();
@@ -127,10 +137,16 @@ namespace AccDataAccess
                     cmdsave.Parameters.Add(new SqlParameter("@Value", r["Value"]));
                     cmdsave.ExecuteNonQuery();
                 }
+                tran.Commit();
             }
             catch (SqlException e)
             {
                 throw e;
+            }
+            finally
+            {
+                if (tran.Connection != null)
+                    tran.Rollback();
             }
         }
 
