@@ -174,8 +174,8 @@ namespace AccDataAccess
         }
 
         /// <summary>
-        /// Deletes the user's ComplexBarcode_ rows, then inserts one row per table row. There is no
-        /// transaction, so a failure partway leaves only some of the rows in place.
+        /// Deletes the user's ComplexBarcode_ rows, then inserts one row per table row. One
+        /// transaction spans these steps, so a failure partway leaves the rows as they were.
         /// </summary>
         public static void SaveComplexBarcodePosConfig(Guid userGUID, DataTable posConfigTbl)
         {
@@ -184,6 +184,8 @@ namespace AccDataAccess
                                             "WHERE UserGUID = @UserGUID AND Name Like 'ComplexBarcode_%' ", (SqlConnection) DataAccess.BaseClass.GetConnection());
             cmd.CommandType = CommandType.Text;
             cmd.Parameters.Add(new SqlParameter("@UserGUID", userGUID));
+            SqlTransaction tran = cmd.Connection.BeginTransaction();
+            cmd.Transaction = tran;
             try
             {
                 cmd.ExecuteNonQuery();
@@ -203,10 +205,16 @@ namespace AccDataAccess
 
                     cmd.ExecuteNonQuery();
                 }
+                tran.Commit();
             }
             catch (SqlException e)
             {
                 throw e;
+            }
+            finally
+            {
+                if (tran.Connection != null)
+                    tran.Rollback();
             }
         }
 
