@@ -111,9 +111,21 @@ namespace DataAccess
             cmd01.Parameters.AddWithValue("@Date", (DateTime)r["Date"]);
             
             // The delete runs first so the insert does not duplicate an existing employee/date
-            // row. There is no transaction, so a failed insert leaves that day missing.
-            cmd01.ExecuteNonQuery();
-            cmd.ExecuteNonQuery();
+            // row. Both run in one transaction, so a failed insert leaves the original row in place.
+            SqlTransaction tran = cnn.BeginTransaction();
+            cmd01.Transaction = tran;
+            cmd.Transaction = tran;
+            try
+            {
+                cmd01.ExecuteNonQuery();
+                cmd.ExecuteNonQuery();
+                tran.Commit();
+            }
+            finally
+            {
+                if (tran.Connection != null)
+                    tran.Rollback();
+            }
 
             return true;
         }
