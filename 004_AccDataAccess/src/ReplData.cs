@@ -1084,17 +1084,15 @@ select
                 }
 
 
-                // The remote command has no transaction. This row is written on the server even if
-                // the local commit below fails afterwards.
+                trans.Commit();
+
+                // The remote command has no transaction. This row is written on the server only
+                // after the local changes have committed.
                 remoteCmd.CommandText = @"INSERT INTO Repl2_BranchTrans select newid(), @BranchGUID, @TransGUID, GetDate()";
                 remoteCmd.Parameters.Clear();
                 remoteCmd.Parameters.Add(new SqlParameter("@BranchGuid", m_SubGUID));
                 remoteCmd.Parameters.Add(new SqlParameter("@TransGuid", artRow["GUID"]));
                 remoteCmd.ExecuteNonQuery();
-
-                // This commits only the local changes. The Repl2_BranchTrans insert on the server
-                // was already committed on its own.
-                trans.Commit();
             }
             catch (SqlException sqlEx)
             {
@@ -1112,7 +1110,8 @@ select
                 }
                 else
                 {
-                    trans.Rollback();
+                    if (trans.Connection != null)
+                        trans.Rollback();
                     throw sqlEx;
                 }
             }
@@ -1139,6 +1138,8 @@ select
                 // A timeout of 0 means no timeout, because the batch can be large.
                 localCmd.CommandTimeout = 0;
                 localCmd.ExecuteNonQuery();
+
+                trans.Commit();
 
                 // This repeats the selection that GetNeedPullArtiles_SecurityAndMaterial made and
                 // caps it at @LastTransNumber. It records in Repl2_BranchTrans every Security
@@ -1178,12 +1179,11 @@ select newid(), @BranchGUID, transGuid, GetDate() FROM @T
                 remoteCmd.Parameters.Add(new SqlParameter("@BranchGuid", m_SubGUID));
                 remoteCmd.CommandTimeout = 0;
                 remoteCmd.ExecuteNonQuery();
-
-                trans.Commit();
             }
             catch (SqlException sqlEx)
             {
-                trans.Rollback();
+                if (trans.Connection != null)
+                    trans.Rollback();
                 throw sqlEx;
             }
 
@@ -1212,6 +1212,8 @@ select newid(), @BranchGUID, transGuid, GetDate() FROM @T
                 localCmd.Parameters.Add(matD);
                 localCmd.CommandTimeout = 0;
                 localCmd.ExecuteNonQuery();
+
+                trans.Commit();
 
                 // This is the Material counterpart of the Security bookkeeping. The filter has to
                 // match the one in GetNeedPullArtiles_SecurityAndMaterial (Update/Insert only) so
@@ -1249,12 +1251,11 @@ select newid(), @BranchGUID, transGuid, GetDate() FROM @T
                 remoteCmd.Parameters.Add(new SqlParameter("@LastTransNumber", lastTransNumber));
                 remoteCmd.Parameters.Add(new SqlParameter("@BranchGuid", m_SubGUID));
                 remoteCmd.ExecuteNonQuery();
-
-                trans.Commit();
             }
             catch (SqlException sqlEx)
             {
-                trans.Rollback();
+                if (trans.Connection != null)
+                    trans.Rollback();
                 throw sqlEx;
             }
 
@@ -1394,13 +1395,13 @@ select newid(), @BranchGUID, transGuid, GetDate() FROM @T
                 }
 
 
-                // This update runs on the local connection outside trans. It is committed even if
-                // the remote commit fails later.
+                trans.Commit();
+
+                // This update runs on the local connection outside trans, only after the remote
+                // commit has succeeded.
                 localCmd.CommandText = @"update Repl2_trans set published = 1 where guid = @Guid";
                 localCmd.Parameters.Add(new SqlParameter("@Guid", artRow["tGUID"]));
                 localCmd.ExecuteNonQuery();
-
-                trans.Commit();
             }
             catch (SqlException sqlEx)
             {
@@ -1415,7 +1416,8 @@ select newid(), @BranchGUID, transGuid, GetDate() FROM @T
                 }
                 else
                 {
-                    trans.Rollback();
+                    if (trans.Connection != null)
+                        trans.Rollback();
                     throw sqlEx;
                 }
             }
@@ -1441,6 +1443,8 @@ select newid(), @BranchGUID, transGuid, GetDate() FROM @T
 
                 remoteCmd.ExecuteNonQuery();
 
+                trans.Commit();
+
                 localCmd.CommandText = @"
     
     Declare @T Table(transGuid uniqueidentifier, ObjGuid uniqueidentifier)
@@ -1464,12 +1468,11 @@ select newid(), @BranchGUID, transGuid, GetDate() FROM @T
                 int lastTransNumber = (int)artTbl.Rows[artTbl.Rows.Count - 1]["Number"];
                 localCmd.Parameters.Add(new SqlParameter("@LastTransNumber", lastTransNumber));
                 localCmd.ExecuteNonQuery();
-
-                trans.Commit();
             }
             catch (SqlException)
             {
-                trans.Rollback();
+                if (trans.Connection != null)
+                    trans.Rollback();
                 throw;
             }
             return true;
@@ -1498,6 +1501,8 @@ select newid(), @BranchGUID, transGuid, GetDate() FROM @T
 
                 remoteCmd.ExecuteNonQuery();
 
+                trans.Commit();
+
                 localCmd.CommandText = @"
     
     Declare @T2 Table(transGuid uniqueidentifier, ObjGuid uniqueidentifier)
@@ -1522,12 +1527,11 @@ select newid(), @BranchGUID, transGuid, GetDate() FROM @T
                 int lastTransNumber = (int)artTbl.Rows[artTbl.Rows.Count - 1]["Number"];
                 localCmd.Parameters.Add(new SqlParameter("@LastTransNumber", lastTransNumber));
                 localCmd.ExecuteNonQuery();
-
-                trans.Commit();
             }
             catch (SqlException)
             {
-                trans.Rollback();
+                if (trans.Connection != null)
+                    trans.Rollback();
                 throw;
             }
             return true;
