@@ -110,16 +110,16 @@ namespace DataAccess
 					Convert.ToDateTime(date).Minute,
 					Convert.ToDateTime(date).Second);
 
-				//若不转化成字符串，则当某时间段也有许多日志时，会把和此段时间相同的日志都给删掉
-				string str = dd.ToString("MM-dd-yyyy HH:mm:ss");
+				// The rebuilt time, without fractions of a second, is passed as a parameter.
 
 				SqlCommand cmd = new SqlCommand("", (SqlConnection)DbTools.GetConnection());
 				cmd.CommandType = CommandType.Text;
 				cmd.CommandText = "UPDATE Readers Set " +
 					"IsDeleted = 0 " +
 					"WHERE CardNum = @CardNum" +
-					" and DateTime = '" + str + "'";
+					" and DateTime = @DateTime";
 				cmd.Parameters.AddWithValue("@CardNum", cardnum);
+				cmd.Parameters.Add("@DateTime", SqlDbType.DateTime).Value = dd;
 				try
 				{
 					// The command must join the caller's transaction. A command on a connection
