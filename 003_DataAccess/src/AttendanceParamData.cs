@@ -3978,17 +3978,15 @@ where
         //HRMS
         public static bool DeleteDaysAttParamResult(DateTime startDate, DateTime endDate)
         {
-            System.Globalization.DateTimeFormatInfo format = System.Globalization.CultureInfo.CreateSpecificCulture("en-US").DateTimeFormat;
-            string start = startDate.ToString ("MM-dd-yyyy", format);
-            string end = endDate.ToString("MM-dd-yyyy", format);
-           
             if (m_DataType == DataBaseType.SQLServer)
             {
                 SqlConnection conn = (SqlConnection)BaseClass.GetConnection();
-                SqlCommand cmd = new SqlCommand("DELETE DayEmpAttendanceParam WHERE Date Between '"+start+"' AND '"+end+"'", conn);
+                SqlCommand cmd = new SqlCommand("DELETE DayEmpAttendanceParam WHERE Date Between @StartDate AND @EndDate", conn);
 
                 cmd.CommandType = CommandType.Text;
 
+                cmd.Parameters.AddWithValue("@StartDate", startDate.Date);
+                cmd.Parameters.AddWithValue("@EndDate", endDate.Date);
 
                 try
                 {
