@@ -392,7 +392,7 @@ namespace DataAccess
 				{
 					// The date is sent as month-day-year text, so the server must read that order
 					// for the value to land on the right day.
-					string day=paymentN.Date.ToString("MM-dd-yyyy");
+					string day=paymentN.Date.ToString("MM-dd-yyyy", System.Globalization.CultureInfo.InvariantCulture);
 					C.CommandText="insert into loanpayment(guid,number,LoanGUID,Date,MonthGUID,value,Notes) values ('"+paymentN.GUID.ToString()+"',"+paymentN.Number.ToString()+",'"+paymentN.LoanGUID.ToString()+"','"+day+"','"+paymentN.MonthGuid.ToString()+"',"+paymentN.Value.ToString(System.Globalization.CultureInfo.InvariantCulture)+",@Notes)";
 					C.Parameters.AddWithValue("@Notes",paymentN.Notes ?? "");
 					C.ExecuteNonQuery();
@@ -413,7 +413,7 @@ namespace DataAccess
 				O.CommandType=CommandType.Text;
 				try 
 				{ 
-					string day=paymentN.Date.ToString("MM-dd-yyyy");
+					string day=paymentN.Date.ToString("MM-dd-yyyy", System.Globalization.CultureInfo.InvariantCulture);
 					O.CommandText="insert into loanpayment(guid,num,LoanGUID,Date,MonthGUID,value,Notes) values ('"+paymentN.GUID.ToString()+"',"+paymentN.Number.ToString()+",'"+paymentN.LoanGUID.ToString()+"','"+day+"','"+paymentN.MonthGuid.ToString()+"',"+paymentN.Value.ToString(System.Globalization.CultureInfo.InvariantCulture)+",:Notes)";
 					O.Parameters.AddWithValue("Notes",paymentN.Notes ?? "");
 					O.ExecuteNonQuery();
@@ -442,7 +442,7 @@ namespace DataAccess
 				C.CommandType=CommandType.Text;
 				try 
 				{
-					string day=paymentN.Date.ToString("MM-dd-yyyy");
+					string day=paymentN.Date.ToString("MM-dd-yyyy", System.Globalization.CultureInfo.InvariantCulture);
 					C.CommandText="insert into loanValue(guid,number,LoanGUID,Date,value,Notes) values ('"+paymentN.GUID.ToString()+"',"+paymentN.Number.ToString()+",'"+paymentN.LoanGUID.ToString()+"','"+day+"',"+paymentN.Value.ToString(System.Globalization.CultureInfo.InvariantCulture)+",@Notes)";
 					C.Parameters.AddWithValue("@Notes",paymentN.Notes ?? "");
 					C.ExecuteNonQuery();
@@ -507,7 +507,7 @@ namespace DataAccess
 		/// </summary>
 		public static void InsertNewDelay(DelayNode DelayIN)
 		{
-			string day=DelayIN.Date.ToString("MM-dd-yyyy");
+			string day=DelayIN.Date.ToString("MM-dd-yyyy", System.Globalization.CultureInfo.InvariantCulture);
 			DelayIN.Number=GetMaxNumber("LoanDelay")+1;
 			SqlCommand C=new SqlCommand("");
 			C.Connection=(SqlConnection)GetConnection();
@@ -1684,7 +1684,7 @@ namespace DataAccess
         public static void UpdateDelay( DelayNode DelayIN)
         {
             LoanManagement.DeleteDelay(DelayIN.GUID);
-            string day = DelayIN.Date.ToString("MM-dd-yyyy");
+            string day = DelayIN.Date.ToString("MM-dd-yyyy", System.Globalization.CultureInfo.InvariantCulture);
             SqlCommand C = new SqlCommand("");
             C.Connection = (SqlConnection)GetConnection();
             C.CommandType = CommandType.Text;
