@@ -484,7 +484,7 @@ DbConst.Tables.DepartmentHeerarchy + " where Code=@Code",
             string sql = "DELETE from EmpAttendanceSys " +
                                           "WHERE  EmpGUID ='" + empguid + "'" +
                                          " and  AttendanceSysGUID ='" + attendanceguid + "'" +
-                                         " and  Date ='" +date.ToString("yyyy-MM-dd 00:00:00")+ "'";
+                                         " and  Date ='" +date.ToString("yyyy-MM-dd 00:00:00", CultureInfo.InvariantCulture)+ "'";
             SqlCommand cmd1 = new SqlCommand(sql, (SqlConnection)BaseClass.GetConnection());
             cmd1.Transaction = transaction;
             try

@@ -76,7 +76,7 @@ namespace DataAccess
 			try
 			{
 				DataSet ds = new DataSet("UpdateOfficialTimeState");
-				SqlCommand myCommand = new SqlCommand("UPDATE [EmpTimeState]SET [StartDate] = '"+((DateTime)r["StartDate"]).ToString("yyyy-MM-dd 00:00:00")+"',[EndDate] = '"+((DateTime)r["EndDate"]).ToString("yyyy-MM-dd 23:59:59")+" ',[Notes] = @Notes WHERE [GUID] ='"+r["GUID"].ToString()+"'", (SqlConnection)GetConnection());
+				SqlCommand myCommand = new SqlCommand("UPDATE [EmpTimeState]SET [StartDate] = '"+((DateTime)r["StartDate"]).ToString("yyyy-MM-dd 00:00:00", System.Globalization.CultureInfo.InvariantCulture)+"',[EndDate] = '"+((DateTime)r["EndDate"]).ToString("yyyy-MM-dd 23:59:59", System.Globalization.CultureInfo.InvariantCulture)+" ',[Notes] = @Notes WHERE [GUID] ='"+r["GUID"].ToString()+"'", (SqlConnection)GetConnection());
 				myCommand.CommandType = CommandType.Text;
 				myCommand.Parameters.AddWithValue("@Notes", r["Notes"].ToString());
 				SqlDataAdapter daMain = new SqlDataAdapter();

@@ -16,7 +16,7 @@ namespace DataAccess
 			string sql = "select * from Readers ";
 			// The time is matched exactly to the second as a literal, so rows whose stored time
 			// has milliseconds do not match. The dieiction argument is not used in this query.
-			sql += "where CardNum = @CardNum and DateTime = '" + dd.ToString("yyyy-MM-dd HH:mm:ss") + "'";
+			sql += "where CardNum = @CardNum and DateTime = '" + dd.ToString("yyyy-MM-dd HH:mm:ss", System.Globalization.CultureInfo.InvariantCulture) + "'";
 
 
 			SqlCommand cmd = new SqlCommand(sql, (SqlConnection)DbTools.GetConnection());
@@ -51,7 +51,7 @@ namespace DataAccess
 				Convert.ToDateTime(date).Second);
 			
 				//若不转化成字符串，则当某时间段也有许多日志时，会把和此段时间相同的日志都给删掉
-				string str = dd.ToString("yyyy-MM-dd HH:mm:ss:000");
+				string str = dd.ToString("yyyy-MM-dd HH:mm:ss:000", System.Globalization.CultureInfo.InvariantCulture);
 			
 				SqlCommand cmd = new SqlCommand("", (SqlConnection)DbTools.GetConnection());
 				cmd.CommandType = CommandType.Text;
@@ -85,7 +85,7 @@ namespace DataAccess
               
                 // Readers1 is compared without milliseconds. The same soft-delete and return rules
                 // as UpdateReaders apply.
-                string str = dd.ToString("yyyy-MM-dd HH:mm:ss");
+                string str = dd.ToString("yyyy-MM-dd HH:mm:ss", System.Globalization.CultureInfo.InvariantCulture);
                 SqlCommand cmd = new SqlCommand("", (SqlConnection)DbTools.GetConnection());
                 cmd.CommandType = CommandType.Text;
                 cmd.CommandText = "UPDATE Readers1 Set " +
@@ -148,7 +148,7 @@ namespace DataAccess
                     Convert.ToDateTime(date).Second);
                 // This is restore for Readers1. It runs without a transaction and always returns
                 // true on SQL Server.
-                string str = dd.ToString("yyyy-MM-dd HH:mm:ss"); 
+                string str = dd.ToString("yyyy-MM-dd HH:mm:ss", System.Globalization.CultureInfo.InvariantCulture); 
                 SqlCommand cmd = new SqlCommand("", (SqlConnection)DbTools.GetConnection());
                 cmd.CommandType = CommandType.Text;
                 cmd.CommandText = "UPDATE Readers1 Set " +
@@ -169,7 +169,7 @@ namespace DataAccess
                 thisdate.Day, Convert.ToDateTime(date).Hour, Convert.ToDateTime(date).Minute, Convert.ToDateTime(date).Second); DataSet ds = new DataSet();
             string sql = "select * from Readers1 ";
             // Unlike getraderemp, the Direction number is also part of the match.
-            sql += "where CardNum = @CardNum and Direction = " + dieiction.ToString() + " and DateTime = '" + dd.ToString("yyyy-MM-dd HH:mm:ss") + "'";
+            sql += "where CardNum = @CardNum and Direction = " + dieiction.ToString() + " and DateTime = '" + dd.ToString("yyyy-MM-dd HH:mm:ss", System.Globalization.CultureInfo.InvariantCulture) + "'";
 
 
             SqlCommand cmd = new SqlCommand(sql, (SqlConnection)DbTools.GetConnection());

@@ -357,7 +357,7 @@ namespace DataAccess
 
             // The end date is stored at 23:59:59 of the chosen day, so date-range checks include
             // the whole last day. For example, 2 March becomes "…-03-02 23:59:59".
-            String strsql = "update  EmpTimeState set EndDate = '" + enddate.ToString("yyyy-MM-dd 23:59:59")+ "'";
+            String strsql = "update  EmpTimeState set EndDate = '" + enddate.ToString("yyyy-MM-dd 23:59:59", System.Globalization.CultureInfo.InvariantCulture)+ "'";
            
             strsql += " WHERE  EmpGUID ='" + empguid.ToString() + "' and  TimeStateGUID ='" + timestateguid.ToString() + "' and  EndDate =@OldEndDate and  InSpecificDays ='" + false.ToString() + "' and  Type ='" + 0.ToString() + "'";
             // Create the command
@@ -592,10 +592,10 @@ namespace DataAccess
             strsql += " FROM " + "EmpTimeState" + "";
 
             strsql = strsql + " WHERE (EmpGUID = '" + empguid.ToString() + "'" + "or EmpGUID =0x00)  and " + "Type" + " ='" + type.ToString() + "'"
-            + "and ((StartDate<='" + fromtime.ToString("yyyy-MM-dd") + "'and EndDate>='" + totime.ToString("yyyy-MM-dd 23:59:59") + "')" +
-            "or (StartDate>= '" + fromtime.ToString("yyyy-MM-dd") + "'and startDate<='" + totime.ToString("yyyy-MM-dd 23:59:59") + "' and EndDate<='" + totime.ToString("yyyy-MM-dd 23:59:59") + "' and EndDate>='" + fromtime.ToString("yyyy-MM-dd") + "')" +
-            "or (StartDate<='" + fromtime.ToString("yyyy-MM-dd") + "'and EndDate <='" + totime.ToString("yyyy-MM-dd 23:59:59") + "'and EndDate>='" + fromtime.ToString("yyyy-MM-dd") + "')" +
-            "or (StartDate>='" + fromtime.ToString("yyyy-MM-dd") + "'and StartDate<='" + totime.ToString("yyyy-MM-dd 23:59:59") + "'and  EndDate>='" + totime.ToString("yyyy-MM-dd 23:59:59") + "'))order by number";
+            + "and ((StartDate<='" + fromtime.ToString("yyyy-MM-dd", System.Globalization.CultureInfo.InvariantCulture) + "'and EndDate>='" + totime.ToString("yyyy-MM-dd 23:59:59", System.Globalization.CultureInfo.InvariantCulture) + "')" +
+            "or (StartDate>= '" + fromtime.ToString("yyyy-MM-dd", System.Globalization.CultureInfo.InvariantCulture) + "'and startDate<='" + totime.ToString("yyyy-MM-dd 23:59:59", System.Globalization.CultureInfo.InvariantCulture) + "' and EndDate<='" + totime.ToString("yyyy-MM-dd 23:59:59", System.Globalization.CultureInfo.InvariantCulture) + "' and EndDate>='" + fromtime.ToString("yyyy-MM-dd", System.Globalization.CultureInfo.InvariantCulture) + "')" +
+            "or (StartDate<='" + fromtime.ToString("yyyy-MM-dd", System.Globalization.CultureInfo.InvariantCulture) + "'and EndDate <='" + totime.ToString("yyyy-MM-dd 23:59:59", System.Globalization.CultureInfo.InvariantCulture) + "'and EndDate>='" + fromtime.ToString("yyyy-MM-dd", System.Globalization.CultureInfo.InvariantCulture) + "')" +
+            "or (StartDate>='" + fromtime.ToString("yyyy-MM-dd", System.Globalization.CultureInfo.InvariantCulture) + "'and StartDate<='" + totime.ToString("yyyy-MM-dd 23:59:59", System.Globalization.CultureInfo.InvariantCulture) + "'and  EndDate>='" + totime.ToString("yyyy-MM-dd 23:59:59", System.Globalization.CultureInfo.InvariantCulture) + "'))order by number";
 
 
             SqlCommand sqlGetRecord = new SqlCommand(strsql, (System.Data.SqlClient.SqlConnection)(GetConnection()));
