@@ -293,7 +293,7 @@ namespace DataAccess
         {
             // The date is sent as "yyyy-MM-dd" text, so its time part is dropped and the
             // comparison is by calendar day.
-            string datefrom = date.ToString("yyyy-MM-dd");
+            string datefrom = date.ToString("yyyy-MM-dd", System.Globalization.CultureInfo.InvariantCulture);
             DataSet sqlDataset1 = new DataSet();
 
             SqlCommand sqlcommand1 = new SqlCommand("select Value from EmpCustomParam where EmpCustomParam.EmpGUID=@EmpGUID and Date< @Date and ParamGUID=@ParamGUID order by Date desc", (SqlConnection)(BaseClass.GetConnection()));
@@ -320,7 +320,7 @@ namespace DataAccess
         /// </summary>
         public static void deleempcustomparam(Guid emp, DateTime date, Guid param, double val)
         {
-            string datefrom = date.ToString("yyyy-MM-dd");
+            string datefrom = date.ToString("yyyy-MM-dd", System.Globalization.CultureInfo.InvariantCulture);
             DataSet sqlDataset1 = new DataSet();
 
             SqlCommand sqlcommand1 = new SqlCommand("delete from EmpCustomParam  where  EmpCustomParam.EmpGUID=@EmpGUID and Date=@Date and ParamGUID=@ParamGUID", (SqlConnection)(BaseClass.GetConnection()));
@@ -344,7 +344,7 @@ namespace DataAccess
         /// </summary>
         public static void insertempcustomparam(Guid emp, DateTime date, Guid param, double val)
         {
-            string datefrom = date.ToString("yyyy-MM-dd");
+            string datefrom = date.ToString("yyyy-MM-dd", System.Globalization.CultureInfo.InvariantCulture);
             DataSet sqlDataset1 = new DataSet();
 
             SqlCommand sqlcommand1 = new SqlCommand("insert into  EmpCustomParam  Values(@GUID,@EmpGUID,@ParamGUID,@Value,@Date,@EmptyGUID,'')", (SqlConnection)(BaseClass.GetConnection()));
@@ -368,7 +368,7 @@ namespace DataAccess
         /// </summary>
         public static void updateempcustomparam(Guid emp, DateTime date, Guid param, double val)
         {
-            string datefrom = date.ToString("yyyy-MM-dd");
+            string datefrom = date.ToString("yyyy-MM-dd", System.Globalization.CultureInfo.InvariantCulture);
             DataSet sqlDataset1 = new DataSet();
 
             SqlCommand sqlcommand1 = new SqlCommand("update EmpCustomParam set  Value =@Value where  EmpCustomParam.EmpGUID=@EmpGUID and Date=@Date and ParamGUID=@ParamGUID", (SqlConnection)(BaseClass.GetConnection()));
@@ -410,7 +410,7 @@ namespace DataAccess
         /// </summary>
         public static System.Data.DataTable GetEmpcustumparamcheaked(Guid emp, Guid param, DateTime date)
         {
-            string datefrom = date.ToString("yyyy-MM-dd");
+            string datefrom = date.ToString("yyyy-MM-dd", System.Globalization.CultureInfo.InvariantCulture);
             DataSet sqlDataset1 = new DataSet();
 
             SqlCommand sqlcommand1 = new SqlCommand("select Value,Date,ParamGUID from EmpCustomParam where EmpCustomParam.EmpGUID=@EmpGUID and Date= @Date and ParamGUID=@ParamGUID order by Date desc", (SqlConnection)(BaseClass.GetConnection()));
@@ -435,8 +435,8 @@ namespace DataAccess
         /// </summary>
         public static System.Data.DataTable GetEmpcustumparam(Guid emp, Guid param, DateTime fromdate, DateTime todate)
         {
-            string datefrom = fromdate.ToString("yyyy-MM-dd");
-            string dateto = todate.ToString("yyyy-MM-dd");
+            string datefrom = fromdate.ToString("yyyy-MM-dd", System.Globalization.CultureInfo.InvariantCulture);
+            string dateto = todate.ToString("yyyy-MM-dd", System.Globalization.CultureInfo.InvariantCulture);
             DataSet sqlDataset1 = new DataSet();
 
             SqlCommand sqlcommand1 = new SqlCommand("select Value,Date,ParamGUID from EmpCustomParam where EmpCustomParam.EmpGUID=@EmpGUID and Date>= @DateFrom and Date <=@DateTo and  ParamGUID=@ParamGUID order by Date desc", (SqlConnection)(BaseClass.GetConnection()));
@@ -1102,8 +1102,8 @@ namespace DataAccess
                 sqlDataAdapter1.SelectCommand.CommandType = CommandType.StoredProcedure;
                 // Range bounds are sent as "yyyy-MM-dd" text, so the time parts of fromdate and
                 // todate are ignored.
-                sqlDataAdapter1.SelectCommand.Parameters.Add("@FromDate", System.Data.SqlDbType.VarChar).Value = fromdate.ToString("yyyy-MM-dd");
-                sqlDataAdapter1.SelectCommand.Parameters.Add("@ToDate", System.Data.SqlDbType.VarChar).Value = todate.ToString("yyyy-MM-dd");
+                sqlDataAdapter1.SelectCommand.Parameters.Add("@FromDate", System.Data.SqlDbType.VarChar).Value = fromdate.ToString("yyyy-MM-dd", System.Globalization.CultureInfo.InvariantCulture);
+                sqlDataAdapter1.SelectCommand.Parameters.Add("@ToDate", System.Data.SqlDbType.VarChar).Value = todate.ToString("yyyy-MM-dd", System.Globalization.CultureInfo.InvariantCulture);
                 sqlDataAdapter1.SelectCommand.Parameters.Add("@UserFlag", System.Data.SqlDbType.BigInt).Value = GetCurrentUserInfo().m_Flag;
                 sqlDataAdapter1.SelectCommand.Parameters.Add("@isAdmin", System.Data.SqlDbType.Bit).Value = GetCurrentUserInfo().m_AllRec;
                 sqlDataAdapter1.SelectCommand.Parameters.Add("@DepGUID", System.Data.SqlDbType.UniqueIdentifier).Value = DepGUID;
@@ -1144,8 +1144,8 @@ namespace DataAccess
             {
                 sqlDataAdapter1.SelectCommand = new SqlCommand(DbConst.StoredProcedure.prcDay_GetEmployeesAtt, (SqlConnection)BaseClass.GetConnection());
                 sqlDataAdapter1.SelectCommand.CommandType = CommandType.StoredProcedure;
-                sqlDataAdapter1.SelectCommand.Parameters.Add("@FromDate", System.Data.SqlDbType.VarChar).Value = fromdate.ToString("yyyy-MM-dd");
-                sqlDataAdapter1.SelectCommand.Parameters.Add("@ToDate", System.Data.SqlDbType.VarChar).Value = todate.ToString("yyyy-MM-dd");
+                sqlDataAdapter1.SelectCommand.Parameters.Add("@FromDate", System.Data.SqlDbType.VarChar).Value = fromdate.ToString("yyyy-MM-dd", System.Globalization.CultureInfo.InvariantCulture);
+                sqlDataAdapter1.SelectCommand.Parameters.Add("@ToDate", System.Data.SqlDbType.VarChar).Value = todate.ToString("yyyy-MM-dd", System.Globalization.CultureInfo.InvariantCulture);
                 sqlDataAdapter1.SelectCommand.Parameters.Add("@UserFlag", System.Data.SqlDbType.BigInt).Value = GetCurrentUserInfo().m_Flag;
                 sqlDataAdapter1.SelectCommand.Parameters.Add("@isAdmin", System.Data.SqlDbType.Bit).Value = GetCurrentUserInfo().m_AllRec;
                 sqlDataAdapter1.SelectCommand.Parameters.Add("@DepGUID", System.Data.SqlDbType.UniqueIdentifier).Value = DepGUID;
@@ -1655,7 +1655,7 @@ namespace DataAccess
         public static DataRow GetLastIn(string empCardNum, DateTime date)
         {
             // Seconds are kept in the text value, so a punch at exactly this second is excluded.
-            string dateTo = date.ToString("yyyy-MM-dd HH:mm:ss");
+            string dateTo = date.ToString("yyyy-MM-dd HH:mm:ss", System.Globalization.CultureInfo.InvariantCulture);
            
             DataSet sqlDataset1 = new DataSet();
 
@@ -1684,7 +1684,7 @@ namespace DataAccess
         /// </summary>
         public static DataRow GetNextOut(string empCardNum, DateTime date)
         {
-            string dateTo = date.ToString("yyyy-MM-dd HH:mm:ss");
+            string dateTo = date.ToString("yyyy-MM-dd HH:mm:ss", System.Globalization.CultureInfo.InvariantCulture);
 
             DataSet sqlDataset1 = new DataSet();
 
