@@ -966,20 +966,20 @@ namespace Business
 				// included. A reading exactly at the boundary can be read by two rows.
 				string filter = "datetime >= #" + srtdate.ToString("MM/dd/yyyy HH:mm", System.Globalization.CultureInfo.InvariantCulture) + "# AND datetime <= #" + lmtdate.ToString("MM/dd/yyyy HH:mm", System.Globalization.CultureInfo.InvariantCulture) + "#";
 				string sort = "datetime";
-				int in1From = (rowDay.m_RangeIn1From.HasValue ? ((int)rowDay.m_RangeIn1From.Value.Hour * 60 + rowDay.m_RangeIn1From.Value.Minute) : 0);
-				int in1To = (rowDay.m_RangeIn1To.HasValue ? ((int)rowDay.m_RangeIn1To.Value.Hour * 60 + rowDay.m_RangeIn1To.Value.Minute) : 0);
-				int out1From = (rowDay.m_RangeOut1From.HasValue ? ((int)rowDay.m_RangeOut1From.Value.Hour * 60 + rowDay.m_RangeOut1From.Value.Minute) : 0);
-				int out1To = (rowDay.m_RangeOut1To.HasValue ? ((int)rowDay.m_RangeOut1To.Value.Hour * 60 + rowDay.m_RangeOut1To.Value.Minute) : 0);
+				int in1From = (rowDay.m_RangeIn1From.HasValue ? (rowDay.m_RangeIn1From.Value.Hour * 60 + rowDay.m_RangeIn1From.Value.Minute) : 0);
+				int in1To = (rowDay.m_RangeIn1To.HasValue ? (rowDay.m_RangeIn1To.Value.Hour * 60 + rowDay.m_RangeIn1To.Value.Minute) : 0);
+				int out1From = (rowDay.m_RangeOut1From.HasValue ? (rowDay.m_RangeOut1From.Value.Hour * 60 + rowDay.m_RangeOut1From.Value.Minute) : 0);
+				int out1To = (rowDay.m_RangeOut1To.HasValue ? (rowDay.m_RangeOut1To.Value.Hour * 60 + rowDay.m_RangeOut1To.Value.Minute) : 0);
 				// An out window whose end is before its start wraps midnight, so 1440 is added to
 				// the end. For example, 20:00-04:00 gives 1200-1680.
 				if (out1To != 0 && out1From > out1To)
 				{
 					out1To += 24 * 60;
 				}
-				int in2From = (rowDay.m_RangeIn2From.HasValue ? ((int)rowDay.m_RangeIn2From.Value.Hour * 60 + rowDay.m_RangeIn2From.Value.Minute) : 0);
-				int in2To = (rowDay.m_RangeIn2To.HasValue ? ((int)rowDay.m_RangeIn2To.Value.Hour * 60 + rowDay.m_RangeIn2To.Value.Minute) : 0);
-				int out2From = (rowDay.m_RangeOut2From.HasValue ? ((int)rowDay.m_RangeOut2From.Value.Hour * 60 + rowDay.m_RangeOut2From.Value.Minute) : 0);
-				int out2To = (rowDay.m_RangeOut2To.HasValue ? ((int)rowDay.m_RangeOut2To.Value.Hour * 60 + rowDay.m_RangeOut2To.Value.Minute) : 0);
+				int in2From = (rowDay.m_RangeIn2From.HasValue ? (rowDay.m_RangeIn2From.Value.Hour * 60 + rowDay.m_RangeIn2From.Value.Minute) : 0);
+				int in2To = (rowDay.m_RangeIn2To.HasValue ? (rowDay.m_RangeIn2To.Value.Hour * 60 + rowDay.m_RangeIn2To.Value.Minute) : 0);
+				int out2From = (rowDay.m_RangeOut2From.HasValue ? (rowDay.m_RangeOut2From.Value.Hour * 60 + rowDay.m_RangeOut2From.Value.Minute) : 0);
+				int out2To = (rowDay.m_RangeOut2To.HasValue ? (rowDay.m_RangeOut2To.Value.Hour * 60 + rowDay.m_RangeOut2To.Value.Minute) : 0);
 				if (out2To != 0 && out2From > out2To)
 				{
 					out2To += 24 * 60;
@@ -1315,16 +1315,16 @@ namespace Business
 					DataRow firstRow = at.NewRow();
 					if (day.m_In1.HasValue)
 					{
-						int inCell = (int)((day.m_In1.Value - StartDate).TotalMinutes / (double)(60 / PartCount));
-						int inExt = (int)((day.m_In1.Value - StartDate).TotalMinutes - (double)inCell * ((double)(60 / PartCount)));
+						int inCell = (int)((day.m_In1.Value - StartDate).TotalMinutes / (60 / PartCount));
+						int inExt = (int)((day.m_In1.Value - StartDate).TotalMinutes - inCell * ((double)(60 / PartCount)));
 						firstRow["InDateTime"] = day.m_In1.Value;
 						firstRow["InInt"] = inCell;
 						firstRow["InIntExt"] = inExt;
 					}
 					if (day.m_Out1.HasValue)
 					{
-						int outCell = (int)((day.m_Out1.Value - StartDate).TotalMinutes / (double)(60 / PartCount));
-						int outExt = (int)((day.m_Out1.Value - StartDate).TotalMinutes - (double)outCell * ((double)(60 / PartCount)));
+						int outCell = (int)((day.m_Out1.Value - StartDate).TotalMinutes / (60 / PartCount));
+						int outExt = (int)((day.m_Out1.Value - StartDate).TotalMinutes - outCell * ((double)(60 / PartCount)));
 						firstRow["OutDateTime"] = day.m_Out1.Value;
 						firstRow["OutInt"] = outCell;
 						firstRow["OutIntExt"] = outExt;
@@ -1337,10 +1337,10 @@ namespace Business
 					}
 					// For today's row (after its date, before the next DayStart), an open In1 is
 					// closed at now as long as now is still before the out window's end.
-					if (day.m_Date < DateTime.Now && day.m_Date.AddDays(1.0).AddHours((int)((day.DayStart.Hour + day.DayStart.Minute / 60))) > DateTime.Now && day.m_In1.HasValue && !day.m_Out1.HasValue)
+					if (day.m_Date < DateTime.Now && day.m_Date.AddDays(1.0).AddHours((day.DayStart.Hour + day.DayStart.Minute / 60)) > DateTime.Now && day.m_In1.HasValue && !day.m_Out1.HasValue)
 					{
-						int rangeFrom = (day.m_RangeOut1From.HasValue ? ((int)day.m_RangeOut1From.Value.Hour * 60 + day.m_RangeOut1From.Value.Minute) : 0);
-						int rangeTo = (day.m_RangeOut1To.HasValue ? ((int)day.m_RangeOut1To.Value.Hour * 60 + day.m_RangeOut1To.Value.Minute) : 0);
+						int rangeFrom = (day.m_RangeOut1From.HasValue ? (day.m_RangeOut1From.Value.Hour * 60 + day.m_RangeOut1From.Value.Minute) : 0);
+						int rangeTo = (day.m_RangeOut1To.HasValue ? (day.m_RangeOut1To.Value.Hour * 60 + day.m_RangeOut1To.Value.Minute) : 0);
 						if (rangeTo != 0 && rangeFrom > rangeTo)
 						{
 							rangeTo += 24 * 60;
@@ -1352,8 +1352,8 @@ namespace Business
 						}
 						if (!day.m_RangeOut1To.HasValue || rangeTo > nowMinutes)
 						{
-							int nowCell = (int)((DateTime.Now - StartDate).TotalMinutes / (double)(60 / PartCount));
-							int nowExt = (int)((DateTime.Now - StartDate).TotalMinutes - (double)nowCell * ((double)(60 / PartCount)));
+							int nowCell = (int)((DateTime.Now - StartDate).TotalMinutes / (60 / PartCount));
+							int nowExt = (int)((DateTime.Now - StartDate).TotalMinutes - nowCell * ((double)(60 / PartCount)));
 							firstRow["OutDateTime"] = DateTime.Now;
 							firstRow["OutInt"] = nowCell;
 							firstRow["OutIntExt"] = nowExt;
@@ -1370,16 +1370,16 @@ namespace Business
 				DataRow secondRow = at.NewRow();
 				if (day.m_In2.HasValue)
 				{
-					int inCell = (int)((day.m_In2.Value - StartDate).TotalMinutes / (double)(60 / PartCount));
-					int inExt = (int)((day.m_In2.Value - StartDate).TotalMinutes - (double)inCell * ((double)(60 / PartCount)));
+					int inCell = (int)((day.m_In2.Value - StartDate).TotalMinutes / (60 / PartCount));
+					int inExt = (int)((day.m_In2.Value - StartDate).TotalMinutes - inCell * ((double)(60 / PartCount)));
 					secondRow["InDateTime"] = day.m_In2.Value;
 					secondRow["InInt"] = inCell;
 					secondRow["InIntExt"] = inExt;
 				}
 				if (day.m_Out2.HasValue)
 				{
-					int outCell = (int)((day.m_Out2.Value - StartDate).TotalMinutes / (double)(60 / PartCount));
-					int outExt = (int)((day.m_Out2.Value - StartDate).TotalMinutes - (double)outCell * ((double)(60 / PartCount)));
+					int outCell = (int)((day.m_Out2.Value - StartDate).TotalMinutes / (60 / PartCount));
+					int outExt = (int)((day.m_Out2.Value - StartDate).TotalMinutes - outCell * ((double)(60 / PartCount)));
 					secondRow["OutDateTime"] = day.m_Out2.Value;
 					secondRow["OutInt"] = outCell;
 					secondRow["OutIntExt"] = outExt;
@@ -1392,10 +1392,10 @@ namespace Business
 				}
 				// Same live closing for the second pair, which also requires now to be past the
 				// Out2 window start when an Out2 end is set.
-				if (day.m_Date < DateTime.Now && day.m_Date.AddDays(1.0).AddHours((int)((day.DayStart.Hour + day.DayStart.Minute / 60))) > DateTime.Now && day.m_In2.HasValue && !day.m_Out2.HasValue)
+				if (day.m_Date < DateTime.Now && day.m_Date.AddDays(1.0).AddHours((day.DayStart.Hour + day.DayStart.Minute / 60)) > DateTime.Now && day.m_In2.HasValue && !day.m_Out2.HasValue)
 				{
-					int rangeFrom = (day.m_RangeOut2From.HasValue ? ((int)day.m_RangeOut2From.Value.Hour * 60 + day.m_RangeOut2From.Value.Minute) : 0);
-					int rangeTo = (day.m_RangeOut2To.HasValue ? ((int)day.m_RangeOut2To.Value.Hour * 60 + day.m_RangeOut2To.Value.Minute) : 0);
+					int rangeFrom = (day.m_RangeOut2From.HasValue ? (day.m_RangeOut2From.Value.Hour * 60 + day.m_RangeOut2From.Value.Minute) : 0);
+					int rangeTo = (day.m_RangeOut2To.HasValue ? (day.m_RangeOut2To.Value.Hour * 60 + day.m_RangeOut2To.Value.Minute) : 0);
 					if (rangeTo != 0 && rangeFrom > rangeTo)
 					{
 						rangeTo += 24 * 60;
@@ -1407,8 +1407,8 @@ namespace Business
 					}
 					if ((!day.m_RangeOut2To.HasValue || rangeTo > nowMinutes) && (!day.m_RangeOut2To.HasValue || rangeFrom < nowMinutes))
 					{
-						int nowCell = (int)((DateTime.Now - StartDate).TotalMinutes / (double)(60 / PartCount));
-						int nowExt = (int)((DateTime.Now - StartDate).TotalMinutes - (double)nowCell * ((double)(60 / PartCount)));
+						int nowCell = (int)((DateTime.Now - StartDate).TotalMinutes / (60 / PartCount));
+						int nowExt = (int)((DateTime.Now - StartDate).TotalMinutes - nowCell * ((double)(60 / PartCount)));
 						secondRow["OutDateTime"] = DateTime.Now;
 						secondRow["OutInt"] = nowCell;
 						secondRow["OutIntExt"] = nowExt;
