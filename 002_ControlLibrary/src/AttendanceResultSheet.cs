@@ -129,9 +129,9 @@ namespace ControlLibrary
 				TimeSpan ts = sDate - StartDate;
 				// A cell index is minutes since StartDate divided by minutes per cell. For
 				// example, 520 minutes with 15-minute cells gives cell 34.
-				int inInt = (int)(ts.TotalMinutes / (double)minPerPart);
+				int inInt = (int)(ts.TotalMinutes / minPerPart);
 				ts = eDate - StartDate;
-				int outInt = (int)(ts.TotalMinutes / (double)minPerPart);
+				int outInt = (int)(ts.TotalMinutes / minPerPart);
 				// Color cells
 				for (int i = inInt; i < outInt; i++)
 				{
@@ -389,7 +389,7 @@ namespace ControlLibrary
 				// Calculate start time by index of cells
 				minPerPart = 60 / PartCount;
 				empTS = inDateTime - StartDate;
-				inInt = (int)((empTS.TotalMinutes) / (double)minPerPart);
+				inInt = (int)((empTS.TotalMinutes) / minPerPart);
 				// Range is the number of minutes into the cell. For example, with PartCount 4 (15
 				// minutes per cell), 527 minutes gives cell 35 plus 2 minutes.
 				Range = (int)(empTS.TotalMinutes - inInt * minPerPart);
@@ -458,7 +458,7 @@ namespace ControlLibrary
 					// Without ContinueToOut, an unmatched in is closed at now only if now falls on
 					// the same row. Otherwise it covers no time.
 					empTS = DateTime.Now - StartDate;
-					int dd = (int)(empTS.TotalMinutes / (double)minPerPart);
+					int dd = (int)(empTS.TotalMinutes / minPerPart);
 					if ((dd / rowCellsCount) == inRow)
 					{
 						outDateTime = DateTime.Now;
@@ -470,7 +470,7 @@ namespace ControlLibrary
 
 				// Calculate start and end times by index of cells
 				empTS = outDateTime - StartDate;
-				int outInt = (int)(empTS.TotalMinutes / (double)minPerPart);
+				int outInt = (int)(empTS.TotalMinutes / minPerPart);
 				int Range2 = (int)(empTS.TotalMinutes - outInt * minPerPart);
 
 				int outRow = outInt / rowCellsCount;
@@ -579,7 +579,7 @@ namespace ControlLibrary
 				// Calculate start time by index of cells
 				minPerPart = 60 / PartCount;
 				empTS = inDateTime - StartDate;
-				inInt = (int)((empTS.TotalMinutes) / (double)minPerPart);
+				inInt = (int)((empTS.TotalMinutes) / minPerPart);
 				Range = (int)(empTS.TotalMinutes - inInt * minPerPart);
 				int rowCellsCount = Col * PartCount;
 				inRow = inInt / rowCellsCount;
@@ -647,7 +647,7 @@ namespace ControlLibrary
 
 				// Calculate start and end times by index of cells
 				empTS = outDateTime - StartDate;
-				int outInt = (int)(empTS.TotalMinutes / (double)minPerPart);
+				int outInt = (int)(empTS.TotalMinutes / minPerPart);
 				int Range2 = (int)(empTS.TotalMinutes - outInt * minPerPart);
 
 				int outRow = outInt / rowCellsCount;
@@ -831,14 +831,14 @@ namespace ControlLibrary
 				// Calculate start time by index of cells
 				minPerPart = 60 / PartCount;
 				empTS = inDateTime - StartDate;
-				inInt = (int)((empTS.TotalMinutes) / (double)minPerPart);
+				inInt = (int)((empTS.TotalMinutes) / minPerPart);
 				Range = (int)(empTS.TotalMinutes - inInt * minPerPart);
 				int rowCellsCount = Col * PartCount;
 				inRow = inInt / rowCellsCount;
 
 				// Calculate start and end times by index of cells
 				empTS = outDateTime - StartDate;
-				int outInt = (int)(empTS.TotalMinutes / (double)minPerPart);
+				int outInt = (int)(empTS.TotalMinutes / minPerPart);
 				int Range2 = (int)(empTS.TotalMinutes - outInt * minPerPart);
 
 				int outRow = outInt / rowCellsCount;
@@ -1465,9 +1465,9 @@ namespace ControlLibrary
 					outDateTime = EndDate;
 				int minPerPart = 60 / PartCount;
 				TimeSpan empTS = inDateTime - StartDate;
-				int inInt = (int)(empTS.TotalMinutes / (double)minPerPart);
+				int inInt = (int)(empTS.TotalMinutes / minPerPart);
 				empTS = outDateTime - StartDate;
-				int outInt = (int)(empTS.TotalMinutes / (double)minPerPart);
+				int outInt = (int)(empTS.TotalMinutes / minPerPart);
 
 				DataRow attDr = at.NewRow();
 				attDr["InDateTime"] = inDateTime;
@@ -1525,12 +1525,12 @@ namespace ControlLibrary
 					}
 					int minPerPart = 60 / PartCount;
 					TimeSpan empTS = inDateTime - StartDate;
-					int inInt = (int)(empTS.TotalMinutes / (double)minPerPart);
+					int inInt = (int)(empTS.TotalMinutes / minPerPart);
 					// Repeated spans are clamped to the sheet's cells instead of being clipped by
 					// date.
 					inInt = (inInt < 0) ? 0 : inInt;
 					empTS = outDateTime - StartDate;
-					int outInt = (int)(empTS.TotalMinutes / (double)minPerPart);
+					int outInt = (int)(empTS.TotalMinutes / minPerPart);
 					outInt = (outInt >= this.data.cells.Length) ? this.data.cells.Length - 1 : outInt;
 
 					DataRow attDr = at.NewRow();
@@ -1608,9 +1608,9 @@ namespace ControlLibrary
 					outDateTime = EndDate;
 				int minPerPart = 60 / PartCount;
 				TimeSpan empTS = inDateTime - StartDate;
-				int inInt = (int)(empTS.TotalMinutes / (double)minPerPart);
+				int inInt = (int)(empTS.TotalMinutes / minPerPart);
 				empTS = outDateTime - StartDate;
-				int outInt = (int)(empTS.TotalMinutes / (double)minPerPart);
+				int outInt = (int)(empTS.TotalMinutes / minPerPart);
 
 				DataRow attDr = at.NewRow();
 				attDr["InDateTime"] = inDateTime;
@@ -1666,10 +1666,10 @@ namespace ControlLibrary
 					}
 					int minPerPart = 60 / PartCount;
 					TimeSpan empTS = inDateTime - StartDate;
-					int inInt = (int)(empTS.TotalMinutes / (double)minPerPart);
+					int inInt = (int)(empTS.TotalMinutes / minPerPart);
 					inInt = (inInt < 0) ? 0 : inInt;
 					empTS = outDateTime - StartDate;
-					int outInt = (int)(empTS.TotalMinutes / (double)minPerPart);
+					int outInt = (int)(empTS.TotalMinutes / minPerPart);
 					outInt = (outInt >= this.data.cells.Length) ? this.data.cells.Length - 1 : outInt;
 
 					DataRow attDr = at.NewRow();

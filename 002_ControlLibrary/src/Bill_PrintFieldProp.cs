@@ -116,7 +116,7 @@ namespace ControlLibrary
                 {
                     FontConverter fc = new FontConverter();
                     Font ft  = fc.ConvertFromString((string)m_formatStyle["Font"]) as Font;
-                    sampleTextBox.Font = (Font)ft;
+                    sampleTextBox.Font = ft;
                 }
                 catch
                 {

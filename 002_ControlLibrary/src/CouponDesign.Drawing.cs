@@ -38,7 +38,7 @@ namespace ControlLibrary
 				GridTable.BackColor = Color.LightBlue;
 				// The (int) cast drops any fractional part before the float conversion, so a
 				// stored size of 10.5 draws at 10.
-				GridTable.Font = new Font(d.FontName, (float)(int)d.FontSiza);
+				GridTable.Font = new Font(d.FontName, (int)d.FontSiza);
 				DesAreaPanel.Controls.Add(GridTable);
 				GridTable.BringToFront();
 				CouponObjectData lbox = new CouponObjectData(GridTable, new CouponDataRow());
@@ -74,7 +74,7 @@ namespace ControlLibrary
 				Lbox.PreviewKeyDown += new PreviewKeyDownEventHandler(T_PreviewKeyDown);
 				Lbox.BackColor = Color.FromArgb(d.BackColor);
 				Lbox.TextAlign = GetTextAlignment(d.TextAlign);
-				Lbox.Font = new Font(d.FontName, (float)(int)d.FontSiza);
+				Lbox.Font = new Font(d.FontName, (int)d.FontSiza);
 				DesAreaPanel.Controls.Add(Lbox);
 				Lbox.BringToFront();
 				CouponObjectData lbox = new CouponObjectData(Lbox, new CouponDataRow());

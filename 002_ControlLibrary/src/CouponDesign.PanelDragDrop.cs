@@ -102,7 +102,7 @@ namespace ControlLibrary
                             A.CouD.FieldName = "";
                             A.CouD.FieldName = "CurrentUserCode";
                             A.CouD.FontName = "Tahoma";
-                            A.CouD.FontSiza = (float)8;
+                            A.CouD.FontSiza = 8;
                             A.CouD.H = ts.Size.Height;
                             A.CouD.StrValue = ts.Text;
                             A.CouD.TextAlign = 4;
@@ -170,7 +170,7 @@ namespace ControlLibrary
                             A.CouD.BorderWidth = 1;
                             A.CouD.FieldName = "";
                             A.CouD.FontName = "Tahoma";
-                            A.CouD.FontSiza = (float)8;
+                            A.CouD.FontSiza = 8;
                             A.CouD.H = ts.Size.Height;
                             A.CouD.StrValue = "";
                             A.CouD.TextAlign = 4;
@@ -232,7 +232,7 @@ namespace ControlLibrary
                                 A.CouD.FieldName = "";
                                 A.CouD.FieldName = "CurrentUser";
                                 A.CouD.FontName = "Tahoma";
-                                A.CouD.FontSiza = (float)8;
+                                A.CouD.FontSiza = 8;
                                 A.CouD.H = ts.Size.Height;
                                 A.CouD.StrValue = ts.Text;
                                 A.CouD.TextAlign = 4;
@@ -286,7 +286,7 @@ namespace ControlLibrary
                                 A.CouD.BorderWidth = 1;
                                 A.CouD.FieldName = "";
                                 A.CouD.FontName = "Tahoma";
-                                A.CouD.FontSiza = (float)8;
+                                A.CouD.FontSiza = 8;
                                 A.CouD.H = ts.Size.Height;
                                 A.CouD.StrValue = "";
                                 A.CouD.TextAlign = 4;
@@ -342,7 +342,7 @@ namespace ControlLibrary
                                     A.CouD.FieldName = "";
                                     A.CouD.FieldName = "PagesCount";
                                     A.CouD.FontName = "Tahoma";
-                                    A.CouD.FontSiza = (float)8;
+                                    A.CouD.FontSiza = 8;
                                     A.CouD.H = ts.Size.Height;
                                     A.CouD.StrValue = ts.Text;
                                     A.CouD.TextAlign = 4;
@@ -396,7 +396,7 @@ namespace ControlLibrary
                                     A.CouD.BorderWidth = 1;
                                     A.CouD.FieldName = "";
                                     A.CouD.FontName = "Tahoma";
-                                    A.CouD.FontSiza = (float)8;
+                                    A.CouD.FontSiza = 8;
                                     A.CouD.H = ts.Size.Height;
                                     A.CouD.StrValue = "";
                                     A.CouD.TextAlign = 4;
@@ -452,7 +452,7 @@ namespace ControlLibrary
                                         A.CouD.FieldName = "";
                                         A.CouD.FieldName = "PageNumber";
                                         A.CouD.FontName = "Tahoma";
-                                        A.CouD.FontSiza = (float)8;
+                                        A.CouD.FontSiza = 8;
                                         A.CouD.H = ts.Size.Height;
                                         A.CouD.StrValue = ts.Text;
                                         A.CouD.TextAlign = 4;
@@ -506,7 +506,7 @@ namespace ControlLibrary
                                         A.CouD.BorderWidth = 1;
                                         A.CouD.FieldName = "";
                                         A.CouD.FontName = "Tahoma";
-                                        A.CouD.FontSiza = (float)8;
+                                        A.CouD.FontSiza = 8;
                                         A.CouD.H = ts.Size.Height;
                                         A.CouD.StrValue = "";
                                         A.CouD.TextAlign = 4;
@@ -562,7 +562,7 @@ namespace ControlLibrary
                                             A.CouD.FieldName = "";
                                             A.CouD.FieldName = "PrintingTime";
                                             A.CouD.FontName = "Tahoma";
-                                            A.CouD.FontSiza = (float)8;
+                                            A.CouD.FontSiza = 8;
                                             A.CouD.H = ts.Size.Height;
                                             A.CouD.StrValue = ts.Text;
                                             A.CouD.TextAlign = 4;
@@ -616,7 +616,7 @@ namespace ControlLibrary
                                             A.CouD.BorderWidth = 1;
                                             A.CouD.FieldName = "";
                                             A.CouD.FontName = "Tahoma";
-                                            A.CouD.FontSiza = (float)8;
+                                            A.CouD.FontSiza = 8;
                                             A.CouD.H = ts.Size.Height;
                                             A.CouD.StrValue = "";
                                             A.CouD.TextAlign = 4;
@@ -672,7 +672,7 @@ namespace ControlLibrary
                                                 A.CouD.FieldName = "";
                                                 A.CouD.FieldName = "PrintingDate";
                                                 A.CouD.FontName = "Tahoma";
-                                                A.CouD.FontSiza = (float)8;
+                                                A.CouD.FontSiza = 8;
                                                 A.CouD.H = ts.Size.Height;
                                                 A.CouD.StrValue = ts.Text;
                                                 A.CouD.TextAlign = 4;
@@ -726,7 +726,7 @@ namespace ControlLibrary
                                                 A.CouD.BorderWidth = 1;
                                                 A.CouD.FieldName = "";
                                                 A.CouD.FontName = "Tahoma";
-                                                A.CouD.FontSiza = (float)8;
+                                                A.CouD.FontSiza = 8;
                                                 A.CouD.H = ts.Size.Height;
                                                 A.CouD.StrValue = "";
                                                 A.CouD.TextAlign = 4;
@@ -792,7 +792,7 @@ namespace ControlLibrary
                                                     A.CouD.BorderWidth = 1;
                                                     A.CouD.FieldName = "";
                                                     A.CouD.FontName = "Tahoma";
-                                                    A.CouD.FontSiza = (float)8;
+                                                    A.CouD.FontSiza = 8;
                                                     A.CouD.H = ts.Size.Height;
                                                     A.CouD.StrValue = "";
                                                     A.CouD.TextAlign = 4;
@@ -831,8 +831,7 @@ namespace ControlLibrary
                                                             // it.
                                                             A.Location = new System.Drawing.Point(20, 20);
                                                             Bitmap b = new Bitmap(100, 50);
-                                                            Image image = (Image)b;
-                                                            A.Image = image;
+                                                            A.Image = b;
                                                             A.Size = new System.Drawing.Size(150, 50);
                                                             A.MouseDown += new MouseEventHandler(Pic_MouseDown);
                                                             A.MouseMove += new MouseEventHandler(Pic_MouseMove);
@@ -854,7 +853,7 @@ namespace ControlLibrary
                                                             B.CouD.BorderWidth = 0;
                                                             B.CouD.FieldName = "";
                                                             B.CouD.FontName = "Tahoma";
-                                                            B.CouD.FontSiza = (float)8;
+                                                            B.CouD.FontSiza = 8;
                                                             B.CouD.H = A.Size.Height;
                                                             // No dialog is shown for barcodes, so this takes
                                                             // whatever file name openFileDialog1 holds at that
@@ -942,8 +941,7 @@ namespace ControlLibrary
                                                             A.SizeMode = PictureBoxSizeMode.StretchImage;
                                                             A.Location = new System.Drawing.Point(20, 20);
                                                             Bitmap b = new Bitmap(120, 30);
-                                                            Image image = (Image)b;
-                                                            A.Image = image;
+                                                            A.Image = b;
                                                             A.Size = new System.Drawing.Size(120, 30);
                                                             A.MouseDown += new MouseEventHandler(Pic_MouseDown);
                                                             A.MouseMove += new MouseEventHandler(Pic_MouseMove);
@@ -962,7 +960,7 @@ namespace ControlLibrary
                                                             B.CouD.BorderWidth = 0;
                                                             B.CouD.FieldName = "";
                                                             B.CouD.FontName = "Tahoma";
-                                                            B.CouD.FontSiza = (float)8;
+                                                            B.CouD.FontSiza = 8;
                                                             B.CouD.H = A.Size.Height;
                                                             B.CouD.StrValue = openFileDialog1.FileName;
                                                             B.CouD.TextAlign = 4;
@@ -1077,7 +1075,7 @@ namespace ControlLibrary
                                                                 B.CouD.BorderWidth = 1;
                                                                 B.CouD.FieldName = "";
                                                                 B.CouD.FontName = "Tahoma";
-                                                                B.CouD.FontSiza = (float)8;
+                                                                B.CouD.FontSiza = 8;
                                                                 B.CouD.H = A.Size.Height;
                                                                 B.CouD.StrValue = openFileDialog1.FileName;
                                                                 B.CouD.TextAlign = 4;
@@ -1269,7 +1267,7 @@ namespace ControlLibrary
                                 A.CouD.Type = (int)((FieldItem)listView3.SelectedItems[l]).fieldType;
                             }
                             A.CouD.FontName = "Tahoma";
-                            A.CouD.FontSiza = (float)8;
+                            A.CouD.FontSiza = 8;
                             A.CouD.H = ts.Size.Height; ;
                             A.CouD.StrValue = "";
                             A.CouD.TextAlign = 4;
@@ -1321,7 +1319,7 @@ namespace ControlLibrary
                                 A.CouD.BorderWidth = 1;
                                 A.CouD.FieldName = "";
                                 A.CouD.FontName = "Tahoma";
-                                A.CouD.FontSiza = (float)8;
+                                A.CouD.FontSiza = 8;
                                 A.CouD.H = ts.Size.Height;
                                 // This caption's record stores the item's text in StrValue, unlike
                                 // the listBox3 captions, which store an empty string.
@@ -1434,7 +1432,7 @@ namespace ControlLibrary
                                 FieldItem s = (FieldItem)listView3.Items[listView3.SelectedItems[l].Index];
                                 A.CouD.FieldName = s.m_FieldName;
                                 A.CouD.FontName = "Tahoma";
-                                A.CouD.FontSiza = (float)8;
+                                A.CouD.FontSiza = 8;
                                 A.CouD.H = ts.Size.Height;
                                 // StrValue records the looked-up Feldname, while the caption below
                                 // shows the list item's own text.
@@ -1492,7 +1490,7 @@ namespace ControlLibrary
                                 A.CouD.BorderWidth = 1;
                                 A.CouD.FieldName = "";
                                 A.CouD.FontName = "Tahoma";
-                                A.CouD.FontSiza = (float)8;
+                                A.CouD.FontSiza = 8;
                                 A.CouD.H = ts.Size.Height;
                                 A.CouD.StrValue = "";
                                 A.CouD.TextAlign = 4;
@@ -1615,7 +1613,7 @@ namespace ControlLibrary
                         B.CouD.BorderWidth = 1;
                         B.CouD.FieldName = "";
                         B.CouD.FontName = "Tahoma";
-                        B.CouD.FontSiza = (float)8;
+                        B.CouD.FontSiza = 8;
                         B.CouD.H = A.Size.Height;
                         B.CouD.StrValue = listView2.SelectedItems[l].Text;
                         B.CouD.TextAlign = 4;

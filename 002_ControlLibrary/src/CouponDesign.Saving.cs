@@ -228,10 +228,10 @@ namespace ControlLibrary
                 // Picture records take only position and size from their controls.
                 foreach (CouponObjectData x in Pic_al)
                 {
-                    ((CouponDataRow)x.CouD).X = ((PictureBox)(x.Obj)).Location.X;
-                    ((CouponDataRow)x.CouD).Y = ((PictureBox)(x.Obj)).Location.Y;
-                    ((CouponDataRow)x.CouD).H = ((PictureBox)(x.Obj)).Height;
-                    ((CouponDataRow)x.CouD).W = ((PictureBox)(x.Obj)).Width;
+                    x.CouD.X = ((PictureBox)(x.Obj)).Location.X;
+                    x.CouD.Y = ((PictureBox)(x.Obj)).Location.Y;
+                    x.CouD.H = ((PictureBox)(x.Obj)).Height;
+                    x.CouD.W = ((PictureBox)(x.Obj)).Width;
                     AttendanceParamData.Deletedesigndetail(x.CouD);
                     AttendanceParamData.Insertnewdesigndetail(x.CouD);
 
@@ -241,23 +241,23 @@ namespace ControlLibrary
                 {
                     try
                     {
-                        ((CouponDataRow)x.CouD).X = ((Label)(x.Obj)).Location.X;
-                        ((CouponDataRow)x.CouD).Y = ((Label)(x.Obj)).Location.Y;
-                        ((CouponDataRow)x.CouD).H = ((Label)(x.Obj)).Height;
-                        ((CouponDataRow)x.CouD).W = ((Label)(x.Obj)).Width;
-                        ((CouponDataRow)x.CouD).FontName = ((Label)(x.Obj)).Font.Name;
-                        ((CouponDataRow)x.CouD).FontSiza = ((Label)(x.Obj)).Font.Size;
-                        ((CouponDataRow)x.CouD).BackColor = ((Label)(x.Obj)).BackColor.ToArgb();
+                        x.CouD.X = ((Label)(x.Obj)).Location.X;
+                        x.CouD.Y = ((Label)(x.Obj)).Location.Y;
+                        x.CouD.H = ((Label)(x.Obj)).Height;
+                        x.CouD.W = ((Label)(x.Obj)).Width;
+                        x.CouD.FontName = ((Label)(x.Obj)).Font.Name;
+                        x.CouD.FontSiza = ((Label)(x.Obj)).Font.Size;
+                        x.CouD.BackColor = ((Label)(x.Obj)).BackColor.ToArgb();
                         if (x.CouD.Type == 1)
                         {
-                            ((CouponDataRow)x.CouD).StrValue = ((Label)(x.Obj)).Text;
+                            x.CouD.StrValue = ((Label)(x.Obj)).Text;
                         }
                         if (((Label)(x.Obj)).BorderStyle == BorderStyle.FixedSingle)
                         {
-                            ((CouponDataRow)x.CouD).BorderBottom = 1;
-                            ((CouponDataRow)x.CouD).BorderLeft = 1;
-                            ((CouponDataRow)x.CouD).BorderRight = 1;
-                            ((CouponDataRow)x.CouD).BorderTop = 1;
+                            x.CouD.BorderBottom = 1;
+                            x.CouD.BorderLeft = 1;
+                            x.CouD.BorderRight = 1;
+                            x.CouD.BorderTop = 1;
                         }
                         // Tag must be a boxed int, as in the in-memory path.
                         if (((Label)(x.Obj)).Tag != null && ((Label)(x.Obj)).Tag != "")
@@ -267,13 +267,13 @@ namespace ControlLibrary
                     }
                     catch
                     {
-                        ((CouponDataRow)x.CouD).X = ((DataGridView)(x.Obj)).Location.X;
-                        ((CouponDataRow)x.CouD).Y = ((DataGridView)(x.Obj)).Location.Y;
-                        ((CouponDataRow)x.CouD).H = ((DataGridView)(x.Obj)).Height;
-                        ((CouponDataRow)x.CouD).W = ((DataGridView)(x.Obj)).Width;
-                        ((CouponDataRow)x.CouD).FontName = ((DataGridView)(x.Obj)).Font.Name;
-                        ((CouponDataRow)x.CouD).FontSiza = ((DataGridView)(x.Obj)).Font.Size;
-                        ((CouponDataRow)x.CouD).BackColor = ((DataGridView)(x.Obj)).BackColor.ToArgb();
+                        x.CouD.X = ((DataGridView)(x.Obj)).Location.X;
+                        x.CouD.Y = ((DataGridView)(x.Obj)).Location.Y;
+                        x.CouD.H = ((DataGridView)(x.Obj)).Height;
+                        x.CouD.W = ((DataGridView)(x.Obj)).Width;
+                        x.CouD.FontName = ((DataGridView)(x.Obj)).Font.Name;
+                        x.CouD.FontSiza = ((DataGridView)(x.Obj)).Font.Size;
+                        x.CouD.BackColor = ((DataGridView)(x.Obj)).BackColor.ToArgb();
 
 
                         if (((DataGridView)(x.Obj)).Tag != null && ((DataGridView)(x.Obj)).Tag != "")
@@ -284,8 +284,8 @@ namespace ControlLibrary
                     }
 
                     // Each record is deleted and inserted again rather than updated in place.
-                    AttendanceParamData.Deletedesigndetail(((CouponDataRow)x.CouD));
-                    AttendanceParamData.Insertnewdesigndetail(((CouponDataRow)x.CouD));
+                    AttendanceParamData.Deletedesigndetail(x.CouD);
+                    AttendanceParamData.Insertnewdesigndetail(x.CouD);
                     // Only Type 6 records have column rows written here. A null Children list
                     // leaves none inserted after the delete.
                     if (x.CouD.Type == 6)
@@ -366,7 +366,7 @@ namespace ControlLibrary
 
                 foreach (CouponObjectData x in Pic_al)
                 {
-                    ((CouponDataRow)x.CouD).Parent_GUID = cd.guidNode;
+                    x.CouD.Parent_GUID = cd.guidNode;
                 }
 
                 foreach (CouponObjectData x in Text_al)

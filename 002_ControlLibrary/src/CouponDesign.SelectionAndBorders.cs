@@ -242,7 +242,7 @@ namespace ControlLibrary {
 					
 					// Pictures go through PicBox and Pic_al instead of the selected list.
 					case "pic":
-						DesAreaPanel.Controls.Remove((Control)PicBox);
+						DesAreaPanel.Controls.Remove(PicBox);
 						Delete_AL.Add(GetDataFromObject(PicBox));
 						Pic_al.Remove(getcouponobjectfromO(PicBox));
 						break;
@@ -289,13 +289,13 @@ namespace ControlLibrary {
 			AttendanceParamData.AttendanceParamNode Aparan;
 			switch (ObjectType) {
 				case "text":
-					TextAComboBox.SelectedIndex =(Int32)CouponD.TextAlign;
+					TextAComboBox.SelectedIndex = CouponD.TextAlign;
 					X.Text = CouponD.X.ToString();
 					Y1.Text = CouponD.Y.ToString();
 					H.Text = CouponD.H.ToString();
 					W.Text = CouponD.W.ToString();
 					Colorpanel.BackColor = Color.FromArgb(CouponD.BackColor);
-					this.fontDialog1.Font = new Font(CouponD.FontName ,(Single)CouponD.FontSiza);
+					this.fontDialog1.Font = new Font(CouponD.FontName , CouponD.FontSiza);
 					//نوع البيانات
 					ValueFComboBox.Text=CouponD.ValueFormat;
 					// An empty format clears the combo's selection rather than leaving a stale
@@ -335,13 +335,13 @@ namespace ControlLibrary {
 				case "pic":
 					break;
 				case "emp":
-					TextAComboBox.SelectedIndex =(Int32)CouponD.TextAlign;
+					TextAComboBox.SelectedIndex = CouponD.TextAlign;
 					 X.Text = CouponD.X.ToString();
 					Y1.Text = CouponD.Y.ToString();
 					H.Text = CouponD.H.ToString();
 					W.Text = CouponD.W.ToString();
 					Colorpanel.BackColor = Color.FromArgb(CouponD.BackColor);
-					this.fontDialog1.Font = new Font(CouponD.FontName ,(Single)CouponD.FontSiza);
+					this.fontDialog1.Font = new Font(CouponD.FontName , CouponD.FontSiza);
 					//نوع البيانات
 					if (CouponD.FieldName == "StartDate" || CouponD.FieldName == "EndDate"){
 						ValueFComboBox.Items.Clear();
@@ -385,14 +385,14 @@ namespace ControlLibrary {
 					this.textBox1.Enabled=false;
 					break;
 				case "colN":
-					TextAComboBox.SelectedIndex =(Int32)CouponD.TextAlign;
+					TextAComboBox.SelectedIndex = CouponD.TextAlign;
 					new Coupon_ColName_Properties(CouponD);
 					X.Text = CouponD.X.ToString();
 					Y1.Text = CouponD.Y.ToString();
 					H.Text =  CouponD.H.ToString();
 					W.Text =  CouponD.W.ToString();
 					Colorpanel.BackColor = Color.FromArgb(CouponD.BackColor);
-					this.fontDialog1.Font = new Font(CouponD.FontName ,(Single)CouponD.FontSiza);
+					this.fontDialog1.Font = new Font(CouponD.FontName , CouponD.FontSiza);
 					//نوع البيانات
 					ValueFComboBox.Text=CouponD.ValueFormat;
 					textBox1.Text = CouponD.StrValue;
@@ -426,7 +426,7 @@ namespace ControlLibrary {
 					H.Text =  CouponD.H.ToString();
 					W.Text =  CouponD.W.ToString();
 					Colorpanel.BackColor = Color.FromArgb(CouponD.BackColor);
-					this.fontDialog1.Font = new Font(CouponD.FontName ,(Single)CouponD.FontSiza);
+					this.fontDialog1.Font = new Font(CouponD.FontName , CouponD.FontSiza);
 					//نوع البيانات
 					ValueFComboBox.Text=CouponD.ValueFormat;
 					// The format list depends on the attendance parameter's ValueType: 0 offers
@@ -570,7 +570,7 @@ namespace ControlLibrary {
 				for (int i=0;i<selectedlable.Count;i++){
 				
 					try{
-						((Label)selectedlable[i]).Font = new Font(CouponD.FontName ,(Single)CouponD.FontSiza);
+						((Label)selectedlable[i]).Font = new Font(CouponD.FontName , CouponD.FontSiza);
 					}catch {
 					}
 				

@@ -247,7 +247,7 @@ namespace ControlLibrary
             W.Text = CouponD.W.ToString();
             ValueFComboBox.Text = CouponD.ValueFormat;
             textBox1.Text = CouponD.StrValue;
-            BorderWidth.Value = (decimal)CouponD.BorderWidth;
+            BorderWidth.Value = CouponD.BorderWidth;
 
             //চার পাশের borderএর জন্য
 

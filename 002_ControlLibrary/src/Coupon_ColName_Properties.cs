@@ -163,7 +163,7 @@ namespace ControlLibrary
             H.Text = CData.H + "";
             // Throws ArgumentOutOfRangeException if the stored width lies outside the control's
             // Minimum and Maximum.
-            BorderWidth.Value = (decimal)CData.BorderWidth;
+            BorderWidth.Value = CData.BorderWidth;
             // A flag of 1 means the edge is drawn and shows as FixedSingle; any other value shows
             // as Fixed3D.
             if (CData.BorderTop == 1)

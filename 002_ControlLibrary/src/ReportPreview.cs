@@ -480,14 +480,14 @@ namespace ControlLibrary
             {
                 if (!GroupByExist || !(detHeaderlist[i].m_FieldName == "RowNumber"))
                 {
-                    DataColumn tabletcol = (DataColumn)(this.table.Columns[detHeaderlist[i].m_FieldName]);
+                    DataColumn tabletcol = this.table.Columns[detHeaderlist[i].m_FieldName];
                     this.Columns[i] = new XRTableCell();
                     this.Columns[i].Location = new System.Drawing.Point(0, 0);
                     this.Columns[i].Name = tabletcol.ColumnName;
                     this.Columns[i].Size = new System.Drawing.Size(200, defaultColW);
                     this.Columns[i].Text = detHeaderlist[i].m_FieldCaption;
                     Columns[i].Width = detHeaderlist[i].m_Width;
-                    ((XRLabel)Columns[i]).Multiline = true;
+                    Columns[i].Multiline = true;
                     SetFormatStyleToCell(ref this.Columns[i], detHeaderlist[i].m_HeaderFormatStyle);
 
                     this.Datebind[i] = new XRTableCell();
@@ -507,7 +507,7 @@ namespace ControlLibrary
                         Datebind[i].Controls.Add(ItemPicture);
                         Datebind[i].TextAlignment = DevExpress.XtraPrinting.TextAlignment.MiddleCenter;
                     }
-                    ((XRLabel)Datebind[i]).Multiline = true;
+                    Datebind[i].Multiline = true;
                     Datebind[i].Tag = detHeaderlist[i];
                     if (tabletcol.DataType.Name.ToLower().Trim() == "datetime")
                     {
@@ -606,7 +606,7 @@ namespace ControlLibrary
                 row.BackColor = System.Drawing.Color.White;
                 for (int i = 0; i < detHeaderlist.Count; i++)
                 {
-                    DataColumn tabletcol = (DataColumn)(this.table.Columns[detHeaderlist[i].m_FieldName]);
+                    DataColumn tabletcol = this.table.Columns[detHeaderlist[i].m_FieldName];
                     this.footbind[i] = new XRTableCell();
                     row.Cells.Add(footbind[i]);
                     if (detHeaderlist[i].m_FieldName == "RowNumber")

@@ -536,7 +536,7 @@ namespace ControlLibrary
 					{
 						// Rows without a Tag are read from the bound DataTable's default view at
 						// the same index.
-						DataRowView drview = (DataRowView)((DataTable)(m_gridView.DataSource)).DefaultView[ind[i]];
+						DataRowView drview = ((DataTable)(m_gridView.DataSource)).DefaultView[ind[i]];
 						sres.m_DataRow =  drview.Row;
 					}
 					// An empty code leaves m_Code unset.
