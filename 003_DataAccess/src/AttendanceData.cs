@@ -194,7 +194,7 @@ namespace DataAccess
                     // The transaction is opened after the parameters are built and is then
                     // attached to the command. A command on a connection with an open transaction
                     // must carry that transaction or it fails.
-                    SqlTransaction trans = (SqlTransaction)Conn.BeginTransaction(IsolationLevel.ReadCommitted, DbConst.Trans.UpdateInsertAttendanceSys);
+                    SqlTransaction trans = Conn.BeginTransaction(IsolationLevel.ReadCommitted, DbConst.Trans.UpdateInsertAttendanceSys);
                     cmd.Transaction = trans;
                     //Execute command and commit changes
                     try
@@ -483,7 +483,7 @@ namespace DataAccess
                     cmd.CommandType = CommandType.StoredProcedure; // type of the command 
                     cmd.Parameters.Add(DbConst.Param.GUID, SqlDbType.UniqueIdentifier).Value = g;
 
-                    SqlTransaction trans = (SqlTransaction)Conn.BeginTransaction(IsolationLevel.ReadCommitted, DbConst.Trans.DeleteAttendanceSysDetail);
+                    SqlTransaction trans = Conn.BeginTransaction(IsolationLevel.ReadCommitted, DbConst.Trans.DeleteAttendanceSysDetail);
                     cmd.Transaction = trans;
                     //Execute command and commit changes
                     try
@@ -607,7 +607,7 @@ namespace DataAccess
 
                     // All weekday rows share one transaction, so one failing row rolls back every
                     // row sent before it.
-                    SqlTransaction trans = (SqlTransaction)Conn.BeginTransaction(IsolationLevel.ReadCommitted, DbConst.Trans.UpdateInsertAttendanceSys);
+                    SqlTransaction trans = Conn.BeginTransaction(IsolationLevel.ReadCommitted, DbConst.Trans.UpdateInsertAttendanceSys);
                     SqlCommand cmd = new SqlCommand(DbConst.StoredProcedure.PrcAttendanceSysClassic_UpdateInsert, Conn);
                     cmd.CommandType = CommandType.StoredProcedure; // type of the command 
                     cmd.Transaction = trans;
@@ -1024,7 +1024,7 @@ namespace DataAccess
 
 
                     //*********************************
-                    SqlTransaction trans = (SqlTransaction)Conn.BeginTransaction(IsolationLevel.ReadCommitted,
+                    SqlTransaction trans = Conn.BeginTransaction(IsolationLevel.ReadCommitted,
                         DbConst.Trans.UpdateInsertAttendanceSysDetail);
                     cmd.Transaction = trans;
                     //Execute command and commit changes
@@ -1105,7 +1105,7 @@ namespace DataAccess
 
 
                     //*********************************
-                    SqlTransaction trans = (SqlTransaction)Conn.BeginTransaction(IsolationLevel.ReadCommitted,
+                    SqlTransaction trans = Conn.BeginTransaction(IsolationLevel.ReadCommitted,
                         DbConst.Trans.UpdateInsertAttendanceSysDetail);
                     cmd.Transaction = trans;
                     //Execute command and commit changes

@@ -109,7 +109,7 @@ namespace DataAccess
 				am.SelectCommand = new SqlCommand(DbConst.StoredProcedure.prcClass_GetListForTree,SqlConn);
 				am.SelectCommand.CommandType = CommandType.StoredProcedure; 
 				// The user flag is cast to long to match the BigInt parameter.
-				am.SelectCommand.Parameters.Add( "@UserFlag", SqlDbType.BigInt).Value = (long)(BaseClass.GetCurrentUserInfo().m_Flag);
+				am.SelectCommand.Parameters.Add( "@UserFlag", SqlDbType.BigInt).Value = BaseClass.GetCurrentUserInfo().m_Flag;
 				am.SelectCommand.Parameters.Add( "@IsAdmin", SqlDbType.Bit).Value = BaseClass.GetCurrentUserInfo().m_AllRec;
 
 				// Fill DataSet
@@ -419,7 +419,7 @@ namespace DataAccess
 			SqlDataAdapter am = new SqlDataAdapter();
 			am.SelectCommand = new SqlCommand(DbConst.StoredProcedure.prcClass_GetListForTree,SqlConn);
 			am.SelectCommand.CommandType = CommandType.StoredProcedure; 
-			am.SelectCommand.Parameters.Add( "@UserFlag", SqlDbType.BigInt).Value = (long)(BaseClass.GetCurrentUserInfo().m_Flag);
+			am.SelectCommand.Parameters.Add( "@UserFlag", SqlDbType.BigInt).Value = BaseClass.GetCurrentUserInfo().m_Flag;
 			am.SelectCommand.Parameters.Add( "@IsAdmin", SqlDbType.Bit).Value = BaseClass.GetCurrentUserInfo().m_AllRec;
 
 			// Fill DataSet

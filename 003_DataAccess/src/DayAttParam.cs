@@ -550,7 +550,7 @@ namespace DataAccess
                 cmd.CommandType = System.Data.CommandType.Text;
                 // Only guid, type, name and fields are set here. The page setup columns keep
                 // whatever the table provides for them.
-                cmd.CommandText = "insert into Filter (guid,type,name,fields) Values('" + BaseClass.GetOracleString(g) + "'," + ((int)0).ToString() + ",:Name," + Fields.ToString() + ")";
+                cmd.CommandText = "insert into Filter (guid,type,name,fields) Values('" + BaseClass.GetOracleString(g) + "'," + 0.ToString() + ",:Name," + Fields.ToString() + ")";
                 cmd.Parameters.AddWithValue("Name", Name ?? "");
                 try
                 {
@@ -569,7 +569,7 @@ namespace DataAccess
             {
                 SqlCommand cmd = new SqlCommand("", (SqlConnection)BaseClass.GetConnection());
                 cmd.CommandType = System.Data.CommandType.Text;
-                cmd.CommandText = "insert into Filter (guid,type,name,fields) Values('" + g.ToString() + "'," + ((int)0).ToString() + ",@Name," + Fields.ToString() + ")";
+                cmd.CommandText = "insert into Filter (guid,type,name,fields) Values('" + g.ToString() + "'," + 0.ToString() + ",@Name," + Fields.ToString() + ")";
                 cmd.Parameters.AddWithValue("@Name", Name ?? "");
                 try
                 {

@@ -1075,8 +1075,8 @@ namespace DataAccess
 
             if (index.Length == 2)
             {
-                rec.Code = (string)index[0];
-                rec.Name = (string)index[1];
+                rec.Code = index[0];
+                rec.Name = index[1];
             }
             return rec;
         }

@@ -418,7 +418,7 @@ namespace DataAccess
            {
                Guid m_userguid = GetCurrentUserInfo().m_Guid;
                int m_operation = (int)m_Operation;
-               int m_objectTemp = (int)m_object;
+               int m_objectTemp = m_object;
 
                string m_strcommand = "INSERT INTO Log(GUID, UserGUID, RecGUID, Operation, Object, Date, Notes) VALUES(newid(),'" + m_userguid + "','" + m_recguid + "', ";
                m_strcommand += " " + m_operation + "," + m_objectTemp + ",getdate(),@Notes)";
@@ -453,7 +453,7 @@ namespace DataAccess
            {
                Guid m_userguid = GetCurrentUserInfo().m_Guid;
                int m_operation = (int)m_Operation;
-               int m_objectTemp = (int)m_object;
+               int m_objectTemp = m_object;
 
                string m_strcommand = "INSERT INTO Log VALUES(newid(),'" + m_userguid + "','" + m_recguid + "', ";
                m_strcommand += " " + m_operation + "," + m_objectTemp + ",getdate(),@Notes, @XmlObj)";

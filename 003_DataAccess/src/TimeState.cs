@@ -1090,7 +1090,7 @@ WHERE
             // Start a local transaction.
             if (m_DataType == DataBaseType.SQLServer)
             {
-                SqlTransaction empTimeStateTransaction = (SqlTransaction)((System.Data.SqlClient.SqlConnection)(GetConnection())).BeginTransaction("TimeState_Transaction");
+                SqlTransaction empTimeStateTransaction = ((System.Data.SqlClient.SqlConnection)(GetConnection())).BeginTransaction("TimeState_Transaction");
 
                 // Must assign both transaction object and connection
                 // to Command object for a pending local transaction
@@ -1100,7 +1100,7 @@ WHERE
                     {
                         if (r[DbConst.Fields.FldGUID].ToString() != "")
                         {
-                            UpdateInsertTimeStates(r, (DbTransaction)empTimeStateTransaction);
+                            UpdateInsertTimeStates(r, empTimeStateTransaction);
                         }
                     }
                 }
@@ -1113,7 +1113,7 @@ WHERE
             }
             else
             {
-                OracleTransaction empTimeStateTransaction = (OracleTransaction)((OracleConnection)(GetConnection())).BeginTransaction();
+                OracleTransaction empTimeStateTransaction = ((OracleConnection)(GetConnection())).BeginTransaction();
 
                 // Must assign both transaction object and connection
                 // to Command object for a pending local transaction
@@ -1124,7 +1124,7 @@ WHERE
 
                         if (r[DbConst.Fields.FldGUID].ToString() != "")
                         {
-                            UpdateInsertTimeStates(r, (DbTransaction)empTimeStateTransaction);
+                            UpdateInsertTimeStates(r, empTimeStateTransaction);
                         }
                     }
                 }

@@ -2083,7 +2083,7 @@ exec (@SQL)
             NewDatabase.ResultCreate resultcreat = new NewDatabase.ResultCreate();
             resultcreat.result = true;
 
-            string str_type = System.Convert.ToString((object) type);
+            string str_type = System.Convert.ToString(type);
             if (m_DataType == DataBaseType.SQLServer)
             {
                 SqlCommand cmd = new SqlCommand();
@@ -2196,7 +2196,7 @@ exec (@SQL)
         {
             NewDatabase.ResultCreate resultcreat = new NewDatabase.ResultCreate();
             resultcreat.result = true;
-            string str_type = System.Convert.ToString((object) type);
+            string str_type = System.Convert.ToString(type);
             if (m_DataType != DataBaseType.SQLServer)
             {
                 OracleCommand ocmd = new OracleCommand();
@@ -2279,7 +2279,7 @@ exec (@SQL)
             NewDatabase.ResultCreate resultcreat = new NewDatabase.ResultCreate();
             resultcreat.result = true;
 
-            string str_type = System.Convert.ToString((object)type);
+            string str_type = System.Convert.ToString(type);
             if (m_DataType != DataBaseType.SQLServer)
             {
                 OracleCommand ocmd1 = new OracleCommand();

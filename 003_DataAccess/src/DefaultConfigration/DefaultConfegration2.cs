@@ -496,11 +496,11 @@ namespace DataAccess.DefaultConfigration
             m_AttendanceParamNode1.m_CondDayCount = 0;
 
             m_AttendanceParamNode1.m_Visible = 1;
-            m_AttendanceParamNode1.m_CondType = (int)DayParam.No;
+            m_AttendanceParamNode1.m_CondType = DayParam.No;
             m_AttendanceParamNode1.m_CondParam = System.Guid.Empty;
             m_AttendanceParamNode1.m_ArroundParam = System.Guid.Empty;
-            m_AttendanceParamNode1.m_AroundType = (int)DayParam.AtInside;
-            m_AttendanceParamNode1.m_Around = (int)DayParam.Presence;
+            m_AttendanceParamNode1.m_AroundType = DayParam.AtInside;
+            m_AttendanceParamNode1.m_Around = DayParam.Presence;
             m_AttendanceParamNode1.m_CalcToNow = 1;
             m_AttendanceParamNode1.m_CondStyle = -1;
             m_AttendanceParamNode1.m_Accumulative = 0;
@@ -552,11 +552,11 @@ namespace DataAccess.DefaultConfigration
             m_AttendanceParamNode2.m_CondDayCount = 0;
 
             m_AttendanceParamNode2.m_Visible = 1;
-            m_AttendanceParamNode2.m_CondType = (int)DayParam.No;
+            m_AttendanceParamNode2.m_CondType = DayParam.No;
             m_AttendanceParamNode2.m_CondParam = System.Guid.Empty;
             m_AttendanceParamNode2.m_ArroundParam = System.Guid.Empty;
-            m_AttendanceParamNode2.m_AroundType = (int)DayParam.AtInside;
-            m_AttendanceParamNode2.m_Around = (int)DayParam.Presence;
+            m_AttendanceParamNode2.m_AroundType = DayParam.AtInside;
+            m_AttendanceParamNode2.m_Around = DayParam.Presence;
             m_AttendanceParamNode2.m_CalcToNow = 1;
             m_AttendanceParamNode2.m_CondStyle = -1;
             m_AttendanceParamNode2.m_Accumulative = 0;
@@ -598,11 +598,11 @@ namespace DataAccess.DefaultConfigration
             m_AttendanceParamNode3.m_CondDayCount = 0;
 
             m_AttendanceParamNode3.m_Visible = 1;
-            m_AttendanceParamNode3.m_CondType = (int)DayParam.No;
+            m_AttendanceParamNode3.m_CondType = DayParam.No;
             m_AttendanceParamNode3.m_CondParam = System.Guid.Empty;
             m_AttendanceParamNode3.m_ArroundParam = System.Guid.Empty;
-            m_AttendanceParamNode3.m_AroundType = (int)DayParam.AtInside;
-            m_AttendanceParamNode3.m_Around = (int)DayParam.Presence;
+            m_AttendanceParamNode3.m_AroundType = DayParam.AtInside;
+            m_AttendanceParamNode3.m_Around = DayParam.Presence;
             m_AttendanceParamNode3.m_CalcToNow = 1;
             m_AttendanceParamNode3.m_CondStyle = -1;
             m_AttendanceParamNode3.m_Accumulative = 0;
@@ -646,11 +646,11 @@ namespace DataAccess.DefaultConfigration
             m_AttendanceParamNode4.m_CondDayCount = 0;
 
             m_AttendanceParamNode4.m_Visible = 1;
-            m_AttendanceParamNode4.m_CondType = (int)DayParam.No;
+            m_AttendanceParamNode4.m_CondType = DayParam.No;
             m_AttendanceParamNode4.m_CondParam = System.Guid.Empty;
             m_AttendanceParamNode4.m_ArroundParam = System.Guid.Empty;
-            m_AttendanceParamNode4.m_AroundType = (int)DayParam.AtInside;
-            m_AttendanceParamNode4.m_Around = (int)DayParam.Presence;
+            m_AttendanceParamNode4.m_AroundType = DayParam.AtInside;
+            m_AttendanceParamNode4.m_Around = DayParam.Presence;
             m_AttendanceParamNode4.m_CalcToNow = 1;
             m_AttendanceParamNode4.m_CondStyle = -1;
             m_AttendanceParamNode4.m_Accumulative = 0;
@@ -697,11 +697,11 @@ namespace DataAccess.DefaultConfigration
             m_AttendanceParamNode5.m_Maximum = 0;
             m_AttendanceParamNode5.m_CondDayCount = 0;
             m_AttendanceParamNode5.m_Visible = 1;
-            m_AttendanceParamNode5.m_CondType = (int)DayParam.No;
+            m_AttendanceParamNode5.m_CondType = DayParam.No;
             m_AttendanceParamNode5.m_CondParam = System.Guid.Empty;
             m_AttendanceParamNode5.m_ArroundParam = System.Guid.Empty;
-            m_AttendanceParamNode5.m_AroundType = (int)DayParam.AtInside;
-            m_AttendanceParamNode5.m_Around = (int)DayParam.Presence;
+            m_AttendanceParamNode5.m_AroundType = DayParam.AtInside;
+            m_AttendanceParamNode5.m_Around = DayParam.Presence;
             m_AttendanceParamNode5.m_CalcToNow = 1;
             m_AttendanceParamNode5.m_CondStyle = -1;
             m_AttendanceParamNode5.m_Accumulative = 0;
@@ -762,11 +762,11 @@ namespace DataAccess.DefaultConfigration
             m_AttendanceParamNode6.m_Maximum = 0;
             m_AttendanceParamNode6.m_CondDayCount = 0;
             m_AttendanceParamNode6.m_Visible = 1;
-            m_AttendanceParamNode6.m_CondType = (int)DayParam.No;
+            m_AttendanceParamNode6.m_CondType = DayParam.No;
             m_AttendanceParamNode6.m_CondParam = System.Guid.Empty;
             m_AttendanceParamNode6.m_ArroundParam = System.Guid.Empty;
-            m_AttendanceParamNode6.m_AroundType = (int)DayParam.AtInside;
-            m_AttendanceParamNode6.m_Around = (int)DayParam.Presence;
+            m_AttendanceParamNode6.m_AroundType = DayParam.AtInside;
+            m_AttendanceParamNode6.m_Around = DayParam.Presence;
             m_AttendanceParamNode6.m_CalcToNow = 1;
             m_AttendanceParamNode6.m_CondStyle = -1;
             m_AttendanceParamNode6.m_Accumulative = 0;
@@ -834,11 +834,11 @@ namespace DataAccess.DefaultConfigration
             m_AttendanceParamNode7.m_CondDayCount = 0;
 
             m_AttendanceParamNode7.m_Visible = 1;
-            m_AttendanceParamNode7.m_CondType = (int)DayParam.No;
+            m_AttendanceParamNode7.m_CondType = DayParam.No;
             m_AttendanceParamNode7.m_CondParam = System.Guid.Empty;
             m_AttendanceParamNode7.m_ArroundParam = System.Guid.Empty;
-            m_AttendanceParamNode7.m_AroundType = (int)DayParam.AtInside;
-            m_AttendanceParamNode7.m_Around = (int)DayParam.Presence;
+            m_AttendanceParamNode7.m_AroundType = DayParam.AtInside;
+            m_AttendanceParamNode7.m_Around = DayParam.Presence;
             m_AttendanceParamNode7.m_CalcToNow = 1;
             m_AttendanceParamNode7.m_CondStyle = -1;
             m_AttendanceParamNode7.m_Accumulative = 0;
@@ -883,11 +883,11 @@ namespace DataAccess.DefaultConfigration
             m_AttendanceParamNode8.m_CondDayCount = 0;
 
             m_AttendanceParamNode8.m_Visible = 1;
-            m_AttendanceParamNode8.m_CondType = (int)DayParam.No;
+            m_AttendanceParamNode8.m_CondType = DayParam.No;
             m_AttendanceParamNode8.m_CondParam = System.Guid.Empty;
             m_AttendanceParamNode8.m_ArroundParam = System.Guid.Empty;
-            m_AttendanceParamNode8.m_AroundType = (int)DayParam.AtInside;
-            m_AttendanceParamNode8.m_Around = (int)DayParam.Presence;
+            m_AttendanceParamNode8.m_AroundType = DayParam.AtInside;
+            m_AttendanceParamNode8.m_Around = DayParam.Presence;
             m_AttendanceParamNode8.m_CalcToNow = 1;
             m_AttendanceParamNode8.m_CondStyle = -1;
             m_AttendanceParamNode8.m_Accumulative = 0;
@@ -945,11 +945,11 @@ namespace DataAccess.DefaultConfigration
             m_AttendanceParamNode9.m_CondDayCount = 0;
 
             m_AttendanceParamNode9.m_Visible = 1;
-            m_AttendanceParamNode9.m_CondType = (int)DayParam.No;
+            m_AttendanceParamNode9.m_CondType = DayParam.No;
             m_AttendanceParamNode9.m_CondParam = System.Guid.Empty;
             m_AttendanceParamNode9.m_ArroundParam = System.Guid.Empty;
-            m_AttendanceParamNode9.m_AroundType = (int)DayParam.AtInside;
-            m_AttendanceParamNode9.m_Around = (int)DayParam.Presence;
+            m_AttendanceParamNode9.m_AroundType = DayParam.AtInside;
+            m_AttendanceParamNode9.m_Around = DayParam.Presence;
             m_AttendanceParamNode9.m_CalcToNow = 1;
             m_AttendanceParamNode9.m_CondStyle = -1;
             m_AttendanceParamNode9.m_Accumulative = 0;
@@ -1011,11 +1011,11 @@ namespace DataAccess.DefaultConfigration
             m_AttendanceParamNode10.m_CondDayCount = 0;
 
             m_AttendanceParamNode10.m_Visible = 1;
-            m_AttendanceParamNode10.m_CondType = (int)DayParam.No;
+            m_AttendanceParamNode10.m_CondType = DayParam.No;
             m_AttendanceParamNode10.m_CondParam = System.Guid.Empty;
             m_AttendanceParamNode10.m_ArroundParam = System.Guid.Empty;
-            m_AttendanceParamNode10.m_AroundType = (int)DayParam.AtInside;
-            m_AttendanceParamNode10.m_Around = (int)DayParam.Presence;
+            m_AttendanceParamNode10.m_AroundType = DayParam.AtInside;
+            m_AttendanceParamNode10.m_Around = DayParam.Presence;
             m_AttendanceParamNode10.m_CalcToNow = 1;
             m_AttendanceParamNode10.m_CondStyle = -1;
             m_AttendanceParamNode10.m_Accumulative = 0;
@@ -1058,11 +1058,11 @@ namespace DataAccess.DefaultConfigration
             m_AttendanceParamNode11.m_CondDayCount = 0;
 
             m_AttendanceParamNode11.m_Visible = 1;
-            m_AttendanceParamNode11.m_CondType = (int)DayParam.No;
+            m_AttendanceParamNode11.m_CondType = DayParam.No;
             m_AttendanceParamNode11.m_CondParam = System.Guid.Empty;
             m_AttendanceParamNode11.m_ArroundParam = System.Guid.Empty;
-            m_AttendanceParamNode11.m_AroundType = (int)DayParam.AtInside;
-            m_AttendanceParamNode11.m_Around = (int)DayParam.Presence;
+            m_AttendanceParamNode11.m_AroundType = DayParam.AtInside;
+            m_AttendanceParamNode11.m_Around = DayParam.Presence;
             m_AttendanceParamNode11.m_CalcToNow = 1;
             m_AttendanceParamNode11.m_CondStyle = -1;
             m_AttendanceParamNode11.m_Accumulative = 0;
