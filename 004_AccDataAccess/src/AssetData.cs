@@ -169,7 +169,7 @@ namespace AccDataAccess
             cmd.Parameters.AddWithValue("@FSup9", dr["FSup9"]);
             
             // The transaction is named so the rollback below can target the same name.
-            SqlTransaction transaction = (SqlTransaction)con.BeginTransaction(IsolationLevel.ReadCommitted, AccDbConst.Trans.UpdateInsertAsset);
+            SqlTransaction transaction = con.BeginTransaction(IsolationLevel.ReadCommitted, AccDbConst.Trans.UpdateInsertAsset);
             cmd.Transaction = transaction;
             try
             {

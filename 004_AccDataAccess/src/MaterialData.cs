@@ -1828,9 +1828,9 @@ order by
             da.SelectCommand.Parameters.Add(new SqlParameter("@StoreGUID", storeGUID));
             da.SelectCommand.Parameters.Add(new SqlParameter("@CurBillGUID", curBillGUID));
 
-            da.SelectCommand.Parameters.Add(new SqlParameter("@Color", (object)(color == null ? "" : color)) );
-            da.SelectCommand.Parameters.Add(new SqlParameter("@Size", (object)(size == null ? "" : size)) );
-            da.SelectCommand.Parameters.Add(new SqlParameter("@Description", (object)(description == null ? "" : description))) ;
+            da.SelectCommand.Parameters.Add(new SqlParameter("@Color", color == null ? "" : color) );
+            da.SelectCommand.Parameters.Add(new SqlParameter("@Size", size == null ? "" : size) );
+            da.SelectCommand.Parameters.Add(new SqlParameter("@Description", description == null ? "" : description)) ;
 
             DataTable dt = new DataTable();
             da.Fill(dt);

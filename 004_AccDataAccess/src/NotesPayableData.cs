@@ -59,7 +59,7 @@ namespace AccDataAccess
 			Guid g = Guid.Empty;
 			try
 			{
-				g = UpdateInsertNotesPayableHeader((DataRow)ds.Tables[0].Rows[0], cn, trans);
+				g = UpdateInsertNotesPayableHeader(ds.Tables[0].Rows[0], cn, trans);
 				DeleteNotesPayablesOfHead(g, cn, trans);
 				InsertDetail(g, ds.Tables[1], cn, trans);
 				trans.Commit();
@@ -454,7 +454,7 @@ namespace AccDataAccess
 		{
 			SqlConnection cn = (SqlConnection)BaseClass.GetConnection();
 			SqlCommand cmd = new SqlCommand("prcNotePayable_Receive", 
-				(SqlConnection)cn);
+				cn);
 			cmd.CommandType = CommandType.StoredProcedure;
 			cmd.Parameters.Clear();
 			cmd.Parameters.Add("@NotePayableHeaderGUID", SqlDbType.UniqueIdentifier).Value = NotePayableHeaderGUID;
@@ -572,7 +572,7 @@ namespace AccDataAccess
 			SqlCommand cmd = new SqlCommand("", (SqlConnection)BaseClass.GetConnection());
 			cmd.CommandText += "select npa.*, ac1.Name DAccName , ac2.Name CAccName from NotePayableAction as npa LEFT join Account as ac1 on ac1.guid = npa.DAccGUID LEFT join Account as ac2 on ac2.guid = npa.CAccGUID where NotePayableGUID = @NotePayableGUID AND ActionType = @State";
 			cmd.Parameters.AddWithValue("@NotePayableGUID", notePayableGUID);
-			cmd.Parameters.AddWithValue("@State", (int)State);
+			cmd.Parameters.AddWithValue("@State", State);
 			cmd.CommandType = CommandType.Text;
 			DataTable dt = new DataTable();
 			SqlDataAdapter da = new SqlDataAdapter(cmd);
@@ -629,7 +629,7 @@ where
 		{
 			SqlConnection cn = (SqlConnection)BaseClass.GetConnection();
 			SqlCommand cmd = new SqlCommand("NotePayable_UndoLastAction",
-				(SqlConnection)cn);
+				cn);
 			cmd.CommandType = CommandType.StoredProcedure;
 			cmd.Parameters.Clear();
 			cmd.Parameters.Add("@NotePayableGUID", SqlDbType.UniqueIdentifier).Value = NotePayableGUID;

@@ -138,7 +138,7 @@ namespace AccDataAccess
                 SqlDataReader reader = command.ExecuteReader();
                 if (reader.Read())
                 {
-                    result = (string)reader.GetString(0);
+                    result = reader.GetString(0);
                 }
 
                 reader.Close();

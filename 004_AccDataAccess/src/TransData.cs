@@ -262,7 +262,7 @@ order by
 			SqlConnection conn = (SqlConnection)GetConnection();
 			SqlCommand cmd = new SqlCommand("prcTrans_Delete", conn);
 			cmd.CommandType = CommandType.StoredProcedure;
-			cmd.Parameters.Add(new SqlParameter("@transGUID", (Guid)transGUID));
+			cmd.Parameters.Add(new SqlParameter("@transGUID", transGUID));
 			
 			// Reuses the same transaction name as UpdateInsert, so the named rollback below
 			// matches this BeginTransaction.
