@@ -268,7 +268,7 @@ namespace POS
 				int currentIndex = (sender as DataGridView).CurrentCell.RowIndex;
 				DataGridViewRow row = this.m_ItemGrid.Rows[currentIndex];
 				ItemRowInfo iRow=(ItemRowInfo)this.m_ItemGrid.Rows[currentIndex].Cells["BarcodeCol"].Tag;
-				if (iRow != null && iRow.MatGUID != Guid.Empty && row.Cells["Qty"].Value != null && (object)DBNull.Value != row.Cells["Qty"].Value && "" != (string)row.Cells["Qty"].Value)
+				if (iRow != null && iRow.MatGUID != Guid.Empty && row.Cells["Qty"].Value != null && DBNull.Value != row.Cells["Qty"].Value && "" != (string)row.Cells["Qty"].Value)
 				{
 					// The serial count is the quantity times the unit factor, truncated to an int.
 					// For example, 2.5 × 12 gives 30. Nothing opens when the result is 0 or less.
@@ -299,7 +299,7 @@ namespace POS
                 int currentIndex = (sender as DataGridView).CurrentCell.RowIndex;
                 DataGridViewRow row = this.m_ItemGrid.Rows[currentIndex];
                 ItemRowInfo iRow = (ItemRowInfo)this.m_ItemGrid.Rows[currentIndex].Cells["BarcodeCol"].Tag;
-                if (iRow != null && iRow.MatGUID != Guid.Empty && row.Cells["Qty"].Value != null && (object)DBNull.Value != row.Cells["Qty"].Value && "" != (string)row.Cells["Qty"].Value)
+                if (iRow != null && iRow.MatGUID != Guid.Empty && row.Cells["Qty"].Value != null && DBNull.Value != row.Cells["Qty"].Value && "" != (string)row.Cells["Qty"].Value)
                 {
                     OpenFileDialog f = new OpenFileDialog();
                     f.Filter = "Image files (*.jpg, *.jpeg, *.jpe, *.jfif, *.png) | *.jpg; *.jpeg; *.jpe; *.jfif; *.png";

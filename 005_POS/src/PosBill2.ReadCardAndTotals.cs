@@ -432,7 +432,7 @@ namespace POS
             m_Bill_Ext_Struct.m_BillEndTotal = (double)master["Total"] / billCurVal;
 
             // Any non-zero stored PayType is treated as a credit bill (1).
-            if ((int)master["PayType"] == (int)0)
+            if ((int)master["PayType"] == 0)
             {
                 m_Bill_Ext_Struct.m_PayType = 0;
             }
@@ -707,7 +707,7 @@ namespace POS
                     //Try to get Custumer Price.
                     ItemRowInfo itemRowInfo = ((ItemRowInfo)(m_ItemGrid.Rows[index].Cells["BarcodeCol"].Tag));
                     Guid matGUID = itemRowInfo.MatGUID;
-                    int bigUnit = (int)itemRowInfo.m_BigUnity;
+                    int bigUnit = itemRowInfo.m_BigUnity;
                     // A big unit of 0 falls back to unit 3.
                     if (bigUnit == 0)
                         bigUnit = 3;

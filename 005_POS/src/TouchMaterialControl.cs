@@ -182,7 +182,7 @@ namespace POS
         /// </summary>
         public static Image resizeImage(Image imgToResize, Size size)
         {
-            return (Image)(new Bitmap(imgToResize, size));
+            return new Bitmap(imgToResize, size);
         }
 
         private static void ClearAndDispose(Control parent)
