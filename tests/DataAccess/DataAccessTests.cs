@@ -129,7 +129,7 @@ namespace Tests
             c.Arabic310CurrencyPartName = "قروش";
             c.Arabic1199CurrencyPartName = "قرشاً";
             c.IsCurrencyPartNameFeminine = false;
-            c.PartPrecision = (byte)(((int)100).ToString().Length - 1);
+            c.PartPrecision = (byte)(100.ToString().Length - 1);
             return new ToWord(amount, c).ConvertToArabic();
         }
 
