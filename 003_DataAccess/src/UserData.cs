@@ -323,7 +323,7 @@ namespace DataAccess
                 cmd.Connection = (SqlConnection)GetConnection();
 
                 string PasswordHash = Crypto.GetHash_SHA256(pwd);
-                cmd.CommandText = "UPDATE Users SET Password = @Password" +
+                cmd.CommandText = "UPDATE Users SET Password = ''" +
                     " ,PasswordHash = @PasswordHash" +
                                 " WHERE Guid = @GUID";
 
@@ -727,8 +727,8 @@ namespace DataAccess
                 bool passed = false;
                 SqlCommand cmd = new SqlCommand();
                 cmd.Connection = (SqlConnection)GetConnection();
-                cmd.CommandText = "SELECT COUNT(*) FROM Users WHERE  Guid = '" + guid + "' AND Password = @Password ";
-                cmd.Parameters.Add(new System.Data.SqlClient.SqlParameter("@Password", pwd ?? ""));
+                cmd.CommandText = "SELECT COUNT(*) FROM Users WHERE  Guid = '" + guid + "' AND PasswordHash = @Password ";
+                cmd.Parameters.Add(new System.Data.SqlClient.SqlParameter("@Password", Crypto.GetHash_SHA256(pwd ?? "")));
                 try
                 {
                     if ((int)cmd.ExecuteScalar() > 0)
