@@ -78,6 +78,10 @@ namespace AccDataAccess
                 // Each child table is deleted and then reinserted for the bill, so an update
                 // replaces all lines rather than merging them; the header is written first so the
                 // children always have a parent row.
+                // Pictures are deleted by joining BillItem, so they go while the old items still
+                // exist.
+                DeleteBillItemsPicture(_billGUID, _conn, _trans);
+
                 DeleteBillItem(_billGUID, _conn, _trans);
 
                 InsertBillItem(_billGUID, ds.Tables[1], _conn, _trans);
@@ -89,11 +93,6 @@ namespace AccDataAccess
                 DeleteBillSerialNum(_billGUID, _conn, _trans);
 
                 InsertBillSerialNum(_billGUID, ds.Tables[3], _conn, _trans);
-
-                // Pictures are deleted by joining BillItem, so this works only while the bill
-                // items still exist; by this point the items have already been replaced, so only
-                // the pictures of the new items are matched.
-                DeleteBillItemsPicture(_billGUID, _conn, _trans);
 
                 InsertBillItemsPicture(_billGUID, ds.Tables[4], _conn, _trans);
 
@@ -1739,9 +1738,9 @@ WHERE ps.Type = @Type Order by Number";
 
         public static bool AddNotesToBill(Guid GUID, string newNotes)
         {
-            // If the existing Notes is NULL, concatenation yields NULL and the new text is lost;
-            // otherwise the text is appended after a backslash separator.
-            SqlCommand _sqlCommand = new SqlCommand("Update Bill SET Notes = Notes + '\\' + @NewNotes where guid = @guid", (SqlConnection)GetConnection());
+            // A NULL Notes takes the new text alone; otherwise the text is appended after a
+            // backslash separator.
+            SqlCommand _sqlCommand = new SqlCommand("Update Bill SET Notes = ISNULL(Notes + '\\', '') + @NewNotes where guid = @guid", (SqlConnection)GetConnection());
             _sqlCommand.CommandType = CommandType.Text;
             _sqlCommand.Parameters.Add(new SqlParameter("@GUID", GUID));
             _sqlCommand.Parameters.Add(new SqlParameter("@NewNotes", newNotes ?? ""));
@@ -1763,7 +1762,7 @@ WHERE ps.Type = @Type Order by Number";
 
         public static bool AddNotesToTrans(Guid GUID, string newNotes)
         {
-            SqlCommand _sqlCommand = new SqlCommand("Update Trans SET Notes = Notes + '\\' + @NewNotes where guid = @guid", (SqlConnection)GetConnection());
+            SqlCommand _sqlCommand = new SqlCommand("Update Trans SET Notes = ISNULL(Notes + '\\', '') + @NewNotes where guid = @guid", (SqlConnection)GetConnection());
             _sqlCommand.CommandType = CommandType.Text;
             _sqlCommand.Parameters.Add(new SqlParameter("@GUID", GUID));
             _sqlCommand.Parameters.Add(new SqlParameter("@NewNotes", newNotes ?? ""));
@@ -1785,7 +1784,7 @@ WHERE ps.Type = @Type Order by Number";
 
         public static bool AddNotesToProd(Guid GUID, string newNotes)
         {
-            SqlCommand _sqlCommand = new SqlCommand("Update Prod SET Notes = Notes + '\\' + @NewNotes where guid = @guid", (SqlConnection)GetConnection());
+            SqlCommand _sqlCommand = new SqlCommand("Update Prod SET Notes = ISNULL(Notes + '\\', '') + @NewNotes where guid = @guid", (SqlConnection)GetConnection());
             _sqlCommand.CommandType = CommandType.Text;
             _sqlCommand.Parameters.Add(new SqlParameter("@GUID", GUID));
             _sqlCommand.Parameters.Add(new SqlParameter("@NewNotes", newNotes ?? ""));
