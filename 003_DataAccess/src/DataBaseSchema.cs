@@ -72,11 +72,11 @@ namespace DataAccess
         public class IndexesCollection : System.Collections.CollectionBase
         {
 
-            public IndexesCollection this[int index]
+            public IndexeItem this[int index]
             {
                 get
                 {
-                    return this.List[index] as IndexesCollection;
+                    return this.List[index] as IndexeItem;
                 }
                 set
                 {
@@ -136,11 +136,11 @@ namespace DataAccess
         public class DataScriptCollection : System.Collections.CollectionBase
         {
             
-            public DataScriptCollection this[int index]
+            public DataScriptItem this[int index]
             {
                 get
                 {
-                    return this.List[index] as DataScriptCollection;
+                    return this.List[index] as DataScriptItem;
                 }
                 set
                 {

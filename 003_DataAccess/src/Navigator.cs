@@ -32,6 +32,19 @@ namespace DataAccess
         }
 
         /// <summary>
+        /// the Oracle form of the security join the SQL Server statements add for a user without
+        /// full record rights; empty when withoutSec is set or the user has those rights
+        /// </summary>
+        private string GetOracleSecurityJoin(string DataTable, bool withoutSec)
+        {
+            if (withoutSec || GetCurrentUserInfo().m_AllRec)
+            {
+                return "";
+            }
+            return " INNER JOIN Security ON Security.GUID = " + DataTable + "." + (DataTable.Contains("Material") ? "GroupGUID" : "GUID") + " AND BITAND(" + GetCurrentUserInfo().m_Flag.ToString() + ", Security.BrowseFlag) <> 0";
+        }
+
+        /// <summary>
         /// this function returns the sql statement for the next
         /// rec which equals the sql statement SELECT TOP 1 GUID, CAST(NUMBER AS int) as Number FROM 
         /// TableName WHERE NUMBER > 5 OR(NUMBER = 5 AND GUID > '9FBCCD13-184D-44A0-9D0D-04AB00CDC457') ORDER BY NUMBER ASC, GUID ASC;<br/>
@@ -84,7 +97,7 @@ namespace DataAccess
             }
             else
             {
-                return "SELECT GUID, Num FROM (select GUID, Num FROM " + DataTable + " WHERE Num > " + currentRec.m_Number.ToString() + " ORDER BY Num ASC) WHERE ROWNUM =1";
+                return "SELECT GUID, Num FROM (select " + DataTable + ".GUID, Num FROM " + DataTable + GetOracleSecurityJoin(DataTable, withoutSec) + " WHERE " + (string.IsNullOrEmpty(extraCondition) ? "" : extraCondition + " AND ") + "Num > " + currentRec.m_Number.ToString() + " ORDER BY Num ASC) WHERE ROWNUM =1";
             }
         }
 
@@ -137,7 +150,7 @@ namespace DataAccess
             }
             else
             {
-                return "SELECT GUID, Num FROM (select GUID, Num FROM " + DataTable + " WHERE Num = " + Num.ToString() +  " ORDER BY Num ASC) WHERE ROWNUM =1";
+                return "SELECT GUID, Num FROM (select " + DataTable + ".GUID, Num FROM " + DataTable + GetOracleSecurityJoin(DataTable, withoutSec) + " WHERE " + (string.IsNullOrEmpty(extraCondition) ? "" : extraCondition + " AND ") + "Num = " + Num.ToString() +  " ORDER BY Num ASC) WHERE ROWNUM =1";
             }
         }
 
@@ -196,7 +209,7 @@ namespace DataAccess
             }
             else
             {
-                return "SELECT GUID, Num FROM (select GUID,Num FROM " + DataTable + " WHERE Num < " + currentRec.m_Number.ToString() + " ORDER BY Num DESC) WHERE ROWNUM =1";
+                return "SELECT GUID, Num FROM (select " + DataTable + ".GUID,Num FROM " + DataTable + GetOracleSecurityJoin(DataTable, withoutSec) + " WHERE " + (string.IsNullOrEmpty(extraCondition) ? "" : extraCondition + " AND ") + "Num < " + currentRec.m_Number.ToString() + " ORDER BY Num DESC) WHERE ROWNUM =1";
             }
         }
 
@@ -215,7 +228,7 @@ namespace DataAccess
         {
                 if (m_DataType != DataBaseType.SQLServer)
                 {
-                    return "SELECT GUID, Num FROM (select GUID,Num FROM " + DataTable + " ORDER BY Num ASC) WHERE ROWNUM =1";
+                    return "SELECT GUID, Num FROM (select " + DataTable + ".GUID,Num FROM " + DataTable + GetOracleSecurityJoin(DataTable, withoutSec) + (string.IsNullOrEmpty(extraCondition) ? "" : " WHERE " + extraCondition) + " ORDER BY Num ASC) WHERE ROWNUM =1";
                 }
                 string sql;
                 sql = "SELECT TOP 1 " + DataTable + ".GUID, cast(Number as int) as Number  FROM ";
@@ -298,7 +311,7 @@ namespace DataAccess
             }
             else
             {
-                return "SELECT GUID, Num FROM (select GUID,Num FROM " + DataTable + " ORDER BY Num DESC) WHERE ROWNUM =1";
+                return "SELECT GUID, Num FROM (select " + DataTable + ".GUID,Num FROM " + DataTable + GetOracleSecurityJoin(DataTable, withoutSec) + (string.IsNullOrEmpty(extraCondition) ? "" : " WHERE " + extraCondition) + " ORDER BY Num DESC) WHERE ROWNUM =1";
             }
         }
 

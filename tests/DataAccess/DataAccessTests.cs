@@ -90,12 +90,48 @@ namespace Tests
             BaseClass.SetCurrentDatabaseType(BaseClass.DataBaseType.Oracle);
             try
             {
-                Assert.Equal("SELECT GUID, Num FROM (select GUID,Num FROM Employee ORDER BY Num ASC) WHERE ROWNUM =1",
+                Assert.Equal("SELECT GUID, Num FROM (select Employee.GUID,Num FROM Employee ORDER BY Num ASC) WHERE ROWNUM =1",
                     nav.GetSQLStatementForFirstRec("Employee", new Navigator.NavigatorRec(), "", true));
-                Assert.Equal("SELECT GUID, Num FROM (select GUID, Num FROM Employee WHERE Num = 7 ORDER BY Num ASC) WHERE ROWNUM =1",
+                Assert.Equal("SELECT GUID, Num FROM (select Employee.GUID, Num FROM Employee WHERE Num = 7 ORDER BY Num ASC) WHERE ROWNUM =1",
                     nav.GetSQLStatementForNum("Employee", 7, null, true));
             }
             finally { BaseClass.SetCurrentDatabaseType(BaseClass.DataBaseType.SQLServer); }
+        }
+
+        [Fact]
+        public void NavigatorOracleKeepsSecurityAndExtraCondition()
+        {
+            BaseClass.UserInfo old = BaseClass.GetCurrentUserInfo(), user = new BaseClass.UserInfo();
+            user.m_Flag = 4;
+            BaseClass.SetCurrentUserInfo(user);
+            BaseClass.SetCurrentDatabaseType(BaseClass.DataBaseType.Oracle);
+            Navigator.NavigatorRec rec = new Navigator.NavigatorRec();
+            rec.m_Number = 5;
+            try
+            {
+                Assert.Equal("SELECT GUID, Num FROM (select Material.GUID, Num FROM Material INNER JOIN Security ON Security.GUID = Material.GroupGUID AND BITAND(4, Security.BrowseFlag) <> 0 WHERE Type = 1 AND Num > 5 ORDER BY Num ASC) WHERE ROWNUM =1",
+                    new Navigator().GetSQLStatementForNextRec("Material", rec, "Type = 1", false));
+                Assert.Equal("SELECT GUID, Num FROM (select Employee.GUID,Num FROM Employee INNER JOIN Security ON Security.GUID = Employee.GUID AND BITAND(4, Security.BrowseFlag) <> 0 WHERE Type = 1 ORDER BY Num DESC) WHERE ROWNUM =1",
+                    new Navigator().GetSQLStatementForLastRec("Employee", rec, "Type = 1", false));
+            }
+            finally
+            {
+                BaseClass.SetCurrentDatabaseType(BaseClass.DataBaseType.SQLServer);
+                BaseClass.SetCurrentUserInfo(old);
+            }
+        }
+
+        [Fact]
+        public void SchemaCollectionsGiveBackTheStoredItems()
+        {
+            DataBaseSchema.IndexesCollection indexes = new DataBaseSchema.IndexesCollection();
+            DataBaseSchema.IndexeItem index = new DataBaseSchema.IndexeItem("IX_A", "T1", "COL", true);
+            indexes.Add(index);
+            Assert.Same(index, indexes[0]);
+            DataBaseSchema.DataScriptCollection scripts = new DataBaseSchema.DataScriptCollection();
+            DataBaseSchema.DataScriptItem script = new DataBaseSchema.DataScriptItem();
+            scripts.Add(script);
+            Assert.Same(script, scripts[0]);
         }
 
         [Fact]
