@@ -235,7 +235,7 @@ namespace DataAccess
 
                 // The column list and the Arabic captions are matched by position after splitting
                 // on ';', so both strings must keep the same order and count.
-                string  body = toHTML_Table(null,
+                string  body = toHTML_Table(NotificationData.GetExpirNotificationDoc(),
                 "المستندات التي اقترب نهاية صلاحيتها",
                 "ObjCode;ObjName;DocTypeName;DaysToExpire;DateExp",
                 "الرمز;الاسم;الوثيقة;عدد الأيام المتبقية لنهاية الصلاحية;تاريخ نهاية الصلاحية");
