@@ -254,8 +254,9 @@ namespace DataAccess
 				{
 					// This joins the user's own period list with the group's list by ':', so both
 					// end up in one colon-separated string. If the group lookup finds no row, the
-					// concatenation gives NULL and GetString throws.
-					cmdValues.CommandText = "SELECT Value + ':' + (SELECT Value FROM AccControlGroup WHERE Number = GroupNum AND DeviceGUID = '" + devGUID.ToString() + "') AS Periods FROM AccControlUser AS a INNER JOIN Employee AS e ON e.CardNum = a.Number WHERE e.GUID = '" + empGUID.ToString() + "'";
+					// group's part is empty and only the user's own periods are used.
+					cmdValues.CommandText = "SELECT Value + ':' + ISNULL((SELECT Value FROM AccControlGroup WHERE Number = GroupNum AND DeviceGUID = '" + devGUID.ToString() + "'), '') AS Periods FROM AccControlUser AS a INNER JOIN Employee AS e ON e.CardNum = a.Number WHERE e.GUID = '" + empGUID.ToString() + "' AND a.DeviceGUID = @DevGUID";
+					cmdValues.Parameters.Add("@DevGUID", SqlDbType.UniqueIdentifier).Value = devGUID;
 					reader = cmdValues.ExecuteReader();
 					if (reader.Read())
 					{
