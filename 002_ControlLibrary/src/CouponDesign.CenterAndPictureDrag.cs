@@ -434,7 +434,7 @@ namespace ControlLibrary
                 if ((ModifierKeys & Keys.Control) == Keys.Control)
                 {
                     this.PicBox.Size = new Size(this.PicBox.Size.Width, this.PicBox.Size.Height - 1);
-                    this.CouponD.W--;
+                    this.CouponD.H--;
                 }
                 else
                 {
@@ -472,7 +472,7 @@ namespace ControlLibrary
                 if ((ModifierKeys & Keys.Control) == Keys.Control)
                 {
                     this.PicBox.Size = new Size(this.PicBox.Size.Width, this.PicBox.Size.Height + 1);
-                    this.CouponD.W++;
+                    this.CouponD.H++;
                 }
                 else
                 {

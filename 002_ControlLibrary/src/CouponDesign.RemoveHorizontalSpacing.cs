@@ -232,7 +232,8 @@ namespace ControlLibrary
 
                 // Pictures are chained from index 0. A picture at (0,40) with width 80 puts the
                 // next one at (80,40), and the one after that starts from the new right edge.
-                // After the loop, selectedlast is the last picture moved.
+                // After the loop, selectedlast is the last picture moved, or the anchor.
+                selectedlast = selectedfirst;
                 for (int i = 1; i < this.selectedpic.Count; i++)
                 {
 
@@ -319,6 +320,15 @@ namespace ControlLibrary
                         }
                     }
 
+                }
+                // The labels and tables continue the same row after selectedlast.
+                for (int i = 0; i < this.selectedlable.Count; i++)
+                {
+                    Control prev = (Control)(i == 0 ? selectedlast : this.selectedlable[i - 1]);
+                    Control item = (Control)this.selectedlable[i];
+                    ob.DrawRectangle(new Pen(this.DesAreaPanel.BackColor), item.Location.X - 1, item.Location.Y - 1, item.Width + 1, item.Height + 1);
+                    item.Location = new Point(prev.Location.X + prev.Width, prev.Location.Y);
+                    ob.DrawRectangle(Pens.Black, item.Location.X - 1, item.Location.Y - 1, item.Width + 1, item.Height + 1);
                 }
             }
         }

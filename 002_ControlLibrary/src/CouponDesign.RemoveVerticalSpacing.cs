@@ -20,7 +20,8 @@ namespace ControlLibrary
         {
             // A Label or grid as the first selection puts text and grid elements in the stack
             // first, with pictures below them. Any other first selection, including null, goes to
-            // the else branch, where only pictures move.
+            // the else branch, where pictures are stacked first, with text and grid elements below
+            // them when a picture is the first selection.
             if ((selectedfirst is Label) || (selectedfirst is DataGridView))
             {
                 if (selectedfirst != null)
@@ -209,9 +210,10 @@ namespace ControlLibrary
             }
             else
             {
-                // Labels and grids are not touched here. A PictureBox first selection is moved to
-                // the front of selectedpic and becomes the anchor. With a null first selection,
-                // pictures stack in their current list order.
+                // A PictureBox first selection is moved to the front of selectedpic and becomes
+                // the anchor, and labels and grids stack below the pictures. With a null first
+                // selection, pictures stack in their current list order and labels and grids are
+                // not touched.
                 if (selectedfirst != null)
                 {
                     if (selectedfirst is PictureBox || selectedfirst is PictureBox)
@@ -227,6 +229,7 @@ namespace ControlLibrary
                 }
                 // Same stacking rule as above, applied to pictures only: the picture at index 0
                 // stays put, and each later one goes under its predecessor.
+                selectedlast = selectedfirst;
                 for (int i = 1; i < selectedpic.Count; i++)
                 {
                     if (selectedpic[i] is PictureBox)
@@ -319,6 +322,15 @@ namespace ControlLibrary
                             }
                         }
                     }
+                }
+                // Labels and grids go under the lowest picture, each under the one before it.
+                for (int i = 0; selectedfirst is PictureBox && i < selectedlable.Count; i++)
+                {
+                    Control prev = (Control)(i == 0 ? selectedlast : selectedlable[i - 1]);
+                    Control item = (Control)selectedlable[i];
+                    ob.DrawRectangle(new Pen(DesAreaPanel.BackColor), item.Location.X - 1, item.Location.Y - 1, item.Width + 1, item.Height + 1);
+                    item.Location = new Point(prev.Location.X, prev.Location.Y + prev.Height);
+                    ob.DrawRectangle(Pens.Black, item.Location.X - 1, item.Location.Y - 1, item.Width + 1, item.Height + 1);
                 }
             }
         }

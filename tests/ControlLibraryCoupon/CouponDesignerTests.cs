@@ -149,6 +149,58 @@ namespace Tests
         }
 
         [Fact]
+        public void CtrlUpAndDownOnAPictureChangeItsStoredHeight()
+        {
+            using (CouponDesign form = new CouponDesign(new disghnclass()))
+            {
+                PictureBox pic = new PictureBox { Size = new Size(40, 30) };
+                CouponDataRow row = new CouponDataRow { W = 40, H = 30 };
+                typeof(CouponDesign).GetField("PicBox", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(form, pic);
+                typeof(CouponDesign).GetField("CouponD", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(form, row);
+                // The handler reads Ctrl from the keyboard state, which Mono keeps in its X11 keyboard.
+                object keyboard = typeof(Form).Assembly.GetType("System.Windows.Forms.XplatUIX11").GetField("Keyboard", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);
+                byte[] keys = (byte[])keyboard.GetType().GetField("key_state_table", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(keyboard);
+                keys[(int)Keys.ControlKey] = 0x80;
+                try
+                {
+                    Call(form, "p_PreviewKeyDown", pic, new PreviewKeyDownEventArgs(Keys.Up | Keys.Control));
+                    Assert.Equal(new Size(40, 29), pic.Size);
+                    Assert.Equal(new[] { 40, 29 }, new[] { row.W, row.H });
+                    Call(form, "p_PreviewKeyDown", pic, new PreviewKeyDownEventArgs(Keys.Down | Keys.Control));
+                    Call(form, "p_PreviewKeyDown", pic, new PreviewKeyDownEventArgs(Keys.Down | Keys.Control));
+                    Assert.Equal(new Size(40, 31), pic.Size);
+                    Assert.Equal(new[] { 40, 31 }, new[] { row.W, row.H });
+                }
+                finally
+                {
+                    keys[(int)Keys.ControlKey] = 0;
+                }
+            }
+        }
+
+        [Fact]
+        public void RemovingSpacingFromAPictureAnchorAlsoMovesTheSelectedLabelsAndTables()
+        {
+            using (CouponDesign form = new CouponDesign(new disghnclass()))
+            {
+                PictureBox pic = new PictureBox { Location = new Point(10, 20), Size = new Size(40, 30) };
+                Label label = new Label { Location = new Point(100, 80), Size = new Size(50, 15) };
+                DataGridView table = new DataGridView { Location = new Point(200, 150), Size = new Size(60, 40) };
+                typeof(CouponDesign).GetField("selectedfirst", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(form, pic);
+                ((System.Collections.ArrayList)typeof(CouponDesign).GetField("selectedpic", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(form)).Add(pic);
+                ((System.Collections.ArrayList)typeof(CouponDesign).GetField("selectedlable", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(form)).AddRange(new Control[] { label, table });
+                Call(form, "removehorizspacing_Click", form, EventArgs.Empty);
+                Assert.Equal(new Point(10, 20), pic.Location);
+                Assert.Equal(new Point(50, 20), label.Location);
+                Assert.Equal(new Point(100, 20), table.Location);
+                Call(form, "removevirticalspacing_Click", form, EventArgs.Empty);
+                Assert.Equal(new Point(10, 20), pic.Location);
+                Assert.Equal(new Point(10, 50), label.Location);
+                Assert.Equal(new Point(10, 65), table.Location);
+            }
+        }
+
+        [Fact]
         public void OkOnAReopenedDesignWritesTheLabelsBackIntoIt()
         {
             disghnclass des = new disghnclass();
