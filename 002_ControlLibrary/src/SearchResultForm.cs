@@ -67,6 +67,8 @@ namespace ControlLibrary
 			//
 			InitializeComponent();
 			this.Font = new System.Drawing.Font("Tahoma", 9F);
+			// With no engine given, the columns are made as for a search that shows no further fields.
+			m_SearchEngine = new SearchEngine("", "", "", "");
 			InitializeTable();
 			setababiclatinCaptions();
 		}
@@ -370,11 +372,13 @@ namespace ControlLibrary
 					if(s!= "GUID" && s!="Name" && s!= "Code")
 					{
 						rowarr[i] = dr[s];
+						i++;
 					}
-					i++;
 				}
 				
-				m_gridView.Rows.Add(rowarr);
+				int ind = m_gridView.Rows.Add(rowarr);
+				// The source row is kept in Tag so OnOk can return it with the result.
+				m_gridView.Rows[ind].Tag = dr;
 			}
 		}
 

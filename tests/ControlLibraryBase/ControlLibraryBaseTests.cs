@@ -1,6 +1,7 @@
 using System;
 using System.Data;
 using System.Drawing;
+using System.Linq;
 using System.Windows.Forms;
 using Business;
 using ControlLibrary;
@@ -75,6 +76,44 @@ namespace Tests
                 closed.Shown += (s, e) => { box.Owner = closed; closed.Close(); };
                 closed.ShowDialog();
                 Assert.Null(box.Owner);
+            }
+        }
+
+        [Fact]
+        public void SearchResultFormWithoutAnEngineGetsTheNameGuidAndCodeColumns()
+        {
+            using (SearchResultForm form = new SearchResultForm())
+            {
+                DataGridView grid = (DataGridView)typeof(SearchResultForm).GetField("m_gridView", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(form);
+                Assert.Equal(new[] { "Name", "GUID", "Code" }, grid.Columns.Cast<DataGridViewColumn>().Select(c => c.Name));
+            }
+        }
+
+        [Fact]
+        public void SearchResultsFilledFromADataSetShowEachFieldInItsColumnAndReturnThePickedRow()
+        {
+            DataTable t = new DataTable("Material");
+            t.Columns.Add("GUID", typeof(Guid));
+            t.Columns.Add("Code");
+            t.Columns.Add("Name");
+            t.Columns.Add("LatinName");
+            t.Columns.Add("Qty");
+            t.Rows.Add(Guid.NewGuid(), "M1", "Tea", "", "5");
+            DataRow picked = t.Rows.Add(Guid.NewGuid(), "M2", "Rice", "", "7");
+            DataSet ds = new DataSet();
+            ds.Tables.Add(t);
+            using (SearchResultForm form = new SearchResultForm())
+            {
+                System.Reflection.BindingFlags flags = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic;
+                typeof(SearchResultForm).GetField("m_SearchEngine", flags).SetValue(form, new SearchEngine("Material", "Code;Name;Qty", "", ""));
+                typeof(SearchResultForm).GetMethod("InitializeTable", flags).Invoke(form, null);
+                form.prepareDatagrid(ds);
+                DataGridView grid = (DataGridView)typeof(SearchResultForm).GetField("m_gridView", flags).GetValue(form);
+                Assert.Equal("7", grid["Qty", 1].Value);
+                grid.ClearSelection();
+                grid.Rows[1].Selected = true;
+                typeof(SearchResultForm).GetMethod("OnOk", flags).Invoke(form, null);
+                Assert.Same(picked, form.m_SearchResult[0].m_DataRow);
             }
         }
 
