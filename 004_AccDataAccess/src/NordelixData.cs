@@ -643,7 +643,7 @@ else
 
         /// <summary>
         /// Assigns a customer to a plan with the given frequency, week number and ordering number.
-        /// The delete and insert run as one batch with no explicit transaction.
+        /// The delete and insert run as one batch in one transaction; a failure is rethrown.
         /// </summary>
         public static void SaveCustInVanPlanCust(Guid CustGUID, Guid VanPlanGUID, int Frequency, int WeekNum, int Number)
         {
@@ -671,15 +671,20 @@ select newid(), @CustGUID, @PlanGUID, @Frequency, @WeekNum, @Number, 0, 0, 0, 0,
             objCmd.Parameters.AddWithValue("@Frequency", Frequency);
             objCmd.Parameters.AddWithValue("@WeekNum", WeekNum);
             objCmd.Parameters.AddWithValue("@Number", Number);
-            // Any failure is swallowed, so the caller gets no signal whether the assignment was
-            // stored.
+            SqlTransaction objTr = objCon.BeginTransaction(IsolationLevel.ReadCommitted, AccDbConst.Trans.UpdateInsertVan_Plan);
+            objCmd.Transaction = objTr;
+            // The delete and insert commit together; on any failure both are rolled back and the
+            // error is rethrown, so the customer keeps the plan link it had.
             try
             {
                 objCmd.ExecuteNonQuery();
+                objTr.Commit();
             }
             catch
             {
-
+                if (objTr.Connection != null)
+                    objTr.Rollback();
+                throw;
             }
         }
 

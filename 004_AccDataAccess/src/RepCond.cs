@@ -76,57 +76,69 @@ where CondGUID = @CondGUID order by dc.Number";
 		} // End of GetDetOfCond
 		/// <summary>
 		/// Replaces a condition wholesale: details are deleted before the header, then the header
-		/// and each detail row are reinserted, all without a transaction, so a failure midway
-		/// leaves the condition partly removed.
+		/// and each detail row are reinserted, all in one transaction, so a failure midway rolls
+		/// back and rethrows, leaving the stored condition unchanged.
 		/// </summary>
 		public static bool SaveRepCond(DataRow condRow, DataTable detTbl) {
-	    SqlCommand cmd = new SqlCommand("", (SqlConnection)GetConnection());
-			cmd.Parameters.Clear();
-			cmd.CommandType  = CommandType.Text;
-			// Detail rows go first so no RepCondDet row is left pointing at a deleted RepCond row.
-			cmd.CommandText  = "DELETE RepCondDet WHERE CondGUID = @CondGUID";
-			cmd.Parameters.Add(new SqlParameter("@CondGUID"	, condRow["GUID"]));
-			cmd.ExecuteNonQuery();
-		
-			cmd.Parameters.Clear();
-			cmd.CommandType  = CommandType.Text;
-			cmd.CommandText  = "DELETE RepCond WHERE GUID = @GUID";
-			cmd.Parameters.Add(new SqlParameter("@GUID"	, condRow["GUID"]));
-			cmd.ExecuteNonQuery();		
+	    SqlConnection cn = (SqlConnection)GetConnection();
+	    SqlCommand cmd = new SqlCommand("", cn);
+			SqlTransaction tr = cn.BeginTransaction(IsolationLevel.ReadCommitted);
+			cmd.Transaction = tr;
+			try {
+				cmd.Parameters.Clear();
+				cmd.CommandType  = CommandType.Text;
+				// Detail rows go first so no RepCondDet row is left pointing at a deleted RepCond row.
+				cmd.CommandText  = "DELETE RepCondDet WHERE CondGUID = @CondGUID";
+				cmd.Parameters.Add(new SqlParameter("@CondGUID"	, condRow["GUID"]));
+				cmd.ExecuteNonQuery();
 			
-			cmd.Parameters.Clear();
-			cmd.CommandType  = CommandType.Text;
-			cmd.CommandText  = @"
-INSERT INTO RepCond(GUID, Name, LatinName, Type, Number, Notes) 
-SELECT @GUID, @Name, @LatinName, @Type, @Number, @Notes";
-			cmd.Parameters.Add(new SqlParameter("@GUID"		, condRow["GUID"]));
-			cmd.Parameters.Add(new SqlParameter("@Name"		, condRow["Name"]));
-			cmd.Parameters.Add(new SqlParameter("@LatinName", condRow["LatinName"]));
-			cmd.Parameters.Add(new SqlParameter("@Type"		, condRow["Type"]));
-			cmd.Parameters.Add(new SqlParameter("@Number"	, condRow["Number"]));
-			cmd.Parameters.Add(new SqlParameter("@Notes"	, condRow["Notes"]));
-			cmd.ExecuteNonQuery();
-			
-			
-			foreach (DataRow detRow in detTbl.Rows)
-			{
+				cmd.Parameters.Clear();
+				cmd.CommandType  = CommandType.Text;
+				cmd.CommandText  = "DELETE RepCond WHERE GUID = @GUID";
+				cmd.Parameters.Add(new SqlParameter("@GUID"	, condRow["GUID"]));
+				cmd.ExecuteNonQuery();		
+				
 				cmd.Parameters.Clear();
 				cmd.CommandType  = CommandType.Text;
 				cmd.CommandText  = @"
+INSERT INTO RepCond(GUID, Name, LatinName, Type, Number, Notes) 
+SELECT @GUID, @Name, @LatinName, @Type, @Number, @Notes";
+				cmd.Parameters.Add(new SqlParameter("@GUID"		, condRow["GUID"]));
+				cmd.Parameters.Add(new SqlParameter("@Name"		, condRow["Name"]));
+				cmd.Parameters.Add(new SqlParameter("@LatinName", condRow["LatinName"]));
+				cmd.Parameters.Add(new SqlParameter("@Type"		, condRow["Type"]));
+				cmd.Parameters.Add(new SqlParameter("@Number"	, condRow["Number"]));
+				cmd.Parameters.Add(new SqlParameter("@Notes"	, condRow["Notes"]));
+				cmd.ExecuteNonQuery();
+				
+				
+				foreach (DataRow detRow in detTbl.Rows)
+				{
+					cmd.Parameters.Clear();
+					cmd.CommandType  = CommandType.Text;
+					cmd.CommandText  = @"
 INSERT INTO RepCondDet(GUID, CondGUID, Type, Number, Obj1GUID, Obj2GUID, Notes) 
 SELECT @GUID, @CondGUID, @Type, @Number, @Obj1GUID, @Obj2GUID, @Notes";
-				cmd.Parameters.Add(new SqlParameter("@GUID"		, detRow["GUID"]));
-				// CondGUID comes from condRow, not detRow, so every inserted line belongs to the
-				// condition being saved whatever detTbl holds.
-				cmd.Parameters.Add(new SqlParameter("@CondGUID"	, condRow["GUID"]));
-				cmd.Parameters.Add(new SqlParameter("@Type"		, detRow["Type"]));
-				cmd.Parameters.Add(new SqlParameter("@Number"	, detRow["Number"]));
-				cmd.Parameters.Add(new SqlParameter("@Obj1GUID" , detRow["Obj1GUID"]));
-				cmd.Parameters.Add(new SqlParameter("@Obj2GUID"	, detRow["Obj2GUID"]));
-				cmd.Parameters.Add(new SqlParameter("@Notes"	, detRow["Notes"]));
-				cmd.ExecuteNonQuery();
+					cmd.Parameters.Add(new SqlParameter("@GUID"		, detRow["GUID"]));
+					// CondGUID comes from condRow, not detRow, so every inserted line belongs to the
+					// condition being saved whatever detTbl holds.
+					cmd.Parameters.Add(new SqlParameter("@CondGUID"	, condRow["GUID"]));
+					cmd.Parameters.Add(new SqlParameter("@Type"		, detRow["Type"]));
+					cmd.Parameters.Add(new SqlParameter("@Number"	, detRow["Number"]));
+					cmd.Parameters.Add(new SqlParameter("@Obj1GUID" , detRow["Obj1GUID"]));
+					cmd.Parameters.Add(new SqlParameter("@Obj2GUID"	, detRow["Obj2GUID"]));
+					cmd.Parameters.Add(new SqlParameter("@Notes"	, detRow["Notes"]));
+					cmd.ExecuteNonQuery();
+				}
+				// Deletes and inserts commit together; any failure rolls back so the stored
+				// condition is kept as it was.
+				tr.Commit();
+				return true;
+			} catch {
+				if (tr.Connection != null)
+					tr.Rollback();
+				throw;
 			}
-			return true;
 		} // End of Save
   } // End Of Class
 } // End Of Namespace
