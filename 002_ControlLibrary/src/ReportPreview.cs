@@ -1332,7 +1332,8 @@ namespace ControlLibrary
                         }
                         if (Fieldname == "CurrentUserCode")
                         {
-                            v = DataAccess.BaseClass.GetCurrentUserInfo().m_Name;
+                            DataRow user = DbTools.GetRecDataRow("Users", DataAccess.BaseClass.GetCurrentUserInfo().m_Guid);
+                            v = user == null ? "" : user["Number"].ToString();
                         }
                         // An empty result means the field is not a built-in one, so the value is
                         // asked from the options form.

@@ -471,7 +471,9 @@ namespace ControlLibrary
 					}
 				}
 				
-				m_gridView.Rows.Add(rowarr);
+				int ind = m_gridView.Rows.Add(rowarr);
+				// The source row is kept in Tag so OnOk can return it with the result.
+				m_gridView.Rows[ind].Tag = dr;
 			}
 		}
 
