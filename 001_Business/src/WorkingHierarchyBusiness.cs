@@ -161,6 +161,16 @@ namespace Business
 					r= ds.Tables[0].NewRow();
 				}
 
+				r[WorkingHierarchyData.MonthFieldName.GUID] = m_GUID;
+				r[WorkingHierarchyData.MonthFieldName.Number] = m_Number;
+				r[WorkingHierarchyData.MonthFieldName.Name] = m_Name;
+				r[WorkingHierarchyData.MonthFieldName.Year] = m_Year;
+				r[WorkingHierarchyData.MonthFieldName.Month] = m_Month;
+				r[WorkingHierarchyData.MonthFieldName.StartDate] = m_StartDate;
+				r[WorkingHierarchyData.MonthFieldName.EndDate] = m_EndDate;
+				r[WorkingHierarchyData.MonthFieldName.CalcDate] = m_CalcDate;
+				r[WorkingHierarchyData.MonthFieldName.Locked] = m_Locked;
+				r[WorkingHierarchyData.MonthFieldName.Notes] = m_Notes;
 				return UpdateInsert(r);
 			}
 
@@ -282,6 +292,12 @@ namespace Business
 					r = ds.Tables[0].NewRow();
 				}
 
+				r[WorkingHierarchyData.DayFieldName.GUID] = GUID;
+				r[WorkingHierarchyData.DayFieldName.Number] = Number;
+				r[WorkingHierarchyData.DayFieldName.Date] = Date;
+				r[WorkingHierarchyData.DayFieldName.DayTypeGUID] = DayTypeGUID;
+				r[WorkingHierarchyData.DayFieldName.MonthGUID] = MonthGUID;
+				r[WorkingHierarchyData.DayFieldName.Description] = Description;
 				return UpdateInsert(r);
 			}
 
@@ -445,6 +461,10 @@ namespace Business
 					r = ds.Tables[0].NewRow();
 				}
 
+				r[WorkingHierarchyData.DayTypeFieldName.GUID] = GUID;
+				r[WorkingHierarchyData.DayTypeFieldName.Number] = Number;
+				r[WorkingHierarchyData.DayTypeFieldName.Name] = Name;
+				r[WorkingHierarchyData.DayTypeFieldName.Type] = Type;
 				return UpdateInsert(r);
 			}
 		}
