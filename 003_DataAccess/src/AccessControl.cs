@@ -113,9 +113,9 @@ namespace DataAccess
 
 		/// <summary>
 		/// This replaces the device's whole configuration: all rows are deleted first, then
-		/// reinserted with new GUIDs, so row GUIDs never survive a save. Nothing here wraps the
-		/// statements in a transaction, so a failure partway leaves the device partly emptied. Only
-		/// SQL Server is written; other providers return false.
+		/// reinserted with new GUIDs, so row GUIDs never survive a save. All statements run in one
+		/// transaction, so a failure partway rolls the deletes back too. Only SQL Server is
+		/// written; other providers return false.
 		/// </summary>
 		static public bool Save(DataTable Periods,DataTable Groups, DataTable Users, Guid devGUID)
 		{
@@ -124,6 +124,8 @@ namespace DataAccess
 			{
 				SqlCommand cmdValues = new System.Data.SqlClient.SqlCommand("",(SqlConnection) GetConnection());
 				cmdValues.CommandType = CommandType.Text;
+				SqlTransaction tran = ((SqlConnection) GetConnection()).BeginTransaction();
+				cmdValues.Transaction = tran;
 				try
 				{
 					cmdValues.CommandText = "DELETE AccControlPeriod where DeviceGUID = '" + devGUID.ToString() + "'";
@@ -161,10 +163,12 @@ namespace DataAccess
 						cmdValues.ExecuteNonQuery();
 					}
 
+					tran.Commit();
 					return true;
 				}
 				catch(Exception exc)
 				{
+					tran.Rollback();
 					throw exc;
 				}
 				finally
@@ -347,10 +351,12 @@ namespace DataAccess
 			{
 				SqlCommand cmdValues = new System.Data.SqlClient.SqlCommand("",(SqlConnection) GetConnection());
 				cmdValues.CommandType = CommandType.Text;
+				SqlTransaction tran = ((SqlConnection) GetConnection()).BeginTransaction();
+				cmdValues.Transaction = tran;
 				try
 				{
 					// Holidays are global, not per device, so every holiday row is replaced on
-					// each save.
+					// each save, in one transaction.
 					cmdValues.CommandText = "DELETE AccControlHoliday";
 					cmdValues.ExecuteNonQuery();
 					foreach(DataRow row in Holiday.Rows)
@@ -375,10 +381,12 @@ namespace DataAccess
 						cmdValues.ExecuteNonQuery();
 					}
 
+					tran.Commit();
 					return true;
 				}
 				catch(Exception exc)
 				{
+					tran.Rollback();
 					throw exc;
 				}
 				finally
@@ -390,11 +398,13 @@ namespace DataAccess
 		}
 		static public DataTable GetThisWeekHolidayList()
 		{
+			// Holidays are kept only in SQL Server; other providers get null.
+			if (m_DataType != DataBaseType.SQLServer)
+				return null;
 			SqlDataAdapter daUser = new System.Data.SqlClient.SqlDataAdapter();
 
 			// This finds holidays starting after now and fewer than 7 calendar days ahead, so a
-			// holiday that starts today is left out. WD follows the server's DATEFIRST setting. It
-			// runs on SQL Server whatever the provider.
+			// holiday that starts today is left out. WD follows the server's DATEFIRST setting.
 			daUser.SelectCommand = new System.Data.SqlClient.SqlCommand("SELECT DATEPART( WEEKDAY ,StartDate) AS WD FROM AccControlHoliday WHERE StartDate > GetDate() AND DateDiff(day, GetDate(), StartDate) < 7 ORDER BY WD ", (SqlConnection) GetConnection());
 
 			daUser.SelectCommand.CommandType = CommandType.Text;

@@ -65,8 +65,7 @@ namespace DataAccess
                                     (((bool)row[col.ColumnName]) ? "1" : "0") + ", ";
                             if (col.DataType.Name == "DateTime")
                             {
-                                CultureInfo enUS = new CultureInfo("en-US");
-                                command.CommandText += "'" + ((DateTime)row[col.ColumnName]).ToString("MM-dd-yyyy", enUS) + "', ";
+                                command.CommandText += "'" + ((DateTime)row[col.ColumnName]).ToString("yyyy-MM-ddTHH:mm:ss.fff", CultureInfo.InvariantCulture) + "', ";
                             }
 
                             if (col.DataType.Name == "Byte[]")

@@ -706,8 +706,7 @@ namespace DataAccess
         #region Insert
         /// <summary>
         /// Inserts one attachment. The column order of EmpAttachFile must match the value list.
-        /// Duplicate keys and other SQL errors are swallowed, so the caller is not told whether the
-        /// row was saved.
+        /// Duplicate keys and other SQL errors are rethrown to the caller.
         /// </summary>
         public static void InsertAttachFile(Guid guid, Guid EmpGUID, byte[] bitt, string desc, string date, string FileName)
         {
@@ -728,6 +727,7 @@ namespace DataAccess
             }
             catch (SqlException err)
             {
+                throw err;
             }
             finally
             {

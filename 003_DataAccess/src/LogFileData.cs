@@ -445,10 +445,16 @@ namespace DataAccess
 
        /// <summary>
        /// Also stores xmlObj. The insert lists no columns, so Log must have exactly these eight
-       /// columns in this order. Always uses SQL Server.
+       /// columns in this order. On Oracle it hands the entry, without xmlObj, to the Objects
+       /// overload.
        /// </summary>
        public static void Registration(Guid m_recguid, Operations m_Operation, int m_object, string m_notes, string xmlObj)
        {
+           if (m_DataType != 0)
+           {
+               Registration(m_recguid, m_Operation, (Objects)m_object, m_notes);
+               return;
+           }
            if (GetCurrentUserInfo() != null)
            {
                Guid m_userguid = GetCurrentUserInfo().m_Guid;

@@ -1373,8 +1373,8 @@ namespace DataAccess
         }
 
         /// <summary>
-        /// Inserts the default time states, then saves the work-state table, both inside tr. On
-        /// Oracle nothing runs and the default result, which is failure, is returned.
+        /// Inserts the default time states, then saves the work-state table, both inside tr, or
+        /// inside oratr on Oracle.
         /// </summary>
         public ResultCreate InitDefaultConfigration(TimeStateItems items, DataTable WorkStateTable)
         {
@@ -1439,8 +1439,52 @@ namespace DataAccess
                 result.result = true;
                 return result;
             }
+            else
+            {
+                OracleCommand cmd = new OracleCommand();
+                cmd.CommandType = CommandType.Text;
+                cmd.Transaction = oratr;
+                cmd.Connection = (OracleConnection)GetConnection();
 
-            return result;
+                try
+                {
+                    // Same numbering as on SQL Server. The Oracle table names the column Num and
+                    // has no TimeStateType or HourlyDaily column.
+                    int cnt = 2;
+                    if (items != null)
+                    {
+                        foreach (TimeStateItem item in items)
+                        {
+                            cmd.CommandText = "INSERT INTO TimeState(Num, Type, Code, Name, LatinName, FlagValue, AColor, RColor, GColor, BColor) VALUES (" + cnt.ToString() + "," + item.type.ToString() + ", " + cnt.ToString() + ",";
+                            cmd.CommandText += ":Name, :LatinName,";
+                            cmd.CommandText += item.FlagValue.ToString() + ",";
+                            cmd.CommandText += " 175,";
+                            cmd.CommandText += item.Rcolor.ToString() + ",";
+                            cmd.CommandText += item.Gcolor.ToString() + ",";
+                            cmd.CommandText += item.Bcolor.ToString();
+                            cmd.CommandText += ")";
+                            cmd.Parameters.Clear();
+                            cmd.Parameters.AddWithValue("Name", item.Name ?? "");
+                            cmd.Parameters.AddWithValue("LatinName", item.LatinName ?? "");
+                            cmd.ExecuteNonQuery();
+                            cnt++;
+                        }
+                    }
+
+                    WorkState.SaveWorkStates(WorkStateTable, oratr);
+                }
+                catch (OracleException orex)
+                {
+                    result.Message = orex.Message;
+                    return result;
+                }
+                finally
+                {
+                    cmd.Dispose();
+                }
+                result.result = true;
+                return result;
+            }
         }
 
         /// <summary>

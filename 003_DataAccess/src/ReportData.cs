@@ -1884,11 +1884,10 @@ namespace DataAccess
                     mySqlDataAdapter.Dispose();
                 }
             }
-            // Tables[1] and Tables[0] are read outside the MicroDB branch, so on any other data
-            // type the DataSet is empty and indexing it throws. The procedure must return at least
-            // two result sets: the statement rows first and the footer rows second.
-            m_footerData = dataset.Tables[1];
-            return dataset.Tables[0];
+            // The procedure returns the statement rows first and the footer rows second. On any
+            // other data type, or when Fill stopped early, a missing table comes back empty.
+            m_footerData = dataset.Tables.Count > 1 ? dataset.Tables[1] : new DataTable();
+            return dataset.Tables.Count > 0 ? dataset.Tables[0] : new DataTable();
 
         }
 

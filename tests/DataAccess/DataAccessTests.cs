@@ -1,4 +1,5 @@
 using System;
+using System.Data;
 using DataAccess;
 using DataAccess.DefaultConfigration;
 using Xunit;
@@ -119,6 +120,27 @@ namespace Tests
                 BaseClass.SetCurrentDatabaseType(BaseClass.DataBaseType.SQLServer);
                 BaseClass.SetCurrentUserInfo(old);
             }
+        }
+
+        [Fact]
+        public void LoanStatementOnOracleGivesEmptyTables()
+        {
+            DataTable footer = null;
+            BaseClass.SetCurrentDatabaseType(BaseClass.DataBaseType.Oracle);
+            try
+            {
+                Assert.Empty(ReportData.prcReport_LoanGetStatement(new ReportData.LoanRepOptions(), ref footer).Rows);
+                Assert.Empty(footer.Rows);
+            }
+            finally { BaseClass.SetCurrentDatabaseType(BaseClass.DataBaseType.SQLServer); }
+        }
+
+        [Fact]
+        public void WeekHolidaysOnOracleGiveNull()
+        {
+            BaseClass.SetCurrentDatabaseType(BaseClass.DataBaseType.Oracle);
+            try { Assert.Null(AccessControl.GetThisWeekHolidayList()); }
+            finally { BaseClass.SetCurrentDatabaseType(BaseClass.DataBaseType.SQLServer); }
         }
 
         [Fact]
