@@ -124,7 +124,7 @@ namespace DataAccess
 			{
 				SqlCommand cmdValues = new System.Data.SqlClient.SqlCommand("",(SqlConnection) GetConnection());
 				cmdValues.CommandType = CommandType.Text;
-				SqlTransaction tran = ((SqlConnection) GetConnection()).BeginTransaction();
+				SqlTransaction tran = cmdValues.Connection.BeginTransaction();
 				cmdValues.Transaction = tran;
 				try
 				{
@@ -351,7 +351,7 @@ namespace DataAccess
 			{
 				SqlCommand cmdValues = new System.Data.SqlClient.SqlCommand("",(SqlConnection) GetConnection());
 				cmdValues.CommandType = CommandType.Text;
-				SqlTransaction tran = ((SqlConnection) GetConnection()).BeginTransaction();
+				SqlTransaction tran = cmdValues.Connection.BeginTransaction();
 				cmdValues.Transaction = tran;
 				try
 				{
